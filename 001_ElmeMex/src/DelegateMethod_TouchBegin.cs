@@ -1,0 +1,24 @@
+using UnityEngine;
+
+/// <summary>
+/// A back-button handler, identified by its layer index.
+/// </summary>
+public class DelegateMethod__BackPressed
+{
+	public DelegateMethod_BackPressed deleBackPressed;
+	public int iLayerIndex;
+}
+
+/// <summary>
+/// One touch-handler registration. iLayerIndex both sets the dispatch order and is the key used to
+/// remove it.
+/// </summary>
+public class DelegateMethod
+{
+	public DelegateMethod_TouchBegin deleTouchBegin;
+	public DelegateMethod_TouchMove deleTouchMove;
+	public DelegateMethod_TouchEnd deleTouchEnd;
+	public int iLayerIndex;
+	public bool bLayerActive;
+	public bool bMultiTouch;
+}

@@ -40,15 +40,15 @@ public class AnglerActionStand : AnglerActionBase
 					proAngler.GetAnimationPlay().SetMaxLoopCnt(1);
 					EffectTube.shared.SetupTube();
 					// The size of the tube last touched in the casting state is reused to replay a
-					// touch at the nearest tube, so the aim carries over to the next cast. NOTSET
+					// touch at the nearest tube, so the aim carries over to the next cast. NONE
 					// skips the replay.
 					AnglerActionCasting casting		= ((AnglerActionCasting)proAngler.actions[(int)enANGLER_ACTION_STATE.CASTING_PREPARE]);
-					if( casting.lastTouch_TubeSize != enBALL_TUBE_SIZE.NOTSET )
+					if( casting.lastTouch_TubeSize != enEFFECT_TUBE_SIZE.NONE )
 					{
 						BF2Touch	tm              = new BF2Touch();
 						tm.position 				= BF2Touch.GetLTScreenToTouchPos( EffectTube.shared.NearTubePosition() );
 						StageCellTouch.shared.TouchBegin( Vector2.zero, tm );
-						if( StageCellTouch.shared.aimTubeSize == enBALL_TUBE_SIZE.NOTSET )
+						if( StageCellTouch.shared.aimTubeSize == enEFFECT_TUBE_SIZE.NONE )
 						{
 							// If the first touch point hits no tube, a second touch is tried 15
 							// units lower on y. TouchEnd is always sent once, after one or two

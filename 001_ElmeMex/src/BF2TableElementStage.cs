@@ -4,7 +4,7 @@ using UnityEngine;
 /// Stage record. UIID digits encode the theme, folder, map kind, stage and sub-stage. Sub-stages
 /// are IDs whose last digit is not 0.
 /// </summary>
-public class BF2TableElementStage : BF2TableResElement {
+public class BF2TableElementStage : BF2TableResElement, TableStageElementData {
     uint uiRequireExp;
     uint uiClearExp;
     uint uiTheme;

@@ -1,6 +1,11 @@
 using UnityEngine;
 
 /// <summary>
+/// Touch-began handler with the top-left based position. Returning true takes the finger.
+/// </summary>
+public delegate bool DelegateMethod_TouchBegin(Vector2 vLTPos, BF2Touch touch);
+
+/// <summary>
 /// A back-button handler, identified by its layer index.
 /// </summary>
 public class DelegateMethod__BackPressed

@@ -110,16 +110,6 @@ public enum enMINIGAME_GRADE {
     BRONZE,
 };
 
-public enum enMULTI_ACCESS_TYPE {
-    SERVER = 0,
-    /// <summary>
-    /// SERVER and WIFI_LOCAL share the value 0, so they compare equal, ToString returns the same
-    /// name for both, and a switch cannot list both as case labels.
-    /// </summary>
-    WIFI_LOCAL = 0,
-    MAX = 1,
-    NONE = 2,
-};
 
 /// <summary>
 /// MAX is 11, the count of items before it. NONE is 0xFF (255), outside 0 to MAX-1, and still fits
@@ -151,10 +141,6 @@ public enum enMULTI_LEAGUE {
     MAX
 };
 
-public enum enMULTI_MATCH_TYPE {
-    QUICK,
-    CUSTUM,
-}
 
 public enum enMULTI_USER_INDICATOR {
     NONE,

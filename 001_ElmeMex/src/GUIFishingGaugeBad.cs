@@ -28,7 +28,7 @@ public class GUIFishingGaugeBad : GUIFishingGaugeBase
 		}
 	}
 
-	public void	SetGaugeWithValue( float fBad, bool bImmediate)
+	public void	SetGaugeWithValue( float fBad, bool bImmediate = false)
 	{
 		float fNormalize	= fBad/100.0f;
 

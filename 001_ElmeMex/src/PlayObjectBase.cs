@@ -27,6 +27,8 @@ public class PlayObjectBase : MonoBehaviour
 	public EventOccurDelegate eventOccurDelegate;
 	////////////////////////////////////////////////////////////
 
+	public GameObject chachedGameObject	{ get { return gameObject; } }
+
 	public Matrix2D aniMatrix = Matrix2D.Identity;
 	public Matrix2D localMatrix = Matrix2D.Identity;
 	public Color localColor = new Color(1.0f,1.0f,1.0f,1.0f);

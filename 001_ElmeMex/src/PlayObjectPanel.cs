@@ -9,6 +9,14 @@ public class PlayObjectPanel : PlayObjectBase, IPlayObjectManager
 	/// When false, the panel's colour ignores the parent, but its matrix still follows the parent.
 	/// </summary>
 	public bool bApplyParentColor = true;
+
+	/// <summary>
+	/// Layers of the scene root; the GUI screens sit at 100000.
+	/// </summary>
+	public enum enPLAYORDER_DEPTH
+	{
+		INTERFACE = 100000,
+	}
 	
 	public PlayObjectPanel()
 	{

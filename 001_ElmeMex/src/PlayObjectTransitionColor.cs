@@ -73,6 +73,16 @@ public class PlayObjectTransitionColor : PlayObjectTransitionBase
 		return CreateTransition( playObjectBase_, vColor, fTime_, 0, delegateEnd_ );
 	}
 
+	public static PlayObjectTransitionColor CreateTransitionFadeIn(PlayObjectBase playObjectBase_,float fTime_ )
+	{
+		return CreateTransitionFadeIn( playObjectBase_, fTime_, null );
+	}
+
+	public static PlayObjectTransitionColor CreateTransitionFadeOut(PlayObjectBase playObjectBase_,float fTime_ )
+	{
+		return CreateTransitionFadeOut( playObjectBase_, fTime_, null );
+	}
+
 	public static PlayObjectTransitionColor CreateTransitionFadeOut(PlayObjectBase playObjectBase_,float fTime_, PlayObjectTransitionEndDelegate delegateEnd_ )
 	{
 		Color vColor = playObjectBase_.GetColor();

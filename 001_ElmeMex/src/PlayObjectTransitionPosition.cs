@@ -7,6 +7,14 @@ using UnityEngine;
 
 public class PlayObjectTransitionPosition : PlayObjectTransitionBase
 {
+	/// <summary>
+	/// Tween levels by name; NORMAL is the even pace.
+	/// </summary>
+	public enum enCURVETYPE
+	{
+		NORMAL = 0,
+	}
+
 	private Vector2 vToPos;
 
 	// 外から生成はしない

@@ -2,16 +2,6 @@ using UnityEngine;
 using System;
 
 
-public enum enMULTI_ITEM
-{
-	NONE,
-	HELP_BIGFISH,
-	HELP_FISHES,
-	HELP_GROUNDBAIT,
-	HELP_GUARD,
-	
-	MAX
-}
 /// <summary>
 /// Only one instance is expected: Awake overwrites the static shared with the newest fish.
 /// </summary>

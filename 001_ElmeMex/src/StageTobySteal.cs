@@ -1,15 +1,5 @@
 using UnityEngine;
 
-public enum enTOBY_STEAL_STATE
-{
-	IDLE = 0,
-	SWIM,
-	OUT,
-	COME,
-	STEALING,
-	STEALING_FAIL,
-	STEALING_SUCCESS,	
-}
 
 /// <summary>
 /// A single creature created by Create and reached through shared. It destroys itself once its exit

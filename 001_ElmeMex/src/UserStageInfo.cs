@@ -5,6 +5,7 @@ using UnityEngine;
 using CyleDor.Utility;
 using CyleDor.Ranking.Prilevik.Comm2Prilevik;
 using ElmeMex.Game.BigFish2;
+using NOTIFY_EVENT_CODE = ElmeMex.Game.BigFish2.NOTIFY_EVENT_CODE;
 
 
 /// <summary>

@@ -7,12 +7,12 @@ namespace CyleDor.Foundation.Network.NWI
         /// <summary>
         /// Pack members into the stream.
         /// </summary>
-        bool Serialize(SimpleStream stream);
+        bool Serialize(SimpleStream.SimpleStream stream);
 
         /// <summary>
         /// Unpack members from the stream.
         /// </summary>
-        bool DeSerialize(SimpleStream stream);
+        bool DeSerialize(SimpleStream.SimpleStream stream);
     }
 
     /// <summary>

@@ -1,0 +1,4 @@
+/// <summary>
+/// Called once a dialog has finished closing.
+/// </summary>
+public delegate void CloseDialog_End();

@@ -1,0 +1,4 @@
+/// <summary>
+/// Called when a fade-out ends.
+/// </summary>
+public delegate void DelegateMethod_FadeOutEnd();

@@ -1,0 +1,4 @@
+/// <summary>
+/// Called after a scroll list was refreshed.
+/// </summary>
+public delegate void deleMethodUpdateScrollList();

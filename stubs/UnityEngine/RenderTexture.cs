@@ -1,0 +1,20 @@
+// Stands in for the engine's RenderTexture: a render target a camera clears (nothing is drawn into it).
+namespace UnityEngine
+{
+	public class RenderTexture : Texture
+	{
+		/// <summary>The target Texture2D.ReadPixels copies from; null is the screen.</summary>
+		public static RenderTexture active;
+
+		public RenderTexture(int width, int height, int depth)
+		{
+			iWidth = width;
+			iHeight = height;
+		}
+
+		public static RenderTexture GetTemporary(int width, int height, int depthBuffer, RenderTextureFormat format, RenderTextureReadWrite readWrite = (RenderTextureReadWrite)0)
+		{
+			return new RenderTexture(width, height, depthBuffer);
+		}
+	}
+}

@@ -1,0 +1,7 @@
+// Stands in for the engine's YieldInstruction: the base of what a coroutine can yield to wait.
+namespace UnityEngine
+{
+	public class YieldInstruction
+	{
+	}
+}

@@ -1,0 +1,23 @@
+using System.Reflection;
+using Xunit;
+
+public class GoodDayTests
+{
+	[Fact]
+	public void ReturnsWhatWasSetAndTheDefaultWhenTheCopiesDisagree()
+	{
+		GoodDay<int>.InitPattern();
+
+		var coins = new GoodDay<int>(-1);
+		foreach (int v in new[] { 0, 1, 123456789, -42, int.MaxValue })
+		{
+			coins.SetValue(v);
+			Assert.Equal(v, coins.GetValue());
+		}
+		// A change to one copy alone is caught.
+		coins.SetValue(5);
+		var data1 = (int[])typeof(GoodDay<int>).GetField("m_bData1", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(coins);
+		System.Array.Clear(data1);
+		Assert.Equal(-1, coins.GetValue());
+	}
+}

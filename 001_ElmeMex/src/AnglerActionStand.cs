@@ -60,7 +60,7 @@ public class AnglerActionStand : AnglerActionBase
 					}
 				}
 			}
-			else if( ProAngler.shared.state == enANGLER_ACTION_STATE.STAND && UserProfileInfo.shared.LevelType == enLEVEL_TYPE.TUTORIAL )
+			else if( ProAngler.shared.state == enANGLER_ACTION_STATE.STAND && UserProfileInfo.shared.LevelType == enPLAYER_LEVEL_TYPE.NOVICE )
 			{
 				// The tutorial hint is only issued while the assistant is silent, so it is not
 				// restarted every frame.
@@ -307,7 +307,7 @@ public class AnglerActionStand : AnglerActionBase
 			// Every object on layer B3 except custumData 110610010 fades in over 3 seconds.
 			foreach( PlayObjectBase transBase in BF2Stage.shared.GetCurrentMap().GetStageMapLayer(BF2STAGE_LAYER.B3).stageTransform.playObjectManager.listPlayObjectManager )
 			{
-				if( transBase.custumData != 110610010 )
+				if( !Equals( transBase.custumData, 110610010u ) )
 				{
 					PlayObjectTransitionColor.CreateTransitionFadeIn(transBase, 3f, null);
 				}

@@ -1381,7 +1381,7 @@ public class AquariumEditorUI : SEUIBase
 
 	void SellItemFromServer_Result(enPACKET_HANDLER_SELL_GOODS_RESULT nResult, object param1)
 	{
-		if(nResult == enPACKET_HANDLER_SELL_GOODS_RESULT.ACK_OK)
+		if(nResult == enPACKET_HANDLER_SELL_GOODS_RESULT.SUCCESS)
 		{
 			BF2Sound.PlayBuyItem();
 			ulong itemSN = (ulong)param1;
@@ -1986,7 +1986,7 @@ public class AquariumEditorUI : SEUIBase
 
 	void BuyGoodsFromServer_Result(enPACKET_HANDLER_BUY_MULTIPLES_RESULT nResult, object param1, object param2)
 	{
-		if(nResult == enPACKET_HANDLER_BUY_MULTIPLES_RESULT.ACK_OK)
+		if(nResult == enPACKET_HANDLER_BUY_MULTIPLES_RESULT.SUCCESS)
 		{
 			uint couponCode = 0;
 			if(param2 != null)

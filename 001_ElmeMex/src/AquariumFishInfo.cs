@@ -99,7 +99,7 @@ public class AquariumFishInfo : SEUIBase
 
     void ChangeFishNameResult(enPACKET_HANDLER_BUY_GOODS_RESULT nResult, System.Object param1)
     {
-        if( nResult == enPACKET_HANDLER_BUY_GOODS_RESULT.OK )
+        if( nResult == enPACKET_HANDLER_BUY_GOODS_RESULT.SUCCESS )
         {
             GUIGlobalNickNameInput.TryInput(EditFishNickName, string.Empty, enNICKNAME_INPUT_TYPE.EDIT_FISH_NAME);
         }
@@ -409,7 +409,7 @@ public class AquariumFishInfo : SEUIBase
     
     void MoveFish_Result_FromServer(enPACKET_HANDLER_MOVE_FISH_RESULT nResult, byte fromAqua, byte toAqua, ulong sn)
     {
-        if ( nResult == enPACKET_HANDLER_MOVE_FISH_RESULT.OK )
+        if ( nResult == enPACKET_HANDLER_MOVE_FISH_RESULT.SUCCESS )
         {
             if( AquariumPlay.shared != null )
                 AquariumPlay.shared.MoveFishResultApply( fromAqua, toAqua, sn );
@@ -604,7 +604,7 @@ public class AquariumFishInfo : SEUIBase
             starNum = 5;
         }
 
-        enSTAR_TYPE starType = tableFish.IsGoldenFish() == true ? enSTAR_TYPE.ENUM_STAR_TYPE_GOLD : enSTAR_TYPE.ENUM_STAR_TYPE_SILVER;
+        enSTAR_TYPE starType = tableFish.IsGoldenFish() == true ? enSTAR_TYPE.RED : enSTAR_TYPE.YELLOW;
         for ( int i = 0; i < starNum; ++i )
         {
             aniLevelStars.Add( AnimationPlay.CreateAnimationPlay( PlayObjectRootGUI.shared, BF2FilePath.BUILTIN + "EFFECT/UI_STAR.ANI", (int)starType ) );
@@ -711,7 +711,7 @@ public class AquariumFishInfo : SEUIBase
     }
     void ItemSellFishResult_FromServer(enPACKET_HANDLER_SELL_GOODS_RESULT nResult, System.Object param1 )
     {
-        if( nResult == enPACKET_HANDLER_SELL_GOODS_RESULT.OK )
+        if( nResult == enPACKET_HANDLER_SELL_GOODS_RESULT.SUCCESS )
         {
             // param1 must box a ulong, or this cast throws. The 255 target matches the one
             // CreateJURASSICBiteResult passes, so keep the two in step.

@@ -275,7 +275,7 @@ public class CatchedFishInfo
 		{
 			return false; //고대어는 사료로 쓸 수 없음.
 		}
-		if((int)userFishInfo.grade<(int)enFISH_GRADE.Glod)
+		if((int)userFishInfo.grade<(int)enFISH_GRADE.BIG)
 			return false; //골드 미만은 사료로 쓸 수가 없다.
 		return true;
 	}
@@ -473,7 +473,7 @@ public class AquariumInfo
 		{
 			dicCatchedFishInfo.Remove(fishInfo.sn);
 		}
-		foreach(CaughtFish ff in aquarium.CaughtFishes.Values)
+		foreach(ElmeMex.Game.BigFish2.CaughtFish ff in aquarium.CaughtFishes.Values)
 		{
 			if(!dicCatchedFishInfo.ContainsKey(ff.SN))
 			{

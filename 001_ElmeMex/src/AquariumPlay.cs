@@ -480,7 +480,7 @@ public class AquariumPlay : MonoBehaviour
 
 	void MoveFish_AfterAquaBuy_Result_FromServer(enPACKET_HANDLER_MOVE_FISH_RESULT nResult, byte fromAqua, byte toAqua, ulong sn)
 	{
-		if (nResult == enPACKET_HANDLER_MOVE_FISH_RESULT.Success)
+		if (nResult == enPACKET_HANDLER_MOVE_FISH_RESULT.SUCCESS)
 		{	
 			MoveFishResultApply(fromAqua, toAqua, sn);
 
@@ -496,7 +496,7 @@ public class AquariumPlay : MonoBehaviour
 
 	void BuyAquaResult_FromServer(enPACKET_HANDLER_BUY_GOODS_RESULT nResult, object param1)
 	{
-		if( nResult == enPACKET_HANDLER_BUY_GOODS_RESULT.Success )
+		if( nResult == enPACKET_HANDLER_BUY_GOODS_RESULT.SUCCESS )
 		{
 			// The source tank is captured before currAquariumIndex switches to the newly bought
 			// tank. The fish move below then goes from the old tank to the new one.
@@ -726,25 +726,25 @@ public class AquariumPlay : MonoBehaviour
 	public void InitInputDelegate()
 	{
 		// Aqua main menu off
-		InputControl.shared.ADD_DelegateMethod(TouchBegin_AquaMainMenu, null, null, (int)InputControl.PRIORITY.MAIN_PRI_7);
-		InputControl.shared.ADD_DelegateMethod_BackPressed(BackPressed_AquaMainMenu, (int)InputControl.PRIORITY.MAIN_PRI_7);
+		InputControl.shared.ADD_DelegateMethod(TouchBegin_AquaMainMenu, null, null, (int)enINPUT_LAYER.AQUA_MAINMENU);
+		InputControl.shared.ADD_DelegateMethod_BackPressed(BackPressed_AquaMainMenu, (int)enINPUT_LAYER.AQUA_MAINMENU);
 
 		// Aquarium fish food
-		InputControl.shared.ADD_DelegateMethod( TouchBegin_AquaFishFood, null, null, (int)InputControl.PRIORITY.MAIN_PRI_2);
-		InputControl.shared.ADD_DelegateMethod_BackPressed( BackPressed_AquaFishFood, (int)InputControl.PRIORITY.MAIN_PRI_2);
+		InputControl.shared.ADD_DelegateMethod( TouchBegin_AquaFishFood, null, null, (int)enINPUT_LAYER.AQUA_FISHFOOD);
+		InputControl.shared.ADD_DelegateMethod_BackPressed( BackPressed_AquaFishFood, (int)enINPUT_LAYER.AQUA_FISHFOOD);
 		
 		// Aquarium active
-		InputControl.shared.ADD_DelegateMethod( TouchBegin_AquaActive, TouchMove_AquaActive, TouchEnd_AquaActive, (int)InputControl.PRIORITY.MAIN_PRI_3);
+		InputControl.shared.ADD_DelegateMethod( TouchBegin_AquaActive, TouchMove_AquaActive, TouchEnd_AquaActive, (int)enINPUT_LAYER.AQUA_ACTIVE);
 
 		// Aquarium fish object
-		InputControl.shared.ADD_DelegateMethod(TouchBegin_FishObj, null, null, (int)InputControl.PRIORITY.MAIN_PRI_4);
-		InputControl.shared.ADD_DelegateMethod_BackPressed(BackPressed_FishObj, (int)InputControl.PRIORITY.MAIN_PRI_4);
+		InputControl.shared.ADD_DelegateMethod(TouchBegin_FishObj, null, null, (int)enINPUT_LAYER.AQUA_FISH);
+		InputControl.shared.ADD_DelegateMethod_BackPressed(BackPressed_FishObj, (int)enINPUT_LAYER.AQUA_FISH);
 		
 		// Aquarium item object
-		InputControl.shared.ADD_DelegateMethod(TouchBegin_ItemObj, TouchMove_ItemObj, TouchEnd_ItemObj, (int)InputControl.PRIORITY.MAIN_PRI_6);
+		InputControl.shared.ADD_DelegateMethod(TouchBegin_ItemObj, TouchMove_ItemObj, TouchEnd_ItemObj, (int)enINPUT_LAYER.AQUA_ITEM);
 
 		// Aquarium tombstone object
-		InputControl.shared.ADD_DelegateMethod(TouchBegin_TombStoneObj, null,TouchEnd_TombStoneObj, (int)InputControl.PRIORITY.MAIN_PRI_5);
+		InputControl.shared.ADD_DelegateMethod(TouchBegin_TombStoneObj, null,TouchEnd_TombStoneObj, (int)enINPUT_LAYER.AQUA_TOMBSTONE);
 	}
 
 	/// <summary>
@@ -753,20 +753,20 @@ public class AquariumPlay : MonoBehaviour
 	/// </summary>
 	public void ClearInputDelegate()
 	{
-		InputControl.shared.DEL_DelegateMethod( (int)InputControl.PRIORITY.MAIN_PRI_7);
-		InputControl.shared.DEL_DelegateMethod_BackPressed((int)InputControl.PRIORITY.MAIN_PRI_7);
+		InputControl.shared.DEL_DelegateMethod( (int)enINPUT_LAYER.AQUA_MAINMENU);
+		InputControl.shared.DEL_DelegateMethod_BackPressed((int)enINPUT_LAYER.AQUA_MAINMENU);
 
-		InputControl.shared.DEL_DelegateMethod( (int)InputControl.PRIORITY.MAIN_PRI_2 );
-		InputControl.shared.DEL_DelegateMethod_BackPressed((int)InputControl.PRIORITY.MAIN_PRI_2);
+		InputControl.shared.DEL_DelegateMethod( (int)enINPUT_LAYER.AQUA_FISHFOOD );
+		InputControl.shared.DEL_DelegateMethod_BackPressed((int)enINPUT_LAYER.AQUA_FISHFOOD);
 		
-		InputControl.shared.DEL_DelegateMethod( (int)InputControl.PRIORITY.MAIN_PRI_3 );
+		InputControl.shared.DEL_DelegateMethod( (int)enINPUT_LAYER.AQUA_ACTIVE );
 
-		InputControl.shared.DEL_DelegateMethod( (int)InputControl.PRIORITY.MAIN_PRI_4 );
-		InputControl.shared.DEL_DelegateMethod_BackPressed( (int)InputControl.PRIORITY.MAIN_PRI_4 );
+		InputControl.shared.DEL_DelegateMethod( (int)enINPUT_LAYER.AQUA_FISH );
+		InputControl.shared.DEL_DelegateMethod_BackPressed( (int)enINPUT_LAYER.AQUA_FISH );
 
-		InputControl.shared.DEL_DelegateMethod( (int)InputControl.PRIORITY.MAIN_PRI_6 );
+		InputControl.shared.DEL_DelegateMethod( (int)enINPUT_LAYER.AQUA_ITEM );
 
-		InputControl.shared.DEL_DelegateMethod( (int)InputControl.PRIORITY.MAIN_PRI_5 );
+		InputControl.shared.DEL_DelegateMethod( (int)enINPUT_LAYER.AQUA_TOMBSTONE );
 	}
 
 	public void TempItemCreate()
@@ -909,8 +909,8 @@ public class AquariumPlay : MonoBehaviour
 	{
 		info.nLayer = AquariumLayer.shared.GetBatchedLayerType(ani);
 		info.sortOrder = ani.GetLayerInManager();
-		info.posX = ani.GetPosition(false).x;
-		info.posY = ani.GetPosition(false).y;
+		info.posX = ani.GetPosition().x;
+		info.posY = ani.GetPosition().y;
 		float fRate = (ani.GetScale().y * 100);
 		// Finds rateIndex by matching scale × 100, truncated to an int, against the table's
 		// percent values. If no entry matches, rateIndex keeps its previous value.

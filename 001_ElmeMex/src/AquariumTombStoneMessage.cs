@@ -49,7 +49,7 @@ public class AquariumTombStoneMessage : BFPacketHandler
                 userFishInfo.SetUserFishInfoFromCatchedFishInfo(fishInfo);
                 // Only the unit labels depend on the language. The numbers come from the
                 // GetLocalize getters, printed with two decimals.
-                if (BF2TableElementString.CurrentLanguage == enBF2TableElementString_TYPE.EN)
+                if (BF2TableElementString.CurrentLanguage == STRING_LANGUAGE.ENGLISH)
                     l.AppendFormat("({0:f2}lb. {1:f2}ft.)", fishInfo.userFishInfo.GetLocalizeWeight(), fishInfo.userFishInfo.GetLocalizeLength());
                 else
                     l.AppendFormat("({0:f2}kg. {1:f2}cm.)", fishInfo.userFishInfo.GetLocalizeWeight(), fishInfo.userFishInfo.GetLocalizeLength());

@@ -21,6 +21,9 @@ public class BF2Screen : MonoBehaviour
 	public static float ScreenRateHeight { get{ return vScreenRate.y;} set {} }
 
 	public static Vector2 center = new Vector2(480f, 320f);
+	// Design size as numbers.
+	public const float width = (float)SIZE.W;
+	public const float height = (float)SIZE.H;
 
 	public enum TYPE : int
 	{

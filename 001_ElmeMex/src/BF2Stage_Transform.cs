@@ -76,7 +76,7 @@ public class BF2Stage_Transform : PlayObjectBase, IPlayObjectManager
 	/// FocusRect clears bFocusScreen, so it must run before the flag is set here. A screen 480 wide
 	/// gives an x scale of 0.5.
 	/// </summary>
-	public void SetDrawRect(SERect rc, SERect screen, int SmoothLevel, float fTime)
+	public void SetDrawRect(SERect rc, SERect screen, int SmoothLevel = 0, float fTime = 0f)
 	{
 		FocusRect(rc, SmoothLevel, fTime);
 		bFocusScreen=true;
@@ -94,7 +94,7 @@ public class BF2Stage_Transform : PlayObjectBase, IPlayObjectManager
 		}
 	}
 	
-	public void FocusRect(SERect rc, int SmoothLevel, float fTime)
+	public void FocusRect(SERect rc, int SmoothLevel = 0, float fTime = 0f)
 	{
 		// A rect (240,160,480,320) gives scale (2,2) and position (-480,-320), which makes the
 		// rect fill the screen.

@@ -175,7 +175,7 @@ public class BFPacketHandler : MonoBehaviour
 
     public delegate bool DoSendPacketDelegate(bool bConnected);
 
-    public void OpenRetryDialog(DoSendPacketDelegate delegateSendPacket, DelegateMethod_Dialog_Btn btn)
+    public void OpenRetryDialog(DoSendPacketDelegate delegateSendPacket, DelegateMethod_Dialog_Btn btn = null)
     {
         this.delegateSendPacket_Retry = delegateSendPacket;
         GUIGlobalDialog.Create_YesNo(Retry, btn).Show(401070200u);

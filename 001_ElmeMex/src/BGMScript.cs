@@ -64,7 +64,7 @@ public class BGMScript : MonoBehaviour {
 	
 	
 	//fTime.... 1 sec...
-	public void SetFadeIn( float fTime ){
+	public void SetFadeIn( float fTime = 0.5f ){
 		audio.Play();
 		audio.loop = true;
 		// fTime is the ramp length in seconds. CancelInvoke also drops any pending delayed

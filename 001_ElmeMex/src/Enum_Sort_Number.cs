@@ -216,6 +216,7 @@ public enum enSTAGE_PLAY_MODE {
     /// </summary>
     MAX,
     NONE,
+    LEVEL_UP,
 };
 
 public enum enSTAGE_VIBRATE_MODE {
@@ -1159,7 +1160,8 @@ public enum enSMART_FISH_ACTION_STATE {
     HEAD_SHAKE,
     GROGGY,
     TUTORIAL_SWIM,
-    MAX
+    MAX,
+    HOLD
 };
 
 public enum enSMART_FISH_BEHAVIOUR {

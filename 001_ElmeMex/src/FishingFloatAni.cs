@@ -363,7 +363,7 @@ public class FishingFloatAni : AnimationPlay
 
 			if (MultiplayData.shared.MultiplayActive == true)
 			{
-				if(UserProfileInfo.shared.lastPlayedLeague == enMULTI_LEAGUE.TRAINEE)
+				if(UserProfileInfo.shared.lastPlayedLeague == enMULTI_LEAGUE.AMA)
 				{
 					myMastery = enFISH_MASTERY.ADEPT;
 				}
@@ -427,13 +427,13 @@ public class FishingFloatAni : AnimationPlay
 			
 			gradeFish = (enFISH_GRADE)nCurrentGrade;
 			
-			UserStageInfo stageInfo = UserStageInfo.shared.GetStageInfo(301010010);
+			UserStagePlayInfo stageInfo = UserStageInfo.shared.GetStageInfo(301010010);
 			// This runs after the upgrades, so until that stage is cleared once, upgraded grades
 			// still fall back to small or medium. Tutorial mode then forces small regardless.
 			if (stageInfo.clearCount == 0)
 			{
 				//1스테이지 소,중형만 출현
-				if (gradeFish >= enFISH_GRADE.LARGE)
+				if (gradeFish >= enFISH_GRADE.BIG)
 				{
 					gradeFish = enFISH_GRADE.MEDIUM;
 				}

@@ -112,7 +112,7 @@ public class FishingStaminaSpr : SpritePlay
 		PlayObjectTransitionColor.CreateTransition(this, new Color(1f, 1f, 1f, 1f), 1f, -1000);
 		if (SmartFish.shared.treasureBoxType != enTREASURE_BOX_TYPE.NONE)
 		{
-			if (SmartFish.shared.treasureBoxType == enTREASURE_BOX_TYPE.BRONZE)
+			if (SmartFish.shared.treasureBoxType == enTREASURE_BOX_TYPE.BROWN)
 			{
 				this.aniTreasureBox.SetAnimation(5);
 			}

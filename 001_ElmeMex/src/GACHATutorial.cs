@@ -85,7 +85,7 @@ public class GACHATutorial : MonoBehaviour {
 			new DelegateMethod_TouchBegin(TouchBegin), 	
 			null, 	
 			null,	
-			(int)SYSTEM_DELEGATE_PRIORITY.TUTORIAL);
+			(int)enINPUT_LAYER.GACHA_TUTORIAL);
 	}
 	
 	public void SetActionState(GUIGACHA_TutorialState_Base actionStateBase_)
@@ -268,6 +268,6 @@ public class GACHATutorial : MonoBehaviour {
 		// The static state type is reset so the next tutorial starts from NONE.
 		GUIGACHA_TutorialState_Base.enStateType = TUTORIAL_GACHA_STATE.NONE;
 		
-		InputControl.shared.DEL_DelegateMethod((int)SYSTEM_DELEGATE_PRIORITY.TUTORIAL);
+		InputControl.shared.DEL_DelegateMethod((int)enINPUT_LAYER.GACHA_TUTORIAL);
 	}
 }

@@ -364,7 +364,7 @@ public class GUIAquariumFishListViewer : BFPacketHandler
 	
 	void BuyAquaResult_FromServer(enPACKET_HANDLER_BUY_GOODS_RESULT nResult, object param1)
 	{
-		if (nResult == enPACKET_HANDLER_BUY_GOODS_RESULT.OK)
+		if (nResult == enPACKET_HANDLER_BUY_GOODS_RESULT.SUCCESS)
 		{
 			AquariumData aquariumData = UserAquariumInfo.MyShared().GetAquariumData();
 			// Slots fill in order: when slot 1 is already enabled this purchase opens slot 2, the

@@ -4,7 +4,7 @@ using UnityEngine;
 
 using muy;
 
-public delegate void DelegateMethod_FishingFontEnd();
+public delegate bool DelegateMethod_FishingFontEnd();
 
 public class GUIFishingFont : MonoBehaviour
 {
@@ -30,12 +30,12 @@ public class GUIFishingFont : MonoBehaviour
 		shared	= this;
 
 		// 폰트
-		aniFont			= AnimationPlay.CreateAnimationPlay( GUIStageCustum.shared, BF2FilePath.EFFECT+"FISH_JUMP_FONT.ANI", (int)enFISH_JUMP_FONT_ANI.HOOK_IT);
+		aniFont			= AnimationPlay.CreateAnimationPlay( GUIStageCustum.shared, BF2FilePath.EFFECT+"FISH_JUMP_FONT.ANI", (int)enGUI_FISHING_FONT_ANI.HOOK_IT);
 		aniFont.gameObject.SetActive( false);
 		aniFont.SetPosition( BF2Screen.center);
 		aniFont.playEndDelegate	= PlayEndDelegate;
 
-		aniFontShaking = AnimationPlay.CreateAnimationPlay(GUIStageCustum.shared, BF2FilePath.EFFECT + "FISH_JUMP_FONT.ANI", (int)enFISH_JUMP_FONT_ANI.LIRA_BLINKBLINK);
+		aniFontShaking = AnimationPlay.CreateAnimationPlay(GUIStageCustum.shared, BF2FilePath.EFFECT + "FISH_JUMP_FONT.ANI", (int)enGUI_FISHING_FONT_ANI.SHAKING);
 		aniFontShaking.gameObject.SetActive(false);
 		aniFontShaking.SetPosition(480.0f, 150.0f);
 
@@ -96,10 +96,10 @@ public class GUIFishingFont : MonoBehaviour
 		return aniFont.gameObject.activeSelf;
 	}
 
-	public	void	ShowFont( enGUI_FISHING_FONT_ANI font, uint tableID, bool bPause_)		{		ShowFont( font, tableID, string.Empty, 0.0f, bPause_);	}
-	public	void	ShowFont( enGUI_FISHING_FONT_ANI font, bool bPause_)		{		ShowFont( font, 0, string.Empty, 0.0f, bPause_);	}
-	public	void	ShowFont( enGUI_FISHING_FONT_ANI font, float fValue, bool bPause_)		{		ShowFont( font, 0, string.Empty, fValue, bPause_);	}
-	public	void	ShowFont( enGUI_FISHING_FONT_ANI font, uint tableID, string text, bool bPause_)		{		ShowFont( font, tableID, text, 0.0f, bPause_);	}
+	public	void	ShowFont( enGUI_FISHING_FONT_ANI font, uint tableID, bool bPause_ = false)		{		ShowFont( font, tableID, string.Empty, 0.0f, bPause_);	}
+	public	void	ShowFont( enGUI_FISHING_FONT_ANI font, bool bPause_ = false)		{		ShowFont( font, 0, string.Empty, 0.0f, bPause_);	}
+	public	void	ShowFont( enGUI_FISHING_FONT_ANI font, float fValue, bool bPause_ = false)		{		ShowFont( font, 0, string.Empty, fValue, bPause_);	}
+	public	void	ShowFont( enGUI_FISHING_FONT_ANI font, uint tableID, string text, bool bPause_ = false)		{		ShowFont( font, tableID, text, 0.0f, bPause_);	}
 	public	void	ShowFont( enGUI_FISHING_FONT_ANI font, uint tableID, string text, float fValue, bool bPause_)
 	{
 		// Font values outside 0 to 999999 are ignored and nothing is queued.

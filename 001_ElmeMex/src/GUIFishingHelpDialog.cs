@@ -12,7 +12,7 @@ public class GUIFishingHelpDialog : MonoBehaviour
 	void Awake()
 	{
 		shared = this;
-		InputControl.shared.ADD_DelegateMethod( TouchBegin, null, null, (int)EnumGUIInputPriority.GUIFishingHelpDialog );
+		InputControl.shared.ADD_DelegateMethod( TouchBegin, null, null, (int)enINPUT_LAYER.INGAME_HELPDIALOG );
 	}
 	
 	void FixedUpdate()
@@ -257,6 +257,6 @@ public class GUIFishingHelpDialog : MonoBehaviour
 	void OnDestroy()
 	{
 		shared = null;
-		InputControl.shared.DEL_DelegateMethod( (int)EnumGUIInputPriority.GUIFishingHelpDialog );
+		InputControl.shared.DEL_DelegateMethod( (int)enINPUT_LAYER.INGAME_HELPDIALOG );
 	}
 }

@@ -40,7 +40,7 @@ public class GUIFishingHookingOneTouch : MonoBehaviour
 	{
 		// Touch input is registered only when the fade-in ends, so touches during the fade are not
 		// handled.
-		InputControl.shared.ADD_DelegateMethod( TouchBegin, null, null, (int)EnumGUIInputPriority.GUIFishingHookingOneTouch );
+		InputControl.shared.ADD_DelegateMethod( TouchBegin, null, null, (int)enINPUT_LAYER.ONE_TOUCH_HOOKING );
 	}
 
 	public void PlayObjectTransitionEndDelegate_Hide( enPLAYOBJECT_TRANSITION transitionType, PlayObjectBase playObjectBase )
@@ -73,7 +73,7 @@ public class GUIFishingHookingOneTouch : MonoBehaviour
 		PlayObjectTransitionManager.shared.Remove( aniHooking );
 		PlayObjectTransitionColor.CreateTransition( aniHooking, new Color( 1.0f, 1.0f, 1.0f, 0.0f ), 0.1f, 0, PlayObjectTransitionEndDelegate_Hide );
 		// Input is removed at once, but the object is deactivated only when the fade-out ends.
-		InputControl.shared.DEL_DelegateMethod( (int)EnumGUIInputPriority.GUIFishingHookingOneTouch );
+		InputControl.shared.DEL_DelegateMethod( (int)enINPUT_LAYER.ONE_TOUCH_HOOKING );
 		
 		bShow = false;
 	}
@@ -81,6 +81,6 @@ public class GUIFishingHookingOneTouch : MonoBehaviour
 	void OnDestroy()
 	{
 		shared = null;
-		InputControl.shared.DEL_DelegateMethod( (int)EnumGUIInputPriority.GUIFishingHookingOneTouch );
+		InputControl.shared.DEL_DelegateMethod( (int)enINPUT_LAYER.ONE_TOUCH_HOOKING );
 	}
 }

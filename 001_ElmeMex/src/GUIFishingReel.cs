@@ -425,7 +425,7 @@ public class GUIFishingReel : MonoBehaviour
         if (aniReel.CurrAniIdx == 0)
         {
             boundaryRect = aniReel.getCollisionBoxWithID(100).GetBoundaryRect();
-            InputControl.shared.ADD_DelegateMethod(TouchBegin, TouchMove, TouchEnd, (int)EnTouchEvtType.EnTouchEvt_GUI_FISHING_REEL);
+            InputControl.shared.ADD_DelegateMethod(TouchBegin, TouchMove, TouchEnd, (int)enINPUT_LAYER.REEL);
 
         }
         else if (aniReel.CurrAniIdx == 1 && state == enFISHING_REEL_STATE.HIDE)
@@ -955,7 +955,7 @@ public class GUIFishingReel : MonoBehaviour
     {
         // Input is removed first, so no touch reaches the reel during the hide animation.
         // PlayEndDelegate deactivates it afterwards.
-        InputControl.shared.DEL_DelegateMethod((int)EnTouchEvtType.EnTouchEvt_GUI_FISHING_REEL);
+        InputControl.shared.DEL_DelegateMethod((int)enINPUT_LAYER.REEL);
 
         state = enFISHING_REEL_STATE.HIDE;
         aniReel.SetAnimation(1);
@@ -972,7 +972,7 @@ public class GUIFishingReel : MonoBehaviour
 
         // Cleanup is skipped during application quit.
         if (BF2Global.bOnApplicationQuit) return;
-        InputControl.shared.DEL_DelegateMethod((int)EnTouchEvtType.EnTouchEvt_GUI_FISHING_REEL);
+        InputControl.shared.DEL_DelegateMethod((int)enINPUT_LAYER.REEL);
         SoundOff();
     }
 }

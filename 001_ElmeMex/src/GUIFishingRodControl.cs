@@ -138,7 +138,7 @@ public class GUIFishingRodControl : MonoBehaviour {
 
 		bTouchUP = true;
 		
-		AnglerActionFishing anAction = ProAngler.shared.actions[(int)enFISHING_STATE.FISHING] as AnglerActionFishing;
+		AnglerActionFishing anAction = ProAngler.shared.actions[(int)enANGLER_ACTION_STATE.FISHING] as AnglerActionFishing;
 		anAction.SetFishingForward(enANGLER_FISHING_FORWARD.FORWARD);	
 	}
 	
@@ -151,7 +151,7 @@ public class GUIFishingRodControl : MonoBehaviour {
 			aniDOWN.bEndAnimation = false;
 
 		bTouchUP = false;
-		AnglerActionFishing anAction = ProAngler.shared.actions[(int)enFISHING_STATE.FISHING] as AnglerActionFishing;
+		AnglerActionFishing anAction = ProAngler.shared.actions[(int)enANGLER_ACTION_STATE.FISHING] as AnglerActionFishing;
 		anAction.SetFishingForward(enANGLER_FISHING_FORWARD.NONE);		
 	}
 	
@@ -170,7 +170,7 @@ public class GUIFishingRodControl : MonoBehaviour {
 
 		bTouchDOWN = true;
 		
-		AnglerActionFishing anAction = ProAngler.shared.actions[(int)enFISHING_STATE.FISHING] as AnglerActionFishing;
+		AnglerActionFishing anAction = ProAngler.shared.actions[(int)enANGLER_ACTION_STATE.FISHING] as AnglerActionFishing;
 		anAction.SetFishingForward(enANGLER_FISHING_FORWARD.BACK);		
 	}
 	
@@ -180,7 +180,7 @@ public class GUIFishingRodControl : MonoBehaviour {
 		aniDOWN.bEndAnimation = false;
 
 		bTouchDOWN = false;
-		AnglerActionFishing anAction = ProAngler.shared.actions[(int)enFISHING_STATE.FISHING] as AnglerActionFishing;
+		AnglerActionFishing anAction = ProAngler.shared.actions[(int)enANGLER_ACTION_STATE.FISHING] as AnglerActionFishing;
 		anAction.SetFishingForward(enANGLER_FISHING_FORWARD.NONE);		
 	}
 	

@@ -27,7 +27,7 @@ public class GUIFishingStickControl : MonoBehaviour
 	{	
 		if( ProAngler.shared.state != enANGLER_ACTION_STATE.FISHING ) return;
 		
-		AnglerActionFishing actionFishing = ProAngler.shared.actions[(int)enANGLER_ACTION.FISHING] as AnglerActionFishing;
+		AnglerActionFishing actionFishing = ProAngler.shared.actions[(int)enANGLER_ACTION_STATE.FISHING] as AnglerActionFishing;
 		
 		actionFishing.SetFishingForward( enANGLER_FISHING_FORWARD.FORWARD );
 		
@@ -48,7 +48,7 @@ public class GUIFishingStickControl : MonoBehaviour
 		else
 			actionFishing.SetFishingDirection( enANGLER_FISHING_DIRECTION.LEFT );
 					
-		SmartFishActionSwim actionSwim = SmartFish.shared.actions[(int)enSMART_FISH_ACTION.SWIM] as SmartFishActionSwim;
+		SmartFishActionSwim actionSwim = SmartFish.shared.actions[(int)enSMART_FISH_ACTION_STATE.SWIM] as SmartFishActionSwim;
 		
 		// Forward or back is set only when the stick is pushed past 100 while the fish is
 		// head-shaking, or swimming with shake time still left. Otherwise it is forced to NONE.

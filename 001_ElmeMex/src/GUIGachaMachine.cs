@@ -119,11 +119,11 @@ public class GUIGachaMachine : BFPacketHandler
 			new DelegateMethod_TouchBegin(TouchBegin), 
 			null, 
 			null,                
-			(int)SYSTEM_DELEGATE_PRIORITY.UI_CONTROLL);
+			(int)enINPUT_LAYER.GACHA);
 		
 		InputControl.shared.ADD_DelegateMethod_BackPressed(
 			new DelegateMethod_BackPressed(BackPressed),
-			(int)SYSTEM_DELEGATE_PRIORITY.UI_CONTROLL);
+			(int)enINPUT_LAYER.GACHA);
 
 		panel.UpdateAnimationRecursively();
 	}
@@ -422,7 +422,7 @@ public class GUIGachaMachine : BFPacketHandler
 		
 		
 		// Removed whether or not the screen switches, by the same priority used to register.
-		InputControl.shared.DEL_DelegateMethod((int)SYSTEM_DELEGATE_PRIORITY.UI_CONTROLL);
-		InputControl.shared.DEL_DelegateMethod_BackPressed((int)SYSTEM_DELEGATE_PRIORITY.UI_CONTROLL);
+		InputControl.shared.DEL_DelegateMethod((int)enINPUT_LAYER.GACHA);
+		InputControl.shared.DEL_DelegateMethod_BackPressed((int)enINPUT_LAYER.GACHA);
 	}
 }

@@ -8,7 +8,7 @@ using System.Collections.Generic;
 /// </summary>
 public class GUIGlobalAssetbundleDownload : MonoBehaviour {
 
-	private enGlobalAssetbundleDownload_State state = enGlobalAssetbundleDownload_State.NORMAL;
+	private enGlobalAssetbundleDownload_State state = enGlobalAssetbundleDownload_State.HIDE;
 
 	private PlayObjectPanel panel = null;
 	
@@ -106,7 +106,7 @@ public class GUIGlobalAssetbundleDownload : MonoBehaviour {
 			// shorter downloads never show it. The timer resets whenever the queue empties.
 			if( fDownloadTime >= 2.0f )
 			{
-				if( state == enGlobalAssetbundleDownload_State.NORMAL )
+				if( state == enGlobalAssetbundleDownload_State.HIDE )
 				{
 					state = enGlobalAssetbundleDownload_State.FADE_IN;
 					panel.gameObject.SetActive( true );

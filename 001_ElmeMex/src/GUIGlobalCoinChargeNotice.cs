@@ -50,7 +50,7 @@ public class GUIGlobalCoinChargeNotice : MonoBehaviour
 		// The prompt appears only if the login check succeeds. Otherwise nothing is shown.
 		if( bResult )
 		{
-			if(type == enGUIGlobalCoinChargeNotice_Type.MOLEGOLD) {
+			if(type == enGUIGlobalCoinChargeNotice_Type.COIN) {
 				GUIGlobalDialog.Create_YesNo( OpenIAPShop , null ).Show(401070310u);
 			}
 			else

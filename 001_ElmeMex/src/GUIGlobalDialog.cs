@@ -21,7 +21,7 @@ public class GUIGlobalDialog : MonoBehaviour
 		return	false;
 	}
 	
-	public static GUIGlobalDialog	Create_YesNo(DelegateMethod_Dialog_Btn btnYes, DelegateMethod_Dialog_Btn btnNo)
+	public static GUIGlobalDialog	Create_YesNo(DelegateMethod_Dialog_Btn btnYes = null, DelegateMethod_Dialog_Btn btnNo = null)
 	{
 		GUIGlobalDialog dialog = null;
 		GameObject	go = new GameObject("GUIGlobalDialog");
@@ -34,7 +34,7 @@ public class GUIGlobalDialog : MonoBehaviour
 		return	dialog;
 	}
 	
-	public static GUIGlobalDialog	Create_Confirm(DelegateMethod_Dialog_Btn btn)
+	public static GUIGlobalDialog	Create_Confirm(DelegateMethod_Dialog_Btn btn = null)
 	{
 		GUIGlobalDialog dialog = null;
 		GameObject	go = new GameObject("GUIGlobalDialog");

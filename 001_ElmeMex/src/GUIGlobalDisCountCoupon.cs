@@ -34,7 +34,7 @@ public class GUIGlobalDisCountCoupon : MonoBehaviour
     /// a coupon is touched.
     /// </summary>
     static public GUIGlobalDisCountCoupon Show(int originPrice, DelegateMethod_Dialog_UseCoupon deleUseCoupon_, DelegateMethod_Dialog_Btn deleNotUseCoupon_,
-        DelegateMethod_Dialog_Btn deleCancelButton_)
+        DelegateMethod_Dialog_Btn deleCancelButton_ = null)
     {
         GUIGlobalDisCountCoupon dialogDesCountCoupon = null;
         GameObject client = GameObject.Find("GUIDialogDisCountCoupon");

@@ -47,7 +47,7 @@ public class GUIGlobalNickNameInput : MonoBehaviour
     }
 
     /// <summary>
-    /// Open is reused as the retry callback of every rejection dialog. For MY_INITIALIZE only the
+    /// Open is reused as the retry callback of every rejection dialog. For MY_NAME only the
     /// on-keyboard input check is installed and no panel is built. For the other types the panel is
     /// rebuilt only when the previous one has finished hiding and been nulled.
     /// </summary>
@@ -56,7 +56,7 @@ public class GUIGlobalNickNameInput : MonoBehaviour
         GUIGlobalKeyboardInput.GetKeyboardInput().Open(TouchScreenKeyboardType.EmailAddress, textInputName, BF2Table.shared.GetElement_STRING(401060040).GetString());
         GUIGlobalKeyboardInput.GetKeyboardInput().delegate_stateChange = DelegateMethod_GlobalInput;
 
-        if (inputType == enNICKNAME_INPUT_TYPE.MY_INITIALIZE)
+        if (inputType == enNICKNAME_INPUT_TYPE.MY_NAME)
         {
             GUIGlobalKeyboardInput.GetKeyboardInput().delegate_InputCheck = DelegateMethod_InputCheck;
         }
@@ -249,9 +249,9 @@ public class GUIGlobalNickNameInput : MonoBehaviour
             PlayObjectTransitionScale.CreateTransition(panel, Vector2.zero, 0.5f, 0, PlayObjectTransitionEndDelegate_Hide);
         }
 
-        // MY_INITIALIZE and MY_RENAME validate the text in every state, cancel included, so they
+        // MY_NAME and MY_RENAME validate the text in every state, cancel included, so they
         // never reach the empty-name Close below.
-        if (state == enGLOBAL_INPUT_STATE.DONE || inputType == enNICKNAME_INPUT_TYPE.MY_INITIALIZE || inputType == enNICKNAME_INPUT_TYPE.MY_RENAME)
+        if (state == enGLOBAL_INPUT_STATE.DONE || inputType == enNICKNAME_INPUT_TYPE.MY_NAME || inputType == enNICKNAME_INPUT_TYPE.MY_RENAME)
         {
             textInputName = text;
 

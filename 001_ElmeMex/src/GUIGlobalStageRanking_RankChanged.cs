@@ -161,7 +161,7 @@ public class GUIGlobalStageRanking_RankChanged : MonoBehaviour, StageRanking_Req
 		{
 			if( detailUserMyRanking.userInfo.m_ranking >= 1 && detailUserMyRanking.userInfo.m_ranking <= 3 && BF2Global.serviceMarket != enSERVICE_MARKET.TSTORE )
 			{
-				string tbl = BF2Table.shared.GetElement_STRING( 411070050 );
+				BF2TableElementString tbl = BF2Table.shared.GetElement_STRING( 411070050 );
 				string str = tbl.AppendFormat( 0, detailUserMyRanking.userInfo.m_ranking );
 				GUIGlobalDialog.Create_YesNo( publishStory ).Show( 411070050, str );
 			}
@@ -208,7 +208,7 @@ public class GUIGlobalStageRanking_RankChanged : MonoBehaviour, StageRanking_Req
 	{
 		if( bResult )
 		{
-			string tbl = BF2Table.shared.GetElement_STRING( 411020110 );
+			BF2TableElementString tbl = BF2Table.shared.GetElement_STRING( 411020110 );
 			string strPublish = tbl.AppendFormat( 0, UserProfileInfo.shared.GetUserName(),
 					detailUserMyRanking.userInfo.m_ranking );//{0} 님께서 {1} 랭킹에 등록되엇습니다.
 			
@@ -229,7 +229,7 @@ public class GUIGlobalStageRanking_RankChanged : MonoBehaviour, StageRanking_Req
 	void PublishStoryResult(bool bResult )
 	{
 		// This is reported whatever bResult is.
-		PacketHandler_Action.DoAction( null, (byte)enACTION_KIND.PUBLISH_STORY,
+		PacketHandler_Action.DoAction( null, (byte)ElmeMex.Game.BigFish2.ACTION_ID.SHOW_OFF_STAGE,
 		                              (uint)enPUBLISH_STORY_KIND.RANKING_ENTER, 0, 0, 0 );
 	}
 	public void Result( bool bFromServer, StageRankingData stageRankingData )

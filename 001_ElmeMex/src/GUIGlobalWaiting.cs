@@ -20,7 +20,7 @@ public class GUIGlobalWaiting : MonoBehaviour
         if( shared != null )
             shared.DestroyUI();
     }
-    public static GUIGlobalWaiting Create( uint tableMsgID_, PlayObjectBase parent_ )
+    public static GUIGlobalWaiting Create( uint tableMsgID_, PlayObjectBase parent_ = null )
     {
         // AddComponent runs Awake at once, which sets shared, so shared is non-null below. A
         // repeated Create reuses the instance.

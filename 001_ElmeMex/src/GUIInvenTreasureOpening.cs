@@ -168,7 +168,7 @@ public class GUIInvenTreasureOpening : BFPacketHandler
             itemName = itemInfo.EleStrName.GetString();
             break;
         }
-        GUIGlobalDialog.Create_Confirm().Show(formatIndex : 405060220, formatString : BF2Table.shared.GetElement_STRING(405060220).AppendFormat(0, itemName));
+        GUIGlobalDialog.Create_Confirm().Show(405060220, BF2Table.shared.GetElement_STRING(405060220).AppendFormat(0, itemName));
         SESoundManager.shared.PlayClip(enSoundType.CHARACTER, (int)enUICharacterEffectString.GACHA_BUY_CONFIRM);
         DestroyImmediate(this.gameObject);
     }

@@ -52,7 +52,7 @@ public class GUIInventory : MonoBehaviour
 
 	private SpritePlay				sprGoToMainShop;
 
-	protected internal enMAINMENU_LEVEL		initMenuLevel = enMAINMENU_LEVEL.PROJECT;	// 화면 처음 초기화 설정 단계
+	protected internal enMAINMENU_LEVEL		initMenuLevel = enMAINMENU_LEVEL.TITLE;	// 화면 처음 초기화 설정 단계
 
 	//===========================================================================
 	public static GUIInventory CreateInventory()
@@ -278,8 +278,8 @@ public class GUIInventory : MonoBehaviour
 		if(UserStagePlayingData.shared.isValidateEquipByType(enTABLE_EQUIP_SUB.CHARM_WOOD) == false)
 			UserInventoryInfo.shared.RemoveEquipItemZeroCount(enTABLE_EQUIP_SUB.CHARM_WOOD);
 
-		soundBtn = SESoundTable.shared.GetSoundInfo(enSoundType.GUI, (uint)enGuiSound.CLICK);
-		soundEquip = SESoundTable.shared.GetSoundInfo(enSoundType.GUI, (uint)enGuiSound.INVENTORY_EQUIP);
+		soundBtn = SESoundTable.shared.GetSoundInfo(enSoundType.GUI, (int)enGuiSound.CLICK);
+		soundEquip = SESoundTable.shared.GetSoundInfo(enSoundType.GUI, (int)enGuiSound.INVENTORY_EQUIP);
 
 		PlayObjectBase playBase = BF2Global.shared.GetCurrentGUICustum();
 
@@ -345,8 +345,8 @@ public class GUIInventory : MonoBehaviour
 
 		// These priorities must match the ones OnDestroy uses to unregister, or the handlers stay
 		// registered.
-		InputControl.shared.ADD_DelegateMethod(TouchBegin, null, null, (int)enInputDelegatePriority.INVENTORY_FULL);
-		InputControl.shared.ADD_DelegateMethod_BackPressed(BackPressed, (int)enInputDelegatePriority.INVENTORY_FULL);
+		InputControl.shared.ADD_DelegateMethod(TouchBegin, null, null, (int)enINPUT_LAYER.INVENTORY_EXIT);
+		InputControl.shared.ADD_DelegateMethod_BackPressed(BackPressed, (int)enINPUT_LAYER.INVENTORY_EXIT);
 
 		InputControl.shared.ADD_DelegateMethod(TouchInvenMax, null, null, -60000);
 
@@ -433,9 +433,9 @@ public class GUIInventory : MonoBehaviour
 
 		// These are removed by the same priority values used in Awake; -60000 belongs to
 		// TouchInvenMax.
-		InputControl.shared.DEL_DelegateMethod_Override_GUI((int)enInputDelegatePriority.INVENTORY_FULL);
-		InputControl.shared.DEL_DelegateMethod((int)enInputDelegatePriority.INVENTORY_FULL);
-		InputControl.shared.DEL_DelegateMethod_BackPressed((int)enInputDelegatePriority.INVENTORY_FULL);
+		InputControl.shared.DEL_DelegateMethod_Override_GUI((int)enINPUT_LAYER.INVENTORY_EXIT);
+		InputControl.shared.DEL_DelegateMethod((int)enINPUT_LAYER.INVENTORY_EXIT);
+		InputControl.shared.DEL_DelegateMethod_BackPressed((int)enINPUT_LAYER.INVENTORY_EXIT);
 		InputControl.shared.DEL_DelegateMethod(-60000);
 
 		// shared is cleared so DestroyInventory does nothing once this instance is gone.
@@ -458,7 +458,7 @@ public class GUIInventory_Char_Base
 	protected int					tabIndex			= (int)enTEXT_TABS.NONE;
 	protected int					slotIndex			= 0;
 
-	protected enTABLE_EQUIP_SUB		inventoryType		= enTABLE_EQUIP_SUB.NONE;
+	protected enTABLE_EQUIP_SUB		inventoryType		= enTABLE_EQUIP_SUB.UNKNOWN;
 
 	protected InventoryItemSlot		invenSlot			= new InventoryItemSlot();
 

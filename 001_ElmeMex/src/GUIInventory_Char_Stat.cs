@@ -78,7 +78,7 @@ public class GUIInventory_Char_Stat
 
 		// 피트 값 (캐릭터 고유 value + 장비 값) * 미터 값 (meter의 경우는 미터변환상수를 곱해줌)
 		float castingMeter = maxDist * ( ( data.maxDistance + statTotal.CastingRange ) / 100.0f );
-		if( BF2TableElementString.CurrentLanguage != enLANGUAGE.kLANGUAGE_ENG )
+		if( BF2TableElementString.CurrentLanguage != STRING_LANGUAGE.ENGLISH )
 			castingMeter *= CELL_SIZE.FEET_TO_METER;
 		
 		textCasting.textMesh.SetAppendFormatInTable(0,castingMeter);

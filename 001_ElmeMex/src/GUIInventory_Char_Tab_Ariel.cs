@@ -81,7 +81,7 @@ public class GUIInventory_Char_Tab_Ariel : GUIInventory_Char_Tab_Base
 	/// Only success is handled; any other result leaves buyChar false, so the tab stays locked.
 	/// </summary>
 	void BuyResult (enPACKET_HANDLER_BUY_GOODS_RESULT nResult, object param1){
-		if ( nResult == enPACKET_HANDLER_BUY_GOODS_RESULT.kResult_Success) {
+		if ( nResult == enPACKET_HANDLER_BUY_GOODS_RESULT.SUCCESS) {
 			
 			BF2Sound.PlayBuyItem();
 			

@@ -78,7 +78,7 @@ public class GUIInventory_Char_Tab_Brendan : GUIInventory_Char_Tab_Base
 	}
 
 	void BuyResult (enPACKET_HANDLER_BUY_GOODS_RESULT nResult, object param1){
-		if ( nResult == enPACKET_HANDLER_BUY_GOODS_RESULT.kResult_Success) {
+		if ( nResult == enPACKET_HANDLER_BUY_GOODS_RESULT.SUCCESS) {
 			
 			BF2Sound.PlayBuyItem();
 			

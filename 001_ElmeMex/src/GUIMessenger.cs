@@ -360,7 +360,7 @@ public class GUIMessengerMainFrameScrollContainer
 	/// <summary>
 	/// 쪽지 컨테이너 위치 설정
 	/// </summary>
-	public void SetContainerPosition( float fPrevPositionY,  float fPrevHeight, bool bReverse )
+	public void SetContainerPosition( float fPrevPositionY,  float fPrevHeight, bool bReverse = false )
 	{
 		SERect cBoundaryRect;
 		GetBoundaryRectActivateOnly( out cBoundaryRect );

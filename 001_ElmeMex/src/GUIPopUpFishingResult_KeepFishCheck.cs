@@ -118,7 +118,7 @@ public class GUIPopUpFishingResult_KeepFishCheck
 			// used instead of currentAquariumIndex.
 			if (aquariumData.aquariumAll[1].enabled)
 			{
-				aquariumData.SetAquaInfoEnabled(2, bEnable: true);
+				aquariumData.SetAquaInfoEnabled(2, true);
 				if (UserAchievement.shared.GetAchievementState(701030090u) != enACHIEVEMENT_STATE.COMPLETE && UserAchievement.shared.SetComplete(701030090u))
 				{
 					uint[] array = UserAchievement.shared.PopRecently_AchievementCompleteList();
@@ -133,7 +133,7 @@ public class GUIPopUpFishingResult_KeepFishCheck
 			}
 			else
 			{
-				aquariumData.SetAquaInfoEnabled(1, bEnable: true);
+				aquariumData.SetAquaInfoEnabled(1, true);
 			}
 			if (deleCatchedFishKeepOK != null)
 			{

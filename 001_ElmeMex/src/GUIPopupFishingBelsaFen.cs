@@ -455,7 +455,7 @@ public class GUIPopupFishingBelsaFen : MonoBehaviour, StageRanking_RequestInterf
 				float fishStarSpacing = 18f;
 				// Grade 0 shows one star. For grade 2, three stars are offset by -18, so they sit
 				// at -18, 0 and 18 around the fish.
-				int fishStarCount = (int)(caughtFish.userFishInfo.grade + 1u);
+				int fishStarCount = (int)(caughtFish.userFishInfo.grade + 1);
 				float fishStarOffset = (float)(-(float)((fishStarCount - 1) * fishStarSpacing)) / 2f;
 				this.panelFishStar[fishIndex] = PlayObjectPanel.CreatePanel(this.panel);
 				this.panelFishStar[fishIndex].name = "panelFishStar" + fishIndex;

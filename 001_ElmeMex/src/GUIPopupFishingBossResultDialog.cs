@@ -50,9 +50,9 @@ public class GUIPopupFishingBossResultDialog
 
 	private bool EventFailed()
 	{
-		// Playing data is reinitialised with can_save false, then saved locally, before returning
+		// Playing data is reinitialised as a failed play, then saved locally, before returning
 		// to the world map.
-		UserStagePlayingData.shared.Init(StageManager.shared.tableStage.UIID, can_save: false, is_force_not_use_gauge: false, is_force_not_use_skill_earthquake: true);
+		UserStagePlayingData.shared.Init(StageManager.shared.tableStage.UIID, false, false, true);
 		UserInventoryInfo.shared.RemoveEquipItemZeroCountAll();
 		UserStagePlayingData.shared.SaveToLocal();
 		BF2SceneAssetBundlePrepare.shared.CheckAssetBundleIfNotThenTryDownload(SCENE_LEVEL_NAME.WORLD_MAP);

@@ -238,7 +238,7 @@ public class GUIPopupFishingResult : BFPacketHandler
 				
 				AttachToLayout();
 				
-				InputControl.shared.ADD_DelegateMethod(TouchBegin, TouchMove, TouchEnd, InputControl.ID.FISHING_RESULT);
+				InputControl.shared.ADD_DelegateMethod(TouchBegin, TouchMove, TouchEnd, (int)enINPUT_LAYER.FISHING_SUCCESS_RESULT);
 				
 				for( int i = 0; i < aniStar.Length; ++i )
 				{
@@ -383,7 +383,7 @@ public class GUIPopupFishingResult : BFPacketHandler
 		// process from server result packet
 		if( MultiplayData.shared.MultiplayActive && MultiplayData.shared.bNOTIFY_GAME_CLOSED )
 		{
-			if( InputControl.shared.IsContain_DelegateMethod(InputControl.ID.FISHING_RESULT) == true )
+			if( InputControl.shared.IsContain_DelegateMethod((int)enINPUT_LAYER.FISHING_SUCCESS_RESULT) == true )
 				Hide();
 		}
 		
@@ -711,7 +711,7 @@ public class GUIPopupFishingResult : BFPacketHandler
 		basePlay.SetMaxLoopCnt(1);
 		AttachToLayout();
 		
-		InputControl.shared.DEL_DelegateMethod(InputControl.ID.FISHING_RESULT);
+		InputControl.shared.DEL_DelegateMethod((int)enINPUT_LAYER.FISHING_SUCCESS_RESULT);
 		
 		UserFishCatchInfo  _userFishCatch = UserFishRecord.shared.FishRecord.GetFishCatchInfo(SmartFish.shared.userFishInfo.fishID);
 		bool  bBetterFish = SmartFish.shared.userFishInfo.isBetterFish(_userFishCatch.maxFishInfo);
@@ -994,7 +994,7 @@ public class GUIPopupFishingResult : BFPacketHandler
 		// The wall post action is recorded only after a successful post. Either way the chain
 		// continues.
 		if( bResult == true )
-			PacketHandler_Action.DoAction(PublishFacebook_ActionResult, enUserActionType.WALLPOST, 1, 0, 0, 0);
+			PacketHandler_Action.DoAction(PublishFacebook_ActionResult, (byte)ACTION_ID.SHOW_OFF_FISH, 1, 0, 0, 0);
 		else
 			Process_AfterFishingResultClose();
 	}
@@ -1037,6 +1037,6 @@ public class GUIPopupFishingResult : BFPacketHandler
 		
 		shared = null;
 		
-		InputControl.shared.DEL_DelegateMethod(InputControl.ID.FISHING_RESULT);
+		InputControl.shared.DEL_DelegateMethod((int)enINPUT_LAYER.FISHING_SUCCESS_RESULT);
     }
 }

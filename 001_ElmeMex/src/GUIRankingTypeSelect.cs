@@ -83,7 +83,7 @@ public class GUIRankingTypeSelect : MonoBehaviour
         textResetRanking.SetColor( new Color(1, 1, 1, 0) );
 
         // Only a touch-begin handler is registered. OnDestroy removes it by the same order key.
-        InputControl.shared.ADD_DelegateMethod(TouchBegin, null, null, TouchResponseOrder.GUIRankingTypeSelect_Touch_Begin);	// 최상위
+        InputControl.shared.ADD_DelegateMethod(TouchBegin, null, null, (int)enINPUT_LAYER.RANKING_TYPE_SELECT);	// 최상위
     }	
 	
     public void UpdateResetRank()
@@ -220,6 +220,6 @@ public class GUIRankingTypeSelect : MonoBehaviour
     {
         // During application quit the touch handler is left registered.
         if( BF2Global.bOnApplicationQuit ) return;
-        InputControl.shared.DEL_DelegateMethod(TouchResponseOrder.GUIRankingTypeSelect_Touch_Begin);
+        InputControl.shared.DEL_DelegateMethod((int)enINPUT_LAYER.RANKING_TYPE_SELECT);
     } 
 }

@@ -120,7 +120,7 @@ public class GUIRankingWorldRecord : BFPacketHandler
         CollectFish( 20101 );
         panel.gameObject.SetActive(false);
         
-        InputControl.shared.ADD_DelegateMethod(TouchBegin, TouchMove, TouchEnd, TouchResponseOrder.GUIRankingWorldRecord_Touch );	// 최상위
+        InputControl.shared.ADD_DelegateMethod(TouchBegin, TouchMove, TouchEnd, (int)enINPUT_LAYER.RANKING_WORLD_RECORD );	// 최상위
     }
 
     void CollectFish(uint folderID)
@@ -486,6 +486,6 @@ public class GUIRankingWorldRecord : BFPacketHandler
         if( BF2Global.bOnApplicationQuit ) return;
         // Base cleanup and handler removal are skipped during application quit.
         base.OnDestroy();
-        InputControl.shared.DEL_DelegateMethod(TouchResponseOrder.GUIRankingWorldRecord_Touch);
+        InputControl.shared.DEL_DelegateMethod((int)enINPUT_LAYER.RANKING_WORLD_RECORD);
     }
 }

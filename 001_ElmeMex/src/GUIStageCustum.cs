@@ -53,7 +53,7 @@ public class GUIStageCustum : PlayObjectBase, IPlayObjectManager {
 			}
 			gameObject.AddComponent<GUIFishingTension>();
 			if( StageManager.shared.playMode == enSTAGE_PLAY_MODE.SIMULATION
-			  || ( StageManager.shared.playMode == enSTAGE_PLAY_MODE.SINGLE && SettingInfo.shared.bTwoHandPlay == true ) ) {
+			  || ( StageManager.shared.playMode == enSTAGE_PLAY_MODE.ARCADE && SettingInfo.shared.bTwoHandPlay == true ) ) {
 				gameObject.AddComponent<GUIFishingRodControl>();
 			}
 			gameObject.AddComponent<GUIFishingFeverTime>();

@@ -185,7 +185,7 @@ public class GUIStageLightTutorial : MonoBehaviour {
 		}
 		else {
 			/// 흔드는 타이밍.
-			if(StageManager.shared.playMode == enSTAGE_PLAY_MODE.STANDARD) {
+			if(StageManager.shared.playMode == enSTAGE_PLAY_MODE.ARCADE) {
 				if(blinkTouchDown != null) {
 					blinkTouchDown.Start();
 

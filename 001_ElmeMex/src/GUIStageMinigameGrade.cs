@@ -95,7 +95,7 @@ public class GUIStageMinigameGrade : MonoBehaviour
         }
         if (StageManager.shared.minigameType == enMINIGAME_TYPE.LONGCAST)
         {
-            if (BF2TableElementString.CurrentLanguage == LANGUAGE.KOREAN)
+            if (BF2TableElementString.CurrentLanguage == STRING_LANGUAGE.HANGUL)
             {
                 if (GUIStageMinigameLongCast_CastingRecord.shared.GetBestRecord() >= 260f)
                 {

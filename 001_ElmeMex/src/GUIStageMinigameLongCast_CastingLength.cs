@@ -36,7 +36,7 @@ public class GUIStageMinigameLongCast_CastingLength : MonoBehaviour
         float fRod_To_Point = CELL_SIZE.GetFeetLengthFromLB(WellMadeFishingGut.shared.vCastingPoint);
         float ratio = fBottle_To_Point / fRod_To_Point;
 
-        AnglerActionCasting_LongCast anglerActionCastingLongCast = ProAngler.shared.actions[(int)enANGLER_ACTION.CASTING_LONGCAST] as AnglerActionCasting_LongCast;
+        AnglerActionCasting_LongCast anglerActionCastingLongCast = ProAngler.shared.actions[(int)enANGLER_ACTION_STATE.CASTING_LONGCAST] as AnglerActionCasting_LongCast;
         float fLength = anglerActionCastingLongCast.fExpect_Distance * ratio;
         uint intLength = (uint)(fLength * 100f);
         fLength = (float)intLength / 100f;

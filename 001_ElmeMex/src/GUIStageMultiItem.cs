@@ -23,7 +23,7 @@ public class GUIStageMultiItem : MonoBehaviour {
 			listAniPool.Add( cloneAni );
 		}
 
-		InputControl.shared.ADD_DelegateMethod( TouchBegin, null, null, (int)enINPUT_CONTROL.GUI_STAGE_MULTI_ITEM );
+		InputControl.shared.ADD_DelegateMethod( TouchBegin, null, null, (int)enINPUT_LAYER.MULTI_ITEM );
 	}
 
 	bool TouchBegin(Vector2 vLTPos, BF2Touch touch) {
@@ -270,7 +270,7 @@ public class GUIStageMultiItem : MonoBehaviour {
 			return;
 
 		shared = null;
-		InputControl.shared.DEL_DelegateMethod( (int)enINPUT_CONTROL.GUI_STAGE_MULTI_ITEM );
+		InputControl.shared.DEL_DelegateMethod( (int)enINPUT_LAYER.MULTI_ITEM );
 	}
 
 }

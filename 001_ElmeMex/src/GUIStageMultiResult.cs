@@ -241,7 +241,7 @@ public class GUIStageMultiResult : MonoBehaviour {
 		panel.gameObject.SetActive(true);
 
 
-		InputControl.shared.ADD_DelegateMethod( TouchBegin, null, null, (int)enINPUT_CONTROL.GUI_MULTIPLAY_MULTI_RESULT );
+		InputControl.shared.ADD_DelegateMethod( TouchBegin, null, null, (int)enINPUT_LAYER.MULTI_RESULT );
 		
 		SetActionState( new GUIMultiplayMultiResultAction_HideAllGUI() );
 		BF2Stage.shared.GetCurrentMap().stageTransform.SetStaticImageMode( 0.5f, null);
@@ -285,6 +285,6 @@ public class GUIStageMultiResult : MonoBehaviour {
 		// The ShowButton singleton is cleared together with this one.
 		GUIMultiplayMultiResultAction_ShowButton.shared = null;
 		
-		InputControl.shared.DEL_DelegateMethod( (int)enINPUT_CONTROL.GUI_MULTIPLAY_MULTI_RESULT );
+		InputControl.shared.DEL_DelegateMethod( (int)enINPUT_LAYER.MULTI_RESULT );
 	}
 }

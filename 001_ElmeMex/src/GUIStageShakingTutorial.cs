@@ -59,7 +59,7 @@ public class GUIStageShakingTutorial : MonoBehaviour {
 		}
 		
 		/// 흔드는 타이밍.
-		if(StageManager.shared.playMode == enSTAGE_PLAY_MODE.STANDARD) {
+		if(StageManager.shared.playMode == enSTAGE_PLAY_MODE.ARCADE) {
 			if(blinkTouchDown != null) {
 				blinkTouchDown.Start();
 

@@ -19,7 +19,7 @@ public class GUIStageSystemBtn : MonoBehaviour {
 		sprPause.SetPosition(50,50);
 		// Registered at stage_system priority, and OnDestroy removes it by the same priority.
 		InputControl.shared.ADD_DelegateMethod(
-			this.TouchBegin, null, null, (int)enRESERVE_DELEGATE_PRIORITY.stage_system);
+			this.TouchBegin, null, null, (int)enINPUT_LAYER.INGAME_SYSTEM_BTN);
 		bHide = true;
 		sprPause.SetColor(new Color(1,1,1,0));
 	}
@@ -86,6 +86,6 @@ public class GUIStageSystemBtn : MonoBehaviour {
 	void OnDestroy()
 	{
 		shared = null;
-		InputControl.shared.DEL_DelegateMethod((int)enRESERVE_DELEGATE_PRIORITY.stage_system);
+		InputControl.shared.DEL_DelegateMethod((int)enINPUT_LAYER.INGAME_SYSTEM_BTN);
 	}
 }

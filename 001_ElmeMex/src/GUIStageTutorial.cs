@@ -139,7 +139,7 @@ public class GUIStageTutorial : MonoBehaviour {
 		}
 		else {
 			/// 흔드는 타이밍.
-			if(StageManager.shared.playMode == enSTAGE_PLAY_MODE.STANDARD) {
+			if(StageManager.shared.playMode == enSTAGE_PLAY_MODE.ARCADE) {
 				if(fishDirection == enSMART_FISH_DIRECTION.RIGHT) {
 					aniTutorial.SetAnimation(3);
 				}

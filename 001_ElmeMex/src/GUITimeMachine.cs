@@ -687,11 +687,11 @@ public class GUITimeMachine : MonoBehaviour
         {
             if (UserProfileInfo.shared.theme == (uint)SHOP_MAIN_THEME.CONTEMPORARY)
             {
-                PacketHandler_Action.DoAction(ConfirmFromServer, (int)enUSER_ACTION.CHANGE_THEME, (uint)SHOP_MAIN_THEME.PAST, (uint)0, (uint)0, (uint)0);
+                PacketHandler_Action.DoAction(ConfirmFromServer, (byte)ElmeMex.Game.BigFish2.ACTION_ID.CHANGE_THEME, (uint)SHOP_MAIN_THEME.PAST, (uint)0, (uint)0, (uint)0);
             }
             else
             {
-                PacketHandler_Action.DoAction(ConfirmFromServer, (int)enUSER_ACTION.CHANGE_THEME, (uint)SHOP_MAIN_THEME.CONTEMPORARY, (uint)0, (uint)0, (uint)0);
+                PacketHandler_Action.DoAction(ConfirmFromServer, (byte)ElmeMex.Game.BigFish2.ACTION_ID.CHANGE_THEME, (uint)SHOP_MAIN_THEME.CONTEMPORARY, (uint)0, (uint)0, (uint)0);
 
             }
         }

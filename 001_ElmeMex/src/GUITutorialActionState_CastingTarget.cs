@@ -15,7 +15,7 @@ public class GUITutorialActionState_CastingTarget : ActionStepStateBase {
 		GUIStageSystemBtn.shared.Show();
 
 		// Simulation mode gets no spoken line here.
-		if(StageManager.shared.playMode == enSTAGE_PLAY_MODE.STANDARD) {
+		if(StageManager.shared.playMode == enSTAGE_PLAY_MODE.ARCADE) {
 			/// 음성.
 			ProAssistant.Speech(407110030, 99999);
 		}

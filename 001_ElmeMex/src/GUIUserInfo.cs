@@ -75,7 +75,7 @@ public class GUIUserInfo : MonoBehaviour {
 		aniBG.GetPlayObjectManager().Insert( aniBG.GetAniTrackPlayObjectBase(1).nLayerInManager + 1 , GUIUserInfo_Scroll.shared.panel );
 		GUIUserInfo_Scroll.shared.panel.linkTrackIndex = -1;
 		
-		InputControl.shared.ADD_DelegateMethod(TouchBegin, TouchMove, TouchEnd, (int)(PriorityQueue.USER_INFO));
+		InputControl.shared.ADD_DelegateMethod(TouchBegin, TouchMove, TouchEnd, (int)(enINPUT_LAYER.USERINFO));
 		
 		panel.UpdateAnimationRecursively();
  	}
@@ -213,6 +213,6 @@ public class GUIUserInfo : MonoBehaviour {
 		shared = null;
 		
 		// Removal is by priority key, so it must match the key used in ADD_DelegateMethod.
-		InputControl.shared.DEL_DelegateMethod(((int)PriorityQueue.USER_INFO));
+		InputControl.shared.DEL_DelegateMethod(((int)enINPUT_LAYER.USERINFO));
 	}
 }

@@ -61,7 +61,7 @@ public class GUIUserInfo_Scroll : MonoBehaviour {
 		 fProgressY += CreateDetail(fProgressY);
 		 
 
-		InputControl.shared.ADD_DelegateMethod(TouchBegin, null, null, (int)(PriorityQueue.USER_INFO_SCROLL));
+		InputControl.shared.ADD_DelegateMethod(TouchBegin, null, null, (int)(enINPUT_LAYER.USERINFO_SCROLL));
 
 	}
 	
@@ -316,7 +316,7 @@ public class GUIUserInfo_Scroll : MonoBehaviour {
 	void OnDestroy()
 	{
 		shared = null;
-		InputControl.shared.DEL_DelegateMethod(((int)PriorityQueue.USER_INFO_SCROLL));
+		InputControl.shared.DEL_DelegateMethod(((int)enINPUT_LAYER.USERINFO_SCROLL));
 	}
 
 

@@ -54,8 +54,8 @@ public class GUIUserInfo_Top : MonoBehaviour {
 		sprBack = SpritePlay.CreateSpritePlay(panel, BF2FilePath.BUILTIN + "UI/UI_BACK_BUTTON.ISP", 0);
 		sprBack.SetPosition(960-55, 45);
 		
-		InputControl.shared.ADD_DelegateMethod(TouchBegin, null, null, (int)(PriorityQueue.USER_INFO_TOP));
-		InputControl.shared.ADD_DelegateMethod_BackPressed(BackPressed, (int)(PriorityQueue.USER_INFO_TOP));
+		InputControl.shared.ADD_DelegateMethod(TouchBegin, null, null, (int)(enINPUT_LAYER.USERINFO_TOP));
+		InputControl.shared.ADD_DelegateMethod_BackPressed(BackPressed, (int)(enINPUT_LAYER.USERINFO_TOP));
 	}
 	
 	//------------------------------
@@ -112,8 +112,8 @@ public class GUIUserInfo_Top : MonoBehaviour {
 		
 		shared = null;
 		
-		InputControl.shared.DEL_DelegateMethod( ((int)PriorityQueue.USER_INFO_TOP) );
-		InputControl.shared.DEL_DelegateMethod_BackPressed( ((int)PriorityQueue.USER_INFO_TOP) );
+		InputControl.shared.DEL_DelegateMethod( ((int)enINPUT_LAYER.USERINFO_TOP) );
+		InputControl.shared.DEL_DelegateMethod_BackPressed( ((int)enINPUT_LAYER.USERINFO_TOP) );
 		
 	}
 }

@@ -55,8 +55,8 @@ public class GUIWallOfFishDetailInfo : MonoBehaviour {
 
 
 		SETextMesh_Play sText = null;
-		// A mastery value outside the four listed falls back to the same text as OAFISH.
-		if (fishCatchInfo.GetMastery() == enFISH_MASTERY.OAFISH)
+		// A mastery value outside the four listed falls back to the same text as NOVICE.
+		if (fishCatchInfo.GetMastery() == enFISH_MASTERY.NOVICE)
 		{
 			sText = SETextMesh_Play.CreateTextMeshPlay( panel, 408020010 );
 		}
@@ -100,7 +100,7 @@ public class GUIWallOfFishDetailInfo : MonoBehaviour {
 		sText03.SetWorldPosition(dialog.boundaryRect.middleTop + new Vector2(0f, 170f));
 		
 		SETextMesh_Play sText04 = null;
-		if (fishCatchInfo.GetMastery() == enFISH_MASTERY.OAFISH)
+		if (fishCatchInfo.GetMastery() == enFISH_MASTERY.NOVICE)
 		{
 			sText04 = SETextMesh_Play.CreateTextMeshPlay( panel, 408020060 );
 		}

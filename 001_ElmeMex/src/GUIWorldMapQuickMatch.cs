@@ -27,7 +27,7 @@ public partial class GUIWorldMapQuickMatch : BFPacketHandler
 	/// <summary>
 	/// Icon motion ii*2 is the idle frame of league ii and ii*2+1 its highlighted frame.
 	/// </summary>
-	SpritePlay[]				sprLeague				= new SpritePlay[(int)enMULTI_LEAGUE.END];
+	SpritePlay[]				sprLeague				= new SpritePlay[(int)enMULTI_LEAGUE.MAX];
 	SpritePlay					sprCharacters_special	= null;
 
 	/// <summary>
@@ -51,7 +51,7 @@ public partial class GUIWorldMapQuickMatch : BFPacketHandler
 	float						fStageSelectTime	= 0f;
 	AnimationPlay				aniInven;
 
-	enMULTI_LEAGUE		league				= enMULTI_LEAGUE.ROOKIE;
+	enMULTI_LEAGUE		league				= enMULTI_LEAGUE.AMA;
 
 	bool						bDisconnected		= false;
 
@@ -88,7 +88,7 @@ public partial class GUIWorldMapQuickMatch : BFPacketHandler
 		sprCharacters[0].SetPosition(675f, 420f);
 		sprCharacters_special.SetPosition(784f, 420f);
 
-		for(int ii=0; ii<(int)enMULTI_LEAGUE.END; ++ii)
+		for(int ii=0; ii<(int)enMULTI_LEAGUE.MAX; ++ii)
 		{
 			sprLeague[ii] =  SpritePlay.CreateSpritePlay( panel, BF2FilePath.BUILTIN_UI_SPLIT + "MULTIPLAY/MULTI_LEAGUE_ICON.ISP", ii*2);
 			sprLeague[ii].SetPosition(457f + 109f *ii, 203f);
@@ -141,8 +141,8 @@ public partial class GUIWorldMapQuickMatch : BFPacketHandler
 		// Must follow creation of the mode labels and aniModeCursor, which SetPlayMode positions.
 		SetPlayMode(UserProfileInfo.shared.lastPlayedMode);
 
-		InputControl.shared.ADD_DelegateMethod(TouchBegin, null, null,(int)enINPUT_CONTROL_TYPE.WORLDMAP_CUSTUM);
-		InputControl.shared.ADD_DelegateMethod_BackPressed(BackPressed, (int)enINPUT_CONTROL_TYPE.WORLDMAP_CUSTUM);
+		InputControl.shared.ADD_DelegateMethod(TouchBegin, null, null,(int)enINPUT_LAYER.WORLDMAP_QUICK_MATCH);
+		InputControl.shared.ADD_DelegateMethod_BackPressed(BackPressed, (int)enINPUT_LAYER.WORLDMAP_QUICK_MATCH);
 
 		panel.UpdateAnimationRecursively();
 
@@ -171,13 +171,13 @@ public partial class GUIWorldMapQuickMatch : BFPacketHandler
 		league = league_;
 
 		// Every icon is reset to idle first so only the chosen one stays highlighted.
-		for(int ii=0; ii<(int)enMULTI_LEAGUE.END; ++ii)
+		for(int ii=0; ii<(int)enMULTI_LEAGUE.MAX; ++ii)
 		{
 			sprLeague[ii].SetMotion(ii*2);
 		}
 		sprLeague[(int)league].SetMotion((int)league*2 + 1);
 
-		if(league == enMULTI_LEAGUE.ROOKIE)
+		if(league == enMULTI_LEAGUE.AMA)
 		{
 			textLeagueExplain.textMesh.SetTable( 403020340);
 		}
@@ -405,7 +405,7 @@ public partial class GUIWorldMapQuickMatch : BFPacketHandler
 			return true;
 		}
 
-		for(int ii=0; ii<(int)enMULTI_LEAGUE.END; ++ii)
+		for(int ii=0; ii<(int)enMULTI_LEAGUE.MAX; ++ii)
 		{
 			if(sprLeague[ii].checkBoundaryRectWithPoint(touch.GetLTScreenPositionRate()))
 			{
@@ -573,7 +573,7 @@ public partial class GUIWorldMapQuickMatch : BFPacketHandler
 		shared = null;
 		base.OnDestroy();
 
-		InputControl.shared.DEL_DelegateMethod((int)enINPUT_CONTROL_TYPE.WORLDMAP_CUSTUM);
-		InputControl.shared.DEL_DelegateMethod_BackPressed((int)enINPUT_CONTROL_TYPE.WORLDMAP_CUSTUM);
+		InputControl.shared.DEL_DelegateMethod((int)enINPUT_LAYER.WORLDMAP_QUICK_MATCH);
+		InputControl.shared.DEL_DelegateMethod_BackPressed((int)enINPUT_LAYER.WORLDMAP_QUICK_MATCH);
 	}
 }

@@ -62,7 +62,7 @@ public class GUIWorldMapQuickMatchFinding : BFPacketHandler
 
 		// While shared is set, the lobby's handlers return false, so touches reach only this
 		// overlay.
-		InputControl.shared.ADD_DelegateMethod(TouchBegin, null, null, (int)enINPUT_CONTROL_TYPE.DIALOG_OR_POPUP);
+		InputControl.shared.ADD_DelegateMethod(TouchBegin, null, null, (int)enINPUT_LAYER.WORLDMAP_QUICK_MATCH_FINDING);
 
 	}
 
@@ -152,7 +152,7 @@ public class GUIWorldMapQuickMatchFinding : BFPacketHandler
 		// fade-out.
 		if(bHide == true)
 			return;
-		InputControl.shared.DEL_DelegateMethod((int)enINPUT_CONTROL_TYPE.DIALOG_OR_POPUP);
+		InputControl.shared.DEL_DelegateMethod((int)enINPUT_LAYER.WORLDMAP_QUICK_MATCH_FINDING);
 		bHide	= true;
 		PlayObjectTransitionManager.shared.Remove(panel);
 		PlayObjectTransitionColor.CreateTransitionFadeOut(panel, 0.5f, Hide_FadeOut_End);
@@ -176,6 +176,6 @@ public class GUIWorldMapQuickMatchFinding : BFPacketHandler
 		shared	= null;
 
 		// Also removed here for destruction that bypasses Hide.
-		InputControl.shared.DEL_DelegateMethod((int)enINPUT_CONTROL_TYPE.DIALOG_OR_POPUP);
+		InputControl.shared.DEL_DelegateMethod((int)enINPUT_LAYER.WORLDMAP_QUICK_MATCH_FINDING);
 	}
 }

@@ -535,7 +535,7 @@ public class GUIWorldMapSelectDetail: MonoBehaviour, StageRanking_RequestInterfa
 		{
 			BF2Sound.PlayButtonPush();
 			
-			if (playMode != enSTAGE_PLAY_MODE.SIMULATION && UserProfileInfo.shared.LevelType < enLevelType.FIRST_FISHING)
+			if (playMode != enSTAGE_PLAY_MODE.SIMULATION && UserProfileInfo.shared.LevelType < enPLAYER_LEVEL_TYPE.BRONZE)
 			{
 				GUIGlobalDialog.Create_Confirm( null ).Show(402060070);
 			}

@@ -127,8 +127,8 @@ public class GUIWorldMapSelectDetail_Minigame : MonoBehaviour
 			
 		textRemainTime.gameObject.SetActive(false);
 		
-		InputControl.shared.ADD_DelegateMethod(TouchBegin, null, null, (int)enINPUT_DELEGATE_PRIORITY.GUI);
-		InputControl.shared.ADD_DelegateMethod_BackPressed(BackPressed, (int)enINPUT_DELEGATE_PRIORITY.GUI);
+		InputControl.shared.ADD_DelegateMethod(TouchBegin, null, null, (int)enINPUT_LAYER.WORLDMAP_DETAIL_MINIGAME);
+		InputControl.shared.ADD_DelegateMethod_BackPressed(BackPressed, (int)enINPUT_LAYER.WORLDMAP_DETAIL_MINIGAME);
 	}
 	
 	public void UpdateCharacters()
@@ -452,7 +452,7 @@ public class GUIWorldMapSelectDetail_Minigame : MonoBehaviour
 		shared = null;
 		
 		// Handlers are removed by the same priority used to add them in Awake.
-		InputControl.shared.DEL_DelegateMethod((int)enINPUT_DELEGATE_PRIORITY.GUI);
-		InputControl.shared.DEL_DelegateMethod_BackPressed((int)enINPUT_DELEGATE_PRIORITY.GUI);
+		InputControl.shared.DEL_DelegateMethod((int)enINPUT_LAYER.WORLDMAP_DETAIL_MINIGAME);
+		InputControl.shared.DEL_DelegateMethod_BackPressed((int)enINPUT_LAYER.WORLDMAP_DETAIL_MINIGAME);
 	}
 }

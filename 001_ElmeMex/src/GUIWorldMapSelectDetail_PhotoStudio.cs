@@ -51,8 +51,8 @@ public class GUIWorldMapSelectDetail_PhotoStudio : MonoBehaviour
 		
 		// This priority differs from the minigame panel's, and OnDestroy removes handlers by
 		// priority, so each panel removes only its own.
-		InputControl.shared.ADD_DelegateMethod(TouchBegin, null, null, (int)enINPUT_DELEGATE_PRIORITY.GUI_PHOTOSTUDIO);
-		InputControl.shared.ADD_DelegateMethod_BackPressed(BackPressed, (int)enINPUT_DELEGATE_PRIORITY.GUI_PHOTOSTUDIO);
+		InputControl.shared.ADD_DelegateMethod(TouchBegin, null, null, (int)enINPUT_LAYER.WORLDMAP_DETAIL_PHOTO_STUDIO);
+		InputControl.shared.ADD_DelegateMethod_BackPressed(BackPressed, (int)enINPUT_LAYER.WORLDMAP_DETAIL_PHOTO_STUDIO);
 	}
 	
 	bool BackPressed()
@@ -162,7 +162,7 @@ public class GUIWorldMapSelectDetail_PhotoStudio : MonoBehaviour
 		
 		shared = null;
 		
-		InputControl.shared.DEL_DelegateMethod((int)enINPUT_DELEGATE_PRIORITY.GUI_PHOTOSTUDIO);
-		InputControl.shared.DEL_DelegateMethod_BackPressed((int)enINPUT_DELEGATE_PRIORITY.GUI_PHOTOSTUDIO);
+		InputControl.shared.DEL_DelegateMethod((int)enINPUT_LAYER.WORLDMAP_DETAIL_PHOTO_STUDIO);
+		InputControl.shared.DEL_DelegateMethod_BackPressed((int)enINPUT_LAYER.WORLDMAP_DETAIL_PHOTO_STUDIO);
 	}
 }

@@ -383,7 +383,7 @@ public class GUIWorldMapWholeViewBtns : MonoBehaviour
 	{
 		// Nothing is sent unless at least one friend was invited.
 		if (invitedCount <= 0)	return;
-		PacketHandler_Action.DoAction( DoAction_InviteResult, enACTION_TYPE.COIN_INVITED, (uint)invitedCount, 0 );
+		PacketHandler_Action.DoAction( DoAction_InviteResult, (byte)ElmeMex.Game.BigFish2.ACTION_ID.INVITE_FRIEND, (uint)invitedCount, 0, 0, 0 );
 	}
 
 	void FixedUpdate ()

@@ -58,6 +58,16 @@ public class InputControl : MonoBehaviour
     
     public static InputControl shared = null;
     
+	// Layers of the aquarium UI's override handler and of the treasure result popup.
+	public static class ON_TOUCH
+	{
+		public const int BEGIN = (int)enINPUT_LAYER.AQUA_START;
+	}
+	public enum enTOUCH_PRIORITY
+	{
+		POPUPOBJECT = (int)enINPUT_LAYER.MINIGAME_CASTING_RESULT,
+	}
+    
 	void Awake() 
 	{
 		shared = this;
@@ -165,7 +175,7 @@ public class InputControl : MonoBehaviour
 	/// Inserted in ascending layer order. With layers 10 and 30 present, 20 goes in at position 1.
 	/// A duplicate layer is rejected with a warning, and the first one stays.
 	/// </summary>
-	public void ADD_DelegateMethod_BackPressed(DelegateMethod_BackPressed deleBackPressed, int iLayerIndex)
+	public void ADD_DelegateMethod_BackPressed(DelegateMethod_BackPressed deleBackPressed, int iLayerIndex = 0)
 	{
 		DelegateMethod__BackPressed dele = new DelegateMethod__BackPressed();
 		{
@@ -217,7 +227,7 @@ public class InputControl : MonoBehaviour
 		}
 	}
 	
-	public void ADD_DelegateMethod(DelegateMethod_TouchBegin deleBeginMethod, DelegateMethod_TouchMove deleMoveMethod, DelegateMethod_TouchEnd deleEndMethod, int iLayerIndex)
+	public void ADD_DelegateMethod(DelegateMethod_TouchBegin deleBeginMethod, DelegateMethod_TouchMove deleMoveMethod = null, DelegateMethod_TouchEnd deleEndMethod = null, int iLayerIndex = 0)
 	{
 		ADD_DelegateMethod(deleBeginMethod, deleMoveMethod, deleEndMethod, iLayerIndex, false);
 	}
@@ -227,7 +237,7 @@ public class InputControl : MonoBehaviour
 		ADD_DelegateMethod(deleBeginMethod, deleMoveMethod, deleEndMethod, iLayerIndex, bMultiTouchEnable, false);
 	}
 	
-	public void ADD_DelegateMethod_Override_GUI(DelegateMethod_TouchBegin deleBeginMethod, DelegateMethod_TouchMove deleMoveMethod, DelegateMethod_TouchEnd deleEndMethod, int iLayerIndex, bool bMultiTouchEnable)
+	public void ADD_DelegateMethod_Override_GUI(DelegateMethod_TouchBegin deleBeginMethod, DelegateMethod_TouchMove deleMoveMethod, DelegateMethod_TouchEnd deleEndMethod, int iLayerIndex, bool bMultiTouchEnable = false)
 	{
 		DelegateMethod dele = new DelegateMethod();
 		{

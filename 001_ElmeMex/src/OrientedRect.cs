@@ -23,12 +23,6 @@ public class OrientedRect
 		SetRect(rc.left, rc.top, rc.right, rc.bottom);
 	}
 
-	public OrientedRect(OrientedRect orc)
-	{
-		for(int i = 0; i < 4; i++)
-			p[i] = orc.p[i];
-	}
-
 	public void SetRect(float fLeft, float fTop, float fRight, float fBottom)
 	{
 		p[0] = new Vector2(fRight, fBottom);
@@ -46,11 +40,6 @@ public class OrientedRect
 	public float Width()
 	{
 		return Vector2.Distance(p[0], p[1]);
-	}
-
-	public float Height()
-	{
-		return Vector2.Distance(p[0], p[2]);
 	}
 
 	public Vector2 GetCenter()

@@ -275,7 +275,7 @@ public class PlayObjectManager
 		}
 	}
 
-	public void DestroyAllObject(bool bSelf)
+	public void DestroyAllObject(bool bSelf = false)
 	{
 		if(BF2Global.bOnApplicationQuit == true)
 			return;

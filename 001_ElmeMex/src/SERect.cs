@@ -22,7 +22,6 @@ public struct SERect
 	public float width			{ get { return right - left; } }
 	public float height			{ get { return bottom - top; } }
 	public float xMin			{ get { return left; } }
-	public float xMax			{ get { return right; } }
 	public float yMin			{ get { return top; } }
 	public float yMax			{ get { return bottom; } }
 	public Vector2 Size			{ get { return new Vector2(width, height); } }

@@ -48,7 +48,7 @@ public class SESoundTable : MonoBehaviour {
 				// -50 gives -0.5.
 				soundInfos[i][j].fVolume = (float)(binaryReader.ReadSByte()/100.0f);	
 				soundInfos[i][j].fPan = (float)(binaryReader.ReadInt16()/100.0f);	
-				soundInfos[i][j].iSolidRange = (int)binaryReader.ReadInt16();	
+				soundInfos[i][j].iSolidRange = (short)binaryReader.ReadInt16();	
 				soundInfos[i][j].bSolid = (bool) binaryReader.ReadBoolean();	
 				soundInfos[i][j].bDuplicate = (bool) binaryReader.ReadBoolean();	
 				// The stored flag has the opposite meaning, so it is inverted here.
@@ -62,7 +62,7 @@ public class SESoundTable : MonoBehaviour {
 	{
 		switch(nPublicSoundType)
 		{
-		case enSoundPublicType.GUI_Touch:
+		case enSoundPublicType.UI_BTN_CLICK:
 			return GetSoundInfo(enSoundType.GUI, 28);
 		}
 		

@@ -27,8 +27,8 @@ public class ShopMainManager : MonoBehaviour
         shared = null;
 
         // Removes the touch and back handlers that Awake registered at SHOP priority.
-        InputControl.shared.DEL_DelegateMethod((int)PRIORITY.SHOP);
-        InputControl.shared.DEL_DelegateMethod_BackPressed((int)PRIORITY.SHOP);
+        InputControl.shared.DEL_DelegateMethod((int)enINPUT_LAYER.SHOP_MAIN);
+        InputControl.shared.DEL_DelegateMethod_BackPressed((int)enINPUT_LAYER.SHOP_MAIN);
     }
 
     void Awake() 
@@ -73,8 +73,8 @@ public class ShopMainManager : MonoBehaviour
             SetShopAniButtons();
         }
 
-        InputControl.shared.ADD_DelegateMethod(TouchBegin_ShopButton, TouchMove_ShopButton, TouchEnd_ShopButton, (int)PRIORITY.SHOP);
-        InputControl.shared.ADD_DelegateMethod_BackPressed(BackPressed, (int)PRIORITY.SHOP);
+        InputControl.shared.ADD_DelegateMethod(TouchBegin_ShopButton, TouchMove_ShopButton, TouchEnd_ShopButton, (int)enINPUT_LAYER.SHOP_MAIN);
+        InputControl.shared.ADD_DelegateMethod_BackPressed(BackPressed, (int)enINPUT_LAYER.SHOP_MAIN);
 
         // The first line is shown at once instead of waiting out kumaSpeechDelayTime.
         mainShopKumaState.ShowKumaSpeech();

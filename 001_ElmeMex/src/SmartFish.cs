@@ -63,9 +63,9 @@ public class SmartFish : MonoBehaviour
 		actions[(int)enSMART_FISH_ACTION_STATE.NONE]				= new SmartFishActionBase(this);
 		actions[(int)enSMART_FISH_ACTION_STATE.AWAKEUP]				= new SmartFishActionAwakeUp(this);
 		actions[(int)enSMART_FISH_ACTION_STATE.SWIM]				= new SmartFishActionSwim(this);
-		actions[(int)enSMART_FISH_ACTION_STATE.HEADSHAKE]			= new SmartFishActionHeadShake(this);
+		actions[(int)enSMART_FISH_ACTION_STATE.HEAD_SHAKE]			= new SmartFishActionHeadShake(this);
 		actions[(int)enSMART_FISH_ACTION_STATE.GROGGY]				= new SmartFishActionGroggy(this);
-		actions[(int)enSMART_FISH_ACTION_STATE.TUTORIAL]			= new SmartFishActionTutorialSwim(this);
+		actions[(int)enSMART_FISH_ACTION_STATE.TUTORIAL_SWIM]			= new SmartFishActionTutorialSwim(this);
 
 		SetState(enSMART_FISH_ACTION_STATE.NONE);
 	}

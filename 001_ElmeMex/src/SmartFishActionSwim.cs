@@ -172,13 +172,13 @@ public class SmartFishActionSwim : SmartFishActionBase
 						}
 						// 실패
 						else if (smartFish.fActionPlayingTime >= FishDifficultInfo.shared.GetSwimReactionTime(smartFish.GetDifficultRampage())
-							|| ((int)anglerActionFishing.fishingDirection != (int)enFISHING_DIRECTION.NONE && (bAnglerDirectionCenter == true || fPrevActionPlayingTime >= FishDifficultInfo.shared.GetSwimReactionTime(smartFish.GetDifficultRampage()))))
+							|| ((int)anglerActionFishing.fishingDirection != (int)enSMART_FISH_DIRECTION.NONE && (bAnglerDirectionCenter == true || fPrevActionPlayingTime >= FishDifficultInfo.shared.GetSwimReactionTime(smartFish.GetDifficultRampage()))))
 						{
 							nAnglerReaction = enSMART_FISH_ANGLER_REACTION.FAILED;
 							ProAngler.shared.ControlFailed();
 							WellMadeFishingGut.shared.AddTension(FishDifficultInfo.shared.GetSwimReactionFailed(smartFish.GetDifficultRampage()));
 						}
-						else if ((int)anglerActionFishing.fishingDirection == (int)enFISHING_DIRECTION.NONE)
+						else if ((int)anglerActionFishing.fishingDirection == (int)enSMART_FISH_DIRECTION.NONE)
 							bAnglerDirectionCenter = true;
 					}
 				}

@@ -265,7 +265,7 @@ public class StageCustumMainMenuTitle : BFPacketHandler
 				GUIMainMenuUserInfo menuUserInfo = GUIMainMenuUserInfo.shared;
 				
 				// Buttons and user info are only shown if the menu is still at TITLE level.
-				if (MainMenuManager.shared.mainMenuLevel == MAIN_MENU_LEVEL.TITLE)
+				if (MainMenuManager.shared.mainMenuLevel == enMAINMENU_LEVEL.TITLE)
 				{
 					menuBtns.Show();
 					menuUserInfo.Show();

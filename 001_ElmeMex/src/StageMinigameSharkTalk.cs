@@ -23,7 +23,7 @@ public class StageMinigameSharkTalk : MonoBehaviour
 		BF2Stage.shared.GetCurrentMap().InsertCustumObjectToLast(BF2STAGE_LAYER.B2, aniShark);
 		
 		
-		InputControl.shared.ADD_DelegateMethod(TouchBegin, null, TouchEnd, DELEGATEMETHOD_PRIORITY.NORMAL);
+		InputControl.shared.ADD_DelegateMethod(TouchBegin, null, TouchEnd, (int)enINPUT_LAYER.MINIGAME_SHARK_TALK);
 	}
 	
 	bool bTouched = false;
@@ -177,6 +177,6 @@ public class StageMinigameSharkTalk : MonoBehaviour
 		shared = null;
 		
 		// Removes the NORMAL-priority handler that Awake registered.
-		InputControl.shared.DEL_DelegateMethod(DELEGATEMETHOD_PRIORITY.NORMAL);
+		InputControl.shared.DEL_DelegateMethod((int)enINPUT_LAYER.MINIGAME_SHARK_TALK);
 	}
 }

@@ -13,6 +13,7 @@ using ElmeMex.DataStorage.BigFish2;
 /// </summary>
 public enum enANGLER
 {
+	NONE				= -1,
 	JOE					= 0,
 	JOE_HALLOWEEN,
 	ARIEL,
@@ -27,6 +28,9 @@ public enum enANGLER
 /// </summary>
 public class GUIStageMultiUser
 {
+	// Animation index of each angler in UI_MULTI_CHARACTER.ANI.
+	enum eAni { JOE, ARIEL, BRANDEN, JOE_HALLOWEEN, ARIEL_HALLOWEEN, BRANDEN_HALLOWEEN }
+
 	public			PlayObjectPanel				panel;
 	public			AnimationPlay				aniIndicator;		
 	public			SETextMesh_Play				textNickName;

@@ -142,7 +142,7 @@ public class StageTobySteal : MonoBehaviour
 					ProAssistant.shared.aniExclamation.SetAnimation(ProAssistant.shared.aniExclamation.CurrAniIdx);	
 					ProAssistant.shared.aniExclamation.SetMaxLoopCnt(1);
 					ProAssistant.HideSpeech();
-					if(StageManager.shared.assistant == enPERSON_CODE.CAPTAIN) {
+					if(StageManager.shared.assistant == enASSISTANT.AL) {
 						ProAssistant.Speech(407500040);							
 					} else {
 						ProAssistant.Speech(407500041);	

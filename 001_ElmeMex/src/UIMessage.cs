@@ -383,7 +383,7 @@ public class GUISystemMessagePaperScrollContainer : ScrollData
 			fAllHeight += rect.height;
 		}
 		
-		Matrix4x4 containerMat = parentObjectPanel.localMatrix * parentObjectPanel.parentPlayObject.aniMatrix;
+		Matrix2D containerMat = parentObjectPanel.localMatrix * parentObjectPanel.parentPlayObject.aniMatrix;
 		float fContainerPivotY = containerMat.MultiplyVector2(Vector2.zero).y;
 		
 		txtMessageTitle.SetPosition(Vector2.zero);

@@ -807,7 +807,7 @@ public class UserAquariumInfo : BFPacketHandler
 		}
 	}
 	
-	public void CheckAquariumFishFullStateAchievement( bool bKeepFish )
+	public void CheckAquariumFishFullStateAchievement( bool bKeepFish = true )
 	{
 		if (UserAchievement.shared.GetAchievementState(701020180) != enACHIEVEMENT_STATE.COMPLETE)
 		{

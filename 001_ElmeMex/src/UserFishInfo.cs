@@ -95,6 +95,11 @@ public struct stUserFishInfo
 	{
 		return BF2Table.shared.GetElement_FISH(fishID);
 	}
+
+	public void SetUserFishInfoFromCatchedFishInfo(CatchedFishInfo catchedFishInfo)
+	{
+		this = catchedFishInfo.userFishInfo;
+	}
 }
 
 public class UserFishCatchInfo
@@ -150,7 +155,7 @@ public class UserFishCatchInfo
 		{
 			return 1f;
 		}
-		if (mastery == enFISH_MASTERY.AMATER)
+		if (mastery == enFISH_MASTERY.NOVICE)
 		{
 			return (float)catchCount / (float)GetFishCountForMastery(mastery);
 		}

@@ -20,7 +20,7 @@ public class UserInvenItem
 	
 	//////////////////////////////
   
-	public	UserInvenItem(uint id_, int count_)	
+	public	UserInvenItem(uint id_, int count_ = 0)	
 	{
 		// realTab and realSlot stay 0 with this constructor.
 		id		= id_ ;

@@ -1925,7 +1925,7 @@ public class UserInventoryInfo : BFPacketHandler
 	
 	public void FreeMapsBuyAll()
 	{
-		foreach(DictionaryEntry pair in BF2Table.hashTableElement[(int)TABLE_TYPE.STAGE])
+		foreach(DictionaryEntry pair in BF2Table.hashTableElement[(int)TABLE_ELEMENT_TYPE.BF_STAGE])
 		{
 			BF2TableElementStage table = pair.Value as BF2TableElementStage;
 			if(table.isMinigameMap())
@@ -2009,7 +2009,7 @@ public class UserInventoryInfo : BFPacketHandler
 				tableData = BF2Table.shared.GetElement_DATA(603013020);
 			}
 		}
-		else if(service_market == enSERVICE_MARKET.STORE)
+		else if(service_market == enSERVICE_MARKET.OLLEH)
 		{
 			if(BF2Global.shared.isPaidVersion())
 			{

@@ -172,7 +172,7 @@ public class UserStagePlayingData : BFPacketHandler
 	/// The history is built from the record before the record is reset. Multiplay makes no history.
 	/// The applied equipment is cleared for the next play.
 	/// </summary>
-	public void Init(uint stageID, bool bTournament, bool bClear, bool bFailed)
+	public void Init(uint stageID = 0, bool bTournament = false, bool bClear = false, bool bFailed = false)
 	{
 		if( MultiplayData.shared.MultiplayActive) {
 			stageID = MULTIPLAY_STAGEID;

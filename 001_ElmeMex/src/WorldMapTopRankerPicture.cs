@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using IFacebook;
 using CyleDor.Ranking.Prilevik;
+using Comm2Prilevik = CyleDor.Ranking.Prilevik.Comm2Prilevik;
 
 /// <summary>
 /// Top ranker picture for one stage. It requests the ranking on construction and builds its score

@@ -18,12 +18,13 @@ namespace UnityEngine
 
 		internal bool Ready()
 		{
+			// A coroutine waiting for another one goes on as soon as that one ends.
+			if (wait is Coroutine)
+				return ((Coroutine)wait).bDone;
 			if (iFrame == Time.frameCount)
 				return false;
 			if (wait is WaitForSeconds)
 				return Time.dTime >= dResumeTime - 1e-6;
-			if (wait is Coroutine)
-				return ((Coroutine)wait).bDone;
 			if (wait == null)
 				return true;
 			System.Reflection.PropertyInfo p = wait.GetType().GetProperty("isDone");

@@ -37,7 +37,7 @@ namespace UnityEngine
 		static readonly List<Invocation> listInvokes = new List<Invocation>();
 		static readonly List<KeyValuePair<string, bool>> listLoads = new List<KeyValuePair<string, bool>>();
 		static readonly List<AsyncOperation> listLoadOps = new List<AsyncOperation>();
-		static readonly Dictionary<string, MethodInfo> dicMethods = new Dictionary<string, MethodInfo>();
+		static readonly Dictionary<(Type, string, int), MethodInfo> dicMethods = new Dictionary<(Type, string, int), MethodInfo>();
 		internal static bool bBuildingAsset;
 
 		sealed class Invocation
@@ -71,7 +71,7 @@ namespace UnityEngine
 			Time.Advance(fDeltaTime);
 			Input.BeginFrame();
 			StartPass();
-			while (Time.dFixedTime + Time.fixedDeltaTime <= Time.dTime + 1e-6)
+			while (Time.fixedDeltaTime > 0f && Time.dFixedTime + Time.fixedDeltaTime <= Time.dTime + 1e-6)
 			{
 				Time.dFixedTime += Time.fixedDeltaTime;
 				Time.bInFixed = true;
@@ -160,9 +160,8 @@ namespace UnityEngine
 		// first), not one of the engine's base classes. Cached per type.
 		internal static MethodInfo FindMethod(Type type, string strMethod, int iParams)
 		{
-			string key = type.FullName + ":" + strMethod + ":" + iParams;
 			MethodInfo found;
-			if (dicMethods.TryGetValue(key, out found))
+			if (dicMethods.TryGetValue((type, strMethod, iParams), out found))
 				return found;
 			for (Type t = type; found == null && t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
 				foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
@@ -171,7 +170,7 @@ namespace UnityEngine
 						found = m;
 						break;
 					}
-			dicMethods[key] = found;
+			dicMethods[(type, strMethod, iParams)] = found;
 			return found;
 		}
 
@@ -282,14 +281,22 @@ namespace UnityEngine
 					co.bDone = true;
 		}
 
+		// Repeats while a coroutine went on, so one waiting for another that just ended goes on too.
 		static void RunCoroutines()
 		{
-			foreach (Coroutine co in listCoroutines.ToArray())
+			for (bool bAny = true; bAny; )
 			{
-				if (co.owner.bDestroyed)
-					co.bDone = true;
-				if (!co.bDone && co.Ready())
-					co.Advance();
+				bAny = false;
+				foreach (Coroutine co in listCoroutines.ToArray())
+				{
+					if (co.owner.bDestroyed)
+						co.bDone = true;
+					if (!co.bDone && co.Ready())
+					{
+						co.Advance();
+						bAny = true;
+					}
+				}
 			}
 			listCoroutines.RemoveAll(co => co.bDone);
 		}

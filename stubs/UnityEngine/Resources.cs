@@ -69,11 +69,28 @@ namespace UnityEngine
 				obj = tex;
 			}
 			else if (type != typeof(TextAsset) && (strExt == ".wav" || strExt == ".ogg" || strExt == ".mp3"))
-				obj = (AudioClip)Activator.CreateInstance(typeof(AudioClip), true);
+				obj = new AudioClip { length = strExt == ".wav" ? WavLength(bytes) : 0f };
 			else
 				obj = new TextAsset(bytes);
 			obj.name = Path.GetFileNameWithoutExtension(strFile);
 			return obj;
+		}
+
+		// Seconds of a RIFF/WAVE file: the data chunk's size over the format's bytes per second.
+		static float WavLength(byte[] b)
+		{
+			int iByteRate = 0;
+			for (int i = 12; i >= 12 && i + 8 <= b.Length; i += 8 + BitConverter.ToInt32(b, i + 4) + (BitConverter.ToInt32(b, i + 4) & 1))
+			{
+				string strChunk = System.Text.Encoding.ASCII.GetString(b, i, 4);
+				if (strChunk == "fmt " && i + 16 <= b.Length)
+					iByteRate = BitConverter.ToInt32(b, i + 16);
+				else if (strChunk == "data")
+					return iByteRate > 0 ? BitConverter.ToInt32(b, i + 4) / (float)iByteRate : 0f;
+				if (BitConverter.ToInt32(b, i + 4) < 0)
+					break;
+			}
+			return 0f;
 		}
 
 		// Walks the path one part at a time, matching case-insensitively; the last part may omit the

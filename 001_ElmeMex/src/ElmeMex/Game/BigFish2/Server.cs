@@ -632,6 +632,8 @@ namespace ElmeMex.Game.BigFish2
     {
         FROM_USER                       = 1,
         FROM_SYSTEM                     = 2,
+        CHARGE_COIN_EVERYDAY            = 3,
+        VISIT                           = 4,
     }
 
     /// <summary>
@@ -646,5 +648,6 @@ namespace ElmeMex.Game.BigFish2
         SHOW_OFF_FISH                   = 4,
         SHOW_OFF_MULTI                  = 5,
         GO_TO_WORLDMAP                  = 6,
+        CHANGE_THEME                    = 7,
     }
 }

@@ -1,0 +1,10 @@
+namespace CyleDor.Utility
+{
+	/// <summary>
+	/// Keeps this namespace, which a using line of the game names, in existence; the game uses
+	/// none of its types.
+	/// </summary>
+	internal static class NamespacePlaceholder
+	{
+	}
+}

@@ -1,0 +1,11 @@
+/// <summary>
+/// Property an item's table info may carry.
+/// </summary>
+public enum ITEMINFO_PROPERTY
+{
+	EVENT,
+	GIFT,
+	HOTITEM,
+	NEWITEM,
+	SPEND,
+}

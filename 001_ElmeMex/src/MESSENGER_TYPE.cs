@@ -1,0 +1,7 @@
+/// <summary>
+/// Tab of the messenger.
+/// </summary>
+public enum MESSENGER_TYPE
+{
+	MESSAGE,
+}

@@ -1,0 +1,14 @@
+/// <summary>
+/// Step of the aquarium tutorial.
+/// </summary>
+public enum TUTORIAL_STATE_TYPE
+{
+	INIT,
+	GREETING,
+	DIALOG_CONTINUE,
+	EXPLAIN_BUTTON,
+	ITEMOBJECT_EDIT,
+	ITEMOBJECT_EDIT_COMPLETE,
+	COMPLETE,
+	RETUTORIAL_END,
+}

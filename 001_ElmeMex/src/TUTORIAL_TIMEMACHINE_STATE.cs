@@ -1,0 +1,9 @@
+/// <summary>
+/// Step of the time machine tutorial.
+/// </summary>
+public enum TUTORIAL_TIMEMACHINE_STATE
+{
+	NONE,
+	GREETING,
+	COMPLETE,
+}

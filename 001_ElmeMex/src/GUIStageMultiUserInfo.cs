@@ -269,11 +269,11 @@ public class GUIStageMultiUserInfo : MonoBehaviour
 			// stops only a clip it started itself.
 			if
 			(	SESoundManager.shared.isPlaying
-				(	SESoundTable.shared.GetSoundInfo( ElmeMex.Datadefine.enSoundType.OBJECT, (uint)ElmeMex.Datadefine.enSOUND_OBJECT.COUNTING_UP_SOUND )
+				(	SESoundTable.shared.GetSoundInfo( enSoundType.OBJECT, (int)ElmeMex.Datadefine.enSOUND_OBJECT.COUNTING_UP_SOUND )
 				) == false
 			)
 			{
-				SESoundManager.shared.PlayClip( ElmeMex.Datadefine.enSoundType.OBJECT, (uint)ElmeMex.Datadefine.enSOUND_OBJECT.COUNTING_UP_SOUND );
+				SESoundManager.shared.PlayClip( enSoundType.OBJECT, (int)ElmeMex.Datadefine.enSOUND_OBJECT.COUNTING_UP_SOUND );
 				bPlayedProgressSound = true;
 			}
 		}
@@ -281,7 +281,7 @@ public class GUIStageMultiUserInfo : MonoBehaviour
 		{
 			if( bPlayedProgressSound == true )
 			{
-				SESoundManager.shared.StopClip( ElmeMex.Datadefine.enSoundType.OBJECT, (uint)ElmeMex.Datadefine.enSOUND_OBJECT.COUNTING_UP_SOUND );
+				SESoundManager.shared.StopClip( enSoundType.OBJECT, (int)ElmeMex.Datadefine.enSOUND_OBJECT.COUNTING_UP_SOUND );
 				bPlayedProgressSound = false;
 			}
 		}

@@ -2,7 +2,9 @@
 // on 127.0.0.1 that answers every GET, in origin form or in absolute form (as a proxy is asked),
 // with the XML the game reads: result 0, the game server's address under "server2", the client
 // version the request named (so no update is asked for) and the notices it keeps.
-// The client reaches it through the machine's proxy setting: http_proxy=http://127.0.0.1:<Port>.
+// The client reaches it through a setting of the machine, not of the code: the hosts file maps the
+// host of the code's URL (gls.example) to 127.0.0.1 and this server listens on the URL's port
+// (Start(9091)). A proxy setting (http_proxy=http://127.0.0.1:<Port>) reaches it as well.
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -31,7 +31,7 @@ namespace UnityEngine
 			return v < min ? min : (v > max ? max : v);
 		}
 
-		internal static float Clamp01(float v)
+		public static float Clamp01(float v)
 		{
 			return v < 0f ? 0f : (v > 1f ? 1f : v);
 		}

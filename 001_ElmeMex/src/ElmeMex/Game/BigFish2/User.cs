@@ -45,10 +45,10 @@ namespace ElmeMex.Game.BigFish2
 		public uint WorldMap { get; internal set; }
 		public bool IsSync { get; internal set; }
 		public DateTime AquaLastCheckedDate { get; internal set; }
-		public uint CntInviteFriend { get; internal set; }
-		public uint CntShowOffStage { get; internal set; }
-		public uint CntShowOffFish { get; internal set; }
-		public uint CntShowOffMulti { get; internal set; }
+		public int CntInviteFriend { get; internal set; }
+		public int CntShowOffStage { get; internal set; }
+		public int CntShowOffFish { get; internal set; }
+		public int CntShowOffMulti { get; internal set; }
 		public uint RankMySingle { get; internal set; }
 		public uint RankTotalSingle { get; internal set; }
 		public uint RankMyMulti { get; internal set; }
@@ -144,10 +144,10 @@ namespace ElmeMex.Game.BigFish2
 			case POINT_TYPE.USER_COIN:				Coin = (uint)value;				break;
 			case POINT_TYPE.USER_PAID:				IsPaidByGoods = value != 0;		break;
 			case POINT_TYPE.USER_MATERIAL:			Material = (uint)value;			break;
-			case POINT_TYPE.CNT_INVITE_FRIEND:		CntInviteFriend = (uint)value;	break;
-			case POINT_TYPE.CNT_SHOW_OFF_STAGE:		CntShowOffStage = (uint)value;	break;
-			case POINT_TYPE.CNT_SHOW_OFF_FISH:		CntShowOffFish = (uint)value;	break;
-			case POINT_TYPE.CNT_SHOW_OFF_MULTI:		CntShowOffMulti = (uint)value;	break;
+			case POINT_TYPE.CNT_INVITE_FRIEND:		CntInviteFriend = (int)value;	break;
+			case POINT_TYPE.CNT_SHOW_OFF_STAGE:		CntShowOffStage = (int)value;	break;
+			case POINT_TYPE.CNT_SHOW_OFF_FISH:		CntShowOffFish = (int)value;	break;
+			case POINT_TYPE.CNT_SHOW_OFF_MULTI:		CntShowOffMulti = (int)value;	break;
 			}
 		}
 
@@ -193,10 +193,10 @@ namespace ElmeMex.Game.BigFish2
 				WorldMap = decoder.Decode4();
 				IsSync = decoder.Decode1() > 0;
 				AquaLastCheckedDate = Converter.GetDateTime(decoder.Decode8());
-				CntInviteFriend = decoder.Decode4();
-				CntShowOffStage = decoder.Decode4();
-				CntShowOffFish = decoder.Decode4();
-				CntShowOffMulti = decoder.Decode4();
+				CntInviteFriend = (int)decoder.Decode4();
+				CntShowOffStage = (int)decoder.Decode4();
+				CntShowOffFish = (int)decoder.Decode4();
+				CntShowOffMulti = (int)decoder.Decode4();
 				SetRanks(new uint[] { decoder.Decode4(), decoder.Decode4(), decoder.Decode4(), decoder.Decode4() });
 				ChrCodePlayers.Clear();
 				for (int i = decoder.Decode1(); i > 0; --i)

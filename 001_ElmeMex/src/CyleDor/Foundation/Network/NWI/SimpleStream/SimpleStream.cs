@@ -23,7 +23,7 @@ namespace CyleDor.Foundation.Network.NWI.SimpleStream
 			m_data = new List<byte>(data ?? new byte[0]);
 		}
 
-		public int Position { get { return m_pos; } internal set { m_pos = value; } }
+		public int Position { get { return m_pos; } }
 
 		public int Length { get { return m_data.Count; } }
 

@@ -1,0 +1,115 @@
+using UnityEngine;
+
+/// <summary>
+/// A fish swimming in the aquarium, on its fish animation. It crosses the tank's editor rect to
+/// and fro with a slow bob, turns now and then, and darts off for a second when a touch lands near
+/// it. Touching it opens its info dialog.
+/// </summary>
+public class AquariumFishObject : MonoBehaviour
+{
+	const float SWIM_SPEED = 40f;
+	const float ESCAPE_RATE = 4f;
+	const float TOUCH_AREA = 150f;
+
+	protected internal CatchedFishInfo	catchedFishInfo;
+	protected internal AnimationPlay	aniPlay;
+	float								fDirection = 1f;
+	float								fSpeed = SWIM_SPEED;
+	float								fBaseY;
+	float								fWave;
+	float								fTurnTime;
+	float								fEscapeTime;
+
+	/// <summary>
+	/// Places the fish at a random spot of the tank, sized by its grade.
+	/// </summary>
+	public void Init(CatchedFishInfo catchedFishInfo_, AnimationPlay aniPlay_)
+	{
+		catchedFishInfo = catchedFishInfo_;
+		aniPlay = aniPlay_;
+
+		SERect rc = AquariumPlay.shared.GetCurrentAquariumEditorRect();
+		Vector2 vPos = new Vector2(Random.Range(rc.left + 60f, rc.right - 60f), Random.Range(rc.top + 80f, rc.bottom - 80f));
+		fBaseY = vPos.y;
+		fWave = Random.Range(0f, Mathf.PI * 2f);
+		fDirection = Random.Range(0, 2) == 0 ? -1f : 1f;
+		fSpeed = SWIM_SPEED * Random.Range(0.7f, 1.3f);
+		fTurnTime = Random.Range(3f, 8f);
+
+		float fScale = 0.5f + 0.1f * (int)catchedFishInfo.userFishInfo.grade;
+		aniPlay.SetScale(fScale * fDirection, fScale);
+		aniPlay.SetPosition(vPos);
+		aniPlay.SeekFrameRandom();
+	}
+
+	void FixedUpdate()
+	{
+		if(aniPlay == null || AquariumPlay.shared == null)
+		{
+			return;
+		}
+
+		SERect rc = AquariumPlay.shared.GetCurrentAquariumEditorRect();
+		Vector2 vPos = aniPlay.GetPosition();
+
+		fTurnTime -= Time.deltaTime;
+		if(fEscapeTime > 0)
+		{
+			fEscapeTime -= Time.deltaTime;
+		}
+		if(fTurnTime <= 0 && fEscapeTime <= 0)
+		{
+			Turn();
+		}
+
+		float fSpeedNow = fSpeed * AquariumPlay.shared.fAdjustFishSpeed * (fEscapeTime > 0 ? ESCAPE_RATE : 1f);
+		vPos.x += fDirection * fSpeedNow * Time.deltaTime;
+		if((vPos.x < rc.left + 40f && fDirection < 0) || (vPos.x > rc.right - 40f && fDirection > 0))
+		{
+			Turn();
+		}
+
+		fWave += Time.deltaTime;
+		fBaseY = Mathf.Clamp(fBaseY, rc.top + 40f, rc.bottom - 40f);
+		vPos.y = fBaseY + Mathf.Sin(fWave) * 8f;
+		aniPlay.SetPosition(vPos);
+	}
+
+	void Turn()
+	{
+		fDirection = -fDirection;
+		fTurnTime = Random.Range(3f, 8f);
+		Vector2 vScale = aniPlay.GetScale();
+		aniPlay.SetScale(Mathf.Abs(vScale.x) * fDirection, vScale.y);
+	}
+
+	public bool IsTouchFish(Vector2 vLTPos)
+	{
+		return aniPlay.checkBoundaryRectWithPoint(vLTPos);
+	}
+
+	public bool IsTouchFishArea(Vector2 vLTPos)
+	{
+		return Vector2.Distance(aniPlay.GetWorldPosition(), vLTPos) < TOUCH_AREA;
+	}
+
+	public void ACT_ShowFishInfo()
+	{
+		SEUIDialogOption.catchedFishInfo = catchedFishInfo;
+		AquariumPlay.shared.HideAquariumMainUIs(false);
+		SEUIManager.shared.GetUI(SEUIType.FishInfoDialog);
+	}
+
+	/// <summary>
+	/// The fish turns round and darts away for a second.
+	/// </summary>
+	public void ACT_EscapeFish()
+	{
+		if(fEscapeTime > 0)
+		{
+			return;
+		}
+		Turn();
+		fEscapeTime = 1f;
+	}
+}

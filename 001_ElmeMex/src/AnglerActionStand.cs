@@ -64,7 +64,7 @@ public class AnglerActionStand : AnglerActionBase
 			{
 				// The tutorial hint is only issued while the assistant is silent, so it is not
 				// restarted every frame.
-				if( ProAssistant.shared.IsSpeechOn() == false )
+				if( ProAssistant.IsSpeechON() == false )
 				{
 					ProAssistant.Speech( 407310016, 10 );	
 				}

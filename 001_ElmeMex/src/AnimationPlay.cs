@@ -446,12 +446,14 @@ public class AnimationPlay : PlayObjectBase, IPlayObjectManager
 	}
 
 	/// <summary>
-	/// 0 loops for ever. The loop count restarts, so the loop now playing is the first.
+	/// 0 loops for ever. The loop count restarts, so the loop now playing is the first (also
+	/// one that has only just wrapped to its first frame).
 	/// </summary>
 	public void SetMaxLoopCnt(int nMaxLoopCnt)
 	{
 		maxLoopCnt = nMaxLoopCnt;
 		loopCnt = 0;
+		bWrapPending = false;
 	}
 
 	/// <summary>
@@ -659,27 +661,15 @@ public class AnimationPlay : PlayObjectBase, IPlayObjectManager
 	/// </summary>
 	public override bool GetBoundaryRect(out SERect rc, bool bApplyAniMatrix)
 	{
-		bool bAny = GetBoundaryRectThisOnly(out rc, bApplyAniMatrix);
-		if(bApplyAniMatrix == false)
-			return bAny;
+		return GetBoundaryRectWithChildren(out rc, bApplyAniMatrix);
+	}
 
-		foreach(IPlayObjectManager ipm in playObjectManager.listPlayObjectManager)
-		{
-			PlayObjectBase pob = ipm as PlayObjectBase;
-			if(pob == null || pob.gameObject.activeSelf == false || (pob.linkTrackIndex >= 0 && listTrackObject.Contains(pob) && IsTrackVisible(pob.linkTrackIndex) == false))
-				continue;
-
-			SERect rcChild;
-			if(pob.GetBoundaryRect(out rcChild, true))
-			{
-				if(bAny)
-					rc.MergeRect(rcChild);
-				else
-					rc = rcChild;
-				bAny = true;
-			}
-		}
-		return bAny;
+	/// <summary>
+	/// A track's object counts only while its track is shown.
+	/// </summary>
+	protected override bool IsChildInBounds(PlayObjectBase pob)
+	{
+		return pob.linkTrackIndex < 0 || listTrackObject.Contains(pob) == false || IsTrackVisible(pob.linkTrackIndex);
 	}
 
 	/// <summary>
@@ -721,37 +711,5 @@ public class AnimationPlay : PlayObjectBase, IPlayObjectManager
 			return orc;
 		}
 		return null;
-	}
-
-	//////////////////////////////////////////////////////////////////
-	// IPlayObjectManager
-	public GameObject GetGameObject()
-	{
-		return gameObject;
-	}
-
-	public PlayObjectManager GetPlayObjectManager()
-	{
-		return playObjectManager;
-	}
-
-	public void SetLayerInManager(int nLayer)
-	{
-		nLayerInManager = nLayer;
-	}
-
-	public int GetLayerInManager()
-	{
-		return nLayerInManager;
-	}
-
-	public void Destroy()
-	{
-		GetPlayObjectManager().DestroyAllObject(true);
-	}
-
-	protected override void OnDestroy()
-	{
-		base.OnDestroy();
 	}
 }

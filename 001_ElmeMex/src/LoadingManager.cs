@@ -410,7 +410,7 @@ public class LoadingManager : BFPacketHandler
 		// The fade starts once the level load is over, the delay has run out and no transition is
 		// running on the previous root. That last check keeps it from being created again on every
 		// step.
-		if (Application.isLoadingLevel == false && fDelayTime <= 0 &&
+		if (Application.isLoadingLevel == false && fDelayTime <= 0 && PlayObjectRoot.prevShared != null &&
 			!PlayObjectTransitionManager.shared.IsContain(PlayObjectRoot.prevShared))
 		{
 			PlayObjectTransitionColor.CreateTransition(tip, new Color(0, 0, 0, 0), 1.0f, 0, null);

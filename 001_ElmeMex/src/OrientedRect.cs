@@ -56,7 +56,8 @@ public class OrientedRect
 	}
 
 	/// <summary>
-	/// Inside when the point lies on the same side of all four edges (edges count as inside).
+	/// Inside when the point lies on the same side of all four edges (edges count as inside) and
+	/// within the corners' bounds, so a rect shrunk to a point or a line holds no other point.
 	/// </summary>
 	public bool PtInRect(Vector2 vPos)
 	{
@@ -70,7 +71,7 @@ public class OrientedRect
 			if(fCross > 0.0f)	bPositive = true;
 			if(fCross < 0.0f)	bNegative = true;
 		}
-		return !(bPositive && bNegative);
+		return !(bPositive && bNegative) && GetBoundaryRect().PtInRect(vPos);
 	}
 
 	public Vector2 GetRandomPt()

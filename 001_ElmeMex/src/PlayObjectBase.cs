@@ -487,4 +487,62 @@ public class PlayObjectBase : MonoBehaviour
 	{
 		this.playEndDelegate = new PlayEndDelegate(PlayEndDelegate_InActivate);
 	}
+
+	/// <summary>
+	/// GetBoundaryRect of the play objects that draw: their own bounds, and on screen
+	/// (bApplyAniMatrix) those of their shown children merged in.
+	/// </summary>
+	protected bool GetBoundaryRectWithChildren(out SERect rc, bool bApplyAniMatrix)
+	{
+		bool bAny = GetBoundaryRectThisOnly(out rc, bApplyAniMatrix);
+		if(bApplyAniMatrix == false)
+			return bAny;
+
+		foreach(IPlayObjectManager ipm in playObjectManager.listPlayObjectManager)
+		{
+			PlayObjectBase pob = ipm as PlayObjectBase;
+			SERect rcChild;
+			if(pob != null && pob.gameObject.activeSelf && IsChildInBounds(pob) && pob.GetBoundaryRect(out rcChild, true))
+			{
+				if(bAny)
+					rc.MergeRect(rcChild);
+				else
+					rc = rcChild;
+				bAny = true;
+			}
+		}
+		return bAny;
+	}
+
+	protected virtual bool IsChildInBounds(PlayObjectBase pob)
+	{
+		return true;
+	}
+
+	//////////////////////////////////////////////////////////////////
+	// IPlayObjectManager, for the play objects that don't write their own
+	public GameObject GetGameObject()
+	{
+		return gameObject;
+	}
+
+	public PlayObjectManager GetPlayObjectManager()
+	{
+		return playObjectManager;
+	}
+
+	public void SetLayerInManager(int nLayer)
+	{
+		nLayerInManager = nLayer;
+	}
+
+	public int GetLayerInManager()
+	{
+		return nLayerInManager;
+	}
+
+	public void Destroy()
+	{
+		GetPlayObjectManager().DestroyAllObject(true);
+	}
 }

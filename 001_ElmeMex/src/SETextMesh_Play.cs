@@ -162,24 +162,7 @@ public class SETextMesh_Play : PlayObjectBase, IPlayObjectManager
 	/// </summary>
 	public override bool GetBoundaryRect(out SERect rc, bool bApplyAniMatrix)
 	{
-		bool bAny = GetBoundaryRectThisOnly(out rc, bApplyAniMatrix);
-		if(bApplyAniMatrix == false)
-			return bAny;
-
-		foreach(IPlayObjectManager ipm in playObjectManager.listPlayObjectManager)
-		{
-			PlayObjectBase pob = ipm as PlayObjectBase;
-			SERect rcChild;
-			if(pob != null && pob.gameObject.activeSelf && pob.GetBoundaryRect(out rcChild, true))
-			{
-				if(bAny)
-					rc.MergeRect(rcChild);
-				else
-					rc = rcChild;
-				bAny = true;
-			}
-		}
-		return bAny;
+		return GetBoundaryRectWithChildren(out rc, bApplyAniMatrix);
 	}
 
 	public override int checkCollisionWithPoint(Vector2 vPos)
@@ -200,37 +183,5 @@ public class SETextMesh_Play : PlayObjectBase, IPlayObjectManager
 	public override void PlayRenderObject()
 	{
 		textMesh.Render(aniMatrix, aniColor);
-	}
-
-	//////////////////////////////////////////////////////////////////
-	// IPlayObjectManager
-	public GameObject GetGameObject()
-	{
-		return gameObject;
-	}
-
-	public PlayObjectManager GetPlayObjectManager()
-	{
-		return playObjectManager;
-	}
-
-	public void SetLayerInManager(int nLayer)
-	{
-		nLayerInManager = nLayer;
-	}
-
-	public int GetLayerInManager()
-	{
-		return nLayerInManager;
-	}
-
-	public void Destroy()
-	{
-		GetPlayObjectManager().DestroyAllObject(true);
-	}
-
-	protected override void OnDestroy()
-	{
-		base.OnDestroy();
 	}
 }

@@ -341,24 +341,7 @@ public class SpritePlay : PlayObjectBase, IPlayObjectManager
 	/// </summary>
 	public override bool GetBoundaryRect(out SERect rc, bool bApplyAniMatrix)
 	{
-		bool bAny = GetBoundaryRectThisOnly(out rc, bApplyAniMatrix);
-		if(bApplyAniMatrix == false)
-			return bAny;
-
-		foreach(IPlayObjectManager ipm in playObjectManager.listPlayObjectManager)
-		{
-			PlayObjectBase pob = ipm as PlayObjectBase;
-			SERect rcChild;
-			if(pob != null && pob.gameObject.activeSelf && pob.GetBoundaryRect(out rcChild, true))
-			{
-				if(bAny)
-					rc.MergeRect(rcChild);
-				else
-					rc = rcChild;
-				bAny = true;
-			}
-		}
-		return bAny;
+		return GetBoundaryRectWithChildren(out rc, bApplyAniMatrix);
 	}
 
 	public override OrientedRect getCollisionBoxWithIndex(int index, bool bApplyAniMatrix)
@@ -455,37 +438,5 @@ public class SpritePlay : PlayObjectBase, IPlayObjectManager
 		material.color = aniColor;
 		material.SetPass(0);
 		renderer.Render(0);
-	}
-
-	//////////////////////////////////////////////////////////////////
-	// IPlayObjectManager
-	public GameObject GetGameObject()
-	{
-		return gameObject;
-	}
-
-	public PlayObjectManager GetPlayObjectManager()
-	{
-		return playObjectManager;
-	}
-
-	public void SetLayerInManager(int nLayer)
-	{
-		nLayerInManager = nLayer;
-	}
-
-	public int GetLayerInManager()
-	{
-		return nLayerInManager;
-	}
-
-	public void Destroy()
-	{
-		GetPlayObjectManager().DestroyAllObject(true);
-	}
-
-	protected override void OnDestroy()
-	{
-		base.OnDestroy();
 	}
 }

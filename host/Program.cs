@@ -3,8 +3,9 @@
 // frames and feeds the touches it is given. Everything else the game's own code creates.
 //   dotnet run --project host -- [--data DIR] [--frames N] [--touches FILE] [X,Y@FRAME ...]
 // A touch file holds one "X Y FRAME" a line: a tap at (X, Y) of the game's 960x640 layout (origin
-// top left, as the game places its objects), down at that frame and up at the next; a line
-// "type TEXT FRAME" (argument TEXT@FRAME) types TEXT on the open on-screen keyboard and closes it.
+// top left, as the game places its objects), down at that frame and up at the next; "type TEXT
+// FRAME" types TEXT on the open on-screen keyboard and closes it; "key NAME FRAME" presses a key
+// (Escape is the device's back button). As arguments: X,Y@FRAME, type:TEXT@FRAME, key:NAME@FRAME.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -26,9 +27,10 @@ public static class Program
 				typeof(BF2AndroidSupport), typeof(InputControl), typeof(PlayObjectTransitionManager), typeof(InitData) }),
 			("SESoundManager", new[] { typeof(SESoundManager) }),
 			("BFProxyServer", new[] { typeof(BFProxyServer), typeof(MultiplayData) }),
-			("FacebookManager", new[] { typeof(FacebookManager) }),
+			("FacebookManager", new[] { typeof(FacebookManager), typeof(BF2FacebookHandler) }),
 			("SEFacebook", new[] { typeof(SEFacebook) }),
 			("SEInAppPurchase", new[] { typeof(SEInAppPurchase) }),
+			("BF2ShaderLink", new[] { typeof(BF2ShaderLink) }),
 			("UserPlayData", null),
 			("BF2BeginScript", new[] { typeof(BF2BeginScript) }),
 		},
@@ -51,13 +53,15 @@ public static class Program
 			typeof(UserGiftBoxInfo) },
 		["AudioSource"] = new[] { typeof(AudioSource) },
 		["SEEntireFade"] = new[] { typeof(GUITexture), typeof(SEEntireFade) },
+		["SharedMesh"] = new[] { typeof(CreateSharedMesh) },
+		["SharedMesh_Mask"] = new[] { typeof(CreateSharedMesh_Mask) },
 	};
 
 	public static int Main(string[] args)
 	{
 		string strData = Path.Combine(Path.GetTempPath(), "fishing-host");
 		int iFrames = 3000;
-		List<(int, Vector2)> listTouches = new List<(int, Vector2)>();
+		List<string> listInput = new List<string>();
 		for (int i = 0; i < args.Length; i++)
 		{
 			if (args[i] == "--data")
@@ -69,23 +73,21 @@ public static class Program
 				{
 					string[] t = strLine.Split(' ', StringSplitOptions.RemoveEmptyEntries);
 					if (t.Length == 3 && !t[0].StartsWith("#"))
-						listTouches.Add((int.Parse(t[2]), new Vector2(float.Parse(t[0]), float.Parse(t[1]))));
+						listInput.Add(t[0] + (t[0] == "type" || t[0] == "key" ? ":" : ",") + t[1] + "@" + t[2]);
 				}
 			else
-			{
-				string[] t = args[i].Split(',', '@');
-				listTouches.Add((int.Parse(t[2]), new Vector2(float.Parse(t[0]), float.Parse(t[1]))));
-			}
+				listInput.Add(args[i]);
 		}
-		Run(strData, iFrames, listTouches, 1000 / BF2Global.GAME_FRAME, null);
+		Run(strData, iFrames, listInput, 1000 / BF2Global.GAME_FRAME, null);
 		return 0;
 	}
 
 	/// <summary>
 	/// Runs the program for at most iFrames frames, or until bStop says so. Each frame is 1/30 s of
 	/// game time and lasts at least iFrameMs of real time, which the servers' answers arrive in.
+	/// Input as the arguments give it: X,Y@FRAME, type:TEXT@FRAME, key:NAME@FRAME.
 	/// </summary>
-	public static void Run(string strDataPath, int iFrames, List<(int, Vector2)> listTouches, int iFrameMs, Func<bool> bStop)
+	public static void Run(string strDataPath, int iFrames, List<string> listInput, int iFrameMs, Func<bool> bStop)
 	{
 		using RankingServer ranking = new RankingServer();
 		ranking.Start();
@@ -113,9 +115,21 @@ public static class Program
 
 		for (int iFrame = 0; iFrame < iFrames && !EngineHost.QuitRequested && (bStop == null || !bStop()); iFrame++)
 		{
-			foreach ((int iAt, Vector2 vPos) in listTouches)
-				if (iAt == iFrame || iAt + 1 == iFrame)
-					EngineHost.QueueTouch(new Touch { position = new Vector2(vPos.x, 640f - vPos.y) * (Screen.height / 640f), phase = iAt == iFrame ? TouchPhase.Began : TouchPhase.Ended, tapCount = 1 });
+			foreach (string strInput in listInput)
+			{
+				int iAt = int.Parse(strInput.Substring(strInput.LastIndexOf('@') + 1));
+				string strWhat = strInput.Substring(0, strInput.LastIndexOf('@'));
+				string[] t = strWhat.Split(',');
+				if (strWhat.StartsWith("key:") && iAt == iFrame)
+					EngineHost.QueueKey(Enum.Parse<KeyCode>(strWhat.Substring(4)));
+				else if (strWhat.StartsWith("type:") && iAt == iFrame && TouchScreenKeyboard.Opened != null)
+				{
+					TouchScreenKeyboard.Opened.text = strWhat.Substring(5);
+					TouchScreenKeyboard.Opened.done = true;
+				}
+				else if (t.Length == 2 && (iAt == iFrame || iAt + 1 == iFrame))
+					EngineHost.QueueTouch(new Touch { position = new Vector2(float.Parse(t[0]), 640f - float.Parse(t[1])) * (Screen.height / 640f), phase = iAt == iFrame ? TouchPhase.Began : TouchPhase.Ended, tapCount = 1 });
+			}
 			EngineHost.Step(1f / BF2Global.GAME_FRAME);
 			System.Threading.Thread.Sleep(iFrameMs);
 		}
@@ -149,6 +163,8 @@ public static class Program
 			list[0].tag = "MainCamera";
 			list[1].GetComponent<BF2Global>().prefab_UserPlayData = (GameObject)Resources.Load("UserPlayData");
 			list[2].GetComponent<SESoundManager>().prefabAudioSource = Resources.Load("AudioSource");
+			list[7].GetComponent<BF2ShaderLink>().prefab_Sprite2D_SharedMesh = Resources.Load("SharedMesh");
+			list[7].GetComponent<BF2ShaderLink>().prefab_Sprite2D_SharedMesh_Mask = Resources.Load("SharedMesh_Mask");
 		}
 		for (int i = 0; i < list.Count; i++)
 			if (list[i] == null)

@@ -17,7 +17,9 @@ var strings = new (uint, string)[]
 	(401050020, "Name"), (401060040, "Your name shows to other anglers."),
 	(401060050, "Choose an angler first."), (401060120, "The server can't be reached."),
 	(401060130, "The account could not be made."), (401060140, "You play offline for now."),
-	(401060200, "That name is taken."), (401070070, "Play as a guest or with Facebook?"),
+	(401060200, "That name is taken."), (401060070, "The name is too short or too long."),
+	(401020230, "The name has letters that can't be used."), (401070060, "Is this name right?"),
+	(401070440, "Type your name."), (401070070, "Play as a guest or with Facebook?"),
 	(401070200, "Connect to the game server?"),
 	(402020010, "Loading the sea..."),
 	(402020040, "A steady hand on the reel."), (402020045, "Joe"),
@@ -26,9 +28,10 @@ var strings = new (uint, string)[]
 	(402020110, "Type a name of 2 to 12 letters."),
 	(401040100, "Settings"), (401040470, "Shop"), (401040480, "Inventory"), (401040490, "Ranking"),
 	(401040500, "Messages"), (401040510, "Friends"), (411050040, "{0}"),
-	(402040010, "Angler"), (402040015, "{0}"), (402040020, "Guest account"), (402040030, "{0} {1}/{2}"),
+	(402040010, "Angler"), (402040015, "{0}"), (402040020, "Guest account"), (402040025, "Facebook account"), (402040560, "Guest {0}"), (402040030, "{0} {1}/{2}"),
 	(402040040, "Coins {0}"), (402040050, "World record "), (402040055, "No world record yet"),
 	(403040010, "Games {0}"), (403040020, "Wins {0}"), (403040030, "Losses {0}"), (403040050, "Win rate {0}%"),
+	(402040530, "{0}"), (402040535, "{0}"), (402040536, "{0}"), (402060080, "Welcome to the sea!"),
 	(403040055, "Points {0}"), (403040060, "Rank {0}"), (403040065, "No rank yet"),
 };
 
@@ -38,6 +41,7 @@ var maps = new Dictionary<string, (int, string, float, float)[]>
 {
 	["MAIN_TITLE_FREE"] = new[] { (0, "TITLE.ANI", 480f, 320f) },
 	["MAIN_TITLE"] = new[] { (0, "TITLE.ANI", 480f, 320f) },
+	["WORLDMAP_301"] = new[] { (0, "WORLDMAP_BASIC.ANI.BYTES", 480f, 320f) },
 };
 
 var envs = new List<string>();

@@ -106,7 +106,7 @@ public partial 	class BF2Table : MonoBehaviour {
 	public BF2TableElementString GetElement_STRING(uint uiID)
 	{
 		if(uiID == 0 || hashTableElement[ (int)TABLE_ELEMENT_TYPE.BF_STRING ].ContainsKey(uiID) == false)
-		{ Debug.Log("MISSINGSTR " + uiID + " " + new System.Diagnostics.StackTrace().GetFrame(2));
+		{
 			return null;
 		}
 		

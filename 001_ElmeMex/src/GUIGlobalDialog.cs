@@ -311,7 +311,6 @@ public class GUIGlobalDialog : MonoBehaviour
 		
 		// The bounds are measured at full scale, before the panel is shrunk to 0 for the intro.
 		panel.GetBoundaryRect(out boundaryRect);
-		foreach (SpritePlay b in listSprBtns) { SERect r; b.GetBoundaryRect(out r); Debug.Log("DLGBTN " + strText + " " + r.center); }
 
 		panel.SetScale(0.0f);
 		panel.UpdateAnimationRecursively();

@@ -30,7 +30,7 @@ public class SettingInfo : MonoBehaviour
 	// 설정 언어
 	public STRING_LANGUAGE nLanguage;
 	
-	public string languageCode;
+	public string languageCode = "EN";
 	public bool bLoadFromLocal;
 	
 	void Awake()

@@ -16,7 +16,7 @@ using System.Threading;
 
 namespace Servers
 {
-	public class GameServer : IDisposable
+	public class GameServer : LoopbackServer
 	{
 		enum Code : uint
 		{
@@ -107,7 +107,6 @@ namespace Servers
 		}
 
 		RankingServer m_ranking;
-		TcpListener m_listener;
 		object m_lock = new object();
 		Random m_random = new Random();
 		List<Session> m_sessions = new List<Session>();
@@ -136,23 +135,9 @@ namespace Servers
 			m_ranking = ranking;
 		}
 
-		public int Port { get; private set; }
-
-		/// <summary>
-		/// Listens on 127.0.0.1 at the port (0 picks a free one) and returns the port.
-		/// </summary>
-		public int Start(int port = 0)
+		public override void Dispose()
 		{
-			m_listener = new TcpListener(IPAddress.Loopback, port);
-			m_listener.Start();
-			Port = ((IPEndPoint)m_listener.LocalEndpoint).Port;
-			new Thread(AcceptLoop) { IsBackground = true }.Start();
-			return Port;
-		}
-
-		public void Dispose()
-		{
-			m_listener?.Stop();
+			base.Dispose();
 			lock (m_lock)
 			{
 				m_sessions.ForEach(s => s.m_stream.Close());
@@ -209,23 +194,7 @@ namespace Servers
 
 		//------------------------------------------------------------------ connections
 
-		void AcceptLoop()
-		{
-			try
-			{
-				while (true)
-				{
-					TcpClient client = m_listener.AcceptTcpClient();
-					client.NoDelay = true;
-					new Thread(() => Serve(client)) { IsBackground = true }.Start();
-				}
-			}
-			catch (Exception)
-			{
-			}
-		}
-
-		void Serve(TcpClient client)
+		protected override void Serve(TcpClient client)
 		{
 			Session s = new Session() { m_stream = client.GetStream() };
 			lock (m_lock)
@@ -653,6 +622,31 @@ namespace Servers
 			return true;
 		}
 
+		static bool ToInventory(uint itemCode)
+		{
+			uint kind = Kind(itemCode);
+			return itemCode != ITEM_COIN && kind != 50101 && kind != 30101 && kind != 50402 && itemCode / 1000000 != 140;
+		}
+
+		/// <summary>
+		/// Whether the items that go to the inventory all fit, tried on a copy of the slots: what
+		/// doesn't fit is refused whole, nothing of it given.
+		/// </summary>
+		bool Fits(ServerAccount a, List<KeyValuePair<uint, uint>> items)
+		{
+			ServerAccount copy = new ServerAccount();
+			a.m_tabUnlocked.CopyTo(copy.m_tabUnlocked, 0);
+			for (int tab = 0; tab < ServerAccount.TAB_COUNT; ++tab)
+			{
+				for (int slot = 0; slot < ServerAccount.SLOT_COUNT; ++slot)
+				{
+					copy.m_slots[tab, slot].m_itemCode = a.m_slots[tab, slot].m_itemCode;
+					copy.m_slots[tab, slot].m_quantity = a.m_slots[tab, slot].m_quantity;
+				}
+			}
+			return items.TrueForAll(item => !ToInventory(item.Key) || GiveToInventory(copy, item.Key, item.Value, new Changes()));
+		}
+
 		static bool Stackable(uint itemCode)
 		{
 			return Kind(itemCode) / 10 != 5030;
@@ -814,6 +808,10 @@ namespace Servers
 
 		bool GiveGoods(ServerAccount a, Goods goods, byte aquaNum, Changes changes)
 		{
+			if (!Fits(a, goods.m_items))
+			{
+				return false;
+			}
 			bool given = true;
 			foreach (KeyValuePair<uint, uint> item in goods.m_items)
 			{
@@ -1238,7 +1236,8 @@ namespace Servers
 				fish = FishOf(a, aquaNum, sn, out aquarium);
 				// A fish gives as many baits as its grade.
 				byte count = fish != null ? Math.Max((byte)1, fish.m_grade) : (byte)0;
-				uint result = fish == null ? ERR_INVALID_PARAMETER : !GiveToInventory(a, BaitItemCode, count, changes) ? ERR_INVENTORY_FULL : 0;
+				List<KeyValuePair<uint, uint>> baits = new List<KeyValuePair<uint, uint>>() { new KeyValuePair<uint, uint>(BaitItemCode, count) };
+				uint result = fish == null ? ERR_INVALID_PARAMETER : !Fits(a, baits) || !GiveToInventory(a, BaitItemCode, count, changes) ? ERR_INVENTORY_FULL : 0;
 				if (result == 0)
 				{
 					aquarium.m_fishes.Remove(sn);

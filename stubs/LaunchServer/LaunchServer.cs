@@ -16,7 +16,7 @@ using System.Threading;
 
 namespace Servers
 {
-	public class LaunchServer : IDisposable
+	public class LaunchServer : LoopbackServer
 	{
 		class NoticeEntry
 		{
@@ -29,31 +29,11 @@ namespace Servers
 		string m_gameHost;
 		int m_gamePort;
 		List<NoticeEntry> m_notices = new List<NoticeEntry>();
-		TcpListener m_listener;
 
 		public LaunchServer(string gameHost, int gamePort)
 		{
 			m_gameHost = gameHost;
 			m_gamePort = gamePort;
-		}
-
-		public int Port { get; private set; }
-
-		/// <summary>
-		/// Listens on 127.0.0.1 at the port (0 picks a free one) and returns the port.
-		/// </summary>
-		public int Start(int port = 0)
-		{
-			m_listener = new TcpListener(IPAddress.Loopback, port);
-			m_listener.Start();
-			Port = ((IPEndPoint)m_listener.LocalEndpoint).Port;
-			new Thread(AcceptLoop) { IsBackground = true }.Start();
-			return Port;
-		}
-
-		public void Dispose()
-		{
-			m_listener?.Stop();
 		}
 
 		public void AddNotice(uint type, uint sn, string title, string contents)
@@ -64,22 +44,7 @@ namespace Servers
 			}
 		}
 
-		void AcceptLoop()
-		{
-			try
-			{
-				while (true)
-				{
-					TcpClient client = m_listener.AcceptTcpClient();
-					new Thread(() => Serve(client)) { IsBackground = true }.Start();
-				}
-			}
-			catch (Exception)
-			{
-			}
-		}
-
-		void Serve(TcpClient client)
+		protected override void Serve(TcpClient client)
 		{
 			using (client)
 			{

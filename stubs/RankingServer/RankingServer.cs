@@ -12,7 +12,7 @@ using System.Threading;
 
 namespace Servers
 {
-	public class RankingServer : IDisposable
+	public class RankingServer : LoopbackServer
 	{
 		const byte RANK_MODE_RESET = 87;
 
@@ -30,26 +30,6 @@ namespace Servers
 
 		List<Entry> m_entries = new List<Entry>();
 		object m_lock = new object();
-		TcpListener m_listener;
-
-		public int Port { get; private set; }
-
-		/// <summary>
-		/// Listens on 127.0.0.1 at the port (0 picks a free one) and returns the port.
-		/// </summary>
-		public int Start(int port = 0)
-		{
-			m_listener = new TcpListener(IPAddress.Loopback, port);
-			m_listener.Start();
-			Port = ((IPEndPoint)m_listener.LocalEndpoint).Port;
-			new Thread(AcceptLoop) { IsBackground = true }.Start();
-			return Port;
-		}
-
-		public void Dispose()
-		{
-			m_listener?.Stop();
-		}
 
 		/// <summary>
 		/// Sets a user's record in a rank mode (on a map for stage rankings, else map code 0).
@@ -77,22 +57,7 @@ namespace Servers
 			}
 		}
 
-		void AcceptLoop()
-		{
-			try
-			{
-				while (true)
-				{
-					TcpClient client = m_listener.AcceptTcpClient();
-					new Thread(() => Serve(client)) { IsBackground = true }.Start();
-				}
-			}
-			catch (Exception)
-			{
-			}
-		}
-
-		void Serve(TcpClient client)
+		protected override void Serve(TcpClient client)
 		{
 			using (client)
 			{

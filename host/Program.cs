@@ -59,7 +59,8 @@ public static class Program
 
 	public static int Main(string[] args)
 	{
-		string strData = Path.Combine(Path.GetTempPath(), "fishing-host");
+		// A new install unless --data names the folder of an earlier run.
+		string strData = Path.Combine(Path.GetTempPath(), "fishing-host-" + Path.GetRandomFileName());
 		int iFrames = 3000;
 		List<string> listInput = new List<string>();
 		for (int i = 0; i < args.Length; i++)

@@ -16,7 +16,7 @@ static class MakeData
 		// Strings: id, text.
 		var strings = new (uint, string)[]
 		{
-			(401010010, "OK"), (401010020, "Cancel"), (408050010, ""), (401010080, "OK"), (401010090, "Guest"), (401010110, "Yes"), (401010120, "No"),
+			(401010010, "OK"), (401010020, "Cancel"), (409010010, "Let's go!"), (408050010, ""), (401010080, "OK"), (401010090, "Guest"), (401010110, "Yes"), (401010120, "No"),
 			(401020090, "Please wait..."), (401020020, "Fishing with friends is more fun than fishing alone.|Fish bite best at dawn."),
 			(401040160, "Choose your angler"), (401040165, "Enter your name"),
 			(401050020, "Name"), (401060040, "Your name shows to other anglers."),

@@ -24,7 +24,7 @@ public static class Program
 			("Main Camera", new[] { typeof(Camera), typeof(AudioListener), typeof(StageCamera) }),
 			("BF2Global", new[] { typeof(BF2Global), typeof(BF2SceneLevel), typeof(BF2SceneAssetBundlePrepare), typeof(SEWebStreaming),
 				typeof(AccountInfo), typeof(SENotification), typeof(SENotificationManager), typeof(SettingInfo), typeof(BF2Table), typeof(SESoundTable),
-				typeof(BF2AndroidSupport), typeof(InputControl), typeof(PlayObjectTransitionManager), typeof(InitData) }),
+				typeof(BF2AndroidSupport), typeof(InputControl), typeof(PlayObjectTransitionManager), typeof(InitData), typeof(FishGaugeInfo) }),
 			("SESoundManager", new[] { typeof(SESoundManager) }),
 			("BFProxyServer", new[] { typeof(BFProxyServer), typeof(MultiplayData) }),
 			("FacebookManager", new[] { typeof(FacebookManager), typeof(BF2FacebookHandler) }),

@@ -25,6 +25,10 @@ public class HostTests
 
 		List<string> listScenes = new List<string>();
 		bool bGuestOnTitle = false;
+		// The game's log: no step of the start may throw or report an error.
+		TextWriter console = System.Console.Out;
+		StringWriter log = new StringWriter();
+		System.Console.SetOut(log);
 		// Guest button, "connect?" yes, the left angler, confirm, a name, its check, the world
 		// map's welcome, back.
 		Program.Run(strDir, 1200, new List<string> { "600,400@300", "388,337@350", "230,320@420", "840,580@450", "type:Anna@480",
@@ -36,11 +40,13 @@ public class HostTests
 				&& AccountInfo.shared.AccountType == enACCOUNT_TYPE.GUEST && BFProxyServer.shared.Server.IsLogin;
 			return bGuestOnTitle;
 		});
+		System.Console.SetOut(console);
 		ProxyServer.Instance.Uninitialize(out _);
 		Directory.Delete(strDir, true);
 
 		Assert.True(bGuestOnTitle, string.Join(" ", listScenes));
 		Assert.Equal(new[] { "BEGIN", "INTRO_PLAY", "LOADING", "MAIN_TITLE", "LOADING", "CHARACTER_SELECT", "LOADING", "WORLD_MAP", "LOADING", "MAIN_TITLE" }, listScenes.ToArray());
 		Assert.Equal("Anna", UserProfileInfo.shared.GetUserName());
+		Assert.DoesNotMatch("(?m)^(Exception|Error): ", log.ToString());
 	}
 }

@@ -3,9 +3,10 @@
 // frames and feeds the touches it is given. Everything else the game's own code creates.
 //   dotnet run --project host -- [--data DIR] [--frames N] [--touches FILE] [X,Y@FRAME ...]
 // A touch file holds one "X Y FRAME" a line: a tap at (X, Y) of the game's 960x640 layout (origin
-// top left, as the game places its objects), down at that frame and up at the next; "type TEXT
+// top left, as the game places its objects), down at that frame and up at the next ("X Y FRAME
+// UPFRAME": held down until UPFRAME); "type TEXT
 // FRAME" types TEXT on the open on-screen keyboard and closes it; "key NAME FRAME" presses a key
-// (Escape is the device's back button). As arguments: X,Y@FRAME, type:TEXT@FRAME, key:NAME@FRAME.
+// (Escape is the device's back button). As arguments: X,Y@FRAME[-UPFRAME], type:TEXT@FRAME, key:NAME@FRAME.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -16,6 +17,9 @@ public static class Program
 {
 	public const string BEGIN = "BEGIN";
 
+	// An EZ GUI button.
+	static readonly Type[] BUTTON = { typeof(UIButton) };
+
 	// The objects of each scene, each with its components, woken in this order.
 	static readonly Dictionary<string, (string, Type[])[]> dicScenes = new Dictionary<string, (string, Type[])[]>
 	{
@@ -24,7 +28,8 @@ public static class Program
 			("Main Camera", new[] { typeof(Camera), typeof(AudioListener), typeof(StageCamera) }),
 			("BF2Global", new[] { typeof(BF2Global), typeof(BF2SceneLevel), typeof(BF2SceneAssetBundlePrepare), typeof(SEWebStreaming),
 				typeof(AccountInfo), typeof(SENotification), typeof(SENotificationManager), typeof(SettingInfo), typeof(BF2Table), typeof(SESoundTable),
-				typeof(BF2AndroidSupport), typeof(InputControl), typeof(PlayObjectTransitionManager), typeof(InitData), typeof(FishGaugeInfo) }),
+				typeof(BF2AndroidSupport), typeof(InputControl), typeof(PlayObjectTransitionManager), typeof(InitData), typeof(FishGaugeInfo),
+				typeof(AnglerInfo), typeof(FishProbabiltyInfo) }),
 			("SESoundManager", new[] { typeof(SESoundManager) }),
 			("BFProxyServer", new[] { typeof(BFProxyServer), typeof(MultiplayData) }),
 			("FacebookManager", new[] { typeof(FacebookManager), typeof(BF2FacebookHandler) }),
@@ -42,6 +47,23 @@ public static class Program
 			("CharacterSelectManager", new[] { typeof(CharacterSelectManager) }), ("GUICharacterSelectCustum", new[] { typeof(GUICharacterSelectCustum) }) },
 		[SCENE_LEVEL_NAME.WORLD_MAP] = new[] { ("PlayObjectRoot", new[] { typeof(PlayObjectRootCreate) }), ("BGM", new[] { typeof(AudioSource), typeof(BGMScript) }),
 			("WorldMapManager", new[] { typeof(WorldMapManager) }), ("GUIWorldMapCustum", new[] { typeof(GUIWorldMapCustum) }) },
+		[SCENE_LEVEL_NAME.STAGE] = new[] { ("Main Camera", new[] { typeof(Camera), typeof(StageCamera) }), ("PlayObjectRoot", new[] { typeof(PlayObjectRootCreate) }),
+			("BGM", new[] { typeof(AudioSource), typeof(BGMScript) }), ("FishInfo", new[] { typeof(FishDifficultInfo), typeof(PlaySinglePointInfo) }), ("StageManager", new[] { typeof(StageManager), typeof(StageVibrate) }),
+			("GUIStageCustum", new[] { typeof(GUIStageCustum) }), ("Effect", new[] { typeof(EffectStage) }) },
+		[SCENE_LEVEL_NAME.AQUARIUM] = new[] { ("PlayObjectRoot", new[] { typeof(PlayObjectRootCreate) }), ("PlayObjectRootGUI", new[] { typeof(PlayObjectRootGUI) }),
+			("FloatZoomCamera", new[] { typeof(Camera), typeof(FloatZoomCamera) }), ("BGM", new[] { typeof(AudioSource), typeof(BGMScript) }), ("Sounds", Type.EmptyTypes),
+			("Sounds/FishTouch", new[] { typeof(AudioSource) }), ("Sounds/UIButtonEditorBuyCancel", new[] { typeof(AudioSource) }),
+			("Sounds/UIButtonInvenSet", new[] { typeof(AudioSource) }), ("Sounds/UIButtonMainMenuPop", new[] { typeof(AudioSource) }), ("FishFoods", Type.EmptyTypes),
+			("SEUIManager", new[] { typeof(SEUIManager) }), ("AquariumPlay", new[] { typeof(AquariumLayer), typeof(AquariumFishObjectManager), typeof(AquariumPlay) }) },
+		[nameof(SEUIType.AquariumMainUI)] = new[] { ("AquariumMainUI", new[] { typeof(UIPanel), typeof(AquariumUI) }),
+			("AquariumMainUI/AquaChange", BUTTON), ("AquariumMainUI/AquaEditorButton", BUTTON),
+			("AquariumMainUI/ExitButton", BUTTON), ("AquariumMainUI/FishFoodButton", BUTTON),
+			("AquariumMainUI/PictureButton", BUTTON), ("AquariumMainUI/WeekTopButton", BUTTON),
+			("AquariumMainUI/AddFriend", BUTTON), ("AquariumMainUI/AquaChangeBase", Type.EmptyTypes),
+			("AquariumMainUI/AquaChangeBase/AquaChangeWindow", BUTTON), ("AquariumMainUI/AquaChangeBase/AquaChange1", BUTTON),
+			("AquariumMainUI/AquaChangeBase/AquaChange2", BUTTON), ("AquariumMainUI/AquaChangeBase/AquaChange3", BUTTON),
+			("AquariumMainUI/AquaFishFoodBase", Type.EmptyTypes), ("AquariumMainUI/AquaFishFoodBase/AquaFFWindow", BUTTON),
+			("AquariumMainUI/AquaFishFoodBase/AquaFFWindowTri", BUTTON), ("AquariumMainUI/AquaFishFoodBase/AquaFFAdd", BUTTON) },
 	};
 
 	// Prefabs: the ones the scenes name and the ones the code loads from Resources.
@@ -73,8 +95,8 @@ public static class Program
 				foreach (string strLine in File.ReadAllLines(args[++i]))
 				{
 					string[] t = strLine.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-					if (t.Length == 3 && !t[0].StartsWith("#"))
-						listInput.Add(t[0] + (t[0] == "type" || t[0] == "key" ? ":" : ",") + t[1] + "@" + t[2]);
+					if (t.Length >= 3 && !t[0].StartsWith("#"))
+						listInput.Add(t[0] + (t[0] == "type" || t[0] == "key" ? ":" : ",") + t[1] + "@" + t[2] + (t.Length > 3 ? "-" + t[3] : ""));
 				}
 			else
 				listInput.Add(args[i]);
@@ -86,14 +108,16 @@ public static class Program
 	/// <summary>
 	/// Runs the program for at most iFrames frames, or until bStop says so. Each frame is 1/30 s of
 	/// game time and lasts at least iFrameMs of real time, which the servers' answers arrive in.
-	/// Input as the arguments give it: X,Y@FRAME, type:TEXT@FRAME, key:NAME@FRAME.
+	/// Input as the arguments give it: X,Y@FRAME[-UPFRAME], type:TEXT@FRAME, key:NAME@FRAME. started gets the
+	/// game server once it runs.
 	/// </summary>
-	public static void Run(string strDataPath, int iFrames, List<string> listInput, int iFrameMs, Func<bool> bStop)
+	public static void Run(string strDataPath, int iFrames, List<string> listInput, int iFrameMs, Func<bool> bStop, Action<GameServer> started = null)
 	{
 		using RankingServer ranking = new RankingServer();
 		ranking.Start();
 		using GameServer game = new GameServer(ranking);
 		game.Start();
+		started?.Invoke(game);
 		using LaunchServer launch = new LaunchServer("127.0.0.1", game.Port);
 		launch.Start(9091);
 
@@ -118,7 +142,8 @@ public static class Program
 		{
 			foreach (string strInput in listInput)
 			{
-				int iAt = int.Parse(strInput.Substring(strInput.LastIndexOf('@') + 1));
+				string[] at = strInput.Substring(strInput.LastIndexOf('@') + 1).Split('-');
+				int iAt = int.Parse(at[0]), iUp = at.Length > 1 ? int.Parse(at[1]) : iAt + 1;
 				string strWhat = strInput.Substring(0, strInput.LastIndexOf('@'));
 				string[] t = strWhat.Split(',');
 				if (strWhat.StartsWith("key:") && iAt == iFrame)
@@ -128,8 +153,9 @@ public static class Program
 					TouchScreenKeyboard.Opened.text = strWhat.Substring(5);
 					TouchScreenKeyboard.Opened.done = true;
 				}
-				else if (t.Length == 2 && (iAt == iFrame || iAt + 1 == iFrame))
-					EngineHost.QueueTouch(new Touch { position = new Vector2(float.Parse(t[0]), 640f - float.Parse(t[1])) * (Screen.height / 640f), phase = iAt == iFrame ? TouchPhase.Began : TouchPhase.Ended, tapCount = 1 });
+				else if (t.Length == 2 && iAt <= iFrame && iFrame <= iUp)
+					EngineHost.QueueTouch(new Touch { position = new Vector2(float.Parse(t[0]), 640f - float.Parse(t[1])) * (Screen.height / 640f),
+						phase = iAt == iFrame ? TouchPhase.Began : iUp == iFrame ? TouchPhase.Ended : TouchPhase.Stationary, tapCount = 1 });
 			}
 			EngineHost.Step(1f / BF2Global.GAME_FRAME);
 			System.Threading.Thread.Sleep(iFrameMs);
@@ -153,15 +179,31 @@ public static class Program
 		List<GameObject> list = new List<GameObject>();
 		foreach ((string strName, Type[] types) in objects)
 		{
-			GameObject go = types == null ? null : new GameObject(strName);
-			go?.SetActive(false);
+			GameObject go = types == null ? null : new GameObject(Path.GetFileName(strName));
+			// "Parent/Child": a child of the object of that name listed before it, made whole (its
+			// scripts awake) before its parent's scripts look at it.
+			bool bChild = strName.Contains('/');
+			if (!bChild)
+				go?.SetActive(false);
+			if (strName == "Main Camera")
+				go.tag = "MainCamera";
 			foreach (Type t in types ?? Type.EmptyTypes)
 				go.AddComponent(t);
+			if (bChild)
+				go.transform.parent = list[Array.FindIndex(objects, o => o.Item1 == Path.GetDirectoryName(strName))].transform;
 			list.Add(go);
 		}
 		if (strScene == BEGIN)
 		{
-			list[0].tag = "MainCamera";
+			// The anglers' tuning, in enANGLER order, and a small fish sure at every mastery.
+			list[1].GetComponent<AnglerInfo>().anglerInfoDatas = Array.ConvertAll(new[] { "JOE", "ARIEL", "BRANDEN" },
+				s => new AnglerInfoData { ResourceFile = s, Position = new Vector2(150, 470), maxDistance = 80, GageProgressTime = 2 });
+			FishProbabiltyInfo probability = list[1].GetComponent<FishProbabiltyInfo>();
+			for (int i = 0; i < 3; i++)
+				probability.simulationNibble[i] = probability.arcadeNibble[i] = new FishProByGrade { small = 100 };
+			list[1].GetComponent<FishGaugeInfo>().staminaReducePeriod = new FishValueByDifficult();
+			// Seconds a bitten hook waits for the strike.
+			probability.simulation3StepTime = probability.arcade3StepTime = new FishProByGrade { small = 2, medium = 2, big = 2, giant = 2, monster = 2 };
 			list[1].GetComponent<BF2Global>().prefab_UserPlayData = (GameObject)Resources.Load("UserPlayData");
 			list[2].GetComponent<SESoundManager>().prefabAudioSource = Resources.Load("AudioSource");
 			list[7].GetComponent<BF2ShaderLink>().prefab_Sprite2D_SharedMesh = Resources.Load("SharedMesh");

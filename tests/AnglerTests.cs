@@ -12,7 +12,7 @@ using Xunit;
 // the stage reads (tables, input, sound, angler and fish tuning, the player's data), then the stage
 // scene (camera, play-object root, StageManager, which makes the map, ProAngler, SmartFish and the
 // touch and item parts, GUIStageCustum with its GUI parts, the effects). The player's input goes in
-// as touches. The art the path reads (collision boxes, tracks, the angler) is in tests/data/angler;
+// as touches. The art the path reads (collision boxes, tracks, the angler) is the game's own data;
 // the map, the sound table and the table rows are written here in the files' own layouts.
 public class AnglerTests : IDisposable
 {
@@ -28,7 +28,7 @@ public class AnglerTests : IDisposable
 
 	static string DataDir([CallerFilePath] string strSource = "")
 	{
-		return Path.Combine(Path.GetDirectoryName(strSource), "data", "angler");
+		return Path.Combine(Path.GetDirectoryName(strSource), "..", "001_ElmeMex", "Resources");
 	}
 
 	public AnglerTests()

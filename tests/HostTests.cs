@@ -1,18 +1,23 @@
+using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using ElmeMex.Game.BigFish2;
+using Servers;
 using UnityEngine;
 using Xunit;
 
 public class HostTests
 {
-	// The host's own start, in-process: BF2BeginScript, the intro, the title's account popup (a
-	// new guest from the game server), character select with a name, the world map, then back
-	// to the main title, where the guest is logged in.
-	[Fact]
-	public void StartReachesMainTitleWithLoggedInGuest()
+	// Guest button, "connect?" yes, the left angler, confirm, a name, its check, the world map's
+	// welcome, back: the main title at frame 722, logged in.
+	static readonly string[] START = { "600,400@300", "388,337@350", "230,320@420", "840,580@450", "type:Anna@480",
+		"360,384@520", "480,337@680", "key:Escape@720" };
+
+	// Runs the host in-process from a new install with the game's statics reset; returns the game's
+	// log and the scenes loaded, in order.
+	static string Run(int iFrames, List<string> listInput, Func<bool> bStop, List<string> listScenes, Action<GameServer> started = null)
 	{
 		foreach (string strField in new[] { "dicSprite", "dicAni" })
 			((IDictionary)typeof(SprMotManager).GetField(strField, BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
@@ -21,32 +26,83 @@ public class HostTests
 		StageCustumMainMenuTitle.bFirstEnterMainTitle = true;
 		GUIGlobalLoginCheck.bProgressLoginCheck = false;
 		GUIGlobalLoginCheck.bLastResult = false;
+		AquariumPlay.bTutorialMode = false;
 		string strDir = Path.Combine(Path.GetTempPath(), "host-test-" + Path.GetRandomFileName());
 
-		List<string> listScenes = new List<string>();
-		bool bGuestOnTitle = false;
-		// The game's log: no step of the start may throw or report an error.
 		TextWriter console = System.Console.Out;
 		StringWriter log = new StringWriter();
 		System.Console.SetOut(log);
-		// Guest button, "connect?" yes, the left angler, confirm, a name, its check, the world
-		// map's welcome, back.
-		Program.Run(strDir, 1200, new List<string> { "600,400@300", "388,337@350", "230,320@420", "840,580@450", "type:Anna@480",
-			"360,384@520", "480,337@680", "key:Escape@720" }, 10, () =>
+		Program.Run(strDir, iFrames, listInput, 10, () =>
 		{
 			if (Application.loadedLevelName.Length > 0 && (listScenes.Count == 0 || listScenes[listScenes.Count - 1] != Application.loadedLevelName))
 				listScenes.Add(Application.loadedLevelName);
-			bGuestOnTitle = Application.loadedLevelName == SCENE_LEVEL_NAME.MAIN_TITLE && MainMenuManager.shared != null
-				&& AccountInfo.shared.AccountType == enACCOUNT_TYPE.GUEST && BFProxyServer.shared.Server.IsLogin;
-			return bGuestOnTitle;
-		});
+			return bStop();
+		}, started);
 		System.Console.SetOut(console);
 		ProxyServer.Instance.Uninitialize(out _);
 		Directory.Delete(strDir, true);
+		return log.ToString();
+	}
+
+	// The host's own start, in-process: BF2BeginScript, the intro, the title's account popup (a
+	// new guest from the game server), character select with a name, the world map, then back
+	// to the main title, where the guest is logged in.
+	[Fact]
+	public void StartReachesMainTitleWithLoggedInGuest()
+	{
+		List<string> listScenes = new List<string>();
+		bool bGuestOnTitle = false;
+		string strLog = Run(1200, new List<string>(START), () => bGuestOnTitle = Application.loadedLevelName == SCENE_LEVEL_NAME.MAIN_TITLE && MainMenuManager.shared != null
+			&& AccountInfo.shared.AccountType == enACCOUNT_TYPE.GUEST && BFProxyServer.shared.Server.IsLogin, listScenes);
 
 		Assert.True(bGuestOnTitle, string.Join(" ", listScenes));
 		Assert.Equal(new[] { "BEGIN", "INTRO_PLAY", "LOADING", "MAIN_TITLE", "LOADING", "CHARACTER_SELECT", "LOADING", "WORLD_MAP", "LOADING", "MAIN_TITLE" }, listScenes.ToArray());
 		Assert.Equal("Anna", UserProfileInfo.shared.GetUserName());
-		Assert.DoesNotMatch("(?m)^(Exception|Error): ", log.ToString());
+		// The game's log: no step of the start may throw or report an error.
+		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
+	}
+
+	// After the start, the title's aquarium button: the aquarium scene shows the player's aquarium
+	// as the server holds it (a fish put in it once the account is made), with its main UI.
+	[Fact]
+	public void TitleOpensTheAquariumTheServerHolds()
+	{
+		GameServer game = null;
+		ServerAccount account = null;
+		bool bFishShown = false;
+		List<string> listScenes = new List<string>();
+		string strLog = Run(1300, new List<string>(START) { "760,560@800" }, () =>
+		{
+			if (account == null && (account = game.FindAccount("Anna")) != null)
+				account.m_aquariums[0].m_fishes[77] = new ServerAccount.Fish { m_sn = 77, m_fishCode = 201010010, m_grade = 1, m_length = 3000, m_weight = 900, m_remainedLifeTime = 3600 };
+			return bFishShown = AquariumPlay.shared != null && AquariumPlay.shared.AquariumUIShared != null
+				&& AquariumPlay.shared.AquaData.aquariumAll[0].dicCatchedFishInfo.ContainsKey(77) && AquariumFishObjectManager.shared.ListFishObject.Count == 1;
+		}, listScenes, server => game = server);
+
+		Assert.True(bFishShown, string.Join(" ", listScenes));
+		// The aquarium loads its main UI's scene on top in the frame it is built.
+		Assert.Equal(new[] { "MAIN_TITLE", "LOADING", nameof(SEUIType.AquariumMainUI) }, listScenes.GetRange(listScenes.Count - 3, 3).ToArray());
+		Assert.Equal(SCENE_LEVEL_NAME.AQUARIUM, BF2SceneLevel.shared.CurrentScene);
+		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
+	}
+
+	// From the world map (the start without the way back): the first stage, one-touch mode, go
+	// fishing; on the stage a cast at the mark, and the strike when the float goes under hooks the
+	// stage's fish, which the angler then fights.
+	[Fact]
+	public void WorldMapGoesFishingAndHooksTheStagesFish()
+	{
+		bool bHooked = false;
+		List<string> listScenes = new List<string>();
+		List<string> listInput = new List<string>(START);
+		listInput.Remove("key:Escape@720");
+		listInput.AddRange(new[] { "280,420@760", "110,148@820", "790,590@850", "450,440@1110", "860,560@1140", "480,340@1160", "860,560@1182", "480,320@1310" });
+		string strLog = Run(1500, listInput, () => bHooked = ProAngler.shared != null && ProAngler.shared.state == enANGLER_ACTION_STATE.FISHING
+			&& SmartFish.table != null && SmartFish.table.UIID == 201010010, listScenes);
+
+		Assert.True(bHooked, string.Join(" ", listScenes));
+		Assert.Equal(new[] { "WORLD_MAP", "LOADING", "STAGE" }, listScenes.GetRange(listScenes.Count - 3, 3).ToArray());
+		Assert.Equal(enSTAGE_PLAY_MODE.ONE_TOUCH, StageManager.shared.playMode);
+		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
 	}
 }

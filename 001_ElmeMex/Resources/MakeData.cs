@@ -38,6 +38,12 @@ static class MakeData
 			(403040010, "Games {0}"), (403040020, "Wins {0}"), (403040030, "Losses {0}"), (403040050, "Win rate {0}%"),
 			(402040530, "{0}"), (402040535, "{0}"), (402040536, "{0}"), (402060080, "Welcome to the sea!"),
 			(403040055, "Points {0}"), (403040060, "Rank {0}"), (403040065, "No rank yet"),
+			(402040310, "Arcade: the cast and the reel run themselves."), (402040320, "Simulation: you work the rod and the reel."),
+			(402040330, "Joe: a steady hand on the reel."), (402040340, "Ariel: casts the farthest."), (402040350, "Brendan: strong against big fish."),
+			(402060250, "Tap when the needle reaches the mark."),
+			(402040070, "Game mode"), (402040080, "[Arcade]"), (402040090, "Arcade"), (402040100, "[Simulation]"), (402040110, "Simulation"),
+			(402040120, "Angler"), (402040130, "Assistant"), (402040140, "Your fishing"),
+			(404040080, "{0}'s aquarium"), (404040100, "Aquarium points {0}"), (404040110, "Fish {0}/{1}"), (404050010, "{0}"),
 		};
 
 		// Objects placed on a map: layer (BF2STAGE_LAYER), resource, x, y. The table gives each resource
@@ -47,12 +53,18 @@ static class MakeData
 			["MAIN_TITLE_FREE"] = new[] { (0, "TITLE.ANI", 480f, 320f) },
 			["MAIN_TITLE"] = new[] { (0, "TITLE.ANI", 480f, 320f) },
 			["WORLDMAP_301"] = new[] { (0, "WORLDMAP_BASIC.ANI.BYTES", 480f, 320f) },
+			// The aquarium's background (the server's default, 140200010), and every layer its objects go on.
+			["AQUARIUM_140200010"] = new[] { (0, "AQUARIUM_BG.ANI", 480f, 320f), (1, null, 0f, 0f), (2, null, 0f, 0f), (3, null, 0f, 0f), (4, null, 0f, 0f),
+				(5, null, 0f, 0f), (6, null, 0f, 0f), (7, null, 0f, 0f), (8, null, 0f, 0f), (9, null, 0f, 0f) },
+			// The first stage: its layers from the background to the front (BG to F2), empty.
+			["STAGE_301010010_0"] = new[] { (0, null, 0f, 0f), (1, null, 0f, 0f), (2, null, 0f, 0f), (3, (string)null, 0f, 0f), (4, null, 0f, 0f),
+				(5, null, 0f, 0f), (6, null, 0f, 0f), (7, null, 0f, 0f), (8, null, 0f, 0f) },
 		};
 
 		var envs = new List<string>();
 		foreach (var objects in maps.Values)
 			foreach (var o in objects)
-				if (!envs.Contains(o.Item2))
+				if (o.Item2 != null && !envs.Contains(o.Item2))
 					envs.Add(o.Item2);
 
 		void Str(BinaryWriter w, string s)
@@ -102,7 +114,49 @@ static class MakeData
 			foreach (string text in new[] { "", "", "Stage " + (n + 1), "", "Stage " + (n + 1) })
 				StringElement(w, 0, text);
 			Str(w, "D" + id); w.Write(0u); w.Write(0); w.Write(0u);
-			Str(w, "STAGE" + id); w.Write(id); Str(w, "LOCAL_" + id); w.Write((byte)0);
+			Str(w, "STAGE" + id); w.Write(id); Str(w, "LOCAL_" + id + ".ANI"); w.Write((byte)0);
+		}
+
+		// A fish: weight (kg) and length (cm) ranges of its seven size grades, texts, size and stamina,
+		// silhouette, coins, tension and bonus exp, then its name, id and animation.
+		void FishElement(BinaryWriter w, uint id, string name, int stamina)
+		{
+			for (int g = 0; g < 7; g++)
+			{
+				w.Write(1f + g); w.Write(2f + g);
+			}
+			for (int g = 0; g < 7; g++)
+			{
+				w.Write(20f + 10 * g); w.Write(30f + 10 * g);
+			}
+			StringElement(w, 0, name);
+			StringElement(w, 0, name);
+			w.Write(100); w.Write(stamina); w.Write(100); w.Write(1);
+			w.Write(false); w.Write(10); w.Write(20);
+			w.Write(false); w.Write(0); w.Write(10);
+			Str(w, "FISH" + id); w.Write(id); Str(w, "FISH_" + id + ".ANI"); w.Write((byte)0);
+		}
+
+		// An item without shop info: name, id, resource, 19 stats, no item info, 6 more stats.
+		void EquipElement(BinaryWriter w, uint id, string res)
+		{
+			Str(w, "E" + id); w.Write(id); Str(w, res); w.Write((byte)0);
+			for (int i = 0; i < 19; i++)
+				w.Write(0);
+			w.Write(false);
+			for (int i = 0; i < 6; i++)
+				w.Write(0f);
+		}
+
+		// Data of int values: name, id, each value typed INT (0), an empty string.
+		void DataElement(BinaryWriter w, uint id, params int[] values)
+		{
+			Str(w, "D" + id); w.Write(id); w.Write(values.Length);
+			foreach (int v in values)
+			{
+				w.Write(0); w.Write(v);
+			}
+			w.Write(0u);
 		}
 
 		Directory.CreateDirectory("DATA-BUILTIN/TABLE");
@@ -124,8 +178,31 @@ static class MakeData
 		}
 
 		w0.Write(0); w0.Write(0); w0.Write(0);
-		w0.Write(3);
+		w0.Write(8);
 		w0.Write(1); Folder(w0, 1, listEnv);
+		// No plain elements, equipment or achievements yet: empty folders, so lookups find nothing.
+		foreach (int t in new[] { 0, 7 })
+		{
+			w0.Write(t); Folder(w0, (uint)t, new List<Action>());
+		}
+		// Equipment: the aquarium's five fish foods (504020010 + 10 * n, folder 50402).
+		var listFood = new List<Action>();
+		for (uint i = 0; i < 5; i++)
+		{
+			uint id = 504020010u + 10u * i;
+			listFood.Add(() => EquipElement(w0, id, "FISHFOOD_" + id));
+		}
+		w0.Write(5); Folder(w0, 5, new List<Action>(), () => Folder(w0, 50402, listFood));
+		// The fish of the stages (201010010; the stamina bar measures a fish between it and 201010420), and the numbers the stage reads: a fish's catches up to
+		// each mastery, the points a catch gives at each mastery, the treasure box chance and its brown
+		// and gray shares in percent.
+		w0.Write(2); Folder(w0, 2, new List<Action> { () => FishElement(w0, 201010010, "Bass", 100), () => FishElement(w0, 201010420, "Marlin", 500) });
+		w0.Write(6); Folder(w0, 6, new List<Action> { () => DataElement(w0, 603000010, 9, 29, 59, 99), () => DataElement(w0, 602000020, 10, 20, 30, 40, 50),
+			() => DataElement(w0, 603000030, 0, 20, 30),
+			// A monster's size bonus: catches before it grows (int), percent per catch (float), cap (int).
+			() => { Str(w0, "D603000020"); w0.Write(603000020u); w0.Write(3); w0.Write(0); w0.Write(10); w0.Write(1); w0.Write(1f); w0.Write(0); w0.Write(10); w0.Write(0u); },
+			// The aquarium: seconds of a fish's happy time before it makes coins, and the coins, by grade.
+			() => DataElement(w0, 603000060, 3600, 3600, 3600, 3600, 3600), () => DataElement(w0, 603000070, 1, 2, 3, 4, 5) });
 		w0.Write(3); Folder(w0, 3, new List<Action>(), () => Folder(w0, 301, new List<Action>(), () => Folder(w0, 30101, listStage)));
 		w0.Write(4); Folder(w0, 4, listString);
 		for (int l = 0; l < 5; l++)
@@ -163,7 +240,9 @@ static class MakeData
 				{
 					if (!layers.ContainsKey(o.Item1))
 						layers[o.Item1] = new List<(int, string, float, float)>();
-					layers[o.Item1].Add(o);
+					// A null resource: the layer alone, empty.
+					if (o.Item2 != null)
+						layers[o.Item1].Add(o);
 				}
 				w.Write(layers.Count);
 				foreach (var layer in layers)
@@ -178,13 +257,20 @@ static class MakeData
 						w.Write(1f); w.Write(1f); w.Write(o.Item3); w.Write(o.Item4); w.Write(0f); w.Write(0f);
 					}
 				}
+				// No music, water level 0, then the bite chance of each play mode: sure on a stage.
+				bool bStage = map.Key.StartsWith("STAGE_");
 				w.Write(0);
 				w.Write(0);
 				for (int i = 0; i < 3; i++)
-					w.Write(0f);
+					w.Write(bStage ? 100f : 0f);
 				for (int i = 0; i < 32 * 45; i++)
 				{
-					w.Write(false); w.Write((byte)0); w.Write(0);
+					// A stage's cells are all water, each with the fish 201010010.
+					w.Write(bStage); w.Write((byte)0); w.Write(bStage ? 1 : 0);
+					if (bStage)
+					{
+						w.Write(201010010u); w.Write(100f); w.Write(100f);
+					}
 				}
 				w.Write(0);
 			}

@@ -101,7 +101,7 @@ public class MainMenuManager : MonoBehaviour
 		{
 			// 30퍼센트 확률로 이번 주의 어항을 순방한다.
 			int nRandom = Random.Range( 0, 100 );
-			if( nRandom < 30 )
+			if( nRandom < 30 && UserMessengerCommunity.shared.listAquariumOfTheWeekData.Count > 0 )
 			{
 				// 이번 주의 어항 리스트에서 하나를 뽑는다.
 				int nRandomAquariumOfTheWeek = Random.Range(

@@ -77,6 +77,14 @@ public static class Program
 		["SEEntireFade"] = new[] { typeof(GUITexture), typeof(SEEntireFade) },
 		["SharedMesh"] = new[] { typeof(CreateSharedMesh) },
 		["SharedMesh_Mask"] = new[] { typeof(CreateSharedMesh_Mask) },
+		// The shop's EZ GUI: its camera, its UI manager, and a row of its item list ("Parent/Child").
+		["UICameraObject"] = new[] { typeof(Camera) },
+		["SEUIManagerObject"] = new[] { typeof(SEUIManager) },
+		["MainShopAllItemObject"] = new[] { typeof(UIListItemContainer) },
+		["MainShopAllItemObject/BuyBtn"] = BUTTON, ["MainShopAllItemObject/ItemBG"] = BUTTON, ["MainShopAllItemObject/ItemIcon"] = BUTTON,
+		["MainShopAllItemObject/ItemPriceImage"] = BUTTON, ["MainShopAllItemObject/SoldOutImage"] = BUTTON, ["MainShopAllItemObject/HotNewIconImage"] = BUTTON,
+		["MainShopAllItemObject/ItemPrice"] = new[] { typeof(SETextMesh_EZ) }, ["MainShopAllItemObject/ItemName"] = new[] { typeof(SETextMesh_EZ) },
+		["MainShopAllItemObject/ItemNotice"] = new[] { typeof(SETextMesh_EZ) },
 	};
 
 	public static int Main(string[] args)
@@ -117,6 +125,10 @@ public static class Program
 		ranking.Start();
 		using GameServer game = new GameServer(ranking);
 		game.Start();
+		// A new player's coins, and the goods the shipped table's shop sells for them (its rods).
+		game.StartCoin = 1000;
+		game.AddGoods(1001, 300, 0, false, 503010010, 1);
+		game.AddGoods(1002, 800, 0, false, 503010020, 1);
 		started?.Invoke(game);
 		using LaunchServer launch = new LaunchServer("127.0.0.1", game.Port);
 		launch.Start(9091);
@@ -135,7 +147,7 @@ public static class Program
 		listScenes.AddRange(Enum.GetNames(typeof(SEUIType)));
 		EngineHost.SceneNames = listScenes.ToArray();
 		EngineHost.LoadLevelHandler = (strScene, bAdditive) => Build(strScene);
-		EngineHost.ResourceHandler = (strPath, type) => dicPrefabs.TryGetValue(Path.GetFileName(strPath), out Type[] types) ? NewObject(Path.GetFileName(strPath), types) : null;
+		EngineHost.ResourceHandler = (strPath, type) => NewPrefab(Path.GetFileName(strPath));
 		Application.LoadLevel(BEGIN);
 
 		for (int iFrame = 0; iFrame < iFrames && !EngineHost.QuitRequested && (bStop == null || !bStop()); iFrame++)
@@ -167,6 +179,36 @@ public static class Program
 		GameObject go = new GameObject(strName);
 		foreach (Type t in types)
 			go.AddComponent(t);
+		return go;
+	}
+
+	// A prefab with its children and the values it holds; null for a name it doesn't list.
+	static GameObject NewPrefab(string strName)
+	{
+		if (strName.Contains('/') || !dicPrefabs.TryGetValue(strName, out Type[] types))
+			return null;
+		GameObject go = NewObject(strName, types);
+		int iGUI = LayerMask.NameToLayer("GUI");
+		foreach (KeyValuePair<string, Type[]> child in dicPrefabs)
+			if (child.Key.StartsWith(strName + "/", StringComparison.OrdinalIgnoreCase))
+			{
+				// A prefab with parts is a piece of the GUI, on its layer.
+				GameObject goChild = NewObject(Path.GetFileName(child.Key), child.Value);
+				goChild.transform.parent = go.transform;
+				goChild.layer = go.layer = iGUI;
+			}
+		if (strName == "UICameraObject")
+		{
+			// Looks at the 960x640 layout centred on the world origin.
+			Camera camera = go.GetComponent<Camera>();
+			camera.orthographic = true;
+			camera.orthographicSize = 320f;
+			camera.cullingMask = 1 << iGUI;
+			go.transform.position = new Vector3(0f, 0f, -100f);
+		}
+		else if (strName == "SEUIManagerObject")
+			// The main camera's rays hit no control; the UI camera's hit the GUI layer.
+			go.GetComponent<SEUIManager>().uiCameras = new[] { new EZCameraSettings { mask = 0 }, new EZCameraSettings { mask = 1 << iGUI } };
 		return go;
 	}
 
@@ -208,6 +250,16 @@ public static class Program
 			list[2].GetComponent<SESoundManager>().prefabAudioSource = Resources.Load("AudioSource");
 			list[7].GetComponent<BF2ShaderLink>().prefab_Sprite2D_SharedMesh = Resources.Load("SharedMesh");
 			list[7].GetComponent<BF2ShaderLink>().prefab_Sprite2D_SharedMesh_Mask = Resources.Load("SharedMesh_Mask");
+		}
+		else if (strScene == SCENE_LEVEL_NAME.STAGE)
+		{
+			// The fight's tuning: the fish swims at 50, angers a step every 3 s, shakes its head
+			// after 30 s and rampages only as near as the catch area, where it is landed.
+			FishDifficultInfo difficult = list[3].GetComponent<FishDifficultInfo>();
+			difficult.swimSpeed.values = new[] { new FishRangeValue(50, 50) };
+			difficult.one_touch_fury.values = new[] { 3f };
+			difficult.one_touch_shake.values = new[] { new FishRangeValue(30, 30) };
+			difficult.implicitRampageArea = CELL_SIZE.CATCH_AREA_FEET;
 		}
 		for (int i = 0; i < list.Count; i++)
 			if (list[i] == null)

@@ -86,23 +86,48 @@ public class HostTests
 		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
 	}
 
-	// From the world map (the start without the way back): the first stage, one-touch mode, go
-	// fishing; on the stage a cast at the mark, and the strike when the float goes under hooks the
-	// stage's fish, which the angler then fights.
+	// After the start, the title's single menu, its shop button, the item tab, the first rod's buy
+	// button and the question's yes: the game server sells the rod for coins, its price comes off
+	// the player's coins and the rod is in the inventory.
 	[Fact]
-	public void WorldMapGoesFishingAndHooksTheStagesFish()
+	public void ShopBuysARodWithCoins()
 	{
-		bool bHooked = false;
+		const uint ROD = 503010020;
+		MainShopCategoryUI.shared = null;
+		int iCoin = -1;
+		List<string> listScenes = new List<string>();
+		string strLog = Run(1100, new List<string>(START) { "200,560@780", "710,70@840", "850,84@870", "686,316@900", "388,337@940" }, () =>
+		{
+			if (iCoin < 0 && MainShopCategoryUI.shared != null)
+				iCoin = UserProfileInfo.shared.GetCoin();
+			return iCoin >= 0 && UserInventoryInfo.shared.isHasItem(ROD) && UserProfileInfo.shared.GetCoin() != iCoin;
+		}, listScenes);
+
+		Assert.True(UserInventoryInfo.shared.isHasItem(ROD), string.Join(" ", listScenes));
+		Assert.Equal(iCoin - BF2Table.shared.GetElement(ROD).ItemInfo.BuyPrice, UserProfileInfo.shared.GetCoin());
+		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
+	}
+
+	// From the world map (the start without the way back): the first stage, one-touch mode, go
+	// fishing; on the stage a cast at the mark, the strike when the float goes under hooks the
+	// stage's fish, the fight's first help is closed, and reeling in tires the fish out until the
+	// angler lands it: the stage's playing data counts the catch.
+	[Fact]
+	public void WorldMapGoesFishingAndLandsTheStagesFish()
+	{
+		bool bLanded = false;
 		List<string> listScenes = new List<string>();
 		List<string> listInput = new List<string>(START);
 		listInput.Remove("key:Escape@720");
-		listInput.AddRange(new[] { "280,420@760", "110,148@820", "790,590@850", "450,440@1110", "860,560@1140", "480,340@1160", "860,560@1182", "480,320@1310" });
-		string strLog = Run(1500, listInput, () => bHooked = ProAngler.shared != null && ProAngler.shared.state == enANGLER_ACTION_STATE.FISHING
-			&& SmartFish.table != null && SmartFish.table.UIID == 201010010, listScenes);
+		listInput.AddRange(new[] { "280,420@760", "110,148@820", "790,590@850", "450,440@1110", "860,560@1140", "480,340@1160", "860,560@1182",
+			"480,320@1310", "480,320@1330", "480,320@1345-2150" });
+		string strLog = Run(2200, listInput, () => bLanded = ProAngler.shared != null && ProAngler.shared.state == enANGLER_ACTION_STATE.SUCCESS, listScenes);
 
-		Assert.True(bHooked, string.Join(" ", listScenes));
+		Assert.True(bLanded, string.Join(" ", listScenes));
 		Assert.Equal(new[] { "WORLD_MAP", "LOADING", "STAGE" }, listScenes.GetRange(listScenes.Count - 3, 3).ToArray());
 		Assert.Equal(enSTAGE_PLAY_MODE.ONE_TOUCH, StageManager.shared.playMode);
+		Assert.Equal(201010010u, SmartFish.table.UIID);
+		Assert.Equal(1, UserStagePlayingData.shared.GetPlayingData().fishingSuccessCount);
 		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
 	}
 }

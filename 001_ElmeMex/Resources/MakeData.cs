@@ -44,6 +44,14 @@ static class MakeData
 			(402040070, "Game mode"), (402040080, "[Arcade]"), (402040090, "Arcade"), (402040100, "[Simulation]"), (402040110, "Simulation"),
 			(402040120, "Angler"), (402040130, "Assistant"), (402040140, "Your fishing"),
 			(404040080, "{0}'s aquarium"), (404040100, "Aquarium points {0}"), (404040110, "Fish {0}/{1}"), (404050010, "{0}"),
+			(405040070, "{0}"), (405040050, "{0}"), (405040080, "News"), (405020010, "New rods in the shop!"), (405070010, "Buy {0}?"),
+		};
+
+		// The shop's rods (folder 50301), sold for coins: id, name, text, price, goods code (the game
+		// server stand-in of the host sells the same goods).
+		var rods = new (uint, string, string, int, uint)[]
+		{
+			(503010010, "Bamboo Rod", "A light rod to start with.", 300, 1001), (503010020, "Carbon Rod", "Stiff and strong.", 800, 1002),
 		};
 
 		// Objects placed on a map: layer (BF2STAGE_LAYER), resource, x, y. The table gives each resource
@@ -137,15 +145,28 @@ static class MakeData
 			Str(w, "FISH" + id); w.Write(id); Str(w, "FISH_" + id + ".ANI"); w.Write((byte)0);
 		}
 
-		// An item without shop info: name, id, resource, 19 stats, no item info, 6 more stats.
-		void EquipElement(BinaryWriter w, uint id, string res)
+		// An item: name, id, resource, 19 stats, its shop info if it has any, 6 more stats.
+		void EquipElement(BinaryWriter w, uint id, string res, Action itemInfo = null)
 		{
 			Str(w, "E" + id); w.Write(id); Str(w, res); w.Write((byte)0);
 			for (int i = 0; i < 19; i++)
 				w.Write(0);
-			w.Write(false);
+			w.Write(itemInfo != null);
+			itemInfo?.Invoke();
 			for (int i = 0; i < 6; i++)
 				w.Write(0f);
+		}
+
+		// Shop info of an item sold one at a time for coins under a goods code, kept (not spent): price,
+		// no titanium, texts, no icon, sell price, count, flags, category, goods code.
+		void ItemInfo(BinaryWriter w, uint id, string name, string text, int price, uint goods)
+		{
+			w.Write(price); w.Write(0);
+			StringElement(w, 0, text); StringElement(w, 0, text); StringElement(w, 0, name);
+			Str(w, ""); w.Write(0);
+			w.Write(0); w.Write(1);
+			w.Write(false); w.Write(false); w.Write(false); w.Write(false); w.Write(false);
+			w.Write((int)(id / 10000)); w.Write((int)goods);
 		}
 
 		// Data of int values: name, id, each value typed INT (0), an empty string.
@@ -185,14 +206,17 @@ static class MakeData
 		{
 			w0.Write(t); Folder(w0, (uint)t, new List<Action>());
 		}
-		// Equipment: the aquarium's five fish foods (504020010 + 10 * n, folder 50402).
+		// Equipment: the aquarium's five fish foods (504020010 + 10 * n, folder 50402) and the shop's rods.
 		var listFood = new List<Action>();
 		for (uint i = 0; i < 5; i++)
 		{
 			uint id = 504020010u + 10u * i;
 			listFood.Add(() => EquipElement(w0, id, "FISHFOOD_" + id));
 		}
-		w0.Write(5); Folder(w0, 5, new List<Action>(), () => Folder(w0, 50402, listFood));
+		var listRod = new List<Action>();
+		foreach (var (id, name, text, price, goods) in rods)
+			listRod.Add(() => EquipElement(w0, id, "ROD_" + id, () => ItemInfo(w0, id, name, text, price, goods)));
+		w0.Write(5); Folder(w0, 5, new List<Action>(), () => Folder(w0, 50402, listFood), () => Folder(w0, 50301, listRod));
 		// The fish of the stages (201010010; the stamina bar measures a fish between it and 201010420), and the numbers the stage reads: a fish's catches up to
 		// each mastery, the points a catch gives at each mastery, the treasure box chance and its brown
 		// and gray shares in percent.
@@ -207,7 +231,12 @@ static class MakeData
 		w0.Write(4); Folder(w0, 4, listString);
 		for (int l = 0; l < 5; l++)
 			w0.Write(0);
-		w0.Write(0);
+		// The items of each shop category: the rods, and no coins (the bank's first list).
+		w0.Write(2);
+		w0.Write(50301); w0.Write(rods.Length);
+		foreach (var rod in rods)
+			w0.Write(rod.Item1);
+		w0.Write(50602); w0.Write(0);
 		w0.Close();
 
 		// Sound table: 6 kinds (enSoundType) of 64 sounds each, named after kind and index; no sound file

@@ -183,6 +183,8 @@ public class BF2Global : MonoBehaviour
 	/// </summary>
 	public PlayObjectBase GetCurrentGUICustum()
 	{
+		// An EZ GUI screen (the shop) over a scene's GUI takes the popups, which then get touches before its controls.
+		if (PlayObjectRootGUI.shared != null)		return PlayObjectRootGUI.shared;
 		if (GUIStageCustum.shared != null)			return GUIStageCustum.shared;
 		if (GUIWorldMapCustum.shared != null)		return GUIWorldMapCustum.shared;
 		if (GUIMainMenuCustum.shared != null)		return GUIMainMenuCustum.shared;
@@ -193,7 +195,6 @@ public class BF2Global : MonoBehaviour
 		if (GUIWallOfFishCustum.shared != null)		return GUIWallOfFishCustum.shared;
 		if (GUIPhotoStudioCustum.shared != null)	return GUIPhotoStudioCustum.shared;
 		if (GUIPhotoTakeShotCustum.shared != null)	return GUIPhotoTakeShotCustum.shared;
-		if (PlayObjectRootGUI.shared != null)		return PlayObjectRootGUI.shared;
 		return null;
 	}
 

@@ -109,25 +109,29 @@ public class HostTests
 	}
 
 	// From the world map (the start without the way back): the first stage, one-touch mode, go
-	// fishing; on the stage a cast at the mark, the strike when the float goes under hooks the
-	// stage's fish, the fight's first help is closed, and reeling in tires the fish out until the
-	// angler lands it: the stage's playing data counts the catch.
+	// fishing; a cast at the mark, the strike when the float goes under, the fight's first help
+	// closed, reeling in until the fish is landed; on the result popup the fish is kept, then the
+	// out-of-stamina notice's OK, the pause button and its exit: the catch is in the player's
+	// records and on the game server (its stage and aquarium), and the player is on the world map.
 	[Fact]
-	public void WorldMapGoesFishingAndLandsTheStagesFish()
+	public void FishingKeepsTheCatchInTheRecordsAndReturnsToTheWorldMap()
 	{
-		bool bLanded = false;
+		const uint FISH = 201010010, STAGE = 301010010;
+		GameServer game = null;
 		List<string> listScenes = new List<string>();
 		List<string> listInput = new List<string>(START);
 		listInput.Remove("key:Escape@720");
 		listInput.AddRange(new[] { "280,420@760", "110,148@820", "790,590@850", "450,440@1110", "860,560@1140", "480,340@1160", "860,560@1182",
-			"480,320@1310", "480,320@1330", "480,320@1345-2150" });
-		string strLog = Run(2200, listInput, () => bLanded = ProAngler.shared != null && ProAngler.shared.state == enANGLER_ACTION_STATE.SUCCESS, listScenes);
+			"480,320@1310", "480,320@1330", "480,320@1345-2150", "583,490@2170", "480,337@2500", "50,50@2540", "480,360@2600" });
+		string strLog = Run(2700, listInput, () => listScenes.Contains("STAGE") && Application.loadedLevelName == SCENE_LEVEL_NAME.WORLD_MAP
+			&& WorldMapManager.shared != null, listScenes, server => game = server);
 
-		Assert.True(bLanded, string.Join(" ", listScenes));
-		Assert.Equal(new[] { "WORLD_MAP", "LOADING", "STAGE" }, listScenes.GetRange(listScenes.Count - 3, 3).ToArray());
-		Assert.Equal(enSTAGE_PLAY_MODE.ONE_TOUCH, StageManager.shared.playMode);
-		Assert.Equal(201010010u, SmartFish.table.UIID);
-		Assert.Equal(1, UserStagePlayingData.shared.GetPlayingData().fishingSuccessCount);
+		Assert.Equal(new[] { "WORLD_MAP", "LOADING", "STAGE", "LOADING", "WORLD_MAP" }, listScenes.GetRange(listScenes.Count - 5, 5).ToArray());
+		Assert.Equal(1, UserFishRecord.shared.FishRecord.GetFishCatchInfo(FISH).catchCount);
+		Assert.Equal(1, UserStageInfo.shared.GetStageInfo(STAGE).fishRecord.GetCatchTotalCount());
+		ServerAccount account = game.FindAccount("Anna");
+		Assert.Equal(1u, account.m_stages[STAGE].m_repFishes[FISH].m_count);
+		Assert.Contains(account.m_aquariums[0].m_fishes.Values, f => f.m_fishCode == FISH);
 		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
 	}
 }

@@ -45,6 +45,16 @@ static class MakeData
 			(402040120, "Angler"), (402040130, "Assistant"), (402040140, "Your fishing"),
 			(404040080, "{0}'s aquarium"), (404040100, "Aquarium points {0}"), (404040110, "Fish {0}/{1}"), (404050010, "{0}"),
 			(405040070, "{0}"), (405040050, "{0}"), (405040080, "News"), (405020010, "New rods in the shop!"), (405070010, "Buy {0}?"),
+			// The catch's result popup, the achievement shown after it, the out-of-stamina notice, the pause menu.
+			(401040040, "{0:0.00} kg  {1:0.0} cm"), (401040030, "{0} points"), (401050010, "{0}"), (401020010, "Sell it for coins or keep it in your aquarium."),
+			(402060010, "You are out of stamina."), (401040090, "Shop"), (401040095, "Aquarium"), (401040110, "Exit to the map"), (401040120, "Back to fishing"),
+			(404010170, "Sell {0}"), (404010180, "Keep"), (410050080, "Achievement"), (410050090, "{0}"), (410040010, "+{0} coins  +{1} points"),
+		};
+
+		// Achievements (folder 701) a first catch completes: id, name, text, coins.
+		var achievements = new (uint, string, string, int)[]
+		{
+			(701010030, "First Catch", "You landed your first fish.", 100), (701010050, "Clean Catch", "You landed a small fish without a mistake.", 100),
 		};
 
 		// The shop's rods (folder 50301), sold for coins: id, name, text, price, goods code (the game
@@ -112,12 +122,13 @@ static class MakeData
 			}
 		}
 
-		// Stage 301010010 + 10 * n of theme 301, each open once the one before is cleared.
+		// Stage 301010010 + 10 * n of theme 301, each open once the one before is cleared, which takes
+		// 100 good (a catch adds its weight).
 		void StageElement(BinaryWriter w, int n)
 		{
 			uint id = 301010010u + 10u * (uint)n;
 			w.Write(false); w.Write(false);
-			w.Write(0u); w.Write(301u); w.Write((uint)n + 1); w.Write((ushort)0); w.Write(0u);
+			w.Write(0u); w.Write(301u); w.Write((uint)n + 1); w.Write((ushort)0); w.Write(100u);
 			w.Write((byte)0); w.Write((byte)0); w.Write(n == 0 ? 0u : id - 10); w.Write(0u);
 			foreach (string text in new[] { "", "", "Stage " + (n + 1), "", "Stage " + (n + 1) })
 				StringElement(w, 0, text);
@@ -169,6 +180,14 @@ static class MakeData
 			w.Write((int)(id / 10000)); w.Write((int)goods);
 		}
 
+		// An achievement: its texts, coins and points, no goods, then its name and id.
+		void AchievementElement(BinaryWriter w, uint id, string name, string text, int coin)
+		{
+			StringElement(w, 0, text); StringElement(w, 0, text); StringElement(w, 0, name);
+			w.Write(coin); w.Write(0); w.Write(0); w.Write(0);
+			Str(w, "A" + id); w.Write(id);
+		}
+
 		// Data of int values: name, id, each value typed INT (0), an empty string.
 		void DataElement(BinaryWriter w, uint id, params int[] values)
 		{
@@ -201,11 +220,12 @@ static class MakeData
 		w0.Write(0); w0.Write(0); w0.Write(0);
 		w0.Write(8);
 		w0.Write(1); Folder(w0, 1, listEnv);
-		// No plain elements, equipment or achievements yet: empty folders, so lookups find nothing.
-		foreach (int t in new[] { 0, 7 })
-		{
-			w0.Write(t); Folder(w0, (uint)t, new List<Action>());
-		}
+		// No plain elements: an empty folder, so lookups find nothing.
+		w0.Write(0); Folder(w0, 0, new List<Action>());
+		var listAchievement = new List<Action>();
+		foreach (var (id, name, text, coin) in achievements)
+			listAchievement.Add(() => AchievementElement(w0, id, name, text, coin));
+		w0.Write(7); Folder(w0, 7, new List<Action>(), () => Folder(w0, 701, listAchievement));
 		// Equipment: the aquarium's five fish foods (504020010 + 10 * n, folder 50402) and the shop's rods.
 		var listFood = new List<Action>();
 		for (uint i = 0; i < 5; i++)
@@ -217,10 +237,11 @@ static class MakeData
 		foreach (var (id, name, text, price, goods) in rods)
 			listRod.Add(() => EquipElement(w0, id, "ROD_" + id, () => ItemInfo(w0, id, name, text, price, goods)));
 		w0.Write(5); Folder(w0, 5, new List<Action>(), () => Folder(w0, 50402, listFood), () => Folder(w0, 50301, listRod));
-		// The fish of the stages (201010010; the stamina bar measures a fish between it and 201010420), and the numbers the stage reads: a fish's catches up to
+		// The fish of the stages (in folder 20101: 201010010; the stamina bar measures a fish between it and 201010420), and the numbers the stage reads: a fish's catches up to
 		// each mastery, the points a catch gives at each mastery, the treasure box chance and its brown
 		// and gray shares in percent.
-		w0.Write(2); Folder(w0, 2, new List<Action> { () => FishElement(w0, 201010010, "Bass", 100), () => FishElement(w0, 201010420, "Marlin", 500) });
+		w0.Write(2); Folder(w0, 2, new List<Action>(), () => Folder(w0, 20101,
+			new List<Action> { () => FishElement(w0, 201010010, "Bass", 100), () => FishElement(w0, 201010420, "Marlin", 500) }));
 		w0.Write(6); Folder(w0, 6, new List<Action> { () => DataElement(w0, 603000010, 9, 29, 59, 99), () => DataElement(w0, 602000020, 10, 20, 30, 40, 50),
 			() => DataElement(w0, 603000030, 0, 20, 30),
 			// A monster's size bonus: catches before it grows (int), percent per catch (float), cap (int).

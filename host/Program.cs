@@ -10,6 +10,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using Servers;
 using UnityEngine;
 
@@ -47,6 +48,12 @@ public static class Program
 			("CharacterSelectManager", new[] { typeof(CharacterSelectManager) }), ("GUICharacterSelectCustum", new[] { typeof(GUICharacterSelectCustum) }) },
 		[SCENE_LEVEL_NAME.WORLD_MAP] = new[] { ("PlayObjectRoot", new[] { typeof(PlayObjectRootCreate) }), ("BGM", new[] { typeof(AudioSource), typeof(BGMScript) }),
 			("WorldMapManager", new[] { typeof(WorldMapManager) }), ("GUIWorldMapCustum", new[] { typeof(GUIWorldMapCustum) }) },
+		[SCENE_LEVEL_NAME.SETTING] = new[] { ("PlayObjectRoot", new[] { typeof(PlayObjectRootCreate) }), ("BGM", new[] { typeof(AudioSource), typeof(BGMScript) }),
+			("SettingManager", new[] { typeof(SettingManager) }), ("GUISettingCustum", new[] { typeof(GUISettingCustum) }) },
+		[SCENE_LEVEL_NAME.WALL_OF_FISH] = new[] { ("PlayObjectRoot", new[] { typeof(PlayObjectRootCreate) }), ("BGM", new[] { typeof(AudioSource), typeof(BGMScript) }),
+			("GUIWallOfFishCustum", new[] { typeof(GUIWallOfFishCustum) }) },
+		[SCENE_LEVEL_NAME.USERINFO] = new[] { ("PlayObjectRoot", new[] { typeof(PlayObjectRootCreate) }), ("BGM", new[] { typeof(AudioSource), typeof(BGMScript) }),
+			("UserInfoManager", new[] { typeof(UserInfoManager) }), ("GUIUserInfoCustum", new[] { typeof(GUIUserInfoCustum) }) },
 		[SCENE_LEVEL_NAME.STAGE] = new[] { ("Main Camera", new[] { typeof(Camera), typeof(StageCamera) }), ("PlayObjectRoot", new[] { typeof(PlayObjectRootCreate) }),
 			("BGM", new[] { typeof(AudioSource), typeof(BGMScript) }), ("FishInfo", new[] { typeof(FishDifficultInfo), typeof(PlaySinglePointInfo) }), ("StageManager", new[] { typeof(StageManager), typeof(StageVibrate) }),
 			("GUIStageCustum", new[] { typeof(GUIStageCustum) }), ("Effect", new[] { typeof(EffectStage) }) },
@@ -64,7 +71,27 @@ public static class Program
 			("AquariumMainUI/AquaChangeBase/AquaChange2", BUTTON), ("AquariumMainUI/AquaChangeBase/AquaChange3", BUTTON),
 			("AquariumMainUI/AquaFishFoodBase", Type.EmptyTypes), ("AquariumMainUI/AquaFishFoodBase/AquaFFWindow", BUTTON),
 			("AquariumMainUI/AquaFishFoodBase/AquaFFWindowTri", BUTTON), ("AquariumMainUI/AquaFishFoodBase/AquaFFAdd", BUTTON) },
+		// A fish's info: its window's nine pieces and dimming, the tank picker, its state, coins, move and sell, its texts and coin gauge.
+		[nameof(SEUIType.FishInfoDialog)] = new[] { ("FishInfoDialog", new[] { typeof(UIPanel), typeof(AquariumFishInfo) }), ("FishInfoDialog/DialogBase", Type.EmptyTypes),
+			("FishInfoDialog/DialogBase/ImageBase", Type.EmptyTypes), ("FishInfoDialog/FishInfoCoinGauge", new[] { typeof(UISlider) }) }
+			.Concat(Controls("FishInfoDialog/DialogBase/ImageBase/", BUTTON, "Top TopLeft TopRight Bottom BottomLeft BottomRight Left Right Center BG"))
+			.Concat(Controls("FishInfoDialog/", BUTTON, "AquariumBase FishInfoState FishInfoCoinNumber FishInfoAquariumMove FishInfoSell"))
+			.Concat(Controls("FishInfoDialog/AquariumBase/", BUTTON, "Aquarium1 Aquarium2 Aquarium3"))
+			.Concat(Controls("FishInfoDialog/", new[] { typeof(SETextMesh_EZ) }, "FishInfoNotice FishInfoWeightLength FishCreateCoinLaterHour")).ToArray(),
 	};
+
+	// Where a scene places an object in its parent (x, y; y up, the screen's centre at 0; in front of
+	// a window's pieces) and the size of a control (its collision box), where the code sets neither.
+	static readonly Dictionary<string, (float x, float y, float w, float h)> dicPlaces = new Dictionary<string, (float, float, float, float)>
+	{
+		// The fish info fills the top half; its buttons sit on its right, the tank picker below them.
+		["FishInfoDialog"] = (0, 160, 0, 0), ["FishInfoDialog/FishInfoAquariumMove"] = (190, -90, 96, 64),
+		["FishInfoDialog/FishInfoSell"] = (300, -90, 96, 64), ["FishInfoDialog/AquariumBase"] = (276, -160, 120, 260),
+		["FishInfoDialog/AquariumBase/Aquarium1"] = (0, 80, 96, 64), ["FishInfoDialog/AquariumBase/Aquarium2"] = (0, 0, 96, 64),
+		["FishInfoDialog/AquariumBase/Aquarium3"] = (0, -80, 96, 64),
+	};
+
+	static IEnumerable<(string, Type[])> Controls(string strParent, Type[] types, string strNames) => strNames.Split(' ').Select(s => (strParent + s, types));
 
 	// Prefabs: the ones the scenes name and the ones the code loads from Resources.
 	static readonly Dictionary<string, Type[]> dicPrefabs = new Dictionary<string, Type[]>(StringComparer.OrdinalIgnoreCase)
@@ -127,6 +154,8 @@ public static class Program
 		game.Start();
 		// A new player's coins, and the goods the shipped table's shop sells for them (its rods).
 		game.StartCoin = 1000;
+		// What the shipped table's small fish sells for in the aquarium.
+		game.SellPricePerItem = 10;
 		game.AddGoods(1001, 300, 0, false, 503010010, 1);
 		game.AddGoods(1002, 800, 0, false, 503010020, 1);
 		started?.Invoke(game);
@@ -134,6 +163,7 @@ public static class Program
 		launch.Start(9091);
 
 		EngineHost.Reset();
+		UnityEngine.Random.seed = 1;
 		EngineHost.SetScreen(960, 640);
 		Time.fixedDeltaTime = 1f / BF2Global.GAME_FRAME;
 		EngineHost.PersistentDataPath = strDataPath;
@@ -233,6 +263,14 @@ public static class Program
 				go.AddComponent(t);
 			if (bChild)
 				go.transform.parent = list[Array.FindIndex(objects, o => o.Item1 == Path.GetDirectoryName(strName))].transform;
+			if (dicPlaces.TryGetValue(strName, out var v))
+			{
+				go.transform.localPosition = new Vector3(v.x, v.y, -5f);
+				go.GetComponent<AutoSpriteControlBase>()?.SetSize(v.w, v.h);
+			}
+			// A UI scene's objects are on the GUI layer, which the UI camera's rays hit.
+			if (go != null && Enum.IsDefined(typeof(SEUIType), strScene))
+				go.layer = LayerMask.NameToLayer("GUI");
 			list.Add(go);
 		}
 		if (strScene == BEGIN)
@@ -261,6 +299,10 @@ public static class Program
 			difficult.one_touch_shake.values = new[] { new FishRangeValue(30, 30) };
 			difficult.implicitRampageArea = CELL_SIZE.CATCH_AREA_FEET;
 		}
+		else if (strScene == SCENE_LEVEL_NAME.AQUARIUM)
+			// The UI's cameras: the main camera's rays hit no control, the UI camera's the GUI layer.
+			list[10].GetComponent<SEUIManager>().uiCameras = new[] { new EZCameraSettings { camera = Camera.main, mask = 0 },
+				new EZCameraSettings { camera = NewPrefab("UICameraObject").GetComponent<Camera>(), mask = 1 << LayerMask.NameToLayer("GUI") } };
 		for (int i = 0; i < list.Count; i++)
 			if (list[i] == null)
 				UnityEngine.Object.Instantiate(Resources.Load(objects[i].Item1)).name = objects[i].Item1;

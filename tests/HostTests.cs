@@ -15,9 +15,9 @@ public class HostTests
 	static readonly string[] START = { "600,400@300", "388,337@350", "230,320@420", "840,580@450", "type:Anna@480",
 		"360,384@520", "480,337@680", "key:Escape@720" };
 
-	// Runs the host in-process from a new install with the game's statics reset; returns the game's
-	// log and the scenes loaded, in order.
-	static string Run(int iFrames, List<string> listInput, Func<bool> bStop, List<string> listScenes, Action<GameServer> started = null)
+	// Runs the host in-process from a new install (or the data folder strData of an earlier run) with
+	// the game's statics reset; returns the game's log and the scenes loaded, in order.
+	static string Run(int iFrames, List<string> listInput, Func<bool> bStop, List<string> listScenes, Action<GameServer> started = null, string strData = null)
 	{
 		foreach (string strField in new[] { "dicSprite", "dicAni" })
 			((IDictionary)typeof(SprMotManager).GetField(strField, BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
@@ -27,7 +27,7 @@ public class HostTests
 		GUIGlobalLoginCheck.bProgressLoginCheck = false;
 		GUIGlobalLoginCheck.bLastResult = false;
 		AquariumPlay.bTutorialMode = false;
-		string strDir = Path.Combine(Path.GetTempPath(), "host-test-" + Path.GetRandomFileName());
+		string strDir = strData ?? Path.Combine(Path.GetTempPath(), "host-test-" + Path.GetRandomFileName());
 
 		TextWriter console = System.Console.Out;
 		StringWriter log = new StringWriter();
@@ -40,7 +40,8 @@ public class HostTests
 		}, started);
 		System.Console.SetOut(console);
 		ProxyServer.Instance.Uninitialize(out _);
-		Directory.Delete(strDir, true);
+		if (strData == null)
+			Directory.Delete(strDir, true);
 		return log.ToString();
 	}
 
@@ -133,5 +134,87 @@ public class HostTests
 		Assert.Equal(1u, account.m_stages[STAGE].m_repFishes[FISH].m_count);
 		Assert.Contains(account.m_aquariums[0].m_fishes.Values, f => f.m_fishCode == FISH);
 		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
+	}
+
+	// After the start, the title's option button, its settings entry, the effect volume's row (full
+	// steps over to none) and the back button: the sound is off in the player's settings, and the
+	// next start from the same data folder finds it off.
+	[Fact]
+	public void SettingsKeepTheSoundOffForTheNextStart()
+	{
+		string strData = Path.Combine(Path.GetTempPath(), "host-test-" + Path.GetRandomFileName());
+		List<string> listScenes = new List<string>();
+		string strLog = Run(1100, new List<string>(START) { "480,560@800", "480,320@900", "300,230@960", "905,45@1000" },
+			() => listScenes.Contains(SCENE_LEVEL_NAME.SETTING) && MainMenuManager.shared != null, listScenes, null, strData);
+
+		Assert.Equal(new[] { "MAIN_TITLE", "LOADING", "SETTING", "LOADING", "MAIN_TITLE" }, listScenes.GetRange(listScenes.Count - 5, 5).ToArray());
+		Assert.Equal(0f, SettingInfo.shared.fEffectVolume);
+		strLog += Run(10, new List<string>(), () => Application.loadedLevelName == SCENE_LEVEL_NAME.INTRO, new List<string>(), null, strData);
+		Directory.Delete(strData, true);
+		Assert.Equal(0f, SettingInfo.shared.fEffectVolume);
+		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
+	}
+
+	// After the start, a bass recorded as the catch's result popup records it, then the title's
+	// option button and its wall of fish entry: the wall opens on one of its three folders (the
+	// right arrow turns to the next) and on the lake fish's page the bass's frame shows it caught.
+	[Fact]
+	public void WallOfFishShowsTheCaughtFish()
+	{
+		bool bCaught = false;
+		AnimationPlay aniBass = null;
+		List<string> listInput = new List<string>(START) { "480,560@800", "480,400@900" };
+		List<string> listScenes = new List<string>();
+		string strLog = Run(1200, listInput, () =>
+		{
+			if (!bCaught && listScenes.Count == 10 && MainMenuManager.shared != null)
+			{
+				UserFishRecord.shared.FishRecord.AddCatchInfo(new stUserFishInfo { fishID = 201010010, grade = enFISH_GRADE.SMALL, fLength = 25, fWeight = 1.5f });
+				UserFishRecord.shared.SaveToLocal();
+				bCaught = true;
+			}
+			if (GUIWallOfFishCustum.shared == null || Time.frameCount % 20 != 0)
+				return false;
+			if ((aniBass = GUIWallOfFishCustum.shared.GetPlayObjectManager().FindAniPlayByContatins("FISH_201010010")) == null)
+				listInput.Add("680,50@" + (Time.frameCount + 2));
+			return aniBass != null;
+		}, listScenes);
+
+		Assert.Equal(new[] { "MAIN_TITLE", "LOADING", "WALL_OF_FISH" }, listScenes.GetRange(listScenes.Count - 3, 3).ToArray());
+		Assert.NotNull(aniBass);
+		// A caught fish plays its clip 0, one not caught yet its clip 4.
+		Assert.Equal(0, aniBass.CurrAniIdx);
+		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
+	}
+
+	// After the start, the guest's mark at the title's top left: the player's info shows the
+	// player's name, level and coins.
+	[Fact]
+	public void UserInfoShowsTheProfile()
+	{
+		List<string> listScenes = new List<string>();
+		List<string> listTexts = new List<string>();
+		string strLog = Run(1000, new List<string>(START) { "60,60@800" }, () =>
+		{
+			if (GUIUserInfoCustum.shared == null || GUIUserInfo_Scroll.shared == null)
+				return false;
+			Texts(GUIUserInfoCustum.shared.transform, listTexts);
+			return true;
+		}, listScenes);
+
+		Assert.Equal(new[] { "MAIN_TITLE", "LOADING", "USERINFO" }, listScenes.GetRange(listScenes.Count - 3, 3).ToArray());
+		Assert.Contains("Anna", listTexts);
+		Assert.Contains("Level " + UserProfileInfo.shared.Level, listTexts);
+		Assert.Contains("Coins " + UserProfileInfo.shared.coin.ToString("n0"), listTexts);
+		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
+	}
+
+	// The texts shown under a play object.
+	static void Texts(Transform t, List<string> list)
+	{
+		if (t.GetComponent<SETextMesh>() != null)
+			list.Add(t.GetComponent<SETextMesh>().GetText());
+		foreach (Transform child in t)
+			Texts(child, list);
 	}
 }

@@ -31,7 +31,13 @@ static class MakeData
 			(402020050, "Casts the farthest."), (402020055, "Ariel"),
 			(402020060, "Strong against big fish."), (402020065, "Brendan"),
 			(402020110, "Type a name of 2 to 12 letters."),
-			(401040100, "Settings"), (401040470, "Shop"), (401040480, "Inventory"), (401040490, "Ranking"),
+			(401040100, "Settings"), (401040105, "Wall of Fish"), (408040350, "Lake fish"), (408040360, "Sea fish"), (408040370, "River fish"), (401040470, "Shop"), (401040480, "Inventory"), (401040490, "Ranking"),
+			// The player's info: name, level, details and account kind.
+			(412010031, "{0}"), (412010110, "Level {0}"), (412020140, "Level achievements"), (412020180, "Coins {0}"), (412020230, "Inventory"),
+			(412020240, "Details"), (412020250, "Points {0}"), (412020260, "Rank {0}/{1}"), (412020270, "Multiplay points {0}"), (412020280, "Multiplay rank {0}/{1}"),
+			(412020290, "Achievements {0}%"), (412020300, "Fish caught {0}"), (412020310, "Best fish {0} {1:0.00} kg {2:0.0} cm"),
+			(412020320, "Perfect moves {0} {1} {2} {3} {4}"), (412020330, "Fish lost {0}"), (412020340, "{0}"), (412020350, "{0}"), (412020360, "{0}"), (412020370, "{0}"),
+			(412030010, "Facebook account"), (412030020, "Guest account"), (412030030, "Account"),
 			(401040500, "Messages"), (401040510, "Friends"), (411050040, "{0}"),
 			(402040010, "Angler"), (402040015, "{0}"), (402040020, "Guest account"), (402040025, "Facebook account"), (402040560, "Guest {0}"), (402040030, "{0} {1}/{2}"),
 			(402040040, "Coins {0}"), (402040050, "World record "), (402040055, "No world record yet"),
@@ -44,6 +50,11 @@ static class MakeData
 			(402040070, "Game mode"), (402040080, "[Arcade]"), (402040090, "Arcade"), (402040100, "[Simulation]"), (402040110, "Simulation"),
 			(402040120, "Angler"), (402040130, "Assistant"), (402040140, "Your fishing"),
 			(404040080, "{0}'s aquarium"), (404040100, "Aquarium points {0}"), (404040110, "Fish {0}/{1}"), (404050010, "{0}"),
+			// The aquarium's start (a hungry fish, the first visit's tutorial), its fish info and sale, its editor.
+			(404060095, "A fish is hungry. Feed it soon."), (404030040, "Welcome to your aquarium!"), (404030050, "The fish you keep live here."),
+			(404070130, "Shall I show you around?"), (406020030, "Touch the screen"), (404030060, "These buttons run your aquarium."),
+			(404030070, "Press the editor button to decorate."), (404040040, "Happy fish make coins."), (404040050, "Coins in {0} h"),
+			(404040060, "{0}"), (404070060, "Sell this fish for {0} coins?"), (401060290, "That didn't work. Please try again."),
 			(405040070, "{0}"), (405040050, "{0}"), (405040080, "News"), (405020010, "New rods in the shop!"), (405070010, "Buy {0}?"),
 			// The catch's result popup, the achievement shown after it, the out-of-stamina notice, the pause menu.
 			(401040040, "{0:0.00} kg  {1:0.0} cm"), (401040030, "{0} points"), (401050010, "{0}"), (401020010, "Sell it for coins or keep it in your aquarium."),
@@ -241,7 +252,10 @@ static class MakeData
 		// each mastery, the points a catch gives at each mastery, the treasure box chance and its brown
 		// and gray shares in percent.
 		w0.Write(2); Folder(w0, 2, new List<Action>(), () => Folder(w0, 20101,
-			new List<Action> { () => FishElement(w0, 201010010, "Bass", 100), () => FishElement(w0, 201010420, "Marlin", 500) }));
+			new List<Action> { () => FishElement(w0, 201010010, "Bass", 100), () => FishElement(w0, 201010420, "Marlin", 500) }),
+			// The wall of fish's other two folders, a fish each.
+			() => Folder(w0, 20105, new List<Action> { () => FishElement(w0, 201050010, "Trout", 100) }),
+			() => Folder(w0, 20106, new List<Action> { () => FishElement(w0, 201060010, "Tuna", 300) }));
 		w0.Write(6); Folder(w0, 6, new List<Action> { () => DataElement(w0, 603000010, 9, 29, 59, 99), () => DataElement(w0, 602000020, 10, 20, 30, 40, 50),
 			() => DataElement(w0, 603000030, 0, 20, 30),
 			// A monster's size bonus: catches before it grows (int), percent per catch (float), cap (int).

@@ -95,6 +95,26 @@ public class AquariumFishObject : MonoBehaviour
 
 	public void ACT_ShowFishInfo()
 	{
+		// The dialog's texts, in the order AquariumFishInfo reads them: notice, stars, name, points,
+		// weight and length, coin time; and its state icon (0 morph, 1 normal, 2 any other).
+		SEUIDialogOption.InitSEUIDialogOption();
+		BF2TableElementFish tableFish = BF2Table.shared.GetElement_FISH(catchedFishInfo.userFishInfo.fishID);
+		stUserFishInfo fish = catchedFishInfo.userFishInfo;
+		SEUIDialogOption.AddTextInfo(new TextOption(404040040));
+		SEUIDialogOption.AddTextInfo(new TextOption(404050010) { Message = ((int)fish.grade).ToString() });
+		SEUIDialogOption.AddTextInfo(new TextOption { eleStringForProperty = tableFish.GetElementStrName(),
+			Message = catchedFishInfo.strFishNickName.Length > 0 ? catchedFishInfo.strFishNickName : tableFish.GetElementStrName().GetString() });
+		TextOption txt = new TextOption(404040100);
+		txt.Message = txt.eleStringForProperty.AppendFormat(0, tableFish.GetFishPoint(fish.grade, fish.fWeight));
+		SEUIDialogOption.AddTextInfo(txt);
+		txt = new TextOption(401040040);
+		txt.Message = txt.eleStringForProperty.AppendFormat(0, fish.GetLocalizeWeight(), fish.GetLocalizeLength());
+		SEUIDialogOption.AddTextInfo(txt);
+		txt = new TextOption(404040050);
+		txt.Message = txt.eleStringForProperty.AppendFormat(0, catchedFishInfo.happyTime / 3600);
+		SEUIDialogOption.AddTextInfo(txt);
+		FISH_STATE state = catchedFishInfo.GetFishState();
+		SEUIDialogOption.AddValue(state == FISH_STATE.MORPH ? 0 : state == FISH_STATE.NORMAL ? 1 : 2);
 		SEUIDialogOption.catchedFishInfo = catchedFishInfo;
 		AquariumPlay.shared.HideAquariumMainUIs(false);
 		SEUIManager.shared.GetUI(SEUIType.FishInfoDialog);

@@ -120,6 +120,12 @@ public class BF2Global : MonoBehaviour
 			textAsset_sound = Resources.Load(strSoundTablePath) as TextAsset;
 	}
 
+	void Start()
+	{
+		// The settings kept from the last run; the device's language where there are none.
+		SettingInfo.shared.UpdateLanaguage(SettingInfo.shared.languageCode);
+	}
+
 	void OnApplicationQuit()
 	{
 		bOnApplicationQuit = true;

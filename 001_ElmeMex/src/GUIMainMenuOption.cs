@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// The option level of the main menu: a setting entry that opens the setting scene, and the back
-/// button that returns to the title.
+/// The option level of the main menu: a setting entry that opens the setting scene, a wall of fish
+/// entry that opens the wall of the player's fish, and the back button that returns to the title.
 /// </summary>
 public class GUIMainMenuOption : MonoBehaviour
 {
@@ -12,6 +12,7 @@ public class GUIMainMenuOption : MonoBehaviour
 
 	AnimationPlay		aniTobyBack;
 	SETextMesh_Play		textSetting;
+	SETextMesh_Play		textWallOfFish;
 
 	void Awake()
 	{
@@ -24,6 +25,10 @@ public class GUIMainMenuOption : MonoBehaviour
 		textSetting = SETextMesh_Play.CreateTextMeshPlay(GUIMainMenuCustum.shared, 401040100u);
 		textSetting.SetCenterAlignment();
 		textSetting.gameObject.SetActive(false);
+
+		textWallOfFish = SETextMesh_Play.CreateTextMeshPlay(GUIMainMenuCustum.shared, 401040105u);
+		textWallOfFish.SetCenterAlignment();
+		textWallOfFish.gameObject.SetActive(false);
 	}
 
 	public void Show()
@@ -38,6 +43,8 @@ public class GUIMainMenuOption : MonoBehaviour
 		textSetting.SetColor(new Color(1f, 1f, 1f, 0f));
 		textSetting.gameObject.SetActive(true);
 		PlayObjectTransitionColor.CreateTransition(textSetting, new Color(1f, 1f, 1f, 1f), 1);
+		textWallOfFish.SetWorldPosition(480f, 400f);
+		textWallOfFish.gameObject.SetActive(true);
 
 		InputControl.shared.ADD_DelegateMethod(TouchBegin, null, null, TOUCH_ORDER);
 		InputControl.shared.ADD_DelegateMethod_BackPressed(BackPressed, TOUCH_ORDER);
@@ -47,6 +54,7 @@ public class GUIMainMenuOption : MonoBehaviour
 	{
 		PlayObjectTransitionManager.shared.Remove(textSetting);
 		PlayObjectTransitionColor.CreateTransition(textSetting, new Color(1f, 1f, 1f, 0f), 0.5f, -1000, PlayObjectTransitionEndDelegate_Hide);
+		textWallOfFish.gameObject.SetActive(false);
 		// Clip 2 leaves, then the button goes away.
 		aniTobyBack.SetAnimation(2);
 
@@ -89,6 +97,12 @@ public class GUIMainMenuOption : MonoBehaviour
 		{
 			BF2Sound.PlayButtonPush();
 			BF2SceneAssetBundlePrepare.shared.CheckAssetBundleIfNotThenTryDownload(SCENE_LEVEL_NAME.SETTING);
+			return true;
+		}
+		if(textWallOfFish.checkBoundaryRectWithPoint(touch.GetLTScreenPositionRate()))
+		{
+			BF2Sound.PlayButtonPush();
+			BF2SceneAssetBundlePrepare.shared.CheckAssetBundleIfNotThenTryDownload(SCENE_LEVEL_NAME.WALL_OF_FISH);
 			return true;
 		}
 		return false;

@@ -163,6 +163,8 @@ public static class Program
 		launch.Start(9091);
 
 		EngineHost.Reset();
+		// A new program: the game's quit flag is clear.
+		BF2Global.bOnApplicationQuit = false;
 		UnityEngine.Random.seed = 1;
 		EngineHost.SetScreen(960, 640);
 		Time.fixedDeltaTime = 1f / BF2Global.GAME_FRAME;
@@ -202,6 +204,11 @@ public static class Program
 			EngineHost.Step(1f / BF2Global.GAME_FRAME);
 			System.Threading.Thread.Sleep(iFrameMs);
 		}
+		// The program ends as the engine ends one: OnApplicationQuit to every script, then every object goes.
+		if (!EngineHost.QuitRequested)
+			Application.Quit();
+		EngineHost.Reset();
+		BF2Global.bOnApplicationQuit = false;
 	}
 
 	static GameObject NewObject(string strName, Type[] types)

@@ -158,6 +158,8 @@ public static class Program
 		game.SellPricePerItem = 10;
 		game.AddGoods(1001, 300, 0, false, 503010010, 1);
 		game.AddGoods(1002, 800, 0, false, 503010020, 1);
+		// What the stage's fish sells for from the catch's result, by grade: the table's small coins, its big coins from giant up.
+		game.SetFishSellCoins(201010010, 10, 10, 10, 20, 20);
 		started?.Invoke(game);
 		using LaunchServer launch = new LaunchServer("127.0.0.1", game.Port);
 		launch.Start(9091);

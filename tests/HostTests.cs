@@ -217,4 +217,28 @@ public class HostTests
 		foreach (Transform child in t)
 			Texts(child, list);
 	}
+
+	// From the world map, the first stage in one-touch mode as above, but the catch's result popup
+	// sells the fish: the game server pays its sell coins for its grade and the player's coins follow.
+	[Fact]
+	public void FishingSellsTheCatchForItsCoins()
+	{
+		const uint FISH = 201010010, STAGE = 301010010;
+		GameServer game = null;
+		List<string> listScenes = new List<string>();
+		List<string> listInput = new List<string>(START);
+		listInput.Remove("key:Escape@720");
+		listInput.AddRange(new[] { "280,420@760", "110,148@820", "790,590@850", "450,440@1110", "860,560@1140", "480,340@1160", "860,560@1182",
+			"480,320@1310", "480,320@1330", "480,320@1345-2150", "377,490@2170" });
+		string strLog = Run(2500, listInput, () => UserStageInfo.shared != null && UserStageInfo.shared.GetStageInfo(STAGE).fishRecord.GetCatchTotalCount() == 1
+			&& UserProfileInfo.shared.GetCoin() != 1000, listScenes, server => game = server);
+
+		int iSellCoin = BF2Table.shared.GetElement_FISH(FISH).GetSellCoin(enFISH_GRADE.SMALL);
+		Assert.Equal(1000 + iSellCoin, UserProfileInfo.shared.GetCoin());
+		ServerAccount account = game.FindAccount("Anna");
+		Assert.Equal(1000u + (uint)iSellCoin, account.m_coin);
+		Assert.Equal(1u, account.m_stages[STAGE].m_repFishes[FISH].m_count);
+		Assert.DoesNotContain(account.m_aquariums[0].m_fishes.Values, f => f.m_fishCode == FISH);
+		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
+	}
 }

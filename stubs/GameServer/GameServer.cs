@@ -113,6 +113,7 @@ namespace Servers
 		Dictionary<uint, ServerAccount> m_accounts = new Dictionary<uint, ServerAccount>();
 		Dictionary<uint, Goods> m_goods = new Dictionary<uint, Goods>();
 		Dictionary<uint, uint[]> m_boxRewards = new Dictionary<uint, uint[]>();
+		Dictionary<uint, uint[]> m_fishSellCoins = new Dictionary<uint, uint[]>();
 		List<Room> m_rooms = new List<Room>();
 		uint m_nextSN = 1000;
 		ulong m_nextItemSN = 1;
@@ -169,6 +170,17 @@ namespace Servers
 			lock (m_lock)
 			{
 				m_boxRewards[boxItemCode] = goodsCodes;
+			}
+		}
+
+		/// <summary>
+		/// The coins a fish sold from a stage's result pays, by its grade (1 to 5, as sent).
+		/// </summary>
+		public void SetFishSellCoins(uint fishCode, params uint[] coinsByGrade)
+		{
+			lock (m_lock)
+			{
+				m_fishSellCoins[fishCode] = coinsByGrade;
 			}
 		}
 
@@ -1386,6 +1398,12 @@ namespace Servers
 				rep.m_lengthMax = Math.Max(rep.m_lengthMax, fish.m_length);
 				rep.m_weightMax = Math.Max(rep.m_weightMax, fish.m_weight);
 				ReportFish(a, fish.m_fishCode);
+				uint[] coins;
+				if (forSelling && m_fishSellCoins.TryGetValue(fish.m_fishCode, out coins) && fish.m_grade >= 1 && fish.m_grade <= coins.Length)
+				{
+					a.m_coin += coins[fish.m_grade - 1];
+					changes.m_points.Add(5);
+				}
 				if (!forSelling && a.m_aquariums.Count > 0)
 				{
 					// A kept fish goes to the first aquarium.

@@ -78,6 +78,8 @@ public static class Program
 			.Concat(Controls("FishInfoDialog/", BUTTON, "AquariumBase FishInfoState FishInfoCoinNumber FishInfoAquariumMove FishInfoSell"))
 			.Concat(Controls("FishInfoDialog/AquariumBase/", BUTTON, "Aquarium1 Aquarium2 Aquarium3"))
 			.Concat(Controls("FishInfoDialog/", new[] { typeof(SETextMesh_EZ) }, "FishInfoNotice FishInfoWeightLength FishCreateCoinLaterHour")).ToArray(),
+		[SCENE_LEVEL_NAME.SHOP_MAIN] = new[] { ("PlayObjectRoot", new[] { typeof(PlayObjectRootCreate) }), ("BGM", new[] { typeof(AudioSource), typeof(BGMScript) }),
+			("ShopMainManager", new[] { typeof(ShopMainManager) }) },
 	};
 
 	// Where a scene places an object in its parent (x, y; y up, the screen's centre at 0; in front of

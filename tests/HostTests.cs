@@ -209,6 +209,38 @@ public class HostTests
 		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
 	}
 
+	// From the world map (the start without the way back), its shop: the shop scene's item sign,
+	// the first rod's buy button and the question's yes, the tab's exit and the shop's exit: the rod
+	// is bought with coins (on the game server too) and the player is back on the world map.
+	[Fact]
+	public void ShopSceneBuysWithCoinsAndLeavesToTheWorldMap()
+	{
+		const uint ROD = 503010020;
+		GameServer game = null;
+		List<string> listScenes = new List<string>();
+		List<string> listInput = new List<string>(START);
+		listInput.Remove("key:Escape@720");
+		listInput.AddRange(new[] { "780,120@760", "150,120@820", "686,316@880", "388,337@920", "858,544@980", "870,570@1020" });
+		string strLog = Run(1200, listInput, () => listScenes.Contains(SCENE_LEVEL_NAME.SHOP_MAIN) && WorldMapManager.shared != null, listScenes, server => game = server);
+
+		Assert.Equal(new[] { "WORLD_MAP", "LOADING", "SHOP_MAIN", "LOADING", "WORLD_MAP" }, listScenes.GetRange(listScenes.Count - 5, 5).ToArray());
+		Assert.True(UserInventoryInfo.shared.isHasItem(ROD));
+		Assert.Equal(1000 - BF2Table.shared.GetElement(ROD).ItemInfo.BuyPrice, UserProfileInfo.shared.GetCoin());
+		ServerAccount account = game.FindAccount("Anna");
+		Assert.Equal((uint)UserProfileInfo.shared.GetCoin(), account.m_coin);
+		Assert.Contains(ROD, Held(account));
+		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
+	}
+
+	// The item codes in a server account's inventory slots.
+	static List<uint> Held(ServerAccount account)
+	{
+		List<uint> list = new List<uint>();
+		foreach (ServerAccount.Slot slot in account.m_slots)
+			list.Add(slot.m_itemCode);
+		return list;
+	}
+
 	// The texts shown under a play object.
 	static void Texts(Transform t, List<string> list)
 	{

@@ -60,6 +60,8 @@ static class MakeData
 			(401040040, "{0:0.00} kg  {1:0.0} cm"), (401040030, "{0} points"), (401050010, "{0}"), (401020010, "Sell it for coins or keep it in your aquarium."),
 			(402060010, "You are out of stamina."), (401040090, "Shop"), (401040095, "Aquarium"), (401040110, "Exit to the map"), (401040120, "Back to fishing"),
 			(404010170, "Sell {0}"), (404010180, "Keep"), (410050080, "Achievement"), (410050090, "{0}"), (410040010, "+{0} coins  +{1} points"),
+			// The shop scene: Kuma's speech.
+			(405030020, "Welcome! Touch a sign to shop."),
 		};
 
 		// Achievements (folder 701) a first catch completes: id, name, text, coins.
@@ -88,13 +90,20 @@ static class MakeData
 			// The first stage: its layers from the background to the front (BG to F2), empty.
 			["STAGE_301010010_0"] = new[] { (0, null, 0f, 0f), (1, null, 0f, 0f), (2, null, 0f, 0f), (3, (string)null, 0f, 0f), (4, null, 0f, 0f),
 				(5, null, 0f, 0f), (6, null, 0f, 0f), (7, null, 0f, 0f), (8, null, 0f, 0f) },
+			// The shop of a player spending little: its room, the strengthen (gacha) machine and the time machine, the
+			// layer Kuma's speech goes on.
+			["SHOP_NORMAL"] = new[] { (0, "SHOP_MAIN_DEV.ANI", 480f, 320f), (3, "SHOP_GACHA_ROBOT.ANI", 160f, 520f),
+				(3, "SHOP_TIMEMACHINE_DOG.ANI", 640f, 540f), (5, null, 0f, 0f) },
 		};
+		// Table ids the code finds a map's object by; the other objects get ids from 101000001.
+		var envIds = new Dictionary<string, uint> { ["SHOP_GACHA_ROBOT.ANI"] = 130420050, ["SHOP_TIMEMACHINE_DOG.ANI"] = 130420040 };
 
 		var envs = new List<string>();
 		foreach (var objects in maps.Values)
 			foreach (var o in objects)
 				if (o.Item2 != null && !envs.Contains(o.Item2))
 					envs.Add(o.Item2);
+		uint EnvId(string res) => envIds.TryGetValue(res, out uint id) ? id : 101000001u + (uint)envs.IndexOf(res);
 
 		void Str(BinaryWriter w, string s)
 		{
@@ -216,7 +225,7 @@ static class MakeData
 		for (int i = 0; i < envs.Count; i++)
 		{
 			int n = i;
-			listEnv.Add(() => { w0.Write(false); Str(w0, envs[n]); w0.Write(101000001u + (uint)n); Str(w0, envs[n]); w0.Write((byte)0); });
+			listEnv.Add(() => { w0.Write(false); Str(w0, envs[n]); w0.Write(EnvId(envs[n])); Str(w0, envs[n]); w0.Write((byte)0); });
 		}
 		var listString = new List<Action>();
 		foreach (var (id, text) in strings)
@@ -316,7 +325,7 @@ static class MakeData
 					w.Write(layer.Value.Count);
 					foreach (var o in layer.Value)
 					{
-						w.Write(101000001u + (uint)envs.IndexOf(o.Item2)); w.Write(1u); w.Write(0u);
+						w.Write(EnvId(o.Item2)); w.Write(1u); w.Write(0u);
 						w.Write(0xFFFFFFFFu);
 						w.Write(1f); w.Write(1f); w.Write(o.Item3); w.Write(o.Item4); w.Write(0f); w.Write(0f);
 					}

@@ -1,7 +1,7 @@
 // The engine's part of the program: sets the screen and the data folders, starts the stand-in
 // servers, builds each scene the game asks for with the objects that scene itself holds, runs the
 // frames and feeds the touches it is given. Everything else the game's own code creates.
-//   dotnet run --project host -- [--data DIR] [--frames N] [--touches FILE] [X,Y@FRAME ...]
+//   dotnet run --project host -- [--data DIR] [--frames N] [--item CODE] [--touches FILE] [X,Y@FRAME ...]
 // A touch file holds one "X Y FRAME" a line: a tap at (X, Y) of the game's 960x640 layout (origin
 // top left, as the game places its objects), down at that frame and up at the next ("X Y FRAME
 // UPFRAME": held down until UPFRAME); "type TEXT
@@ -122,12 +122,16 @@ public static class Program
 		string strData = Path.Combine(Path.GetTempPath(), "fishing-host-" + Path.GetRandomFileName());
 		int iFrames = 3000;
 		List<string> listInput = new List<string>();
+		// Items the game server stand-in gives a new player, one of each.
+		List<uint> listItems = new List<uint>();
 		for (int i = 0; i < args.Length; i++)
 		{
 			if (args[i] == "--data")
 				strData = args[++i];
 			else if (args[i] == "--frames")
 				iFrames = int.Parse(args[++i]);
+			else if (args[i] == "--item")
+				listItems.AddRange(new[] { uint.Parse(args[++i]), 1u });
 			else if (args[i] == "--touches")
 				foreach (string strLine in File.ReadAllLines(args[++i]))
 				{
@@ -138,7 +142,7 @@ public static class Program
 			else
 				listInput.Add(args[i]);
 		}
-		Run(strData, iFrames, listInput, 1000 / BF2Global.GAME_FRAME, null);
+		Run(strData, iFrames, listInput, 1000 / BF2Global.GAME_FRAME, null, game => game.StartItems = listItems.ToArray());
 		return 0;
 	}
 
@@ -160,6 +164,8 @@ public static class Program
 		game.SellPricePerItem = 10;
 		game.AddGoods(1001, 300, 0, false, 503010010, 1);
 		game.AddGoods(1002, 800, 0, false, 503010020, 1);
+		// The table's discount coupon: the digits of its name, percent off.
+		game.AddCoupon(508020010, 20);
 		started?.Invoke(game);
 		using LaunchServer launch = new LaunchServer("127.0.0.1", game.Port);
 		launch.Start(9091);

@@ -209,26 +209,35 @@ public class HostTests
 		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
 	}
 
-	// From the world map (the start without the way back), its shop: the shop scene's item sign,
-	// the first rod's buy button and the question's yes, the tab's exit and the shop's exit: the rod
-	// is bought with coins (on the game server too) and the player is back on the world map.
+	// From the world map (the start without the way back), its shop, with a discount coupon the
+	// game server gives the new player: the shop scene's item sign, the second rod bought without
+	// the coupon, the first with it, the tab's exit and the shop's exit. Both rods are bought with
+	// coins, the coupon took its 20% off the second price and is used up (on the game server too),
+	// and the player is back on the world map.
 	[Fact]
-	public void ShopSceneBuysWithCoinsAndLeavesToTheWorldMap()
+	public void ShopSceneBuysWithCoinsAndACoupon()
 	{
-		const uint ROD = 503010020;
+		const uint ROD1 = 503010010, ROD2 = 503010020, COUPON = 508020010;
 		GameServer game = null;
 		List<string> listScenes = new List<string>();
 		List<string> listInput = new List<string>(START);
 		listInput.Remove("key:Escape@720");
-		listInput.AddRange(new[] { "780,120@760", "150,120@820", "686,316@880", "388,337@920", "858,544@980", "870,570@1020" });
-		string strLog = Run(1200, listInput, () => listScenes.Contains(SCENE_LEVEL_NAME.SHOP_MAIN) && WorldMapManager.shared != null, listScenes, server => game = server);
+		listInput.AddRange(new[] { "780,120@760", "150,120@820", "686,484@880", "480,454@920", "686,316@980", "246,454@1020", "858,544@1080", "870,570@1120" });
+		string strLog = Run(1300, listInput, () => listScenes.Contains(SCENE_LEVEL_NAME.SHOP_MAIN) && WorldMapManager.shared != null, listScenes, server =>
+		{
+			game = server;
+			game.StartItems = new[] { COUPON, 1u };
+		});
 
 		Assert.Equal(new[] { "WORLD_MAP", "LOADING", "SHOP_MAIN", "LOADING", "WORLD_MAP" }, listScenes.GetRange(listScenes.Count - 5, 5).ToArray());
-		Assert.True(UserInventoryInfo.shared.isHasItem(ROD));
-		Assert.Equal(1000 - BF2Table.shared.GetElement(ROD).ItemInfo.BuyPrice, UserProfileInfo.shared.GetCoin());
+		Assert.True(UserInventoryInfo.shared.isHasItem(ROD1) && UserInventoryInfo.shared.isHasItem(ROD2));
+		Assert.Empty(UserInventoryInfo.shared.GetHaveCouponList());
+		Assert.Equal(1000 - 300 - (800 - 800 * 20 / 100), UserProfileInfo.shared.GetCoin());
 		ServerAccount account = game.FindAccount("Anna");
 		Assert.Equal((uint)UserProfileInfo.shared.GetCoin(), account.m_coin);
-		Assert.Contains(ROD, Held(account));
+		Assert.Contains(ROD1, Held(account));
+		Assert.Contains(ROD2, Held(account));
+		Assert.DoesNotContain(COUPON, Held(account));
 		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
 	}
 

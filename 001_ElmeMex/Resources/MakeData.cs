@@ -60,8 +60,9 @@ static class MakeData
 			(401040040, "{0:0.00} kg  {1:0.0} cm"), (401040030, "{0} points"), (401050010, "{0}"), (401020010, "Sell it for coins or keep it in your aquarium."),
 			(402060010, "You are out of stamina."), (401040090, "Shop"), (401040095, "Aquarium"), (401040110, "Exit to the map"), (401040120, "Back to fishing"),
 			(404010170, "Sell {0}"), (404010180, "Keep"), (410050080, "Achievement"), (410050090, "{0}"), (410040010, "+{0} coins  +{1} points"),
-			// The shop scene: Kuma's speech.
+			// The shop scene: Kuma's speech; the discount coupon's question, its price and buttons.
 			(405030020, "Welcome! Touch a sign to shop."),
+			(405080010, "Use a discount coupon?"), (405020020, "{0} coins ({1:0} off)"), (405010010, "No coupon"),
 		};
 
 		// Achievements (folder 701) a first catch completes: id, name, text, coins.
@@ -256,7 +257,10 @@ static class MakeData
 		var listRod = new List<Action>();
 		foreach (var (id, name, text, price, goods) in rods)
 			listRod.Add(() => EquipElement(w0, id, "ROD_" + id, () => ItemInfo(w0, id, name, text, price, goods)));
-		w0.Write(5); Folder(w0, 5, new List<Action>(), () => Folder(w0, 50402, listFood), () => Folder(w0, 50301, listRod));
+		// A discount coupon (folder 50802): the digits of its name are its percent off.
+		w0.Write(5); Folder(w0, 5, new List<Action>(), () => Folder(w0, 50402, listFood), () => Folder(w0, 50301, listRod),
+			() => Folder(w0, 50802, new List<Action> { () => EquipElement(w0, 508020010, "COUPON_508020010",
+				() => ItemInfo(w0, 508020010, "20% off coupon", "Takes 20% off a coin price once.", 0, 0)) }));
 		// The fish of the stages (in folder 20101: 201010010; the stamina bar measures a fish between it and 201010420), and the numbers the stage reads: a fish's catches up to
 		// each mastery, the points a catch gives at each mastery, the treasure box chance and its brown
 		// and gray shares in percent.

@@ -112,6 +112,7 @@ namespace Servers
 		List<Session> m_sessions = new List<Session>();
 		Dictionary<uint, ServerAccount> m_accounts = new Dictionary<uint, ServerAccount>();
 		Dictionary<uint, Goods> m_goods = new Dictionary<uint, Goods>();
+		Dictionary<uint, uint> m_coupons = new Dictionary<uint, uint>();
 		Dictionary<uint, uint[]> m_boxRewards = new Dictionary<uint, uint[]>();
 		List<Room> m_rooms = new List<Room>();
 		uint m_nextSN = 1000;
@@ -122,6 +123,8 @@ namespace Servers
 		/// </summary>
 		public bool bAcceptReceipts = false;
 		public uint StartCoin = 0;
+		// Items a new account holds besides its coins: item code and count pairs.
+		public uint[] StartItems = new uint[0];
 		public uint GachaCoinPrice = 0;
 		public uint[] GachaItems = new uint[0];
 		public uint BaitItemCode = 503040010;
@@ -158,6 +161,17 @@ namespace Servers
 			lock (m_lock)
 			{
 				m_goods[goodsCode] = goods;
+			}
+		}
+
+		/// <summary>
+		/// A discount coupon item and the percent it takes off a coin price, once.
+		/// </summary>
+		public void AddCoupon(uint itemCode, uint percent)
+		{
+			lock (m_lock)
+			{
+				m_coupons[itemCode] = percent;
 			}
 		}
 
@@ -448,6 +462,10 @@ namespace Servers
 			ServerAccount a = new ServerAccount() { m_sn = ++m_nextSN, m_typeCode = type, m_userID = id, m_pwd = pwd, m_nickname = nickname, m_countryCode = country, m_coin = StartCoin };
 			a.m_characters.Add(character);
 			a.m_aquariums[0] = new ServerAccount.Aquarium();
+			for (int i = 0; i + 1 < StartItems.Length; i += 2)
+			{
+				Give(a, StartItems[i], StartItems[i + 1], 0, new Changes());
+			}
 			m_accounts[a.m_sn] = a;
 			return 0;
 		}
@@ -758,9 +776,10 @@ namespace Servers
 
 		/// <summary>
 		/// Checks goods, payment and room; on success takes the price and gives the goods (to the
-		/// receiver's gift box when one is named).
+		/// receiver's gift box when one is named). A discount coupon the buyer holds lowers the coin
+		/// price and is used up.
 		/// </summary>
-		uint Buy(ServerAccount a, uint goodsCode, string iapData1, byte extra, string receiver, Changes changes)
+		uint Buy(ServerAccount a, uint goodsCode, string iapData1, byte extra, string receiver, Changes changes, uint couponID = 0)
 		{
 			Goods goods;
 			if (!m_goods.TryGetValue(goodsCode, out goods))
@@ -771,7 +790,30 @@ namespace Servers
 			{
 				return ERR_NOT_PAID;
 			}
-			if (a.m_coin < goods.m_priceCoin || a.m_material < goods.m_priceMaterial)
+			uint priceCoin = goods.m_priceCoin, percent = 0;
+			ServerAccount.Slot coupon = null;
+			byte couponTab = 0, couponSlot = 0;
+			for (byte tab = 0; tab < ServerAccount.TAB_COUNT && coupon == null && couponID != 0; ++tab)
+			{
+				for (byte slot = 0; slot < ServerAccount.SLOT_COUNT && coupon == null; ++slot)
+				{
+					if (a.m_slots[tab, slot].m_itemCode == couponID)
+					{
+						coupon = a.m_slots[tab, slot];
+						couponTab = tab;
+						couponSlot = slot;
+					}
+				}
+			}
+			if (couponID != 0)
+			{
+				if (coupon == null || !m_coupons.TryGetValue(couponID, out percent))
+				{
+					return ERR_INVALID_PARAMETER;
+				}
+				priceCoin -= priceCoin * percent / 100;
+			}
+			if (a.m_coin < priceCoin || a.m_material < goods.m_priceMaterial)
 			{
 				return ERR_NOT_ENOUGH_MONEY;
 			}
@@ -794,8 +836,13 @@ namespace Servers
 			{
 				return ERR_INVENTORY_FULL;
 			}
-			a.m_coin -= goods.m_priceCoin;
+			a.m_coin -= priceCoin;
 			a.m_material -= goods.m_priceMaterial;
+			if (coupon != null)
+			{
+				Take(coupon, 1);
+				changes.m_slots.Add(new KeyValuePair<byte, byte>(couponTab, couponSlot));
+			}
 			if (goods.m_isRealMoney)
 			{
 				a.m_isPaidByGoods = true;
@@ -826,9 +873,10 @@ namespace Servers
 			string iapData1 = r.Ansi();
 			r.Ansi();
 			byte extra = r.U1();
+			uint couponID = 0;
 			if (code == Code.BUY_GOODS_2)
 			{
-				r.U4();
+				couponID = r.U4();
 			}
 			else
 			{
@@ -836,7 +884,7 @@ namespace Servers
 			}
 			string receiver = r.Unicode();
 			Changes changes = new Changes();
-			uint result = Buy(s.m_account, goodsCode, iapData1, extra, receiver, changes);
+			uint result = Buy(s.m_account, goodsCode, iapData1, extra, receiver, changes, couponID);
 			s.Send(Answer(code, t, result).U4(goodsCode));
 			if (result == 0 && !string.IsNullOrEmpty(iapData1))
 			{

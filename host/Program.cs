@@ -166,6 +166,8 @@ public static class Program
 		game.AddGoods(1002, 800, 0, false, 503010020, 1);
 		// The table's discount coupon: the digits of its name, percent off.
 		game.AddCoupon(508020010, 20);
+		// The bank's coin pack, for real money: the store stand-in leaves it unpaid.
+		game.AddGoods(1003, 0, 0, true, 1000000, 1000);
 		started?.Invoke(game);
 		using LaunchServer launch = new LaunchServer("127.0.0.1", game.Port);
 		launch.Start(9091);

@@ -211,19 +211,30 @@ public class HostTests
 
 	// From the world map (the start without the way back), its shop, with a discount coupon the
 	// game server gives the new player: the shop scene's item sign, the second rod bought without
-	// the coupon, the first with it, the tab's exit and the shop's exit. Both rods are bought with
-	// coins, the coupon took its 20% off the second price and is used up (on the game server too),
-	// and the player is back on the world map.
+	// the coupon; the first rod without it costs too much, so the bank opens and its coin pack
+	// (real money) goes to the store stand-in, which answers unpaid; then the first rod with the
+	// coupon, the tab's exit and the shop's exit. Both rods are bought with coins, the coupon took
+	// its 20% off and is used up, nothing was paid or given for the coin pack (on the game server
+	// too), and the player is back on the world map.
 	[Fact]
-	public void ShopSceneBuysWithCoinsAndACoupon()
+	public void ShopSceneBuysWithCoinsAndACouponButNotUnpaidCoins()
 	{
-		const uint ROD1 = 503010010, ROD2 = 503010020, COUPON = 508020010;
+		const uint ROD1 = 503010010, ROD2 = 503010020, COUPON = 508020010, COINS = 506010010;
 		GameServer game = null;
+		int iQueued = -1;
 		List<string> listScenes = new List<string>();
 		List<string> listInput = new List<string>(START);
 		listInput.Remove("key:Escape@720");
-		listInput.AddRange(new[] { "780,120@760", "150,120@820", "686,484@880", "480,454@920", "686,316@980", "246,454@1020", "858,544@1080", "870,570@1120" });
-		string strLog = Run(1300, listInput, () => listScenes.Contains(SCENE_LEVEL_NAME.SHOP_MAIN) && WorldMapManager.shared != null, listScenes, server =>
+		listInput.AddRange(new[] { "780,120@760", "150,120@820", "686,484@880", "480,454@920", "686,316@980", "480,454@1020", "388,337@1060",
+			"686,484@1100", "305,337@1140", "850,84@1180", "686,316@1220", "246,454@1260", "858,544@1320", "870,570@1360" });
+		string strLog = Run(1500, listInput, () =>
+		{
+			if (!listScenes.Contains(SCENE_LEVEL_NAME.SHOP_MAIN) || WorldMapManager.shared == null)
+				return false;
+			// The store purchases the game keeps to send to the server.
+			iQueued = UserInAppPurchaseInfo.shared.GetCountContain(COINS);
+			return true;
+		}, listScenes, server =>
 		{
 			game = server;
 			game.StartItems = new[] { COUPON, 1u };
@@ -233,8 +244,11 @@ public class HostTests
 		Assert.True(UserInventoryInfo.shared.isHasItem(ROD1) && UserInventoryInfo.shared.isHasItem(ROD2));
 		Assert.Empty(UserInventoryInfo.shared.GetHaveCouponList());
 		Assert.Equal(1000 - 300 - (800 - 800 * 20 / 100), UserProfileInfo.shared.GetCoin());
+		Assert.Contains("OnPurchaseFailed - " + InAppStore.strUnpaid, strLog);
+		Assert.Equal(0, iQueued);
 		ServerAccount account = game.FindAccount("Anna");
 		Assert.Equal((uint)UserProfileInfo.shared.GetCoin(), account.m_coin);
+		Assert.False(account.m_isPaidByGoods);
 		Assert.Contains(ROD1, Held(account));
 		Assert.Contains(ROD2, Held(account));
 		Assert.DoesNotContain(COUPON, Held(account));

@@ -63,6 +63,8 @@ static class MakeData
 			// The shop scene: Kuma's speech; the discount coupon's question, its price and buttons.
 			(405030020, "Welcome! Touch a sign to shop."),
 			(405080010, "Use a discount coupon?"), (405020020, "{0} coins ({1:0} off)"), (405010010, "No coupon"),
+			// Too few coins, the bank's store price, a gift.
+			(404070040, "You need more coins. Visit the bank?"), (405040060, "{0}"), (401010150, "Gift"),
 		};
 
 		// Achievements (folder 701) a first catch completes: id, name, text, coins.
@@ -257,8 +259,11 @@ static class MakeData
 		var listRod = new List<Action>();
 		foreach (var (id, name, text, price, goods) in rods)
 			listRod.Add(() => EquipElement(w0, id, "ROD_" + id, () => ItemInfo(w0, id, name, text, price, goods)));
-		// A discount coupon (folder 50802): the digits of its name are its percent off.
+		// A coin pack for real money (folder 50601), the store's product in DATA 604020010. A discount
+		// coupon (folder 50802): the digits of its name are its percent off.
 		w0.Write(5); Folder(w0, 5, new List<Action>(), () => Folder(w0, 50402, listFood), () => Folder(w0, 50301, listRod),
+			() => Folder(w0, 50601, new List<Action> { () => EquipElement(w0, 506010010, "COIN_506010010",
+				() => ItemInfo(w0, 506010010, "1,000 coins", "A bag of coins from the bank.", 0, 1003)) }),
 			() => Folder(w0, 50802, new List<Action> { () => EquipElement(w0, 508020010, "COUPON_508020010",
 				() => ItemInfo(w0, 508020010, "20% off coupon", "Takes 20% off a coin price once.", 0, 0)) }));
 		// The fish of the stages (in folder 20101: 201010010; the stamina bar measures a fish between it and 201010420), and the numbers the stage reads: a fish's catches up to
@@ -274,17 +279,20 @@ static class MakeData
 			// A monster's size bonus: catches before it grows (int), percent per catch (float), cap (int).
 			() => { Str(w0, "D603000020"); w0.Write(603000020u); w0.Write(3); w0.Write(0); w0.Write(10); w0.Write(1); w0.Write(1f); w0.Write(0); w0.Write(10); w0.Write(0u); },
 			// The aquarium: seconds of a fish's happy time before it makes coins, and the coins, by grade.
-			() => DataElement(w0, 603000060, 3600, 3600, 3600, 3600, 3600), () => DataElement(w0, 603000070, 1, 2, 3, 4, 5) });
+			() => DataElement(w0, 603000060, 3600, 3600, 3600, 3600, 3600), () => DataElement(w0, 603000070, 1, 2, 3, 4, 5) },
+			// The Google store's products (folder 60402), by coin pack: its price as the store shows it (LOCALIZE), its id (SID).
+			() => Folder(w0, 60402, new List<Action> { () => { Str(w0, "D604020010"); w0.Write(604020010u); w0.Write(2);
+				w0.Write(5); StringElement(w0, 0, "$0.99"); w0.Write(4); Str(w0, "coins_1000"); w0.Write(0u); } }));
 		w0.Write(3); Folder(w0, 3, new List<Action>(), () => Folder(w0, 301, new List<Action>(), () => Folder(w0, 30101, listStage)));
 		w0.Write(4); Folder(w0, 4, listString);
 		for (int l = 0; l < 5; l++)
 			w0.Write(0);
-		// The items of each shop category: the rods, and no coins (the bank's first list).
+		// The items of each shop category: the rods, and the bank's coin pack.
 		w0.Write(2);
 		w0.Write(50301); w0.Write(rods.Length);
 		foreach (var rod in rods)
 			w0.Write(rod.Item1);
-		w0.Write(50602); w0.Write(0);
+		w0.Write(50602); w0.Write(1); w0.Write(506010010);
 		w0.Close();
 
 		// Sound table: 6 kinds (enSoundType) of 64 sounds each, named after kind and index; no sound file

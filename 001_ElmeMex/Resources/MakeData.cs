@@ -93,8 +93,8 @@ static class MakeData
 			// The first stage: its layers from the background to the front (BG to F2), empty.
 			["STAGE_301010010_0"] = new[] { (0, null, 0f, 0f), (1, null, 0f, 0f), (2, null, 0f, 0f), (3, (string)null, 0f, 0f), (4, null, 0f, 0f),
 				(5, null, 0f, 0f), (6, null, 0f, 0f), (7, null, 0f, 0f), (8, null, 0f, 0f) },
-			// The shop of a player spending little: its room, the strengthen (gacha) machine and the time machine, the
-			// layer Kuma's speech goes on.
+			// The shop of a player spending little: its room, the strengthen (gacha) machine, the time
+			// machine, and the layer Kuma's speech goes on.
 			["SHOP_NORMAL"] = new[] { (0, "SHOP_MAIN_DEV.ANI", 480f, 320f), (3, "SHOP_GACHA_ROBOT.ANI", 160f, 520f),
 				(3, "SHOP_TIMEMACHINE_DOG.ANI", 640f, 540f), (5, null, 0f, 0f) },
 		};

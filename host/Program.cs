@@ -4,9 +4,9 @@
 //   dotnet run --project host -- [--data DIR] [--frames N] [--touches FILE] [X,Y@FRAME ...]
 // A touch file holds one "X Y FRAME" a line: a tap at (X, Y) of the game's 960x640 layout (origin
 // top left, as the game places its objects), down at that frame and up at the next ("X Y FRAME
-// UPFRAME": held down until UPFRAME); "type TEXT
-// FRAME" types TEXT on the open on-screen keyboard and closes it; "key NAME FRAME" presses a key
-// (Escape is the device's back button). As arguments: X,Y@FRAME[-UPFRAME], type:TEXT@FRAME, key:NAME@FRAME.
+// UPFRAME": held down until UPFRAME; "X Y FRAME UPFRAME X2 Y2": dragged to (X2, Y2) by UPFRAME);
+// "type TEXT FRAME" types TEXT on the open on-screen keyboard and closes it; "key NAME FRAME" presses a key
+// (Escape is the device's back button). As arguments: X,Y[>X2,Y2]@FRAME[-UPFRAME], type:TEXT@FRAME, key:NAME@FRAME.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -131,7 +131,7 @@ public static class Program
 				{
 					string[] t = strLine.Split(' ', StringSplitOptions.RemoveEmptyEntries);
 					if (t.Length >= 3 && !t[0].StartsWith("#"))
-						listInput.Add(t[0] + (t[0] == "type" || t[0] == "key" ? ":" : ",") + t[1] + "@" + t[2] + (t.Length > 3 ? "-" + t[3] : ""));
+						listInput.Add(t[0] + (t[0] == "type" || t[0] == "key" ? ":" : ",") + t[1] + (t.Length > 5 ? ">" + t[4] + "," + t[5] : "") + "@" + t[2] + (t.Length > 3 ? "-" + t[3] : ""));
 				}
 			else
 				listInput.Add(args[i]);
@@ -143,7 +143,7 @@ public static class Program
 	/// <summary>
 	/// Runs the program for at most iFrames frames, or until bStop says so. Each frame is 1/30 s of
 	/// game time and lasts at least iFrameMs of real time, which the servers' answers arrive in.
-	/// Input as the arguments give it: X,Y@FRAME[-UPFRAME], type:TEXT@FRAME, key:NAME@FRAME. started gets the
+	/// Input as the arguments give it: X,Y[>X2,Y2]@FRAME[-UPFRAME], type:TEXT@FRAME, key:NAME@FRAME. started gets the
 	/// game server once it runs.
 	/// </summary>
 	public static void Run(string strDataPath, int iFrames, List<string> listInput, int iFrameMs, Func<bool> bStop, Action<GameServer> started = null)
@@ -154,10 +154,14 @@ public static class Program
 		game.Start();
 		// A new player's coins, and the goods the shipped table's shop sells for them (its rods).
 		game.StartCoin = 1000;
-		// What the shipped table's small fish sells for in the aquarium.
+		// What the shipped table's small fish sells for in the aquarium, and its items in the inventory.
 		game.SellPricePerItem = 10;
 		game.AddGoods(1001, 300, 0, false, 503010010, 1);
 		game.AddGoods(1002, 800, 0, false, 503010020, 1);
+		// A new player's reel, float and treasure box; the box holds a line.
+		game.StartItems = new uint[] { 503030010, 503020010, 508010010 };
+		game.AddGoods(1005, 100, 0, false, 503050010, 1);
+		game.SetBoxRewards(508010010, 1005);
 		started?.Invoke(game);
 		using LaunchServer launch = new LaunchServer("127.0.0.1", game.Port);
 		launch.Start(9091);
@@ -189,7 +193,8 @@ public static class Program
 				string[] at = strInput.Substring(strInput.LastIndexOf('@') + 1).Split('-');
 				int iAt = int.Parse(at[0]), iUp = at.Length > 1 ? int.Parse(at[1]) : iAt + 1;
 				string strWhat = strInput.Substring(0, strInput.LastIndexOf('@'));
-				string[] t = strWhat.Split(',');
+				string[] ends = strWhat.Split('>');
+				string[] t = ends[0].Split(','), t2 = ends[ends.Length - 1].Split(',');
 				if (strWhat.StartsWith("key:") && iAt == iFrame)
 					EngineHost.QueueKey(Enum.Parse<KeyCode>(strWhat.Substring(4)));
 				else if (strWhat.StartsWith("type:") && iAt == iFrame && TouchScreenKeyboard.Opened != null)
@@ -198,8 +203,13 @@ public static class Program
 					TouchScreenKeyboard.Opened.done = true;
 				}
 				else if (t.Length == 2 && iAt <= iFrame && iFrame <= iUp)
-					EngineHost.QueueTouch(new Touch { position = new Vector2(float.Parse(t[0]), 640f - float.Parse(t[1])) * (Screen.height / 640f),
-						phase = iAt == iFrame ? TouchPhase.Began : iUp == iFrame ? TouchPhase.Ended : TouchPhase.Stationary, tapCount = 1 });
+				{
+					// A drag glides from X,Y to X2,Y2 while it is held.
+					Vector2 v = Vector2.Lerp(new Vector2(float.Parse(t[0]), float.Parse(t[1])), new Vector2(float.Parse(t2[0]), float.Parse(t2[1])),
+						iUp > iAt ? (float)(iFrame - iAt) / (iUp - iAt) : 0f);
+					EngineHost.QueueTouch(new Touch { position = new Vector2(v.x, 640f - v.y) * (Screen.height / 640f), tapCount = 1,
+						phase = iAt == iFrame ? TouchPhase.Began : iUp == iFrame ? TouchPhase.Ended : ends.Length > 1 ? TouchPhase.Moved : TouchPhase.Stationary });
+				}
 			}
 			EngineHost.Step(1f / BF2Global.GAME_FRAME);
 			System.Threading.Thread.Sleep(iFrameMs);

@@ -27,6 +27,11 @@ public class HostTests
 		GUIGlobalLoginCheck.bProgressLoginCheck = false;
 		GUIGlobalLoginCheck.bLastResult = false;
 		AquariumPlay.bTutorialMode = false;
+		// What a run leaves open at its end: the inventory and the back key's handlers.
+		GUIInventory.shared = null;
+		GUIInventory_Tabs.shared = null;
+		GUIInventory_Character.shared = null;
+		InputControl.listDelegateMethod_BackPressed.Clear();
 		string strDir = strData ?? Path.Combine(Path.GetTempPath(), "host-test-" + Path.GetRandomFileName());
 
 		TextWriter console = System.Console.Out;
@@ -206,6 +211,35 @@ public class HostTests
 		Assert.Contains("Anna", listTexts);
 		Assert.Contains("Level " + UserProfileInfo.shared.Level, listTexts);
 		Assert.Contains("Coins " + UserProfileInfo.shared.coin.ToString("n0"), listTexts);
+		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
+	}
+
+	// After the start and the shop's rod, the back key closes the shop and the single menu's
+	// inventory button opens the inventory; the rod (its fourth slot) and the reel (the first) are
+	// dragged onto the angler: both are equipped, and the stats shown change.
+	[Fact]
+	public void InventoryEquipsTheRodAndTheReel()
+	{
+		const uint ROD = 503010020, REEL = 503030010;
+		List<string> listScenes = new List<string>();
+		List<string> listBefore = new List<string>(), listAfter = new List<string>();
+		string strLog = Run(1300, new List<string>(START) { "200,560@780", "710,70@840", "850,84@870", "686,316@900", "388,337@940", "key:Escape@1000",
+			"800,70@1040", "793,182>350,300@1080-1095", "577,182>350,300@1110-1125" }, () =>
+		{
+			if (GUIInventory.shared == null)
+				return false;
+			// The stats before the first drag, and as they are now.
+			List<string> list = Time.frameCount < 1080 ? listBefore : listAfter;
+			list.Clear();
+			Texts(GUIInventory.shared.GetPanel().transform, list);
+			return listAfter.Contains("Tension 5");
+		}, listScenes);
+
+		Assert.Equal(ROD, UserInventoryInfo.shared.GetEquipInvenItem(enTABLE_EQUIP_SUB.EQUIP_FISHING_POLE).id);
+		Assert.Equal(REEL, UserInventoryInfo.shared.GetEquipInvenItem(enTABLE_EQUIP_SUB.EQUIP_REEL).id);
+		// The reel adds 5 to the tension (the stop), the rod to the casting range.
+		Assert.Contains("Tension 0", listBefore);
+		Assert.NotEqual(listBefore.Find(s => s.StartsWith("Casting")), listAfter.Find(s => s.StartsWith("Casting")));
 		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
 	}
 

@@ -60,6 +60,12 @@ static class MakeData
 			(401040040, "{0:0.00} kg  {1:0.0} cm"), (401040030, "{0} points"), (401050010, "{0}"), (401020010, "Sell it for coins or keep it in your aquarium."),
 			(402060010, "You are out of stamina."), (401040090, "Shop"), (401040095, "Aquarium"), (401040110, "Exit to the map"), (401040120, "Back to fishing"),
 			(404010170, "Sell {0}"), (404010180, "Keep"), (410050080, "Achievement"), (410050090, "{0}"), (410040010, "+{0} coins  +{1} points"),
+			// The inventory: its use button, a slot's count, the angler's stats, selling, the shop, a new tab, a treasure box's contents.
+			(401010070, "Use"), (405050020, "{0}"), (405020090, "+{0}"), (405040180, "Tension {0}"), (405040190, "Casting {0:0}"),
+			(405040200, "Fish stamina {0}-{1}"), (405040210, "Mastery {0}"), (405040220, "Golden fish {0}"), (405070050, "Sell this item for coins?"),
+			(405070055, "Sell this item?"), (404060080, "The coins are yours."), (405070060, "Go to the shop?"), (405060100, "There is none of it left."),
+			(401070040, "Open a new tab for {0} coins?"), (405060020, "{0} is yours."), (404070040, "Not enough coins. Go to the coin shop?"),
+			(401040130, "The treasure box held"), (401040140, "{0} coins"), (401040150, "{0} x{1}"),
 		};
 
 		// Achievements (folder 701) a first catch completes: id, name, text, coins.
@@ -73,6 +79,16 @@ static class MakeData
 		var rods = new (uint, string, string, int, uint)[]
 		{
 			(503010010, "Bamboo Rod", "A light rod to start with.", 300, 1001), (503010020, "Carbon Rod", "Stiff and strong.", 800, 1002),
+		};
+
+		// Other items, each in its kind's folder (the id's first five digits): id, name, text, price,
+		// goods code, sell price, spent when used, tension and casting range it adds.
+		var items = new (uint, string, string, int, uint, int, bool, int, int)[]
+		{
+			(503020010, "Cork Float", "Floats high.", 100, 1003, 10, false, 0, 0), (503030010, "Brass Reel", "Holds a strong fish.", 200, 1004, 10, false, 5, 0),
+			(503050010, "Nylon Line", "A thin, tough line.", 100, 1005, 10, false, 0, 0), (508010010, "Treasure Box", "Open it to see what it holds.", 0, 1006, 0, true, 0, 0),
+			// A new inventory tab, bought under the goods code the inventory asks for.
+			(509000020, "Inventory Tab", "Twelve more slots.", 500, 239, 0, false, 0, 0),
 		};
 
 		// Objects placed on a map: layer (BF2STAGE_LAYER), resource, x, y. The table gives each resource
@@ -167,27 +183,28 @@ static class MakeData
 			Str(w, "FISH" + id); w.Write(id); Str(w, "FISH_" + id + ".ANI"); w.Write((byte)0);
 		}
 
-		// An item: name, id, resource, 19 stats, its shop info if it has any, 6 more stats.
-		void EquipElement(BinaryWriter w, uint id, string res, Action itemInfo = null)
+		// An item: name, id, resource, 19 stats (the second the reel's tension, the sixth the casting
+		// range), its shop info if it has any, 6 more stats.
+		void EquipElement(BinaryWriter w, uint id, string res, Action itemInfo = null, float tension = 0, float range = 0)
 		{
 			Str(w, "E" + id); w.Write(id); Str(w, res); w.Write((byte)0);
 			for (int i = 0; i < 19; i++)
-				w.Write(0);
+				w.Write(i == 1 ? tension : i == 5 ? range : 0f);
 			w.Write(itemInfo != null);
 			itemInfo?.Invoke();
 			for (int i = 0; i < 6; i++)
 				w.Write(0f);
 		}
 
-		// Shop info of an item sold one at a time for coins under a goods code, kept (not spent): price,
-		// no titanium, texts, no icon, sell price, count, flags, category, goods code.
-		void ItemInfo(BinaryWriter w, uint id, string name, string text, int price, uint goods)
+		// Shop info of an item sold one at a time for coins under a goods code: price, no titanium,
+		// texts, its icon, sell price, count, flags (spent when used), category, goods code.
+		void ItemInfo(BinaryWriter w, uint id, string name, string text, int price, uint goods, int sell = 0, bool spend = false)
 		{
 			w.Write(price); w.Write(0);
 			StringElement(w, 0, text); StringElement(w, 0, text); StringElement(w, 0, name);
-			Str(w, ""); w.Write(0);
-			w.Write(0); w.Write(1);
-			w.Write(false); w.Write(false); w.Write(false); w.Write(false); w.Write(false);
+			Str(w, "DATA-BUILTIN/UI/ITEM_ICONS.ISP"); w.Write(0);
+			w.Write(sell); w.Write(1);
+			w.Write(false); w.Write(spend); w.Write(false); w.Write(false); w.Write(false);
 			w.Write((int)(id / 10000)); w.Write((int)goods);
 		}
 
@@ -237,7 +254,8 @@ static class MakeData
 		foreach (var (id, name, text, coin) in achievements)
 			listAchievement.Add(() => AchievementElement(w0, id, name, text, coin));
 		w0.Write(7); Folder(w0, 7, new List<Action>(), () => Folder(w0, 701, listAchievement));
-		// Equipment: the aquarium's five fish foods (504020010 + 10 * n, folder 50402) and the shop's rods.
+		// Equipment: the aquarium's five fish foods (504020010 + 10 * n, folder 50402), the shop's rods (a
+		// hundredth of the price adds to the casting range) and the other items.
 		var listFood = new List<Action>();
 		for (uint i = 0; i < 5; i++)
 		{
@@ -246,8 +264,12 @@ static class MakeData
 		}
 		var listRod = new List<Action>();
 		foreach (var (id, name, text, price, goods) in rods)
-			listRod.Add(() => EquipElement(w0, id, "ROD_" + id, () => ItemInfo(w0, id, name, text, price, goods)));
-		w0.Write(5); Folder(w0, 5, new List<Action>(), () => Folder(w0, 50402, listFood), () => Folder(w0, 50301, listRod));
+			listRod.Add(() => EquipElement(w0, id, "ROD_" + id, () => ItemInfo(w0, id, name, text, price, goods), 0, price / 100));
+		var listKinds = new List<Action> { () => Folder(w0, 50402, listFood), () => Folder(w0, 50301, listRod) };
+		foreach (var (id, name, text, price, goods, sell, spend, tension, range) in items)
+			listKinds.Add(() => Folder(w0, id / 10000, new List<Action> { () => EquipElement(w0, id, "ITEM_" + id,
+				() => ItemInfo(w0, id, name, text, price, goods, sell, spend), tension, range) }));
+		w0.Write(5); Folder(w0, 5, new List<Action>(), listKinds.ToArray());
 		// The fish of the stages (in folder 20101: 201010010; the stamina bar measures a fish between it and 201010420), and the numbers the stage reads: a fish's catches up to
 		// each mastery, the points a catch gives at each mastery, the treasure box chance and its brown
 		// and gray shares in percent.

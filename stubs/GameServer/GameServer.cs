@@ -122,6 +122,7 @@ namespace Servers
 		/// </summary>
 		public bool bAcceptReceipts = false;
 		public uint StartCoin = 0;
+		public uint[] StartItems = new uint[0];
 		public uint GachaCoinPrice = 0;
 		public uint[] GachaItems = new uint[0];
 		public uint BaitItemCode = 503040010;
@@ -448,6 +449,10 @@ namespace Servers
 			ServerAccount a = new ServerAccount() { m_sn = ++m_nextSN, m_typeCode = type, m_userID = id, m_pwd = pwd, m_nickname = nickname, m_countryCode = country, m_coin = StartCoin };
 			a.m_characters.Add(character);
 			a.m_aquariums[0] = new ServerAccount.Aquarium();
+			foreach (uint itemCode in StartItems)
+			{
+				GiveToInventory(a, itemCode, 1, new Changes());
+			}
 			m_accounts[a.m_sn] = a;
 			return 0;
 		}

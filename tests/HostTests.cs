@@ -136,22 +136,55 @@ public class HostTests
 		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
 	}
 
-	// After the start, the title's option button, its settings entry, the effect volume's row (full
-	// steps over to none) and the back button: the sound is off in the player's settings, and the
-	// next start from the same data folder finds it off.
+	// After the start, the title's option button, its settings entry, the music volume's row twice
+	// (over full to none, then a fifth), the hand's row, the terms' row and the back key: the
+	// terms page opened, the settings are changed and the title is back at its option menu; the
+	// next start from the same data folder reads them back.
 	[Fact]
-	public void SettingsKeepTheSoundOffForTheNextStart()
+	public void SettingsChangedOnTheTitleAreReadBackOnTheNextStart()
 	{
 		string strData = Path.Combine(Path.GetTempPath(), "host-test-" + Path.GetRandomFileName());
 		List<string> listScenes = new List<string>();
-		string strLog = Run(1100, new List<string>(START) { "480,560@800", "480,320@900", "300,230@960", "905,45@1000" },
-			() => listScenes.Contains(SCENE_LEVEL_NAME.SETTING) && MainMenuManager.shared != null, listScenes, null, strData);
+		bool bTerms = false, bOptionMenu = false;
+		string strLog = Run(1200, new List<string>(START) { "480,560@800", "480,320@900", "660,230@960", "660,230@980", "660,400@1000", "480,540@1030", "key:Escape@1070" },
+			() =>
+			{
+				bTerms |= GameObject.Find("GUIProvisionPage")?.GetComponent<GUIProvisionPage>() != null;
+				return bOptionMenu = listScenes.Contains(SCENE_LEVEL_NAME.SETTING) && MainMenuManager.shared?.mainMenuLevel == enMAINMENU_LEVEL.OPTION;
+			}, listScenes, null, strData);
 
 		Assert.Equal(new[] { "MAIN_TITLE", "LOADING", "SETTING", "LOADING", "MAIN_TITLE" }, listScenes.GetRange(listScenes.Count - 5, 5).ToArray());
-		Assert.Equal(0f, SettingInfo.shared.fEffectVolume);
+		Assert.True(bOptionMenu);
+		Assert.True(bTerms);
+		Assert.Equal((0.2f, false), (SettingInfo.shared.fBGMVolume, SettingInfo.shared.bRightHand));
 		strLog += Run(10, new List<string>(), () => Application.loadedLevelName == SCENE_LEVEL_NAME.INTRO, new List<string>(), null, strData);
 		Directory.Delete(strData, true);
-		Assert.Equal(0f, SettingInfo.shared.fEffectVolume);
+		Assert.Equal((0.2f, false), (SettingInfo.shared.fBGMVolume, SettingInfo.shared.bRightHand));
+		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
+	}
+
+	// A left-handed player (set on the world map) goes fishing: the stage reads the hand from the
+	// settings and is drawn mirrored, so its pause button is at the top right; the pause menu's
+	// settings open the settings page.
+	[Fact]
+	public void LeftHandedStageIsMirroredAndItsPauseMenuOpensTheSettings()
+	{
+		List<string> listScenes = new List<string>();
+		List<string> listInput = new List<string>(START);
+		listInput.Remove("key:Escape@720");
+		listInput.AddRange(new[] { "280,420@760", "110,148@820", "790,590@850", "910,50@1110", "480,290@1150" });
+		bool bLeftHandStage = false;
+		string strLog = Run(1300, listInput, () =>
+		{
+			if (WorldMapManager.shared != null)
+				SettingInfo.shared.bRightHand = false;
+			bLeftHandStage |= StageManager.shared != null && !StageManager.shared.bRightHand;
+			return Application.loadedLevelName == SCENE_LEVEL_NAME.SETTING && GUISettingCustum.shared != null;
+		}, listScenes);
+
+		Assert.True(bLeftHandStage);
+		Assert.Equal(new[] { "STAGE", "LOADING", "SETTING" }, listScenes.GetRange(listScenes.Count - 3, 3).ToArray());
+		Assert.Equal(enSTAGE_PAUSE_MENU.OPTION, GUIStagePause.selectedMenu);
 		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
 	}
 

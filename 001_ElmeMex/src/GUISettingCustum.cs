@@ -27,6 +27,8 @@ public class GUISettingCustum : BF2Stage_Transform {
 		gameObject.AddComponent<GUISettingRightHand>();
 		gameObject.AddComponent<GUISettingLanguage>();		
 		gameObject.AddComponent<GUISettingTwoHandPlay>();
+		// The terms' row opens the provision page.
+		InputControl.shared.ADD_DelegateMethod(TouchBegin, null, null, 600);
 		
 		SESoundTable.shared.GetPublicSound(enSoundPublicType.UI_BTN_CLICK);
     }
@@ -34,6 +36,15 @@ public class GUISettingCustum : BF2Stage_Transform {
 	void Start()
 	{
 		
+	}
+	
+	public bool TouchBegin(Vector2 vLTPos, BF2Touch touch) {
+		if(aniOptionSetting.checkCollisionWithPoint(touch.GetLTScreenPositionRate()) == 105) {
+			SESoundManager.shared.PlayClip(SESoundTable.shared.GetPublicSound(enSoundPublicType.UI_BTN_CLICK));
+			GUIProvisionPage.Show(null);
+			return true;
+		}
+		return false;
 	}
 	
 	/// <summary>
@@ -50,5 +61,6 @@ public class GUISettingCustum : BF2Stage_Transform {
 		
         base.OnDestroy();
 		shared = null;
+		InputControl.shared.DEL_DelegateMethod(600);
     }  
 }

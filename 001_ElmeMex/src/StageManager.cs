@@ -96,6 +96,7 @@ public class StageManager : PlayObjectPanel
 		
 		angler = s_angler;
 		assistant = s_assistant;
+		bRightHand = SettingInfo.shared.bRightHand;
 		playMode = s_playMode;
 		tableStage = BF2Table.shared.GetElement_STAGE(stageID);
 		

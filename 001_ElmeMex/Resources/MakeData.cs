@@ -88,7 +88,7 @@ static class MakeData
 			(503020010, "Cork Float", "Floats high.", 100, 1003, 10, false, 0, 0), (503030010, "Brass Reel", "Holds a strong fish.", 200, 1004, 10, false, 5, 0),
 			(503050010, "Nylon Line", "A thin, tough line.", 100, 1005, 10, false, 0, 0), (508010010, "Treasure Box", "Open it to see what it holds.", 0, 1006, 0, true, 0, 0),
 			// A new inventory tab, bought under the goods code the inventory asks for.
-			(509000020, "Inventory Tab", "Twelve more slots.", 500, 239, 0, false, 0, 0),
+			(509000020, "Inventory Tab", "Twelve more slots.", 100, 239, 0, false, 0, 0),
 		};
 
 		// Objects placed on a map: layer (BF2STAGE_LAYER), resource, x, y. The table gives each resource

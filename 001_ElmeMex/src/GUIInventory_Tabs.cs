@@ -63,7 +63,7 @@ public class GUIInventory_Tabs
             spriteTab = new InventorySpriteTab();
             // The first tab is always treated as bought and starts active. tabBought has four
             // entries, so at most four tabs can be built.
-            spriteTab.SetInit(playObjectTabBasePanel, tabBought[i], i == 0 ? INVENTORY_TAB_STATE.IDX_ACTIVE : INVENTORY_TAB_STATE.IDX_NORMAL);
+            spriteTab.SetInit(playObjectTabBasePanel, tabBought[i], i == 0 ? INVENTORY_TAB_STATE.IDX_ACTIVE : INVENTORY_TAB_STATE.IDX_NOT);
             // Tabs sit 74 pixels apart from x = 52, so the fourth tab is at x = 274.
             spriteTab.spriteTab.SetPosition(new Vector2(i * tabGapX + tabStartX, tabPosY));
             listSprInventoryTabs.Add(spriteTab);

@@ -48,17 +48,20 @@ public struct SERect
 		}
 	}
 
-	public void Set(float left_, float top_, float right_, float bottom_)
+	/// <summary>
+	/// Takes the left-top corner and the size, as the engine's Rect.Set does; SetRect takes the sides.
+	/// </summary>
+	public void Set(float x, float y, float width_, float height_)
+	{
+		SetRect(x, y, x + width_, y + height_);
+	}
+
+	public void SetRect(float left_, float top_, float right_, float bottom_)
 	{
 		left = left_;
 		top = top_;
 		right = right_;
 		bottom = bottom_;
-	}
-
-	public void SetRect(float left_, float top_, float right_, float bottom_)
-	{
-		Set(left_, top_, right_, bottom_);
 	}
 
 	public void Translate(float fx, float fy)
@@ -128,7 +131,7 @@ public struct SERect
 	{
 		Vector2 vLT = mat.MultiplyVector2(new Vector2(left, top));
 		Vector2 vRB = mat.MultiplyVector2(new Vector2(right, bottom));
-		Set(vLT.x, vLT.y, vRB.x, vRB.y);
+		SetRect(vLT.x, vLT.y, vRB.x, vRB.y);
 	}
 
 	/// <summary>
@@ -142,6 +145,6 @@ public struct SERect
 		float fScaleY = new Vector2(mat._21, mat._22).magnitude;
 		float fHalfW = Mathf.Abs(width) * fScaleX * 0.5f;
 		float fHalfH = Mathf.Abs(height) * fScaleY * 0.5f;
-		Set(vNewCenter.x - fHalfW, vNewCenter.y - fHalfH, vNewCenter.x + fHalfW, vNewCenter.y + fHalfH);
+		SetRect(vNewCenter.x - fHalfW, vNewCenter.y - fHalfH, vNewCenter.x + fHalfW, vNewCenter.y + fHalfH);
 	}
 }

@@ -25,7 +25,7 @@ namespace Servers
 			MOVE_ITEM = 18, USE_ITEM = 19, EQUIP_ITEM = 20, GET_AQUARIUM_INFO = 22, GET_AQUARIUM_DETAIL = 23,
 			USE_AQUARIUM_ITEM = 24, POSITION_ITEM = 25, CHANGE_FISH_STATE = 26, SELL_ITEM_IN_AQUARIUM = 27,
 			NOTIFY_AQUA_OBJECT_UPDATED = 28, NOTIFY_AQUA_ITEM_UPDATED = 29, NOTIFY_AQUARIUM_UPDATED = 30,
-			GET_STAGE_INFO = 31, GET_STAGE_DETAIL = 32, NOTIFY_STAGE_UPDATED = 33, NOTIFY_CHARACTER_UPDATED = 34,
+			GET_STAGE_INFO = 31, GET_STAGE_DETAIL = 32, NOTIFY_STAGE_UPDATED = 33, NOTIFY_CHARACTER_UPDATED = 34, NOTIFY_INVENTORY_UPDATED = 35,
 			GET_MINIGAME_INFO = 36, GET_RECORD = 37, PLAY_SINGLE_RESULT = 39, PLAY_SINGLE_RECORD = 40,
 			PLAY_MINIGAME_RESULT = 41, CREATE_COIN = 42, ACQUIRE_ITEM = 44, UPDATE_LEVEL = 45, NOTIFY_POINT_UPDATED = 46,
 			GET_GIFT_BOX = 47, RECEIVE_GIFT = 48, NOTIFY_GIFT_ARRIVED = 49, CHANGE_COUNTRY_CODE = 50,
@@ -57,6 +57,7 @@ namespace Servers
 		public const uint ERR_ALREADY_ACTED = 120123001;
 
 		const uint ITEM_COIN = 1000000;
+		const uint ITEM_INVENTORY_TAB = 509000020;
 		const uint FISH_LIFE_TIME = 432000;
 		const byte RANK_MULTI = 1, RANK_SINGLE = 2, RANK_RESET = 87;
 
@@ -545,6 +546,7 @@ namespace Servers
 			public List<KeyValuePair<byte, byte>> m_slots = new List<KeyValuePair<byte, byte>>();
 			public List<byte> m_points = new List<byte>();
 			public bool m_characters;
+			public bool m_inventory;
 			public List<uint> m_stages = new List<uint>();
 			public List<uint> m_aquaItems = new List<uint>();
 			public List<KeyValuePair<byte, ulong>> m_aquaObjects = new List<KeyValuePair<byte, ulong>>();
@@ -557,8 +559,8 @@ namespace Servers
 
 		/// <summary>
 		/// Gives items to the user by the item code's kind: coins, a character, a map, fish food, an
-		/// aquarium object (into aquarium aquaNum) or else an inventory item. False when the
-		/// inventory has no room.
+		/// aquarium object (into aquarium aquaNum), an inventory tab (the next locked one opens) or
+		/// else an inventory item. False when the inventory has no room or no locked tab.
 		/// </summary>
 		bool Give(ServerAccount a, uint itemCode, uint count, byte aquaNum, Changes changes)
 		{
@@ -567,6 +569,16 @@ namespace Servers
 			{
 				a.m_coin += count;
 				changes.m_points.Add(5);
+			}
+			else if (itemCode == ITEM_INVENTORY_TAB)
+			{
+				int tab = Array.IndexOf(a.m_tabUnlocked, false);
+				if (tab < 0)
+				{
+					return false;
+				}
+				a.m_tabUnlocked[tab] = true;
+				changes.m_inventory = true;
 			}
 			else if (kind == 50101)
 			{
@@ -630,7 +642,7 @@ namespace Servers
 		static bool ToInventory(uint itemCode)
 		{
 			uint kind = Kind(itemCode);
-			return itemCode != ITEM_COIN && kind != 50101 && kind != 30101 && kind != 50402 && itemCode / 1000000 != 140;
+			return itemCode != ITEM_COIN && itemCode != ITEM_INVENTORY_TAB && kind != 50101 && kind != 30101 && kind != 50402 && itemCode / 1000000 != 140;
 		}
 
 		/// <summary>
@@ -719,6 +731,17 @@ namespace Servers
 			foreach (byte type in new HashSet<byte>(changes.m_points))
 			{
 				s.Send(Notice(Code.NOTIFY_POINT_UPDATED).U1(type).U8(PointOf(a, type)));
+			}
+			if (changes.m_inventory)
+			{
+				WireWriter w = Notice(Code.NOTIFY_INVENTORY_UPDATED).U1(ServerAccount.TAB_COUNT);
+				for (byte tab = 0; tab < ServerAccount.TAB_COUNT; ++tab)
+				{
+					WireWriter inventory = new WireWriter();
+					WriteInventory(inventory, a, tab);
+					w.U1(tab).Buffer(inventory.ToArray());
+				}
+				s.Send(w);
 			}
 			if (changes.m_characters)
 			{
@@ -936,18 +959,21 @@ namespace Servers
 					s.Send(Answer(code, t, ERR_INVALID_PARAMETER));
 					break;
 				}
-				if (equip)
+				for (byte otherTab = 0; otherTab < ServerAccount.TAB_COUNT && equip; ++otherTab)
 				{
-					foreach (ServerAccount.Slot other in a.m_slots)
+					for (byte otherSlot = 0; otherSlot < ServerAccount.SLOT_COUNT; ++otherSlot)
 					{
+						ServerAccount.Slot other = a.m_slots[otherTab, otherSlot];
 						if (other.m_isEquipped && other.m_equipSlotID == equipSlot)
 						{
 							other.m_isEquipped = false;
+							changes.m_slots.Add(new KeyValuePair<byte, byte>(otherTab, otherSlot));
 						}
 					}
 				}
 				item.m_isEquipped = equip;
 				item.m_equipSlotID = equipSlot;
+				changes.m_slots.Add(new KeyValuePair<byte, byte>(tab, slot));
 				s.Send(Answer(code, t, 0));
 				break;
 			}

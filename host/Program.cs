@@ -162,8 +162,10 @@ public static class Program
 		game.StartItems = new uint[] { 503030010, 503020010, 508010010 };
 		game.AddGoods(1005, 100, 0, false, 503050010, 1);
 		game.SetBoxRewards(508010010, 1005);
-		// A new inventory tab, under the goods code the inventory buys it with.
+		// A new inventory tab, under the goods code the inventory buys it with, and the three anglers.
 		game.AddGoods(239, 100, 0, false, 509000020, 1);
+		for (uint i = 0; i < 3; i++)
+			game.AddGoods(1011 + i, 100, 0, false, 501010010 + 10 * i, 1);
 		started?.Invoke(game);
 		using LaunchServer launch = new LaunchServer("127.0.0.1", game.Port);
 		launch.Start(9091);

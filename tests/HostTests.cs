@@ -218,19 +218,21 @@ public class HostTests
 	// inventory button opens the inventory. The rod (its fourth slot) and the reel (the first) are
 	// dragged onto the angler; the float (the second) is chosen and thrown away on the sell button;
 	// the equipped rod dragged from the angler onto the sell button stays; the treasure box (the
-	// third) is opened with the use button; the locked second tab is bought. The rod and the reel
-	// are equipped (the stats shown change), the float is sold for its price, the box gave its line,
-	// the tab is open, on the client and on the game server.
+	// third) is opened with the use button; the locked second tab is bought; Ariel's tab buys her,
+	// who is the angler then, and Joe's tab switches back. The rod and the reel are equipped (the
+	// stats shown change), the float is sold for its price, the box gave its line, the tab is open
+	// and Ariel is the player's, on the client and on the game server.
 	[Fact]
-	public void InventoryEquipsSellsOpensTheBoxAndExtends()
+	public void InventoryEquipsSellsOpensTheBoxExtendsAndSwitchesAnglers()
 	{
 		const uint ROD = 503010020, REEL = 503030010, FLOAT = 503020010, BOX = 508010010, LINE = 503050010;
 		GameServer game = null;
 		List<string> listScenes = new List<string>();
 		List<string> listBefore = new List<string>(), listAfter = new List<string>();
-		string strLog = Run(1800, new List<string>(START) { "200,560@780", "710,70@840", "850,84@870", "686,316@900", "388,337@940", "key:Escape@1000",
+		bool bAriel = false;
+		string strLog = Run(1900, new List<string>(START) { "200,560@780", "710,70@840", "850,84@870", "686,316@900", "388,337@940", "key:Escape@1000",
 			"800,70@1040", "793,182>350,300@1080-1095", "577,182>350,300@1110-1125", "649,182@1150", "919,514@1180", "355,387@1220",
-			"235,147>919,514@1300-1315", "721,182@1350", "585,522@1380", "480,320@1500", "645,118@1540", "388,337@1580", "480,337@1640" }, () =>
+			"235,147>919,514@1300-1315", "721,182@1350", "585,522@1380", "480,320@1500", "645,118@1540", "388,337@1580", "480,337@1640", "118,223@1680", "388,337@1720", "480,337@1780", "118,148@1820" }, () =>
 		{
 			if (GUIInventory.shared == null)
 				return false;
@@ -238,7 +240,8 @@ public class HostTests
 			List<string> list = Time.frameCount < 1080 ? listBefore : listAfter;
 			list.Clear();
 			Texts(GUIInventory.shared.GetPanel().transform, list);
-			return UserInventoryInfo.shared.GetBuyTab2() && game.FindAccount("Anna").m_tabUnlocked[1];
+			bAriel |= UserProfileInfo.shared.lastPlayedAngler == enANGLER.ARIEL;
+			return bAriel && UserProfileInfo.shared.lastPlayedAngler == enANGLER.JOE;
 		}, listScenes, server => game = server);
 
 		UserInventoryInfo inventory = UserInventoryInfo.shared;
@@ -249,13 +252,14 @@ public class HostTests
 		Assert.Contains("Tension 0", listBefore);
 		Assert.Contains("Tension 5", listAfter);
 		Assert.NotEqual(listBefore.Find(s => s.StartsWith("Casting")), listAfter.Find(s => s.StartsWith("Casting")));
-		// The shop's rod, the float's sale and the tab.
+		// The shop's rod, the float's sale, the tab and Ariel.
 		int iCoin = 1000 - BF2Table.shared.GetElement(ROD).ItemInfo.BuyPrice + BF2Table.shared.GetElement(FLOAT).ItemInfo.SellPrice
-			- BF2Table.shared.GetElement(BF2Global.BUY_TAB_ITEM_CODE).ItemInfo.BuyPrice;
+			- BF2Table.shared.GetElement(BF2Global.BUY_TAB_ITEM_CODE).ItemInfo.BuyPrice - BF2Table.shared.GetElement(UserInventoryItemID.CHAR_ARIEL).ItemInfo.BuyPrice;
 		Assert.Equal(iCoin, UserProfileInfo.shared.GetCoin());
 		ServerAccount account = game.FindAccount("Anna");
 		Assert.Equal((uint)iCoin, account.m_coin);
 		Assert.True(inventory.GetBuyTab2() && account.m_tabUnlocked[1]);
+		Assert.True(bAriel && inventory.GetBuyAriel() && account.m_characters.Contains(UserInventoryItemID.CHAR_ARIEL));
 		List<ServerAccount.Slot> listSlots = new List<ServerAccount.Slot>();
 		foreach (ServerAccount.Slot slot in account.m_slots)
 			if (slot.m_itemCode != 0)

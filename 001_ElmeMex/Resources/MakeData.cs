@@ -65,7 +65,8 @@ static class MakeData
 			(405040200, "Fish stamina {0}-{1}"), (405040210, "Mastery {0}"), (405040220, "Golden fish {0}"), (405070050, "Sell this item for coins?"),
 			(405070055, "Sell this item?"), (404060080, "The coins are yours."), (405070060, "Go to the shop?"), (405060100, "There is none of it left."),
 			(401070040, "Open a new tab for {0} coins?"), (405060020, "{0} is yours."), (404070040, "Not enough coins. Go to the coin shop?"),
-			(401040130, "The treasure box held"), (401040140, "{0} coins"), (401040150, "{0} x{1}"),
+			(401040130, "The treasure box held"), (401040140, "{0} coins"), (401040150, "{0} x{1}"), (401070030, "Buy this angler for {0} coins?"),
+			(405060040, "{0} joins you."),
 		};
 
 		// Achievements (folder 701) a first catch completes: id, name, text, coins.
@@ -87,6 +88,9 @@ static class MakeData
 		{
 			(503020010, "Cork Float", "Floats high.", 100, 1003, 10, false, 0, 0), (503030010, "Brass Reel", "Holds a strong fish.", 200, 1004, 10, false, 5, 0),
 			(503050010, "Nylon Line", "A thin, tough line.", 100, 1005, 10, false, 0, 0), (508010010, "Treasure Box", "Open it to see what it holds.", 0, 1006, 0, true, 0, 0),
+			// The anglers, bought in the inventory.
+			(501010010, "Brendan", "Strong against big fish.", 100, 1011, 0, false, 0, 0), (501010020, "Ariel", "Casts the farthest.", 100, 1012, 0, false, 0, 0),
+			(501010030, "Joe", "A steady hand on the reel.", 100, 1013, 0, false, 0, 0),
 			// A new inventory tab, bought under the goods code the inventory asks for.
 			(509000020, "Inventory Tab", "Twelve more slots.", 100, 239, 0, false, 0, 0),
 		};
@@ -266,9 +270,18 @@ static class MakeData
 		foreach (var (id, name, text, price, goods) in rods)
 			listRod.Add(() => EquipElement(w0, id, "ROD_" + id, () => ItemInfo(w0, id, name, text, price, goods), 0, price / 100));
 		var listKinds = new List<Action> { () => Folder(w0, 50402, listFood), () => Folder(w0, 50301, listRod) };
+		// A folder for each kind, its items in it.
+		var kinds = new Dictionary<uint, List<Action>>();
 		foreach (var (id, name, text, price, goods, sell, spend, tension, range) in items)
-			listKinds.Add(() => Folder(w0, id / 10000, new List<Action> { () => EquipElement(w0, id, "ITEM_" + id,
-				() => ItemInfo(w0, id, name, text, price, goods, sell, spend), tension, range) }));
+		{
+			if (!kinds.ContainsKey(id / 10000))
+			{
+				kinds[id / 10000] = new List<Action>();
+				var list = kinds[id / 10000];
+				listKinds.Add(() => Folder(w0, id / 10000, list));
+			}
+			kinds[id / 10000].Add(() => EquipElement(w0, id, "ITEM_" + id, () => ItemInfo(w0, id, name, text, price, goods, sell, spend), tension, range));
+		}
 		w0.Write(5); Folder(w0, 5, new List<Action>(), listKinds.ToArray());
 		// The fish of the stages (in folder 20101: 201010010; the stamina bar measures a fish between it and 201010420), and the numbers the stage reads: a fish's catches up to
 		// each mastery, the points a catch gives at each mastery, the treasure box chance and its brown

@@ -769,8 +769,8 @@ public class UserInventoryInfo : BFPacketHandler
 	public BF2TableElementEquip GetTableEquipCharacter(enANGLER angler)
 	{
 		uint[] itemID =	{ 		UserInventoryItemID.CHAR_JOE, 
-								UserInventoryItemID.CHAR_BRENDAN, 
-								UserInventoryItemID.CHAR_ARIEL,	};
+								UserInventoryItemID.CHAR_ARIEL, 
+								UserInventoryItemID.CHAR_BRENDAN,	};
 	
 		//Table get
 		return BF2Table.shared.GetElement_EQUIP(itemID[(int)angler]);

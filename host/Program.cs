@@ -89,6 +89,14 @@ public static class Program
 		["FishInfoDialog/FishInfoSell"] = (300, -90, 96, 64), ["FishInfoDialog/AquariumBase"] = (276, -160, 120, 260),
 		["FishInfoDialog/AquariumBase/Aquarium1"] = (0, 80, 96, 64), ["FishInfoDialog/AquariumBase/Aquarium2"] = (0, 0, 96, 64),
 		["FishInfoDialog/AquariumBase/Aquarium3"] = (0, -80, 96, 64),
+		// The aquarium's buttons down its right edge (the code places them), its tank picker's three
+		// tanks in a row and the food window's add button.
+		["AquariumMainUI/AquaChange"] = (400, -252, 80, 80), ["AquariumMainUI/AquaEditorButton"] = (395, 32, 80, 80),
+		["AquariumMainUI/ExitButton"] = (400, 210, 80, 80), ["AquariumMainUI/FishFoodButton"] = (400, 118, 80, 80),
+		["AquariumMainUI/PictureButton"] = (400, -170, 80, 80), ["AquariumMainUI/WeekTopButton"] = (400, -72, 80, 80),
+		["AquariumMainUI/AddFriend"] = (400, -240, 80, 80), ["AquariumMainUI/AquaChangeBase/AquaChange1"] = (-80, 0, 70, 70),
+		["AquariumMainUI/AquaChangeBase/AquaChange2"] = (0, 0, 70, 70), ["AquariumMainUI/AquaChangeBase/AquaChange3"] = (80, 0, 70, 70),
+		["AquariumMainUI/AquaFishFoodBase/AquaFFAdd"] = (52, 0, 40, 40),
 	};
 
 	static IEnumerable<(string, Type[])> Controls(string strParent, Type[] types, string strNames) => strNames.Split(' ').Select(s => (strParent + s, types));
@@ -156,6 +164,21 @@ public static class Program
 		game.StartCoin = 1000;
 		// What the shipped table's small fish sells for in the aquarium.
 		game.SellPricePerItem = 10;
+		// The coins a happy fish makes (the table's 603000060 and 603000070): per 2 happy seconds, by grade.
+		game.CoinHappySeconds = 2;
+		game.CoinsByGrade = new uint[] { 1, 2, 3, 4, 5 };
+		// A new player's second tank holds two happy bass and a hungry one (serial, grade, length and
+		// weight in hundredths, seconds of life: 5 days, 1 hour), and two of the first fish food. Lives
+		// are on the client's scale, which counts from 7 days before death.
+		game.Starting = a =>
+		{
+			a.m_aquariums[1] = new ServerAccount.Aquarium();
+			foreach ((ulong sn, byte grade, uint length, uint weight, uint life) in new[] { (1000001ul, (byte)1, 2500u, 150u, 432000u),
+				(1000002ul, (byte)2, 3500u, 250u, 432000u), (1000003ul, (byte)1, 2200u, 120u, 3600u) })
+				a.m_aquariums[1].m_fishes[sn] = new ServerAccount.Fish { m_sn = sn, m_fishCode = 201010010, m_grade = grade, m_length = length,
+					m_weight = weight, m_remainedLifeTime = 604800 + life };
+			a.m_aquaItems[504020010] = 2;
+		};
 		game.AddGoods(1001, 300, 0, false, 503010010, 1);
 		game.AddGoods(1002, 800, 0, false, 503010020, 1);
 		started?.Invoke(game);

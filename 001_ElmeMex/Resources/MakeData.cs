@@ -55,6 +55,8 @@ static class MakeData
 			(404070130, "Shall I show you around?"), (406020030, "Touch the screen"), (404030060, "These buttons run your aquarium."),
 			(404030070, "Press the editor button to decorate."), (404040040, "Happy fish make coins."), (404040050, "Coins in {0} h"),
 			(404040060, "{0}"), (404070060, "Sell this fish for {0} coins?"), (401060290, "That didn't work. Please try again."),
+			(404060070, "Your happy fish made {0} coins."), (404070050, "You are out of fish food. Visit the shop?"), (404020030, "Your fish are hungry!"),
+			(404020070, "Your fish made {0} coins."),
 			(405040070, "{0}"), (405040050, "{0}"), (405040080, "News"), (405020010, "New rods in the shop!"), (405070010, "Buy {0}?"),
 			// The catch's result popup, the achievement shown after it, the out-of-stamina notice, the pause menu.
 			(401040040, "{0:0.00} kg  {1:0.0} cm"), (401040030, "{0} points"), (401050010, "{0}"), (401020010, "Sell it for coins or keep it in your aquarium."),
@@ -260,8 +262,10 @@ static class MakeData
 			() => DataElement(w0, 603000030, 0, 20, 30),
 			// A monster's size bonus: catches before it grows (int), percent per catch (float), cap (int).
 			() => { Str(w0, "D603000020"); w0.Write(603000020u); w0.Write(3); w0.Write(0); w0.Write(10); w0.Write(1); w0.Write(1f); w0.Write(0); w0.Write(10); w0.Write(0u); },
-			// The aquarium: seconds of a fish's happy time before it makes coins, and the coins, by grade.
-			() => DataElement(w0, 603000060, 3600, 3600, 3600, 3600, 3600), () => DataElement(w0, 603000070, 1, 2, 3, 4, 5) });
+			// The aquarium: seconds of a fish's happy time before it makes coins, and the coins, by grade;
+			// the seconds of life a feeding of the first food gives, by grade.
+			() => DataElement(w0, 603000060, 2, 2, 2, 2, 2), () => DataElement(w0, 603000070, 1, 2, 3, 4, 5),
+			() => DataElement(w0, 603000050, 86400, 86400, 86400, 86400, 86400) });
 		w0.Write(3); Folder(w0, 3, new List<Action>(), () => Folder(w0, 301, new List<Action>(), () => Folder(w0, 30101, listStage)));
 		w0.Write(4); Folder(w0, 4, listString);
 		for (int l = 0; l < 5; l++)

@@ -3,13 +3,16 @@ using UnityEngine;
 /// <summary>
 /// A fish swimming in the aquarium, on its fish animation. It crosses the tank's editor rect to
 /// and fro with a slow bob, turns now and then, and darts off for a second when a touch lands near
-/// it. Touching it opens its info dialog.
+/// it. Food in the tank draws it: it darts to the nearest and eats it, which feeds it. Touching it
+/// opens its info dialog. Its spot, speed and turns follow a random sequence of its own, seeded by
+/// its serial, so a fish swims the same way each time its tank is shown.
 /// </summary>
 public class AquariumFishObject : MonoBehaviour
 {
 	const float SWIM_SPEED = 40f;
 	const float ESCAPE_RATE = 4f;
 	const float TOUCH_AREA = 150f;
+	const float EAT_AREA = 20f;
 
 	protected internal CatchedFishInfo	catchedFishInfo;
 	protected internal AnimationPlay	aniPlay;
@@ -19,6 +22,7 @@ public class AquariumFishObject : MonoBehaviour
 	float								fWave;
 	float								fTurnTime;
 	float								fEscapeTime;
+	System.Random						rand;
 
 	/// <summary>
 	/// Places the fish at a random spot of the tank, sized by its grade.
@@ -27,14 +31,15 @@ public class AquariumFishObject : MonoBehaviour
 	{
 		catchedFishInfo = catchedFishInfo_;
 		aniPlay = aniPlay_;
+		rand = new System.Random((int)catchedFishInfo.sn);
 
 		SERect rc = AquariumPlay.shared.GetCurrentAquariumEditorRect();
-		Vector2 vPos = new Vector2(Random.Range(rc.left + 60f, rc.right - 60f), Random.Range(rc.top + 80f, rc.bottom - 80f));
+		Vector2 vPos = new Vector2(Range(rc.left + 60f, rc.right - 60f), Range(rc.top + 80f, rc.bottom - 80f));
 		fBaseY = vPos.y;
-		fWave = Random.Range(0f, Mathf.PI * 2f);
-		fDirection = Random.Range(0, 2) == 0 ? -1f : 1f;
-		fSpeed = SWIM_SPEED * Random.Range(0.7f, 1.3f);
-		fTurnTime = Random.Range(3f, 8f);
+		fWave = Range(0f, Mathf.PI * 2f);
+		fDirection = rand.Next(2) == 0 ? -1f : 1f;
+		fSpeed = SWIM_SPEED * Range(0.7f, 1.3f);
+		fTurnTime = Range(3f, 8f);
 
 		float fScale = 0.5f + 0.1f * (int)catchedFishInfo.userFishInfo.grade;
 		aniPlay.SetScale(fScale * fDirection, fScale);
@@ -51,6 +56,10 @@ public class AquariumFishObject : MonoBehaviour
 
 		SERect rc = AquariumPlay.shared.GetCurrentAquariumEditorRect();
 		Vector2 vPos = aniPlay.GetPosition();
+		if(SwimToFood(vPos))
+		{
+			return;
+		}
 
 		fTurnTime -= Time.deltaTime;
 		if(fEscapeTime > 0)
@@ -75,10 +84,48 @@ public class AquariumFishObject : MonoBehaviour
 		aniPlay.SetPosition(vPos);
 	}
 
+	bool SwimToFood(Vector2 vPos)
+	{
+		AnimationPlay aniFood = null;
+		foreach(AnimationPlay ani in AquariumPlay.shared.GetListFishFoodObject())
+		{
+			if(ani != null && (aniFood == null || Vector2.Distance(ani.GetPosition(), vPos) < Vector2.Distance(aniFood.GetPosition(), vPos)))
+			{
+				aniFood = ani;
+			}
+		}
+		if(aniFood == null)
+		{
+			return false;
+		}
+
+		Vector2 vTo = aniFood.GetPosition() - vPos;
+		if(vTo.magnitude < EAT_AREA)
+		{
+			FishFood food = aniFood.GetComponent<FishFood>();
+			catchedFishInfo.AddFishLifeTime(food.FishFoodLevelIndex);
+			food.DestroyFishFood();
+			return true;
+		}
+		if((vTo.x < 0) != (fDirection < 0))
+		{
+			Turn();
+		}
+		vPos += vTo.normalized * Mathf.Min(vTo.magnitude, fSpeed * AquariumPlay.shared.fAdjustFishSpeed * ESCAPE_RATE * Time.deltaTime);
+		fBaseY = vPos.y;
+		aniPlay.SetPosition(vPos);
+		return true;
+	}
+
+	float Range(float fMin, float fMax)
+	{
+		return fMin + (fMax - fMin) * (float)rand.NextDouble();
+	}
+
 	void Turn()
 	{
 		fDirection = -fDirection;
-		fTurnTime = Random.Range(3f, 8f);
+		fTurnTime = Range(3f, 8f);
 		Vector2 vScale = aniPlay.GetScale();
 		aniPlay.SetScale(Mathf.Abs(vScale.x) * fDirection, vScale.y);
 	}

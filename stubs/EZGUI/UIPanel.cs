@@ -1,10 +1,17 @@
 // Stands in for EZ GUI's UIPanel: a group of controls with one transition per show mode. Starting
-// one ends any other still running; the running one advances each frame.
+// one ends any other still running; the running one advances each frame. Bringing the panel in
+// forward brings it back to its place (where it was when it woke), where that move ends.
 using UnityEngine;
 
 public class UIPanel : MonoBehaviour
 {
 	private readonly EZTransition[] arrTransitions = { new EZTransition(), new EZTransition() };
+	private Vector3 vPlace;
+
+	private void Awake()
+	{
+		vPlace = transform.localPosition;
+	}
 
 	public bool IsTransitioning
 	{
@@ -34,6 +41,10 @@ public class UIPanel : MonoBehaviour
 			{
 				t.End();
 			}
+		}
+		if (mode == UIPanelManager.SHOW_MODE.BringInForward)
+		{
+			transform.localPosition = vPlace;
 		}
 		GetTransition(mode).Start();
 	}

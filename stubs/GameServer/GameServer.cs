@@ -57,7 +57,8 @@ namespace Servers
 		public const uint ERR_ALREADY_ACTED = 120123001;
 
 		const uint ITEM_COIN = 1000000;
-		const uint FISH_LIFE_TIME = 432000;
+		// A kept fish's life: 5 days, on the client's scale, which counts from 7 days before death.
+		const uint FISH_LIFE_TIME = 604800 + 432000;
 		const byte RANK_MULTI = 1, RANK_SINGLE = 2, RANK_RESET = 87;
 
 		class Goods
@@ -126,9 +127,13 @@ namespace Servers
 		public uint[] GachaItems = new uint[0];
 		public uint BaitItemCode = 503040010;
 		public uint SellPricePerItem = 0;
-		public uint CoinPerHappyHour = 1;
+		// A fish makes coins for each period of happy seconds, by its grade (1 the smallest).
+		public uint CoinHappySeconds = 3600;
+		public uint[] CoinsByGrade = { 1 };
 		public uint MultiMapCode = 301010010;
 		public int MultiGameSeconds = 180;
+		// What a new account holds beside its first aquarium.
+		public Action<ServerAccount> Starting;
 
 		public GameServer(RankingServer ranking = null)
 		{
@@ -448,6 +453,7 @@ namespace Servers
 			ServerAccount a = new ServerAccount() { m_sn = ++m_nextSN, m_typeCode = type, m_userID = id, m_pwd = pwd, m_nickname = nickname, m_countryCode = country, m_coin = StartCoin };
 			a.m_characters.Add(character);
 			a.m_aquariums[0] = new ServerAccount.Aquarium();
+			Starting?.Invoke(a);
 			m_accounts[a.m_sn] = a;
 			return 0;
 		}
@@ -1223,7 +1229,7 @@ namespace Servers
 				fish = FishOf(a, aquaNum, sn, out aquarium);
 				if (fish != null)
 				{
-					a.m_coin += happyTime / 60 * CoinPerHappyHour;
+					a.m_coin += happyTime / CoinHappySeconds * CoinsByGrade[Math.Min(Math.Max(fish.m_grade, (byte)1), CoinsByGrade.Length) - 1];
 					changes.m_points.Add(5);
 				}
 				s.Send(Answer(code, t, fish != null ? 0 : ERR_INVALID_PARAMETER));

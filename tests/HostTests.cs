@@ -212,17 +212,18 @@ public class HostTests
 
 	// After the start, the title's aquarium button, past the coins the happy fish made, the hungry
 	// fish's notice and the first visit's tutorial (no, thanks); the second tank, two fish's info and
-	// the second one sold; two feedings the hungry fish eats and a third with no food left; back to
-	// the title: the client and the game server hold the same fish, food and coins.
+	// the second one sold; two feedings the hungry fish eats and a third with no food left; the other
+	// happy fish moved to the first tank; back to the title: the client and the game server hold the
+	// same fish, food and coins.
 	[Fact]
 	public void AquariumShowsSellsAndFeedsFish()
 	{
 		GameServer game = null;
 		SortedSet<ulong> setShown = new SortedSet<ulong>();
 		List<string> listScenes = new List<string>();
-		string strLog = Run(2000, new List<string>(START) { "760,560@800", "480,337@900", "480,337@930", "480,320@1030", "480,320@1110",
+		string strLog = Run(2200, new List<string>(START) { "760,560@800", "480,337@900", "480,337@930", "480,320@1030", "480,320@1110",
 			"572,337@1190", "880,572@1230", "722,562@1250", "184,95@1300", "480,600@1340", "641,435@1380", "780,250@1420", "388,337@1460",
-			"480,600@1500", "880,202@1530", "431,190@1550", "500,300@1580", "520,300@1620", "540,300@1700", "572,337@1740", "key:Escape@1780" }, () =>
+			"480,600@1500", "880,202@1530", "431,190@1550", "500,300@1580", "520,300@1620", "540,300@1700", "572,337@1740", "401,142@1780", "670,250@1820", "756,240@1850", "480,337@1890", "key:Escape@1940" }, () =>
 		{
 			if (AquariumFishInfo.shared != null && AquariumFishInfo.shared._CatchedFishInfo_ != null)
 				setShown.Add(AquariumFishInfo.shared._CatchedFishInfo_.sn);
@@ -235,9 +236,11 @@ public class HostTests
 		AquariumData aquaData = UserAquariumInfo.Shared().GetAquariumData();
 		Assert.Equal(new ulong[] { 1000001, 1000002 }, setShown);
 		Assert.Equal(1, aquaData.activeAquariumIndex);
-		// The sold fish is gone; the hungry fish ate both foods and is happy.
-		Assert.Equal(new ulong[] { 1000002, 1000003 }, new SortedSet<ulong>(aquaData.aquariumAll[1].dicCatchedFishInfo.Keys));
-		Assert.Equal(new ulong[] { 1000002, 1000003 }, new SortedSet<ulong>(account.m_aquariums[1].m_fishes.Keys));
+		// The sold fish is gone, the moved one is in the first tank; the hungry fish ate both foods and is happy.
+		Assert.Equal(new ulong[] { 1000002 }, aquaData.aquariumAll[0].dicCatchedFishInfo.Keys);
+		Assert.Equal(new ulong[] { 1000002 }, account.m_aquariums[0].m_fishes.Keys);
+		Assert.Equal(new ulong[] { 1000003 }, aquaData.aquariumAll[1].dicCatchedFishInfo.Keys);
+		Assert.Equal(new ulong[] { 1000003 }, account.m_aquariums[1].m_fishes.Keys);
 		Assert.Equal(FISH_STATE.HAPPY, aquaData.aquariumAll[1].dicCatchedFishInfo[1000003].GetFishState());
 		Assert.Equal(2, aquaData.aquariumAll[1].dicCatchedFishInfo[1000003].eatFoodCount);
 		Assert.Equal(2, account.m_aquariums[1].m_fishes[1000003].m_cntEaten);

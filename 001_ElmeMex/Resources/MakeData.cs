@@ -56,7 +56,7 @@ static class MakeData
 			(404030070, "Press the editor button to decorate."), (404040040, "Happy fish make coins."), (404040050, "Coins in {0} h"),
 			(404040060, "{0}"), (404070060, "Sell this fish for {0} coins?"), (401060290, "That didn't work. Please try again."),
 			(404060070, "Your happy fish made {0} coins."), (404070050, "You are out of fish food. Visit the shop?"), (404020030, "Your fish are hungry!"),
-			(404020070, "Your fish made {0} coins."),
+			(404020070, "Your fish made {0} coins."), (404060100, "The fish moved to its new tank."),
 			(405040070, "{0}"), (405040050, "{0}"), (405040080, "News"), (405020010, "New rods in the shop!"), (405070010, "Buy {0}?"),
 			// The catch's result popup, the achievement shown after it, the out-of-stamina notice, the pause menu.
 			(401040040, "{0:0.00} kg  {1:0.0} cm"), (401040030, "{0} points"), (401050010, "{0}"), (401020010, "Sell it for coins or keep it in your aquarium."),

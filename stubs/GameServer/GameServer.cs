@@ -58,7 +58,8 @@ namespace Servers
 
 		const uint ITEM_COIN = 1000000;
 		const uint ITEM_INVENTORY_TAB = 509000020;
-		const uint FISH_LIFE_TIME = 432000;
+		// A kept fish's life: 5 days, on the client's scale, which counts from 7 days before death.
+		const uint FISH_LIFE_TIME = 604800 + 432000;
 		const byte RANK_MULTI = 1, RANK_SINGLE = 2, RANK_RESET = 87;
 
 		class Goods
@@ -131,9 +132,13 @@ namespace Servers
 		public uint[] GachaItems = new uint[0];
 		public uint BaitItemCode = 503040010;
 		public uint SellPricePerItem = 0;
-		public uint CoinPerHappyHour = 1;
+		// A fish makes coins for each period of happy seconds, by its grade (1 the smallest).
+		public uint CoinHappySeconds = 3600;
+		public uint[] CoinsByGrade = { 1 };
 		public uint MultiMapCode = 301010010;
 		public int MultiGameSeconds = 180;
+		// What a new account holds beside its first aquarium.
+		public Action<ServerAccount> Starting;
 
 		public GameServer(RankingServer ranking = null)
 		{
@@ -479,6 +484,7 @@ namespace Servers
 			{
 				Give(a, StartItems[i], StartItems[i + 1], 0, new Changes());
 			}
+			Starting?.Invoke(a);
 			m_accounts[a.m_sn] = a;
 			return 0;
 		}
@@ -1309,7 +1315,7 @@ namespace Servers
 				fish = FishOf(a, aquaNum, sn, out aquarium);
 				if (fish != null)
 				{
-					a.m_coin += happyTime / 60 * CoinPerHappyHour;
+					a.m_coin += happyTime / CoinHappySeconds * CoinsByGrade[Math.Min(Math.Max(fish.m_grade, (byte)1), CoinsByGrade.Length) - 1];
 					changes.m_points.Add(5);
 				}
 				s.Send(Answer(code, t, fish != null ? 0 : ERR_INVALID_PARAMETER));

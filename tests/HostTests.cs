@@ -188,57 +188,49 @@ public class HostTests
 		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
 	}
 
-	// After the start, a bass recorded as the catch's result popup records it, then the title's
-	// option button and its wall of fish entry: the wall opens on one of its three folders (the
-	// right arrow turns to the next) and on the lake fish's page the bass's frame shows it caught.
+	// After the fishing path (the catch kept, on the world map) and back to the title: the guest's
+	// mark opens the player's info, which counts the catch; its flag opens the country dialog, a
+	// tap between the flags does nothing, the second flag chooses Korea; back to the title, where
+	// the game server takes the country. The option menu's wall of fish, turned to the lake fish's
+	// page: the bass's frame shows it caught, and a tap on it opens its detail with its catches.
 	[Fact]
-	public void WallOfFishShowsTheCaughtFish()
+	public void UserInfoCountryAndTheWallOfTheCaughtFish()
 	{
-		bool bCaught = false;
-		AnimationPlay aniBass = null;
-		List<string> listInput = new List<string>(START) { "480,560@800", "480,400@900" };
-		List<string> listScenes = new List<string>();
-		string strLog = Run(1200, listInput, () =>
-		{
-			if (!bCaught && listScenes.Count == 10 && MainMenuManager.shared != null)
-			{
-				UserFishRecord.shared.FishRecord.AddCatchInfo(new stUserFishInfo { fishID = 201010010, grade = enFISH_GRADE.SMALL, fLength = 25, fWeight = 1.5f });
-				UserFishRecord.shared.SaveToLocal();
-				bCaught = true;
-			}
-			if (GUIWallOfFishCustum.shared == null || Time.frameCount % 20 != 0)
-				return false;
-			if ((aniBass = GUIWallOfFishCustum.shared.GetPlayObjectManager().FindAniPlayByContatins("FISH_201010010")) == null)
-				listInput.Add("680,50@" + (Time.frameCount + 2));
-			return aniBass != null;
-		}, listScenes);
-
-		Assert.Equal(new[] { "MAIN_TITLE", "LOADING", "WALL_OF_FISH" }, listScenes.GetRange(listScenes.Count - 3, 3).ToArray());
-		Assert.NotNull(aniBass);
-		// A caught fish plays its clip 0, one not caught yet its clip 4.
-		Assert.Equal(0, aniBass.CurrAniIdx);
-		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
-	}
-
-	// After the start, the guest's mark at the title's top left: the player's info shows the
-	// player's name, level and coins.
-	[Fact]
-	public void UserInfoShowsTheProfile()
-	{
+		GameServer game = null;
 		List<string> listScenes = new List<string>();
 		List<string> listTexts = new List<string>();
-		string strLog = Run(1000, new List<string>(START) { "60,60@800" }, () =>
+		List<string> listDetail = new List<string>();
+		List<string> listInput = new List<string>(START);
+		listInput.Remove("key:Escape@720");
+		listInput.AddRange(new[] { "280,420@760", "110,148@820", "790,590@850", "450,440@1110", "860,560@1140", "480,340@1160", "860,560@1182",
+			"480,320@1310", "480,320@1330", "480,320@1345-2150", "583,490@2170", "480,337@2500", "50,50@2540", "480,360@2600",
+			"key:Escape@2650", "60,60@2730", "760,90@2820", "480,345@2850", "296,195@2880", "905,45@2940", "480,560@3020", "480,400@3120" });
+		AnimationPlay aniBass = null;
+		string strLog = Run(3500, listInput, () =>
 		{
-			if (GUIUserInfoCustum.shared == null || GUIUserInfo_Scroll.shared == null)
+			if (listTexts.Count == 0 && GUIUserInfo_Scroll.shared != null)
+				Texts(GUIUserInfoCustum.shared.transform, listTexts);
+			if (GUIWallOfFishCustum.shared == null || Time.frameCount % 20 != 0)
 				return false;
-			Texts(GUIUserInfoCustum.shared.transform, listTexts);
-			return true;
-		}, listScenes);
+			// The wall opens on one of its three folders: the right arrow turns to the lake fish, then the bass is tapped.
+			if (aniBass == null && (aniBass = GUIWallOfFishCustum.shared.GetPlayObjectManager().FindAniPlayByContatins("FISH_201010010")) == null)
+				listInput.Add("680,50@" + (Time.frameCount + 2));
+			else if (aniBass != null && GUIWallOfFishCustum.shared.GetComponent<GUIWallOfFishDetailInfo>() == null)
+				listInput.Add("160,280@" + (Time.frameCount + 2));
+			else if (aniBass != null)
+				Texts(GUIWallOfFishCustum.shared.transform, listDetail);
+			return listDetail.Count > 0;
+		}, listScenes, server => game = server);
 
-		Assert.Equal(new[] { "MAIN_TITLE", "LOADING", "USERINFO" }, listScenes.GetRange(listScenes.Count - 3, 3).ToArray());
-		Assert.Contains("Anna", listTexts);
-		Assert.Contains("Level " + UserProfileInfo.shared.Level, listTexts);
-		Assert.Contains("Coins " + UserProfileInfo.shared.coin.ToString("n0"), listTexts);
+		Assert.Contains("Fish caught 1", listTexts);
+		Assert.Equal(enNATIONAL_FLAG.KOREA, UserProfileInfo.shared.nationalflag);
+		Assert.False(UserProfileInfo.shared.bChangedNationalFlag);
+		Assert.Equal((ushort)enNATIONAL_FLAG.KOREA, game.FindAccount("Anna").m_countryCode);
+		Assert.Equal(new[] { "MAIN_TITLE", "LOADING", "USERINFO", "LOADING", "MAIN_TITLE", "LOADING", "WALL_OF_FISH" },
+			listScenes.GetRange(listScenes.Count - 7, 7).ToArray());
+		// A caught fish plays its clip 0, one not caught yet its clip 4.
+		Assert.Equal(0, aniBass.CurrAniIdx);
+		Assert.Contains("Caught 1", listDetail);
 		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
 	}
 

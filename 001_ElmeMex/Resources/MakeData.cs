@@ -32,6 +32,10 @@ static class MakeData
 			(402020060, "Strong against big fish."), (402020065, "Brendan"),
 			(402020110, "Type a name of 2 to 12 letters."),
 			(401040100, "Settings"), (401040105, "Wall of Fish"), (408040350, "Lake fish"), (408040360, "Sea fish"), (408040370, "River fish"), (401040470, "Shop"), (401040480, "Inventory"), (401040490, "Ranking"),
+			// A fish's detail on the wall of fish: its mastery, catches, record and advice, the way to its stage.
+			(408020010, "Novice"), (408020020, "Adept"), (408020030, "Expert"), (408020031, "Master"), (408020040, "Caught {0}"),
+			(408020050, "Record {0:0.00} kg {1:0.0} cm"), (408020060, "Catch more to learn its ways."), (408020070, "You know its ways."),
+			(408020080, "Few know it as well as you."), (408020085, "Nobody knows it better."), (408020090, "Beat {0:0.00} kg {1:0.0} cm: go fishing"),
 			// The player's info: name, level, details and account kind.
 			(412010031, "{0}"), (412010110, "Level {0}"), (412020140, "Level achievements"), (412020180, "Coins {0}"), (412020230, "Inventory"),
 			(412020240, "Details"), (412020250, "Points {0}"), (412020260, "Rank {0}/{1}"), (412020270, "Multiplay points {0}"), (412020280, "Multiplay rank {0}/{1}"),

@@ -158,6 +158,9 @@ public static class Program
 		game.SellPricePerItem = 10;
 		game.AddGoods(1001, 300, 0, false, 503010010, 1);
 		game.AddGoods(1002, 800, 0, false, 503010020, 1);
+		// The coins of the shipped table's achievements a first catch completes.
+		game.AddMission(701010030, 100);
+		game.AddMission(701010050, 100);
 		started?.Invoke(game);
 		using LaunchServer launch = new LaunchServer("127.0.0.1", game.Port);
 		launch.Start(9091);

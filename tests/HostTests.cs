@@ -188,11 +188,12 @@ public class HostTests
 		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
 	}
 
-	// After the fishing path (the catch kept, on the world map) and back to the title: the guest's
-	// mark opens the player's info, which counts the catch; its flag opens the country dialog, a
-	// tap between the flags does nothing, the second flag chooses Korea; back to the title, where
-	// the game server takes the country. The option menu's wall of fish, turned to the lake fish's
-	// page: the bass's frame shows it caught, and a tap on it opens its detail with its catches.
+	// After the fishing path (the catch kept; leaving the stage, the game server gives the rewards
+	// of the two achievements the catch completed, once) and back to the title: the guest's mark
+	// opens the player's info, which counts the catch and the coins; its flag opens the country
+	// dialog, a tap between the flags does nothing, the second flag chooses Korea; back to the
+	// title, where the game server takes the country. The option menu's wall of fish, turned to
+	// the lake fish's page: the bass's frame shows it caught, and a tap on it opens its detail.
 	[Fact]
 	public void UserInfoCountryAndTheWallOfTheCaughtFish()
 	{
@@ -223,9 +224,14 @@ public class HostTests
 		}, listScenes, server => game = server);
 
 		Assert.Contains("Fish caught 1", listTexts);
+		ServerAccount account = game.FindAccount("Anna");
+		Assert.Equal(new[] { 701010030u, 701010050u }, account.m_missions.ToArray());
+		Assert.Equal(game.StartCoin + 200, account.m_coin);
+		Assert.Contains("Coins " + account.m_coin.ToString("n0"), listTexts);
+		Assert.Equal((int)account.m_coin, UserProfileInfo.shared.coin);
 		Assert.Equal(enNATIONAL_FLAG.KOREA, UserProfileInfo.shared.nationalflag);
 		Assert.False(UserProfileInfo.shared.bChangedNationalFlag);
-		Assert.Equal((ushort)enNATIONAL_FLAG.KOREA, game.FindAccount("Anna").m_countryCode);
+		Assert.Equal((ushort)enNATIONAL_FLAG.KOREA, account.m_countryCode);
 		Assert.Equal(new[] { "MAIN_TITLE", "LOADING", "USERINFO", "LOADING", "MAIN_TITLE", "LOADING", "WALL_OF_FISH" },
 			listScenes.GetRange(listScenes.Count - 7, 7).ToArray());
 		// A caught fish plays its clip 0, one not caught yet its clip 4.

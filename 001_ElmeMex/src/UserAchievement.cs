@@ -2,13 +2,15 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using ElmeMex.Game.BigFish2;
 using UnityEngine;
 
 /// <summary>
 /// The player's completed achievements, kept in the user's achievement file. Newly completed ones
-/// also wait in a list until a screen pops them to show their rewards.
+/// also wait in a list until a screen pops them to show their rewards, and in another until the
+/// game server has given their rewards.
 /// </summary>
-public class UserAchievement : MonoBehaviour
+public class UserAchievement : BFPacketHandler
 {
 	public static UserAchievement shared = null;
 
@@ -17,9 +19,11 @@ public class UserAchievement : MonoBehaviour
 
 	List<uint>		listComplete				= new List<uint>();
 	List<uint>		listRecentlyComplete		= new List<uint>();
+	List<uint>		listNotRewarded				= new List<uint>();
 
-	void Awake()
+	protected override void Awake()
 	{
+		base.Awake();
 		shared = this;
 
 		LoadFromLocal();
@@ -44,6 +48,7 @@ public class UserAchievement : MonoBehaviour
 
 		listComplete.Add(achievementID);
 		listRecentlyComplete.Add(achievementID);
+		listNotRewarded.Add(achievementID);
 		SaveToLocal();
 		return true;
 	}
@@ -80,21 +85,34 @@ public class UserAchievement : MonoBehaviour
 	}
 
 	/// <summary>
-	/// No request of the game server carries achievements: they live in the local save, which this
-	/// writes before answering.
+	/// Reports each completed achievement whose reward the game server hasn't given yet (its reply
+	/// takes it off the list), saves, and answers without waiting for the replies.
 	/// </summary>
 	public void SyncToServer(Action<bool> actionResult)
 	{
+		if (BFProxyServer.shared.Server.IsLogin)
+		{
+			foreach (uint achievementID in listNotRewarded)
+				BFProxyServer.shared.Server.Me.AchieveMission(achievementID);
+		}
 		SaveToLocal();
 
 		if (actionResult != null)
 			actionResult(true);
 	}
 
+	protected override void ServerEventHandler(NOTIFY_EVENT_CODE code, uint retCode, object param1, object param2)
+	{
+		base.ServerEventHandler(code, retCode, param1, param2);
+		// Given or refused, the server has answered for this achievement.
+		if (code == NOTIFY_EVENT_CODE.ACHIEVE_MISSION && param1 != null && listNotRewarded.Remove((uint)param1))
+			SaveToLocal();
+	}
+
 	//------------------------------------------------ save / load
 	bool Save(BinaryWriter binaryWriter)
 	{
-		int versionNumber = 1;
+		int versionNumber = 2;
 		binaryWriter.Write(versionNumber);
 
 		BF2FilePath.SaveModifiedTime(binaryWriter);
@@ -102,6 +120,9 @@ public class UserAchievement : MonoBehaviour
 
 		binaryWriter.Write(listComplete.Count);
 		foreach (uint achievementID in listComplete)
+			binaryWriter.Write(achievementID);
+		binaryWriter.Write(listNotRewarded.Count);
+		foreach (uint achievementID in listNotRewarded)
 			binaryWriter.Write(achievementID);
 		return true;
 	}
@@ -124,6 +145,13 @@ public class UserAchievement : MonoBehaviour
 			listLoaded.Add(binaryReader.ReadUInt32());
 
 		listComplete = listLoaded;
+		listNotRewarded = new List<uint>();
+		if (versionNumber >= 2)
+		{
+			count = binaryReader.ReadInt32();
+			for (int i = 0; i < count; i++)
+				listNotRewarded.Add(binaryReader.ReadUInt32());
+		}
 		return true;
 	}
 
@@ -164,11 +192,12 @@ public class UserAchievement : MonoBehaviour
 		return bLoaded;
 	}
 
-	void OnDestroy()
+	protected override void OnDestroy()
 	{
 		if (BF2Global.bOnApplicationQuit)
 			return;
 
+		base.OnDestroy();
 		shared = null;
 	}
 }

@@ -6,7 +6,7 @@
 // pay is the game's data, which the server is given through AddGoods and its settings; goods it
 // doesn't know can't be bought. Goods paid with real money are answered as not paid, unless a
 // test sets bAcceptReceipts. With a RankingServer it reports the users' records to it and gives
-// its address at login.
+// its address at login. What an achievement gives is given through AddMission, once to each user.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -27,7 +27,7 @@ namespace Servers
 			NOTIFY_AQUA_OBJECT_UPDATED = 28, NOTIFY_AQUA_ITEM_UPDATED = 29, NOTIFY_AQUARIUM_UPDATED = 30,
 			GET_STAGE_INFO = 31, GET_STAGE_DETAIL = 32, NOTIFY_STAGE_UPDATED = 33, NOTIFY_CHARACTER_UPDATED = 34,
 			GET_MINIGAME_INFO = 36, GET_RECORD = 37, PLAY_SINGLE_RESULT = 39, PLAY_SINGLE_RECORD = 40,
-			PLAY_MINIGAME_RESULT = 41, CREATE_COIN = 42, ACQUIRE_ITEM = 44, UPDATE_LEVEL = 45, NOTIFY_POINT_UPDATED = 46,
+			PLAY_MINIGAME_RESULT = 41, CREATE_COIN = 42, ACHIEVE_MISSION = 43, ACQUIRE_ITEM = 44, UPDATE_LEVEL = 45, NOTIFY_POINT_UPDATED = 46,
 			GET_GIFT_BOX = 47, RECEIVE_GIFT = 48, NOTIFY_GIFT_ARRIVED = 49, CHANGE_COUNTRY_CODE = 50,
 			SELL_ITEM_IN_INVENTORY = 51, MOVE_FISH = 52, SET_USER_DATA = 53, BUY_MULTIPLE_GOODS = 54, RESURRECT_FISH = 55,
 			NOTIFY_RANK_UPDATED = 56, ADD_FRIENDS = 57, GET_FRIEND_LIST = 58, ADD_FRIEND_WITH_NICKNAME = 60,
@@ -113,6 +113,7 @@ namespace Servers
 		Dictionary<uint, ServerAccount> m_accounts = new Dictionary<uint, ServerAccount>();
 		Dictionary<uint, Goods> m_goods = new Dictionary<uint, Goods>();
 		Dictionary<uint, uint[]> m_boxRewards = new Dictionary<uint, uint[]>();
+		Dictionary<uint, uint> m_missionCoins = new Dictionary<uint, uint>();
 		List<Room> m_rooms = new List<Room>();
 		uint m_nextSN = 1000;
 		ulong m_nextItemSN = 1;
@@ -169,6 +170,17 @@ namespace Servers
 			lock (m_lock)
 			{
 				m_boxRewards[boxItemCode] = goodsCodes;
+			}
+		}
+
+		/// <summary>
+		/// The coins an achievement gives, once to each user who reports it.
+		/// </summary>
+		public void AddMission(uint missionCode, uint coin)
+		{
+			lock (m_lock)
+			{
+				m_missionCoins[missionCode] = coin;
 			}
 		}
 
@@ -346,6 +358,23 @@ namespace Servers
 				s.Send(Answer(code, t, ERR_NOT_PAID).U4(goodsCode));
 				break;
 			}
+			case Code.ACHIEVE_MISSION:
+			{
+				// An achievement the server doesn't know, or one already rewarded, gives nothing.
+				uint missionCode = r.U4();
+				uint coin;
+				Changes changes = new Changes();
+				uint result = m_missionCoins.TryGetValue(missionCode, out coin) && !a.m_missions.Contains(missionCode) ? 0 : ERR_INVALID_PARAMETER;
+				if (result == 0)
+				{
+					a.m_missions.Add(missionCode);
+					a.m_coin += coin;
+					changes.m_points.Add(5);
+				}
+				s.Send(Answer(code, t, result).U4(missionCode));
+				SendChanges(s, changes);
+				break;
+			}
 			case Code.ACQUIRE_ITEM:
 			{
 				uint itemCode = r.U4();
@@ -418,7 +447,7 @@ namespace Servers
 			case Code.CHANGE_COUNTRY_CODE: return w.U2(r.U2());
 			case Code.UPDATE_LEVEL: return w.U1(r.U1()).U4(r.U4());
 			case Code.SET_USER_DATA: return w.U1(r.U1()).U8(r.U8());
-			case Code.BUY_GOODS: case Code.BUY_GOODS_2: case Code.RESTORE_GOODS: case Code.ACQUIRE_ITEM: return w.U4(r.U4());
+			case Code.BUY_GOODS: case Code.BUY_GOODS_2: case Code.RESTORE_GOODS: case Code.ACQUIRE_ITEM: case Code.ACHIEVE_MISSION: return w.U4(r.U4());
 			case Code.GET_AQUARIUM_DETAIL: return w.U1(r.U1());
 			case Code.USE_AQUARIUM_ITEM: return w.U4(r.U4()).U2(r.U2());
 			case Code.SELL_ITEM_IN_AQUARIUM: return w.U1(r.U1()).U1(r.U1()).U8(r.U8());

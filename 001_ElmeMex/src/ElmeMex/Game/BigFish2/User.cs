@@ -97,6 +97,12 @@ namespace ElmeMex.Game.BigFish2
 			});
 		}
 
+		public void AchieveMission(uint missionCode)
+		{
+			AchieveMissionPacket p = new AchieveMissionPacket() { m_missionCode = missionCode };
+			m_server.Request(NOTIFY_EVENT_CODE.ACHIEVE_MISSION, p, () => (p.m_resultCode, p.m_missionCode, null));
+		}
+
 		public void ReadNotice(List<ulong> noticeSNs)
 		{
 			ReadNoticePacket p = new ReadNoticePacket() { m_noticeSNs = noticeSNs };

@@ -201,6 +201,9 @@ public static class Program
 		game.AddGoods(239, 100, 0, false, 509000020, 1);
 		for (uint i = 0; i < 3; i++)
 			game.AddGoods(1011 + i, 100, 0, false, 501010010 + 10 * i, 1);
+		// The coins of the shipped table's achievements a first catch completes.
+		game.AddMission(701010030, 100);
+		game.AddMission(701010050, 100);
 		started?.Invoke(game);
 		using LaunchServer launch = new LaunchServer("127.0.0.1", game.Port);
 		launch.Start(9091);

@@ -4,9 +4,10 @@
 //   dotnet run --project host -- [--data DIR] [--frames N] [--item CODE] [--touches FILE] [X,Y@FRAME ...]
 // A touch file holds one "X Y FRAME" a line: a tap at (X, Y) of the game's 960x640 layout (origin
 // top left, as the game places its objects), down at that frame and up at the next ("X Y FRAME
-// UPFRAME": held down until UPFRAME); "type TEXT
+// UPFRAME": held down until UPFRAME; "X Y FRAME UPFRAME X2 Y2": dragged to (X2, Y2) from the next
+// frame on); "type TEXT
 // FRAME" types TEXT on the open on-screen keyboard and closes it; "key NAME FRAME" presses a key
-// (Escape is the device's back button). As arguments: X,Y@FRAME[-UPFRAME], type:TEXT@FRAME, key:NAME@FRAME.
+// (Escape is the device's back button). As arguments: X,Y[,X2,Y2]@FRAME[-UPFRAME], type:TEXT@FRAME, key:NAME@FRAME.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -79,7 +80,7 @@ public static class Program
 			.Concat(Controls("FishInfoDialog/AquariumBase/", BUTTON, "Aquarium1 Aquarium2 Aquarium3"))
 			.Concat(Controls("FishInfoDialog/", new[] { typeof(SETextMesh_EZ) }, "FishInfoNotice FishInfoWeightLength FishCreateCoinLaterHour")).ToArray(),
 		[SCENE_LEVEL_NAME.SHOP_MAIN] = new[] { ("PlayObjectRoot", new[] { typeof(PlayObjectRootCreate) }), ("BGM", new[] { typeof(AudioSource), typeof(BGMScript) }),
-			("ShopMainManager", new[] { typeof(ShopMainManager) }) },
+			("ShopMainManager", new[] { typeof(ShopMainManager), typeof(StageVibrate) }), ("PlayObjectRootGUI", new[] { typeof(PlayObjectRootGUI) }) },
 	};
 
 	// Where a scene places an object in its parent (x, y; y up, the screen's centre at 0; in front of
@@ -137,7 +138,7 @@ public static class Program
 				{
 					string[] t = strLine.Split(' ', StringSplitOptions.RemoveEmptyEntries);
 					if (t.Length >= 3 && !t[0].StartsWith("#"))
-						listInput.Add(t[0] + (t[0] == "type" || t[0] == "key" ? ":" : ",") + t[1] + "@" + t[2] + (t.Length > 3 ? "-" + t[3] : ""));
+						listInput.Add(t[0] + (t[0] == "type" || t[0] == "key" ? ":" : ",") + t[1] + (t.Length > 5 ? "," + t[4] + "," + t[5] : "") + "@" + t[2] + (t.Length > 3 ? "-" + t[3] : ""));
 				}
 			else
 				listInput.Add(args[i]);
@@ -170,6 +171,13 @@ public static class Program
 		game.AddCoupon(508020010, 20);
 		// The bank's coin pack, for real money: the store stand-in leaves it unpaid.
 		game.AddGoods(1003, 0, 0, true, 1000000, 1000);
+		// A new player's titanium; strengthening as the table has it, by an item's level: the percent
+		// chance and the titanium it costs; the gacha machine's coins a spin and its prizes (the rods).
+		game.StartMaterial = 2;
+		game.UpgradeChances = new uint[] { 100, 100, 90, 80, 70, 60, 50, 40, 30, 25, 20, 15, 10, 5, 5 };
+		game.UpgradeCosts = new uint[] { 1, 1, 2, 2, 3, 3, 4, 4, 5, 5, 10, 10, 10, 10, 10 };
+		game.GachaCoinPrice = 300;
+		game.GachaItems = new uint[] { 503010010, 503010020 };
 		started?.Invoke(game);
 		using LaunchServer launch = new LaunchServer("127.0.0.1", game.Port);
 		launch.Start(9091);
@@ -209,9 +217,13 @@ public static class Program
 					TouchScreenKeyboard.Opened.text = strWhat.Substring(5);
 					TouchScreenKeyboard.Opened.done = true;
 				}
-				else if (t.Length == 2 && iAt <= iFrame && iFrame <= iUp)
-					EngineHost.QueueTouch(new Touch { position = new Vector2(float.Parse(t[0]), 640f - float.Parse(t[1])) * (Screen.height / 640f),
-						phase = iAt == iFrame ? TouchPhase.Began : iUp == iFrame ? TouchPhase.Ended : TouchPhase.Stationary, tapCount = 1 });
+				else if ((t.Length == 2 || t.Length == 4) && iAt <= iFrame && iFrame <= iUp)
+				{
+					// A drag is at its end from the frame after it went down.
+					int i = t.Length == 4 && iFrame > iAt ? 2 : 0;
+					EngineHost.QueueTouch(new Touch { position = new Vector2(float.Parse(t[i]), 640f - float.Parse(t[i + 1])) * (Screen.height / 640f),
+						phase = iAt == iFrame ? TouchPhase.Began : iUp == iFrame ? TouchPhase.Ended : i > 0 ? TouchPhase.Moved : TouchPhase.Stationary, tapCount = 1 });
+				}
 			}
 			EngineHost.Step(1f / BF2Global.GAME_FRAME);
 			System.Threading.Thread.Sleep(iFrameMs);
@@ -318,6 +330,9 @@ public static class Program
 			difficult.one_touch_shake.values = new[] { new FishRangeValue(30, 30) };
 			difficult.implicitRampageArea = CELL_SIZE.CATCH_AREA_FEET;
 		}
+		else if (strScene == SCENE_LEVEL_NAME.SHOP_MAIN)
+			// The shop's chances (which machine the robot opens) are the same in every run, however long the way there took.
+			UnityEngine.Random.seed = 1;
 		else if (strScene == SCENE_LEVEL_NAME.AQUARIUM)
 			// The UI's cameras: the main camera's rays hit no control, the UI camera's the GUI layer.
 			list[10].GetComponent<SEUIManager>().uiCameras = new[] { new EZCameraSettings { camera = Camera.main, mask = 0 },

@@ -296,4 +296,44 @@ public class HostTests
 		Assert.DoesNotContain(account.m_aquariums[0].m_fishes.Values, f => f.m_fishCode == FISH);
 		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
 	}
+
+	// From the world map, the shop scene's robot (run as host/strengthen-gacha.touches): the gacha
+	// machine with its tutorial and two spins for coins; its switch to strengthening with its tutorial,
+	// the rod held from the start dragged to the strengthen slot and strengthened twice, then once more
+	// with no titanium left; the back button and the shop's exit. The rod is +2, the titanium spent, the
+	// two prizes held and their coins paid, on the client and on the game server; both tutorials are done.
+	[Fact]
+	public void ShopSceneStrengthensARodAndPlaysTheGacha()
+	{
+		const uint ROD = 503010010;
+		GameServer game = null;
+		List<string> listScenes = new List<string>();
+		List<string> listInput = new List<string>(START);
+		listInput.Remove("key:Escape@720");
+		listInput.AddRange(new[] { "780,120@760", "160,520@820", "480,320@860", "480,320@900", "480,320@940", "640,480@990", "640,480@1100",
+			"110,100@1200", "480,320@1230", "480,320@1270", "480,320@1310", "480,320@1350", "550,202,300,300@1380-1384", "480,320@1420",
+			"752,550@1450", "388,337@1480", "480,320@1560", "480,480@1600", "752,550@1640", "388,337@1680", "480,480@1800", "752,550@1840",
+			"480,337@1880", "844,86@1920", "388,337@1960", "870,570@2000" });
+		string strLog = Run(2200, listInput, () => listScenes.Contains(SCENE_LEVEL_NAME.SHOP_MAIN) && WorldMapManager.shared != null, listScenes, server =>
+		{
+			game = server;
+			game.StartItems = new[] { ROD, 1u };
+		});
+
+		Assert.Equal(new[] { "WORLD_MAP", "LOADING", "SHOP_MAIN", "LOADING", "WORLD_MAP" }, listScenes.GetRange(listScenes.Count - 5, 5).ToArray());
+		ServerAccount account = game.FindAccount("Anna");
+		Assert.Equal(ROD, UserInventoryInfo.shared.GetInvenInfoItem(0, 0).id);
+		Assert.Equal(2, UserInventoryInfo.shared.GetInvenInfoItem(0, 0).enchantCount);
+		Assert.Equal(2, account.m_slots[0, 0].m_upgradeLevel);
+		Assert.Equal(0, UserProfileInfo.shared.GetTitanium());
+		Assert.Equal(0u, account.m_material);
+		// The gacha's two prizes beside the rod held from the start.
+		Assert.Equal(3, UserInventoryInfo.shared.HasItemCount(game.GachaItems[0]) + UserInventoryInfo.shared.HasItemCount(game.GachaItems[1]));
+		Assert.Equal(3, Held(account).FindAll(c => Array.IndexOf(game.GachaItems, c) >= 0).Count);
+		Assert.Equal(1000 - 2 * 300, UserProfileInfo.shared.GetCoin());
+		Assert.Equal(1000u - 2 * 300, account.m_coin);
+		Assert.True(UserProfileInfo.shared.bIsTutorialComplete_GACHA);
+		Assert.True(UserProfileInfo.shared.bIsTutorialComplete_STRENGTHEN);
+		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
+	}
 }

@@ -65,6 +65,21 @@ static class MakeData
 			(405080010, "Use a discount coupon?"), (405020020, "{0} coins ({1:0} off)"), (405010010, "No coupon"),
 			// Too few coins, the bank's store price, a gift.
 			(404070040, "You need more coins. Visit the bank?"), (405040060, "{0}"), (401010150, "Gift"),
+			// Strengthening: its screen, the inventory's use button, the question, the results and the
+			// mistakes; the gacha machine and its prize; the robot's two tutorials.
+			(405040110, "Strengthen"), (405020050, "Put an item and titanium in the slots."), (405020070, "+{0}"), (405020080, "{0:0}%"),
+			(405020060, "Tension -{0}  Cast +{1}"), (405040240, "Gacha"), (405010030, "Strengthen"), (401010070, "Use"), (405050020, "{0}"),
+			(405070080, "Strengthen it? {0:0}% success"), (405070100, "Leave strengthening?"), (405020090, "+{0}"), (405020040, "Your item is now +{0}!"),
+			(405020030, "Strengthening failed. The item keeps its level."), (405020035, "Strengthening failed."),
+			(405060140, "Strengthening needs an item in the first slot and titanium."), (405060150, "Strengthening needs an item in the first slot."),
+			(405060160, "Strengthening needs titanium."), (405060230, "You need more coins."),
+			(405020100, "Spin for a prize!|Every spin wins an item."), (405040115, "Gacha machine"), (405040116, "300 coins"), (405040117, "Pearl"),
+			(405040230, "Strengthen"), (405050030, "{0}"), (405020110, "You won the {0}!"),
+			(406030090, "Beep! I am the shop's robot."), (406030100, "I make rods and reels stronger with titanium."),
+			(406030120, "You have an item I can strengthen."), (406030140, "Let's try it."),
+			(406030150, "Drag a rod from your inventory to the first slot."), (406030160, "Now touch Strengthen."),
+			(406030170, "Well done! Each level is harder to reach."), (406030180, "Beep! This is my gacha machine."),
+			(406030190, "Every spin gives you an item."), (406030200, "A spin costs 300 coins."),
 		};
 
 		// Achievements (folder 701) a first catch completes: id, name, text, coins.
@@ -79,6 +94,8 @@ static class MakeData
 		{
 			(503010010, "Bamboo Rod", "A light rod to start with.", 300, 1001), (503010020, "Carbon Rod", "Stiff and strong.", 800, 1002),
 		};
+		// The rods' icon in the inventory, which a rod is dragged by.
+		const string ROD_ICON = "DATA-BUILTIN/SHOP/SHOP_ICON/SHOP_ITEM_ICON.ISP";
 
 		// Objects placed on a map: layer (BF2STAGE_LAYER), resource, x, y. The table gives each resource
 		// an OBJ_ENV element (motion 0), ids from 101000001.
@@ -193,11 +210,11 @@ static class MakeData
 
 		// Shop info of an item sold one at a time for coins under a goods code, kept (not spent): price,
 		// no titanium, texts, no icon, sell price, count, flags, category, goods code.
-		void ItemInfo(BinaryWriter w, uint id, string name, string text, int price, uint goods)
+		void ItemInfo(BinaryWriter w, uint id, string name, string text, int price, uint goods, string icon = "")
 		{
 			w.Write(price); w.Write(0);
 			StringElement(w, 0, text); StringElement(w, 0, text); StringElement(w, 0, name);
-			Str(w, ""); w.Write(0);
+			Str(w, icon); w.Write(0);
 			w.Write(0); w.Write(1);
 			w.Write(false); w.Write(false); w.Write(false); w.Write(false); w.Write(false);
 			w.Write((int)(id / 10000)); w.Write((int)goods);
@@ -218,6 +235,17 @@ static class MakeData
 			foreach (int v in values)
 			{
 				w.Write(0); w.Write(v);
+			}
+			w.Write(0u);
+		}
+
+		// Data of int ranges: name, id, each pair of values typed RANGE_INT (2), an empty string.
+		void RangeDataElement(BinaryWriter w, uint id, params int[] pairs)
+		{
+			Str(w, "D" + id); w.Write(id); w.Write(pairs.Length / 2);
+			for (int i = 0; i + 1 < pairs.Length; i += 2)
+			{
+				w.Write(2); w.Write(pairs[i]); w.Write(pairs[i + 1]);
 			}
 			w.Write(0u);
 		}
@@ -258,7 +286,7 @@ static class MakeData
 		}
 		var listRod = new List<Action>();
 		foreach (var (id, name, text, price, goods) in rods)
-			listRod.Add(() => EquipElement(w0, id, "ROD_" + id, () => ItemInfo(w0, id, name, text, price, goods)));
+			listRod.Add(() => EquipElement(w0, id, "ROD_" + id, () => ItemInfo(w0, id, name, text, price, goods, ROD_ICON)));
 		// A coin pack for real money (folder 50601), the store's product in DATA 604020010. A discount
 		// coupon (folder 50802): the digits of its name are its percent off.
 		w0.Write(5); Folder(w0, 5, new List<Action>(), () => Folder(w0, 50402, listFood), () => Folder(w0, 50301, listRod),
@@ -279,7 +307,13 @@ static class MakeData
 			// A monster's size bonus: catches before it grows (int), percent per catch (float), cap (int).
 			() => { Str(w0, "D603000020"); w0.Write(603000020u); w0.Write(3); w0.Write(0); w0.Write(10); w0.Write(1); w0.Write(1f); w0.Write(0); w0.Write(10); w0.Write(0u); },
 			// The aquarium: seconds of a fish's happy time before it makes coins, and the coins, by grade.
-			() => DataElement(w0, 603000060, 3600, 3600, 3600, 3600, 3600), () => DataElement(w0, 603000070, 1, 2, 3, 4, 5) },
+			() => DataElement(w0, 603000060, 3600, 3600, 3600, 3600, 3600), () => DataElement(w0, 603000070, 1, 2, 3, 4, 5),
+			// Strengthening, by an item's level (0 to 14): a rod's tension off and cast added at the
+			// next level, the percent chance, the titanium it costs (the host's game server stand-in
+			// is given the same chances and costs).
+			() => RangeDataElement(w0, 603000110, 1, 2, 2, 4, 3, 6, 4, 8, 5, 10, 6, 12, 7, 14, 8, 16, 9, 18, 10, 20, 11, 22, 12, 24, 13, 26, 14, 28, 15, 30),
+			() => DataElement(w0, 603000130, 100, 100, 90, 80, 70, 60, 50, 40, 30, 25, 20, 15, 10, 5, 5),
+			() => RangeDataElement(w0, 603000140, 1, 1, 1, 1, 2, 2, 2, 2, 3, 3, 3, 3, 4, 4, 4, 4, 5, 5, 5, 5, 10, 10, 10, 10, 10, 10, 10, 10, 10, 10) },
 			// The Google store's products (folder 60402), by coin pack: its price as the store shows it (LOCALIZE), its id (SID).
 			() => Folder(w0, 60402, new List<Action> { () => { Str(w0, "D604020010"); w0.Write(604020010u); w0.Write(2);
 				w0.Write(5); StringElement(w0, 0, "$0.99"); w0.Write(4); Str(w0, "coins_1000"); w0.Write(0u); } }));

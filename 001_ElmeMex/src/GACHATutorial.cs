@@ -177,9 +177,9 @@ public class GACHATutorial : MonoBehaviour {
 	{
 		if(obj == aniGACHAImage)
 		{
-			// In the GREETING state, the end of the animation moves to the Greeting state instead
-			// of firing the speech callbacks.
-			if(GUIGACHA_TutorialState_Base.enStateType == TUTORIAL_GACHA_STATE.GREETING)
+			// The first end, before any state, moves to the Greeting state instead of firing the
+			// speech callbacks.
+			if(GUIGACHA_TutorialState_Base.enStateType == TUTORIAL_GACHA_STATE.NONE)
 			{
 				SetActionState(new GUIGACHA_TutorialState_Greeting());
 				

@@ -128,6 +128,10 @@ public class GUIGachaMachine : BFPacketHandler
 		panel.UpdateAnimationRecursively();
 	}
 	
+	void SetStaticImageModeComplete()
+	{
+	}
+	
 	public void UpdateCoin()
 	{
 		textCoin.textMesh.SetText(UserProfileInfo.shared.coin.ToString("n0"));

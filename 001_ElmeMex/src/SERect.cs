@@ -48,17 +48,20 @@ public struct SERect
 		}
 	}
 
-	public void Set(float left_, float top_, float right_, float bottom_)
+	/// <summary>
+	/// From the left top corner and the size, as the callers give a touch area.
+	/// </summary>
+	public void Set(float x, float y, float width_, float height_)
+	{
+		SetRect(x, y, x + width_, y + height_);
+	}
+
+	public void SetRect(float left_, float top_, float right_, float bottom_)
 	{
 		left = left_;
 		top = top_;
 		right = right_;
 		bottom = bottom_;
-	}
-
-	public void SetRect(float left_, float top_, float right_, float bottom_)
-	{
-		Set(left_, top_, right_, bottom_);
 	}
 
 	public void Translate(float fx, float fy)

@@ -126,6 +126,12 @@ namespace Servers
 		public uint StartCoin = 0;
 		// Items a new account holds besides its coins: item code and count pairs.
 		public uint[] StartItems = new uint[0];
+		// A new account's titanium (material).
+		public uint StartMaterial = 0;
+		// Strengthening, by an item's level: the percent chance of the next level and the titanium it
+		// costs; an item can't be strengthened past them.
+		public uint[] UpgradeChances = new uint[0];
+		public uint[] UpgradeCosts = new uint[0];
 		public uint GachaCoinPrice = 0;
 		public uint[] GachaItems = new uint[0];
 		public uint BaitItemCode = 503040010;
@@ -471,7 +477,7 @@ namespace Servers
 			{
 				return ERR_NICKNAME_IN_USE;
 			}
-			ServerAccount a = new ServerAccount() { m_sn = ++m_nextSN, m_typeCode = type, m_userID = id, m_pwd = pwd, m_nickname = nickname, m_countryCode = country, m_coin = StartCoin };
+			ServerAccount a = new ServerAccount() { m_sn = ++m_nextSN, m_typeCode = type, m_userID = id, m_pwd = pwd, m_nickname = nickname, m_countryCode = country, m_coin = StartCoin, m_material = StartMaterial };
 			a.m_characters.Add(character);
 			a.m_aquariums[0] = new ServerAccount.Aquarium();
 			for (int i = 0; i + 1 < StartItems.Length; i += 2)
@@ -1010,21 +1016,38 @@ namespace Servers
 			{
 				byte tab = r.U1(), slot = r.U1(), addTab = r.U1(), addSlot = r.U1();
 				ServerAccount.Slot item = SlotOf(a, tab, slot);
-				ServerAccount.Slot material = SlotOf(a, addTab, addSlot);
-				if (item == null || material == null || item.m_itemCode == 0 || material.m_itemCode == 0 || item == material || item.m_upgradeLevel >= 127)
+				// An additional item (255: none) is used up with the try.
+				ServerAccount.Slot material = addTab == 255 ? null : SlotOf(a, addTab, addSlot);
+				int level = item == null ? 0 : item.m_upgradeLevel;
+				if (item == null || item.m_itemCode == 0 || (addTab != 255 && (material == null || material.m_itemCode == 0 || material == item))
+					|| level >= UpgradeChances.Length || level >= UpgradeCosts.Length)
 				{
 					s.Send(Answer(code, t, ERR_INVALID_PARAMETER));
 					break;
 				}
-				// Each level up is less likely: 100% from 0, then 10% less a level, at least 10%.
-				bool success = m_random.Next(100) < Math.Max(10, 100 - 10 * item.m_upgradeLevel);
+				if (a.m_material < UpgradeCosts[level])
+				{
+					s.Send(Answer(code, t, ERR_NOT_ENOUGH_MONEY));
+					break;
+				}
+				// A failure above level 10 takes a level off, unless an additional item was used.
+				bool success = m_random.Next(100) < UpgradeChances[level];
 				if (success)
 				{
 					item.m_upgradeLevel++;
 				}
-				Take(material, 1);
+				else if (level > 10 && material == null)
+				{
+					item.m_upgradeLevel--;
+				}
+				a.m_material -= UpgradeCosts[level];
+				changes.m_points.Add(7);
 				changes.m_slots.Add(new KeyValuePair<byte, byte>(tab, slot));
-				changes.m_slots.Add(new KeyValuePair<byte, byte>(addTab, addSlot));
+				if (material != null)
+				{
+					Take(material, 1);
+					changes.m_slots.Add(new KeyValuePair<byte, byte>(addTab, addSlot));
+				}
 				s.Send(Answer(code, t, 0).U1(tab).U1(slot).Bool(success));
 				break;
 			}

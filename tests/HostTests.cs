@@ -297,6 +297,11 @@ public class HostTests
 		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
 	}
 
+	// From the world map to the first strengthening's yes, as host/strengthen-gacha.touches goes.
+	static readonly string[] TO_STRENGTHEN = { "780,120@760", "160,520@820", "480,320@860", "480,320@900", "480,320@940", "640,480@990",
+		"640,480@1100", "110,100@1200", "480,320@1230", "480,320@1270", "480,320@1310", "480,320@1350", "550,202,300,300@1380-1384",
+		"480,320@1420", "752,550@1450", "388,337@1480" };
+
 	// From the world map, the shop scene's robot (run as host/strengthen-gacha.touches): the gacha
 	// machine with its tutorial and two spins for coins; its switch to strengthening with its tutorial,
 	// the rod held from the start dragged to the strengthen slot and strengthened twice, then once more
@@ -310,9 +315,8 @@ public class HostTests
 		List<string> listScenes = new List<string>();
 		List<string> listInput = new List<string>(START);
 		listInput.Remove("key:Escape@720");
-		listInput.AddRange(new[] { "780,120@760", "160,520@820", "480,320@860", "480,320@900", "480,320@940", "640,480@990", "640,480@1100",
-			"110,100@1200", "480,320@1230", "480,320@1270", "480,320@1310", "480,320@1350", "550,202,300,300@1380-1384", "480,320@1420",
-			"752,550@1450", "388,337@1480", "480,320@1560", "480,480@1600", "752,550@1640", "388,337@1680", "480,480@1800", "752,550@1840",
+		listInput.AddRange(TO_STRENGTHEN);
+		listInput.AddRange(new[] { "480,320@1560", "480,480@1600", "752,550@1640", "388,337@1680", "480,480@1800", "752,550@1840",
 			"480,337@1880", "844,86@1920", "388,337@1960", "870,570@2000" });
 		string strLog = Run(2200, listInput, () => listScenes.Contains(SCENE_LEVEL_NAME.SHOP_MAIN) && WorldMapManager.shared != null, listScenes, server =>
 		{
@@ -334,6 +338,35 @@ public class HostTests
 		Assert.Equal(1000u - 2 * 300, account.m_coin);
 		Assert.True(UserProfileInfo.shared.bIsTutorialComplete_GACHA);
 		Assert.True(UserProfileInfo.shared.bIsTutorialComplete_STRENGTHEN);
+		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
+	}
+
+	// As above to the first strengthening, where the game server's chance at level 0 is none: the
+	// failure's popup shows, and the rod keeps its level while its titanium is spent, on both sides.
+	[Fact]
+	public void ShopSceneStrengthenFailsAndTheRodKeepsItsLevel()
+	{
+		const uint ROD = 503010010;
+		GameServer game = null;
+		bool bFailedShown = false;
+		List<string> listScenes = new List<string>();
+		List<string> listInput = new List<string>(START);
+		listInput.Remove("key:Escape@720");
+		listInput.AddRange(TO_STRENGTHEN);
+		string strLog = Run(1700, listInput, () => (bFailedShown |= GUIFailedStrengthen.shared != null) && UserProfileInfo.shared.GetTitanium() == 1,
+			listScenes, server =>
+			{
+				game = server;
+				game.StartItems = new[] { ROD, 1u };
+				game.UpgradeChances = new uint[] { 0 };
+			});
+
+		Assert.True(bFailedShown, string.Join(" ", listScenes));
+		ServerAccount account = game.FindAccount("Anna");
+		Assert.Equal(0, UserInventoryInfo.shared.GetInvenInfoItem(0, 0).enchantCount);
+		Assert.Equal(0, account.m_slots[0, 0].m_upgradeLevel);
+		Assert.Equal(1, UserProfileInfo.shared.GetTitanium());
+		Assert.Equal(1u, account.m_material);
 		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
 	}
 }

@@ -79,7 +79,7 @@ public static class Program
 			.Concat(Controls("FishInfoDialog/AquariumBase/", BUTTON, "Aquarium1 Aquarium2 Aquarium3"))
 			.Concat(Controls("FishInfoDialog/", new[] { typeof(SETextMesh_EZ) }, "FishInfoNotice FishInfoWeightLength FishCreateCoinLaterHour")).ToArray(),
 		[SCENE_LEVEL_NAME.SHOP_MAIN] = new[] { ("PlayObjectRoot", new[] { typeof(PlayObjectRootCreate) }), ("BGM", new[] { typeof(AudioSource), typeof(BGMScript) }),
-			("ShopMainManager", new[] { typeof(ShopMainManager) }) },
+			("ShopMainManager", new[] { typeof(ShopMainManager), typeof(StageVibrate) }), ("PlayObjectRootGUI", new[] { typeof(PlayObjectRootGUI) }) },
 	};
 
 	// Where a scene places an object in its parent (x, y; y up, the screen's centre at 0; in front of
@@ -204,6 +204,13 @@ public static class Program
 		// The coins of the shipped table's achievements a first catch completes.
 		game.AddMission(701010030, 100);
 		game.AddMission(701010050, 100);
+		// A new player's titanium; strengthening as the table has it, by an item's level: the percent
+		// chance and the titanium it costs; the gacha machine's coins a spin and its prizes (the rods).
+		game.StartMaterial = 2;
+		game.UpgradeChances = new uint[] { 100, 100, 90, 80, 70, 60, 50, 40, 30, 25, 20, 15, 10, 5, 5 };
+		game.UpgradeCosts = new uint[] { 1, 1, 2, 2, 3, 3, 4, 4, 5, 5, 10, 10, 10, 10, 10 };
+		game.GachaCoinPrice = 300;
+		game.GachaItems = new uint[] { 503010010, 503010020 };
 		started?.Invoke(game);
 		using LaunchServer launch = new LaunchServer("127.0.0.1", game.Port);
 		launch.Start(9091);
@@ -358,6 +365,9 @@ public static class Program
 			difficult.one_touch_shake.values = new[] { new FishRangeValue(30, 30) };
 			difficult.implicitRampageArea = CELL_SIZE.CATCH_AREA_FEET;
 		}
+		else if (strScene == SCENE_LEVEL_NAME.SHOP_MAIN)
+			// The shop's chances (which machine the robot opens) are the same in every run, however long the way there took.
+			UnityEngine.Random.seed = 1;
 		else if (strScene == SCENE_LEVEL_NAME.AQUARIUM)
 			// The UI's cameras: the main camera's rays hit no control, the UI camera's the GUI layer.
 			list[10].GetComponent<SEUIManager>().uiCameras = new[] { new EZCameraSettings { camera = Camera.main, mask = 0 },

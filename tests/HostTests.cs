@@ -389,4 +389,50 @@ public class HostTests
 		Assert.DoesNotContain(account.m_aquariums[0].m_fishes.Values, f => f.m_fishCode == FISH);
 		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
 	}
+
+	// A start, a catch recorded on the title, then a second start from the same data folder, whose
+	// game server holds the account the first one kept (its coins changed meanwhile): the saved
+	// player is logged in on the title without the account popup or character select, with the
+	// saved name and records and the coins the server holds.
+	[Fact]
+	public void SecondStartContinuesTheSavedPlayerLoggedIn()
+	{
+		string strData = Path.Combine(Path.GetTempPath(), "host-test-" + Path.GetRandomFileName());
+		GameServer game = null;
+		List<string> listScenes = new List<string>();
+		string strLog = Run(1000, new List<string>(START), () =>
+		{
+			if (listScenes.Count < 10 || MainMenuManager.shared == null)
+				return false;
+			UserFishRecord.shared.FishRecord.AddCatchInfo(new stUserFishInfo { fishID = 201010010, grade = enFISH_GRADE.SMALL, fLength = 25, fWeight = 1.5f });
+			UserFishRecord.shared.SaveToLocal();
+			return true;
+		}, listScenes, server => game = server, strData);
+		ServerAccount account = game.FindAccount("Anna");
+		account.m_coin += 234;
+
+		bool bPopup = false;
+		string strLoggedIn = null;
+		listScenes.Clear();
+		strLog += Run(600, new List<string>(), () =>
+		{
+			bPopup |= GameObject.Find("GUIGlobalCreateAccount") != null;
+			// The title's account checks have run.
+			if (MainMenuManager.shared == null || StageCustumMainMenuTitle.bFirstEnterMainTitle)
+				return false;
+			// Who the game server logged in.
+			strLoggedIn = BFProxyServer.shared.Server.IsLogin ? BFProxyServer.shared.Server.Me.UserID : null;
+			return true;
+		}, listScenes, server => server.AddAccount(account), strData);
+		Directory.Delete(strData, true);
+
+		Assert.Equal(new[] { "BEGIN", "INTRO_PLAY", "LOADING", "MAIN_TITLE" }, listScenes.ToArray());
+		Assert.False(bPopup);
+		Assert.Equal(account.m_userID, strLoggedIn);
+		Assert.Equal(account.m_userID, AccountInfo.shared.GetAccountID());
+		Assert.Equal("Anna", UserProfileInfo.shared.GetUserName());
+		Assert.Equal(1234, UserProfileInfo.shared.GetCoin());
+		Assert.Equal(1, UserFishRecord.shared.FishRecord.GetFishCatchInfo(201010010).catchCount);
+		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
+	}
 }

@@ -70,6 +70,12 @@ public class GUIGlobalLoginCheck : BFPacketHandler
 			BFAllDataSyncToServer.TrySync(Finish);
 			return;
 		}
+		// The server's address is in the server list, loaded once (a continued player's first check).
+		if(GLSLoader.shared == null || GLSLoader.shared.bResult == false)
+		{
+			GLSLoader.LoadGLS_Async(bLoaded => { if(bLoaded) RequestNotLogin(requestSend_Login); else Failed(); });
+			return;
+		}
 		RequestNotLogin(requestSend_Login);
 	}
 

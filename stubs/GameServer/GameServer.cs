@@ -207,6 +207,18 @@ namespace Servers
 			}
 		}
 
+		/// <summary>
+		/// An account an earlier server kept, as a server that ran on would still hold it.
+		/// </summary>
+		public void AddAccount(ServerAccount account)
+		{
+			lock (m_lock)
+			{
+				m_accounts[account.m_sn] = account;
+				m_nextSN = Math.Max(m_nextSN, account.m_sn);
+			}
+		}
+
 		ServerAccount Find(Predicate<ServerAccount> match)
 		{
 			foreach (ServerAccount account in m_accounts.Values)

@@ -32,6 +32,8 @@ public class HostTests
 		GUIInventory_Tabs.shared = null;
 		GUIInventory_Character.shared = null;
 		InputControl.listDelegateMethod_BackPressed.Clear();
+		// And the play ends still queued when the game quits itself.
+		PlayObjectRoot.dicPlayEndDelegate.Clear();
 		string strDir = strData ?? Path.Combine(Path.GetTempPath(), "host-test-" + Path.GetRandomFileName());
 
 		TextWriter console = System.Console.Out;
@@ -433,6 +435,33 @@ public class HostTests
 		Assert.Equal("Anna", UserProfileInfo.shared.GetUserName());
 		Assert.Equal(1234, UserProfileInfo.shared.GetCoin());
 		Assert.Equal(1, UserFishRecord.shared.FishRecord.GetFishCatchInfo(201010010).catchCount);
+		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
+	}
+
+	// After the start, the title's premium badge and its offer's yes: the purchase goes to the store
+	// stand-in, which answers unpaid, and nothing is given (nor queued, nor on the game server).
+	// Then the back key asks to quit: no keeps the game running, the back key again and yes end it.
+	[Fact]
+	public void TitlePremiumStaysUnpaidAndTheBackKeyQuits()
+	{
+		const uint PREMIUM = 506020010;
+		GameServer game = null;
+		int iFrame = 0, iQueued = -1;
+		string strLog = Run(1400, new List<string>(START) { "880,60@800", "388,337@850", "key:Escape@900", "572,337@940", "key:Escape@1000", "388,337@1040" }, () =>
+		{
+			iFrame = Time.frameCount;
+			if (UserInAppPurchaseInfo.shared != null)
+				iQueued = UserInAppPurchaseInfo.shared.GetCountContain(PREMIUM);
+			return false;
+		}, new List<string>(), server => game = server);
+
+		Assert.Contains("OnPurchaseFailed - " + InAppStore.strUnpaid, strLog);
+		Assert.Equal(0, iQueued);
+		Assert.False(UserProfileInfo.shared.IsPaid);
+		ServerAccount account = game.FindAccount("Anna");
+		Assert.False(account.m_isPaidByProduct || account.m_isPaidByGoods);
+		// The game ended at the yes, not at the no nor at the last frame.
+		Assert.InRange(iFrame, 1040, 1045);
 		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
 	}
 }

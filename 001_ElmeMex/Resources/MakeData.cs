@@ -72,6 +72,8 @@ static class MakeData
 			(401070040, "Open a new tab for {0} coins?"), (405060020, "{0} is yours."),
 			(401040130, "The treasure box held"), (401040140, "{0} coins"), (401040150, "{0} x{1}"), (401070030, "Buy this angler for {0} coins?"),
 			(405060040, "{0} joins you."),
+			// The title: the premium offer with its store price, the back key's question.
+			(401070350, "Go premium for {0}?"), (401070430, "Quit the game?"),
 		};
 
 		// Achievements (folder 701) a first catch completes: id, name, text, coins.
@@ -315,9 +317,12 @@ static class MakeData
 			() => { Str(w0, "D603000020"); w0.Write(603000020u); w0.Write(3); w0.Write(0); w0.Write(10); w0.Write(1); w0.Write(1f); w0.Write(0); w0.Write(10); w0.Write(0u); },
 			// The aquarium: seconds of a fish's happy time before it makes coins, and the coins, by grade.
 			() => DataElement(w0, 603000060, 3600, 3600, 3600, 3600, 3600), () => DataElement(w0, 603000070, 1, 2, 3, 4, 5) },
-			// The Google store's products (folder 60402), by coin pack: its price as the store shows it (LOCALIZE), its id (SID).
+			// The Google store's products (folder 60402), by coin pack: its price as the store shows it (LOCALIZE), its id (SID);
+			// the title's premium (506020010) is the second.
 			() => Folder(w0, 60402, new List<Action> { () => { Str(w0, "D604020010"); w0.Write(604020010u); w0.Write(2);
-				w0.Write(5); StringElement(w0, 0, "$0.99"); w0.Write(4); Str(w0, "coins_1000"); w0.Write(0u); } }));
+				w0.Write(5); StringElement(w0, 0, "$0.99"); w0.Write(4); Str(w0, "coins_1000"); w0.Write(0u); },
+				() => { Str(w0, "D604020020"); w0.Write(604020020u); w0.Write(2);
+				w0.Write(5); StringElement(w0, 0, "$2.99"); w0.Write(4); Str(w0, "premium"); w0.Write(0u); } }));
 		w0.Write(3); Folder(w0, 3, new List<Action>(), () => Folder(w0, 301, new List<Action>(), () => Folder(w0, 30101, listStage)));
 		w0.Write(4); Folder(w0, 4, listString);
 		for (int l = 0; l < 5; l++)

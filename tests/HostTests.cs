@@ -32,6 +32,8 @@ public class HostTests
 		GUIInventory_Tabs.shared = null;
 		GUIInventory_Character.shared = null;
 		InputControl.listDelegateMethod_BackPressed.Clear();
+		// And the play ends still queued when the game quits itself.
+		PlayObjectRoot.dicPlayEndDelegate.Clear();
 		string strDir = strData ?? Path.Combine(Path.GetTempPath(), "host-test-" + Path.GetRandomFileName());
 
 		TextWriter console = System.Console.Out;
@@ -501,6 +503,79 @@ public class HostTests
 		Assert.Equal(0, account.m_slots[0, 0].m_upgradeLevel);
 		Assert.Equal(1, UserProfileInfo.shared.GetTitanium());
 		Assert.Equal(1u, account.m_material);
+		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
+	}
+
+	// A start, a catch recorded on the title, then a second start from the same data folder, whose
+	// game server holds the account the first one kept (its coins changed meanwhile): the saved
+	// player is logged in on the title without the account popup or character select, with the
+	// saved name and records and the coins the server holds.
+	[Fact]
+	public void SecondStartContinuesTheSavedPlayerLoggedIn()
+	{
+		string strData = Path.Combine(Path.GetTempPath(), "host-test-" + Path.GetRandomFileName());
+		GameServer game = null;
+		List<string> listScenes = new List<string>();
+		string strLog = Run(1000, new List<string>(START), () =>
+		{
+			if (listScenes.Count < 10 || MainMenuManager.shared == null)
+				return false;
+			UserFishRecord.shared.FishRecord.AddCatchInfo(new stUserFishInfo { fishID = 201010010, grade = enFISH_GRADE.SMALL, fLength = 25, fWeight = 1.5f });
+			UserFishRecord.shared.SaveToLocal();
+			return true;
+		}, listScenes, server => game = server, strData);
+		ServerAccount account = game.FindAccount("Anna");
+		account.m_coin += 234;
+
+		bool bPopup = false;
+		string strLoggedIn = null;
+		listScenes.Clear();
+		strLog += Run(600, new List<string>(), () =>
+		{
+			bPopup |= GameObject.Find("GUIGlobalCreateAccount") != null;
+			// The title's account checks have run.
+			if (MainMenuManager.shared == null || StageCustumMainMenuTitle.bFirstEnterMainTitle)
+				return false;
+			// Who the game server logged in.
+			strLoggedIn = BFProxyServer.shared.Server.IsLogin ? BFProxyServer.shared.Server.Me.UserID : null;
+			return true;
+		}, listScenes, server => server.AddAccount(account), strData);
+		Directory.Delete(strData, true);
+
+		Assert.Equal(new[] { "BEGIN", "INTRO_PLAY", "LOADING", "MAIN_TITLE" }, listScenes.ToArray());
+		Assert.False(bPopup);
+		Assert.Equal(account.m_userID, strLoggedIn);
+		Assert.Equal(account.m_userID, AccountInfo.shared.GetAccountID());
+		Assert.Equal("Anna", UserProfileInfo.shared.GetUserName());
+		Assert.Equal(1234, UserProfileInfo.shared.GetCoin());
+		Assert.Equal(1, UserFishRecord.shared.FishRecord.GetFishCatchInfo(201010010).catchCount);
+		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
+	}
+
+	// After the start, the title's premium badge and its offer's yes: the purchase goes to the store
+	// stand-in, which answers unpaid, and nothing is given (nor queued, nor on the game server).
+	// Then the back key asks to quit: no keeps the game running, the back key again and yes end it.
+	[Fact]
+	public void TitlePremiumStaysUnpaidAndTheBackKeyQuits()
+	{
+		const uint PREMIUM = 506020010;
+		GameServer game = null;
+		int iFrame = 0, iQueued = -1;
+		string strLog = Run(1400, new List<string>(START) { "880,60@800", "388,337@850", "key:Escape@900", "572,337@940", "key:Escape@1000", "388,337@1040" }, () =>
+		{
+			iFrame = Time.frameCount;
+			if (UserInAppPurchaseInfo.shared != null)
+				iQueued = UserInAppPurchaseInfo.shared.GetCountContain(PREMIUM);
+			return false;
+		}, new List<string>(), server => game = server);
+
+		Assert.Contains("OnPurchaseFailed - " + InAppStore.strUnpaid, strLog);
+		Assert.Equal(0, iQueued);
+		Assert.False(UserProfileInfo.shared.IsPaid);
+		ServerAccount account = game.FindAccount("Anna");
+		Assert.False(account.m_isPaidByProduct || account.m_isPaidByGoods);
+		// The game ended at the yes, not at the no nor at the last frame.
+		Assert.InRange(iFrame, 1040, 1045);
 		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
 	}
 }

@@ -93,6 +93,8 @@ static class MakeData
 			(406030150, "Drag a rod from your inventory to the first slot."), (406030160, "Now touch Strengthen."),
 			(406030170, "Well done! Each level is harder to reach."), (406030180, "Beep! This is my gacha machine."),
 			(406030190, "Every spin gives you an item."), (406030200, "A spin costs 300 coins."),
+			// The title: the premium offer with its store price, the back key's question.
+			(401070350, "Go premium for {0}?"), (401070430, "Quit the game?"),
 		};
 
 		// Achievements (folder 701) a first catch completes: id, name, text, coins.
@@ -357,9 +359,12 @@ static class MakeData
 			() => RangeDataElement(w0, 603000110, 1, 2, 2, 4, 3, 6, 4, 8, 5, 10, 6, 12, 7, 14, 8, 16, 9, 18, 10, 20, 11, 22, 12, 24, 13, 26, 14, 28, 15, 30),
 			() => DataElement(w0, 603000130, 100, 100, 90, 80, 70, 60, 50, 40, 30, 25, 20, 15, 10, 5, 5),
 			() => RangeDataElement(w0, 603000140, 1, 1, 1, 1, 2, 2, 2, 2, 3, 3, 3, 3, 4, 4, 4, 4, 5, 5, 5, 5, 10, 10, 10, 10, 10, 10, 10, 10, 10, 10) },
-			// The Google store's products (folder 60402), by coin pack: its price as the store shows it (LOCALIZE), its id (SID).
+			// The Google store's products (folder 60402), by coin pack: its price as the store shows it (LOCALIZE), its id (SID);
+			// the title's premium (506020010) is the second.
 			() => Folder(w0, 60402, new List<Action> { () => { Str(w0, "D604020010"); w0.Write(604020010u); w0.Write(2);
-				w0.Write(5); StringElement(w0, 0, "$0.99"); w0.Write(4); Str(w0, "coins_1000"); w0.Write(0u); } }));
+				w0.Write(5); StringElement(w0, 0, "$0.99"); w0.Write(4); Str(w0, "coins_1000"); w0.Write(0u); },
+				() => { Str(w0, "D604020020"); w0.Write(604020020u); w0.Write(2);
+				w0.Write(5); StringElement(w0, 0, "$2.99"); w0.Write(4); Str(w0, "premium"); w0.Write(0u); } }));
 		w0.Write(3); Folder(w0, 3, new List<Action>(), () => Folder(w0, 301, new List<Action>(), () => Folder(w0, 30101, listStage)));
 		w0.Write(4); Folder(w0, 4, listString);
 		for (int l = 0; l < 5; l++)

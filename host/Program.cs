@@ -80,6 +80,21 @@ public static class Program
 			.Concat(Controls("FishInfoDialog/", new[] { typeof(SETextMesh_EZ) }, "FishInfoNotice FishInfoWeightLength FishCreateCoinLaterHour")).ToArray(),
 		[SCENE_LEVEL_NAME.SHOP_MAIN] = new[] { ("PlayObjectRoot", new[] { typeof(PlayObjectRootCreate) }), ("BGM", new[] { typeof(AudioSource), typeof(BGMScript) }),
 			("ShopMainManager", new[] { typeof(ShopMainManager) }) },
+		// The aquarium's editor: its cart (the shop's lists, the layer radios, the buttons) and its
+		// inventory, the two tabs, its sounds.
+		[nameof(SEUIType.AquariumEditorUI)] = new[] { ("AquariumEditorUI", new[] { typeof(AquariumEditorUI) }), ("AquariumEditorUI/CartBase", Type.EmptyTypes),
+			("AquariumEditorUI/CartBase/LayerSettingRadio", Type.EmptyTypes), ("AquariumEditorUI/CartBase/ItemScrollPanel", new[] { typeof(UIPanel) }),
+			("AquariumEditorUI/CartBase/ItemScrollPanel/ItemScrollList", new[] { typeof(UIScrollList) }), ("AquariumEditorUI/CartBase/CartItemList", new[] { typeof(UIScrollList) }),
+			("AquariumEditorUI/InventoryBase", Type.EmptyTypes), ("AquariumEditorUI/InventoryBase/InvenItemList", new[] { typeof(UIScrollList) }),
+			("AquariumEditorUI/EditorTabRadio", Type.EmptyTypes), ("AquariumEditorUI/Sounds", Type.EmptyTypes) }
+			.Concat(Controls("AquariumEditorUI/CartBase/", BUTTON, "TopMenuBase CartMenuBase CartBottomLayer BuyAllButton CancelButton ItemExplainButton ItemInCartButton"))
+			.Concat(Controls("AquariumEditorUI/CartBase/", new[] { typeof(UIButton), typeof(AudioSource) }, "LeftScrollButton RightScrollButton"))
+			.Concat(Controls("AquariumEditorUI/CartBase/LayerSettingRadio/", new[] { typeof(UIRadioBtn), typeof(AudioSource) }, "Layer1_Radio Layer2_Radio"))
+			.Concat(Controls("AquariumEditorUI/CartBase/", new[] { typeof(SETextMesh_EZ) }, "ItemNotice ItemPrice"))
+			.Concat(Controls("AquariumEditorUI/InventoryBase/", BUTTON, "InvenBottomLayer SetButton ElectraImage"))
+			.Concat(Controls("AquariumEditorUI/InventoryBase/", new[] { typeof(SETextMesh_EZ) }, "NoticeMessage"))
+			.Concat(Controls("AquariumEditorUI/EditorTabRadio/", new[] { typeof(UIRadioBtn) }, "CartRadio InvenRadio"))
+			.Concat(Controls("AquariumEditorUI/Sounds/", new[] { typeof(AudioSource) }, "UIButtonItemSelection UIButtonEdit UIButtonItemDelete UIButtonInCart")).ToArray(),
 	};
 
 	// Where a scene places an object in its parent (x, y; y up, the screen's centre at 0; in front of
@@ -99,6 +114,20 @@ public static class Program
 		["AquariumMainUI/AddFriend"] = (400, -240, 80, 80), ["AquariumMainUI/AquaChangeBase/AquaChange1"] = (-80, 0, 70, 70),
 		["AquariumMainUI/AquaChangeBase/AquaChange2"] = (0, 0, 70, 70), ["AquariumMainUI/AquaChangeBase/AquaChange3"] = (80, 0, 70, 70),
 		["AquariumMainUI/AquaFishFoodBase/AquaFFAdd"] = (52, 0, 40, 40),
+		// The editor: the shop's list along the top (the code places the other lists and the tabs), the
+		// cart button at its end; the layer radios, the cart's and the inventory's buttons down the
+		// right; a list's size is its viewable area.
+		["AquariumEditorUI/CartBase/ItemScrollPanel/ItemScrollList"] = (-32, 272, 520, 80), ["AquariumEditorUI/CartBase/CartItemList"] = (0, 0, 160, 200),
+		["AquariumEditorUI/InventoryBase/InvenItemList"] = (0, 0, 160, 260), ["AquariumEditorUI/CartBase/ItemInCartButton"] = (290, 272, 64, 64),
+		["AquariumEditorUI/CartBase/LayerSettingRadio/Layer1_Radio"] = (350, 235, 48, 48), ["AquariumEditorUI/CartBase/LayerSettingRadio/Layer2_Radio"] = (415, 235, 48, 48),
+		["AquariumEditorUI/CartBase/BuyAllButton"] = (340, -280, 80, 60), ["AquariumEditorUI/CartBase/CancelButton"] = (425, -280, 80, 60),
+		["AquariumEditorUI/InventoryBase/SetButton"] = (382, -280, 120, 60), ["AquariumEditorUI/CartBase/ItemPrice"] = (-406, 224, 0, 0),
+		["AquariumEditorUI/EditorTabRadio/CartRadio"] = (0, 0, 90, 56), ["AquariumEditorUI/EditorTabRadio/InvenRadio"] = (0, 0, 90, 56),
+		// The editor's rows (a list's items) and an object's buttons: back, front and flip on its left,
+		// zoom in and out on its right (the code sets their x).
+		["AquaInvenItemObject/SellBtn"] = (50, 0, 36, 36), ["AquaCartItemObject/CloseBtn"] = (40, 24, 28, 28), ["AquaCartItemObject/Price"] = (0, -40, 0, 0),
+		["AquaActiveItemObject/Back"] = (0, 60, 48, 48), ["AquaActiveItemObject/Front"] = (0, 0, 48, 48), ["AquaActiveItemObject/Flip"] = (0, -60, 48, 48),
+		["AquaActiveItemObject/ZoomIn"] = (0, 30, 48, 48), ["AquaActiveItemObject/ZoomOut"] = (0, -30, 48, 48),
 	};
 
 	static IEnumerable<(string, Type[])> Controls(string strParent, Type[] types, string strNames) => strNames.Split(' ').Select(s => (strParent + s, types));
@@ -122,6 +151,13 @@ public static class Program
 		["MainShopAllItemObject/ItemPriceImage"] = BUTTON, ["MainShopAllItemObject/SoldOutImage"] = BUTTON, ["MainShopAllItemObject/HotNewIconImage"] = BUTTON,
 		["MainShopAllItemObject/ItemPrice"] = new[] { typeof(SETextMesh_EZ) }, ["MainShopAllItemObject/ItemName"] = new[] { typeof(SETextMesh_EZ) },
 		["MainShopAllItemObject/ItemNotice"] = new[] { typeof(SETextMesh_EZ) },
+		// The aquarium editor's rows (an object in the inventory, one in the cart) and an object's buttons.
+		["AquaInvenItemObject"] = new[] { typeof(UIListItemContainer) }, ["AquaInvenItemObject/ItemIcon"] = BUTTON, ["AquaInvenItemObject/SellBtn"] = BUTTON,
+		["AquaInvenItemObject/ItemCursor"] = new[] { typeof(UIRadioBtn) }, ["AquaCartItemObject"] = new[] { typeof(UIListItemContainer) },
+		["AquaCartItemObject/CloseBtn"] = BUTTON, ["AquaCartItemObject/ItemIcon"] = BUTTON, ["AquaCartItemObject/ItemCursor"] = new[] { typeof(UIRadioBtn) },
+		["AquaCartItemObject/Price"] = new[] { typeof(SETextMesh_EZ) }, ["AquaActiveItemObject"] = Type.EmptyTypes,
+		["AquaActiveItemObject/Back"] = BUTTON, ["AquaActiveItemObject/Front"] = BUTTON, ["AquaActiveItemObject/Flip"] = BUTTON,
+		["AquaActiveItemObject/ZoomIn"] = BUTTON, ["AquaActiveItemObject/ZoomOut"] = BUTTON,
 	};
 
 	public static int Main(string[] args)
@@ -201,6 +237,9 @@ public static class Program
 		game.AddGoods(239, 100, 0, false, 509000020, 1);
 		for (uint i = 0; i < 3; i++)
 			game.AddGoods(1011 + i, 100, 0, false, 501010010 + 10 * i, 1);
+		// The aquarium editor's rock, coral and castle, under the table's goods codes and prices.
+		for (uint i = 0; i < 3; i++)
+			game.AddGoods(1021 + i, new uint[] { 100, 200, 5000 }[i], 0, false, 140110010 + 10 * i, 1);
 		started?.Invoke(game);
 		using LaunchServer launch = new LaunchServer("127.0.0.1", game.Port);
 		launch.Start(9091);
@@ -282,6 +321,7 @@ public static class Program
 				GameObject goChild = NewObject(Path.GetFileName(child.Key), child.Value);
 				goChild.transform.parent = go.transform;
 				goChild.layer = go.layer = iGUI;
+				Place(goChild, child.Key);
 			}
 		if (strName == "UICameraObject")
 		{
@@ -296,6 +336,21 @@ public static class Program
 			// The main camera's rays hit no control; the UI camera's hit the GUI layer.
 			go.GetComponent<SEUIManager>().uiCameras = new[] { new EZCameraSettings { mask = 0 }, new EZCameraSettings { mask = 1 << iGUI } };
 		return go;
+	}
+
+	// Places the object of that name where dicPlaces says, if it says; a list's size is its viewable area.
+	static void Place(GameObject go, string strName)
+	{
+		if (!dicPlaces.TryGetValue(strName, out var v))
+			return;
+		go.transform.localPosition = new Vector3(v.x, v.y, -5f);
+		go.GetComponent<AutoSpriteControlBase>()?.SetSize(v.w, v.h);
+		UIScrollList list = go.GetComponent<UIScrollList>();
+		if (list != null)
+		{
+			list.viewableArea = new Vector2(v.w, v.h);
+			list.orientation = v.h > v.w ? UIScrollList.ORIENTATION.VERTICAL : UIScrollList.ORIENTATION.HORIZONTAL;
+		}
 	}
 
 	// Creates the scene's objects asleep, sets what the scene sets on them, then wakes them in order.
@@ -319,11 +374,7 @@ public static class Program
 				go.AddComponent(t);
 			if (bChild)
 				go.transform.parent = list[Array.FindIndex(objects, o => o.Item1 == Path.GetDirectoryName(strName))].transform;
-			if (dicPlaces.TryGetValue(strName, out var v))
-			{
-				go.transform.localPosition = new Vector3(v.x, v.y, -5f);
-				go.GetComponent<AutoSpriteControlBase>()?.SetSize(v.w, v.h);
-			}
+			Place(go, strName);
 			// A UI scene's objects are on the GUI layer, which the UI camera's rays hit.
 			if (go != null && Enum.IsDefined(typeof(SEUIType), strScene))
 				go.layer = LayerMask.NameToLayer("GUI");
@@ -359,6 +410,21 @@ public static class Program
 			// The UI's cameras: the main camera's rays hit no control, the UI camera's the GUI layer.
 			list[10].GetComponent<SEUIManager>().uiCameras = new[] { new EZCameraSettings { camera = Camera.main, mask = 0 },
 				new EZCameraSettings { camera = NewPrefab("UICameraObject").GetComponent<Camera>(), mask = 1 << LayerMask.NameToLayer("GUI") } };
+		else if (strScene == nameof(SEUIType.AquariumEditorUI))
+			foreach (GameObject go in list)
+			{
+				// The cart's tab is on; the two tabs stand where the code puts them, the cart's to the
+				// left of that point, the inventory's to its right. The scroll buttons and the layer
+				// radios play their own sound.
+				if (go.name == "CartRadio" || go.name == "InvenRadio")
+					go.GetComponent<UIRadioBtn>().offset = new Vector3(go.name == "CartRadio" ? -45f : 45f, 0f, 0f);
+				if (go.name == "CartRadio")
+					go.GetComponent<UIRadioBtn>().SetControlState(UIRadioBtn.CONTROL_STATE.True);
+				if (go.GetComponent<AudioSource>() != null && go.GetComponent<UIButton>() != null)
+					go.GetComponent<UIButton>().soundOnClick = go.GetComponent<AudioSource>();
+				if (go.GetComponent<AudioSource>() != null && go.GetComponent<UIRadioBtn>() != null)
+					go.GetComponent<UIRadioBtn>().soundToPlay = go.GetComponent<AudioSource>();
+			}
 		for (int i = 0; i < list.Count; i++)
 			if (list[i] == null)
 				UnityEngine.Object.Instantiate(Resources.Load(objects[i].Item1)).name = objects[i].Item1;

@@ -27,6 +27,7 @@ public class HostTests
 		GUIGlobalLoginCheck.bProgressLoginCheck = false;
 		GUIGlobalLoginCheck.bLastResult = false;
 		AquariumPlay.bTutorialMode = false;
+		GUIAquariumTutorialState_Base.enStateType = TUTORIAL_STATE_TYPE.INIT;
 		// What a run leaves open at its end: the inventory and the back key's handlers.
 		GUIInventory.shared = null;
 		GUIInventory_Tabs.shared = null;
@@ -422,6 +423,28 @@ public class HostTests
 		Assert.Equal(1000u + (uint)iSellCoin, account.m_coin);
 		Assert.Equal(1u, account.m_stages[STAGE].m_repFishes[FISH].m_count);
 		Assert.DoesNotContain(account.m_aquariums[0].m_fishes.Values, f => f.m_fishCode == FISH);
+		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
+	}
+
+	// After the start, the title's aquarium button: a new player's first visit starts the aquarium's
+	// tutorial (yes, show me). Its lit editor button opens the editor, where the tutorial's shell is
+	// chosen, touched and set; the tutorial ends with its achievement and takes its shell away.
+	[Fact]
+	public void AquariumTutorialEditsItsShellOnTheFirstVisit()
+	{
+		const uint TUTORIAL = 701010130;
+		bool bEdited = false;
+		List<string> listScenes = new List<string>();
+		string strLog = Run(2400, new List<string>(START) { "760,560@800", "480,337@900", "480,337@930", "480,320@1030", "480,320@1110", "388,337@1190",
+			"480,320@1300", "875,288@1400", "384,384@1500", "384,384@1540", "862,600@1600", "300,300@1700", "300,300@1800" }, () =>
+		{
+			bEdited |= GUIAquariumTutorialState_Base.enStateType == TUTORIAL_STATE_TYPE.ITEMOBJECT_EDIT_COMPLETE;
+			return bEdited && AquariumTutorial.shared == null && !AquariumPlay.bTutorialMode;
+		}, listScenes);
+
+		Assert.True(bEdited, string.Join(" ", listScenes));
+		Assert.Equal(enACHIEVEMENT_STATE.COMPLETE, UserAchievement.shared.GetAchievementState(TUTORIAL));
+		Assert.Empty(AquariumPlay.shared.dicAniPlay);
 		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
 	}
 }

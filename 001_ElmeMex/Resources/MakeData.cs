@@ -6,6 +6,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Text;
 
 static class MakeData
@@ -78,12 +79,30 @@ static class MakeData
 			(401070040, "Open a new tab for {0} coins?"), (405060020, "{0} is yours."),
 			(401040130, "The treasure box held"), (401040140, "{0} coins"), (401040150, "{0} x{1}"), (401070030, "Buy this angler for {0} coins?"),
 			(405060040, "{0} joins you."),
+			// The aquarium's editor: its coins, an item's price, its questions; the tutorial's edit and its end.
+			(404040010, "Cart {0}"), (404040020, "Coins {0}"), (404040030, "Coins {0}"), (404040070, "{0} coins"), (404050020, "{0}"),
+			(404020010, "Hold an object's icon to put it back in the middle.|Sell what you no longer want."),
+			(404070010, "You need more coins. Visit the bank?"), (404070020, "Leave without buying the cart?"),
+			(404070090, "Leave the cart?"), (404060055, "The aquarium is full."), (404030080, "Touch the shell and move it."),
+			(404020050, "Press Set when it is in place."), (404030090, "Well done!"), (404030100, "Buy more objects in the editor."),
+			(404030110, "Enjoy your aquarium!"),
 		};
 
 		// Achievements (folder 701) a first catch completes: id, name, text, coins.
 		var achievements = new (uint, string, string, int)[]
 		{
 			(701010030, "First Catch", "You landed your first fish.", 100), (701010050, "Clean Catch", "You landed a small fish without a mistake.", 100),
+			(701010130, "Aquarium Guide", "You finished the aquarium's tutorial.", 0),
+		};
+
+		// The aquarium editor's objects (OBJ_ENV, folder by the id's first five digits): id, name, price,
+		// goods code, motion in AQUARIUM_OBJECTS.ANI. The first is the root list's one theme (its row),
+		// the next three that theme's objects, then the tutorial's shell (event folder 14019) and the
+		// icon of the way back to the root list.
+		var aquaObjects = new (uint, string, int, uint, byte)[]
+		{
+			(140000010, "Rocks and Corals", 0, 0, 0), (140110010, "Rock", 100, 1021, 0), (140110020, "Coral", 200, 1022, 1),
+			(140110030, "Castle", 5000, 1023, 2), (140190090, "Shell", 0, 0, 3), (140900010, "Back", 0, 0, 0),
 		};
 
 		// The shop's rods (folder 50301), sold for coins: id, name, text, price, goods code (the game
@@ -269,7 +288,16 @@ static class MakeData
 
 		w0.Write(0); w0.Write(0); w0.Write(0);
 		w0.Write(8);
-		w0.Write(1); Folder(w0, 1, listEnv);
+		// The aquarium editor's folders: the root list, the themes (1401: one, and the event one), the
+		// way back; each holds its objects, by the first five digits of their ids (a folder of four: its
+		// digits and 0).
+		Action AquaFolder(uint folder, params Action[] subfolders) => () => Folder(w0, folder, aquaObjects.Where(o => o.Item1 / 10000
+			== (folder < 10000 ? folder * 10 : folder)).Select(o => (Action)(() =>
+		{
+			w0.Write(true); ItemInfo(w0, o.Item1, o.Item2, o.Item2, o.Item3, o.Item4, o.Item3 / 2);
+			Str(w0, "AQUA" + o.Item1); w0.Write(o.Item1); Str(w0, "AQUARIUM_OBJECTS.ANI"); w0.Write(o.Item5);
+		})).ToList(), subfolders);
+		w0.Write(1); Folder(w0, 1, listEnv, AquaFolder(1400), AquaFolder(1401, AquaFolder(14011), AquaFolder(14019)), AquaFolder(1409));
 		// No plain elements: an empty folder, so lookups find nothing.
 		w0.Write(0); Folder(w0, 0, new List<Action>());
 		var listAchievement = new List<Action>();
@@ -330,12 +358,20 @@ static class MakeData
 		w0.Write(4); Folder(w0, 4, listString);
 		for (int l = 0; l < 5; l++)
 			w0.Write(0);
-		// The items of each shop category: the rods, and the bank's coin pack.
-		w0.Write(2);
+		// The items of each shop category: the rods, and the bank's coin pack; the aquarium editor's lists
+		// (the root, the theme, the event one, and its other lists, empty).
+		var aquaCategories = new (int, uint[])[] { (1400, new[] { 140000010u }), (14011, new[] { 140110010u, 140110020u, 140110030u }),
+			(14019, new[] { 140190090u }), (1402, new uint[0]), (1403, new uint[0]), (1405, new uint[0]), (1406, new uint[0]) };
+		w0.Write(2 + aquaCategories.Length);
 		w0.Write(50301); w0.Write(rods.Length);
 		foreach (var rod in rods)
 			w0.Write(rod.Item1);
 		w0.Write(50602); w0.Write(1); w0.Write(506010010);
+		foreach (var (category, ids) in aquaCategories)
+		{
+			w0.Write(category); w0.Write(ids.Length);
+			Array.ForEach(ids, w0.Write);
+		}
 		w0.Close();
 
 		// Sound table: 6 kinds (enSoundType) of 64 sounds each, named after kind and index; no sound file

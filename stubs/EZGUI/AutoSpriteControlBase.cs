@@ -1,12 +1,14 @@
 // Stands in for EZ GUI's sprite control base: a textured quad of width x height centred on its
-// object, with a texture per control state, a colour, a collider of its size and the script method
-// a click calls. The UIManager hands it the pointer that pressed on it.
+// object (moved by offset), with a texture per control state, a colour, a collider of its size and
+// the script method a click calls. The UIManager hands it the pointer that pressed on it.
 using UnityEngine;
 
 public class AutoSpriteControlBase : MonoBehaviour, IUIObject
 {
 	public float width;
 	public float height;
+	// Where the quad (and its collider) stands from its object's position.
+	public Vector3 offset;
 	public MonoBehaviour scriptWithMethodToInvoke;
 	public string methodToInvoke = "";
 

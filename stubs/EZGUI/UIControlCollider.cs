@@ -14,7 +14,7 @@ internal class UIControlCollider : Collider
 			{
 				return base.bounds;
 			}
-			return new Bounds(transform.position, new Vector3(control.width, control.height, 0f));
+			return new Bounds(transform.position + control.offset, new Vector3(control.width, control.height, 0f));
 		}
 	}
 }

@@ -581,6 +581,7 @@ namespace Servers
 			public List<uint> m_stages = new List<uint>();
 			public List<uint> m_aquaItems = new List<uint>();
 			public List<KeyValuePair<byte, ulong>> m_aquaObjects = new List<KeyValuePair<byte, ulong>>();
+			public List<byte> m_aquariums = new List<byte>();
 		}
 
 		static uint Kind(uint itemCode)
@@ -641,6 +642,7 @@ namespace Servers
 				{
 					aquarium = new ServerAccount.Aquarium();
 					a.m_aquariums[aquaNum] = aquarium;
+					changes.m_aquariums.Add(aquaNum);
 				}
 				uint objectKind = itemCode / 100000;
 				if (objectKind == 1402 || objectKind == 1405)
@@ -790,11 +792,14 @@ namespace Servers
 				a.m_aquaItems.TryGetValue(itemCode, out have);
 				s.Send(Notice(Code.NOTIFY_AQUA_ITEM_UPDATED).U4(itemCode).U2(have));
 			}
+			// A new aquarium is told of once, each new object once.
+			foreach (byte aquaNum in changes.m_aquariums)
+			{
+				s.Send(Notice(Code.NOTIFY_AQUARIUM_UPDATED).U1(aquaNum).U1(a.m_aquariums[aquaNum].m_grade));
+			}
 			foreach (KeyValuePair<byte, ulong> p in changes.m_aquaObjects)
 			{
-				ServerAccount.Aquarium aquarium = a.m_aquariums[p.Key];
-				s.Send(Notice(Code.NOTIFY_AQUARIUM_UPDATED).U1(p.Key).U1(aquarium.m_grade));
-				s.Send(WriteObject(Notice(Code.NOTIFY_AQUA_OBJECT_UPDATED).U1(p.Key), aquarium.m_objects[p.Value]));
+				s.Send(WriteObject(Notice(Code.NOTIFY_AQUA_OBJECT_UPDATED).U1(p.Key), a.m_aquariums[p.Key].m_objects[p.Value]));
 			}
 		}
 

@@ -49,6 +49,19 @@ public class UIPanel : MonoBehaviour
 		GetTransition(mode).Start();
 	}
 
+	// A panel put away while a transition runs ends it at once: EZ GUI's animator would finish it
+	// unseen.
+	private void OnDisable()
+	{
+		foreach (EZTransition t in arrTransitions)
+		{
+			if (t.IsRunning)
+			{
+				t.End();
+			}
+		}
+	}
+
 	private void Update()
 	{
 		foreach (EZTransition t in arrTransitions)

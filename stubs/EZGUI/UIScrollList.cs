@@ -1,5 +1,5 @@
-// Stands in for EZ GUI's UIScrollList: keeps its items in order as children, lays them out one after
-// another along its orientation inside viewableArea (centred on the list), scrolls them
+// Stands in for EZ GUI's UIScrollList: keeps its items in order as children (on its layer), lays them
+// out one after another along its orientation inside viewableArea (centred on the list), scrolls them
 // (ScrollPosition 0..1, by call or by dragging an item further than dragThreshold pixels), and on a
 // click on an item or a control in one records SelectedItem and LastClickedControl and calls
 // methodToInvokeOnSelect on scriptWithMethodToInvoke. Items outside viewableArea take no clicks.
@@ -80,6 +80,7 @@ public class UIScrollList : MonoBehaviour
 	{
 		Vector3 vLocal = item.transform.localPosition;
 		item.transform.parent = transform;
+		SetLayer(item.transform, gameObject.layer);
 		item.transform.localPosition = new Vector3(0f, 0f, vLocal.z);
 		if (activateWhenAdding)
 		{
@@ -87,6 +88,16 @@ public class UIScrollList : MonoBehaviour
 		}
 		listItems.Insert(Mathf.Clamp(index, 0, listItems.Count), item);
 		Layout();
+	}
+
+	// An item is drawn and touched on its list's layer.
+	private static void SetLayer(Transform t, int layer)
+	{
+		t.gameObject.layer = layer;
+		foreach (Transform child in t)
+		{
+			SetLayer(child, layer);
+		}
 	}
 
 	public void RemoveItem(int index, bool destroy)

@@ -1,7 +1,7 @@
 // The engine's part of the program: sets the screen and the data folders, starts the stand-in
 // servers, builds each scene the game asks for with the objects that scene itself holds, runs the
 // frames and feeds the touches it is given. Everything else the game's own code creates.
-//   dotnet run --project host -- [--data DIR] [--frames N] [--item CODE] [--touches FILE] [X,Y@FRAME ...]
+//   dotnet run --project host -- [--data DIR] [--frames N] [--item CODE] [--notice TITLE|CONTENTS] [--touches FILE] [X,Y@FRAME ...]
 // A touch file holds one "X Y FRAME" a line: a tap at (X, Y) of the game's 960x640 layout (origin
 // top left, as the game places its objects), down at that frame and up at the next ("X Y FRAME
 // UPFRAME": held down until UPFRAME; "X Y FRAME UPFRAME X2 Y2": dragged to (X2, Y2) by UPFRAME);
@@ -124,6 +124,8 @@ public static class Program
 		List<string> listInput = new List<string>();
 		// Items the game server stand-in gives a new player, one of each.
 		List<uint> listItems = new List<uint>();
+		// Notices the game server stand-in holds for every player: "TITLE|CONTENTS".
+		List<string> listNotices = new List<string>();
 		for (int i = 0; i < args.Length; i++)
 		{
 			if (args[i] == "--data")
@@ -132,6 +134,8 @@ public static class Program
 				iFrames = int.Parse(args[++i]);
 			else if (args[i] == "--item")
 				listItems.AddRange(new[] { uint.Parse(args[++i]), 1u });
+			else if (args[i] == "--notice")
+				listNotices.Add(args[++i]);
 			else if (args[i] == "--touches")
 				foreach (string strLine in File.ReadAllLines(args[++i]))
 				{
@@ -142,7 +146,12 @@ public static class Program
 			else
 				listInput.Add(args[i]);
 		}
-		Run(strData, iFrames, listInput, 1000 / BF2Global.GAME_FRAME, null, game => game.StartItems = game.StartItems.Concat(listItems).ToArray());
+		Run(strData, iFrames, listInput, 1000 / BF2Global.GAME_FRAME, null, game =>
+		{
+			game.StartItems = game.StartItems.Concat(listItems).ToArray();
+			for (int i = 0; i < listNotices.Count; i++)
+				game.AddNotice((ulong)i + 1, listNotices[i].Split('|')[0], listNotices[i].Substring(listNotices[i].IndexOf('|') + 1));
+		});
 		return 0;
 	}
 

@@ -464,4 +464,36 @@ public class HostTests
 		Assert.InRange(iFrame, 1040, 1045);
 		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
 	}
+
+	// The game server holds two notices, which the start's login brings: the world map's balloon
+	// tells of them and back on the title the notices' scroll opens on the first; a tap closes it,
+	// a tap on the second opens that one, the exit closes the scroll. Both are read, in the
+	// player's notices and messages, and on the game server.
+	[Fact]
+	public void TitleShowsTheServersNoticesAndReadsThem()
+	{
+		GameServer game = null;
+		bool bPaper = false, bBalloon = false;
+		(ulong, bool)[] notices = null;
+		string strLog = Run(1100, new List<string>(START) { "400,400@840", "250,236@870", "818,88@920" }, () =>
+		{
+			// The balloon's clip for new notices, as the world map is left.
+			bBalloon |= Time.frameCount == 700 && (WorldMapSelect.shared?.aniWorldMapBasic.GetAniTrackPlayObjectBaseForName("AIR BALLOON") as AnimationPlay)?.CurrAniIdx == 32;
+			bool bShown = GameObject.Find("PaperGO") != null;
+			bPaper |= bShown;
+			notices = UserNoticeDataInfo.shared?.ListUserNoticeData.ConvertAll(n => (n.sn, n.bRead)).ToArray();
+			return bPaper && !bShown;
+		}, new List<string>(), server =>
+		{
+			game = server;
+			game.AddNotice(1, "Spring fishing", "The lakes are full of bass this week.");
+			game.AddNotice(2, "Server rest", "The server rests on Monday morning.");
+		});
+
+		Assert.True(bPaper && bBalloon);
+		Assert.Equal(new[] { (2ul, true), (1ul, true) }, notices);
+		Assert.Equal(2, UserMessengerCommunity.shared.listMessageData.FindAll(m => m.sn <= 2 && m.bRead).Count);
+		Assert.Equal(new[] { 1ul, 2ul }, game.FindAccount("Anna").m_readNotices.ToArray());
+		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
+	}
 }

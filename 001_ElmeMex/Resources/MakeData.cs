@@ -74,6 +74,8 @@ static class MakeData
 			(405060040, "{0} joins you."),
 			// The title: the premium offer with its store price, the back key's question.
 			(401070350, "Go premium for {0}?"), (401070430, "Quit the game?"),
+			// The notices' scroll: its name, a notice's title and text.
+			(411020070, "News"), (411050020, ""), (411050030, ""),
 		};
 
 		// Achievements (folder 701) a first catch completes: id, name, text, coins.

@@ -34,6 +34,8 @@ public class AnimationPlay : PlayObjectBase, IPlayObjectManager
 	Matrix2D[] trackLocalMatrix = new Matrix2D[0];
 	Color[] trackLocalColor = new Color[0];
 	bool[] bTrackVisible = new bool[0];
+	// The key each track last gave its child's motion: what the code sets on a child stays until the next key.
+	int[] trackAppliedKey = new int[0];
 	List<PlayObjectBase> listTrackObject = new List<PlayObjectBase>();
 	// Track objects the current animation uses; those past it are switched off.
 	int nUsedTrackObject;
@@ -223,11 +225,13 @@ public class AnimationPlay : PlayObjectBase, IPlayObjectManager
 		trackLocalMatrix = new Matrix2D[nCount];
 		trackLocalColor = new Color[nCount];
 		bTrackVisible = new bool[nCount];
+		trackAppliedKey = new int[nCount];
 
 		for(int i = 0; i < nCount; i++)
 		{
 			trackLocalMatrix[i] = Matrix2D.Identity;
 			trackLocalColor[i] = Color.white;
+			trackAppliedKey[i] = -1;
 
 			SprMot lib = GetLib(tracks[i]);
 			bool bWantAni = (lib != null && lib.aniData != null);
@@ -319,7 +323,7 @@ public class AnimationPlay : PlayObjectBase, IPlayObjectManager
 
 	/// <summary>
 	/// Evaluates every track's keys at the current frame: the track's own matrix and colour, and
-	/// the motion its child shows. Before its first key a track is hidden.
+	/// on reaching a key the motion its child shows. Before its first key a track is hidden.
 	/// </summary>
 	void ApplyFrame()
 	{
@@ -363,6 +367,9 @@ public class AnimationPlay : PlayObjectBase, IPlayObjectManager
 			trackLocalMatrix[i] = new Matrix2D(vScale.x, 0, 0, vScale.y, 0, 0) * mR * new Matrix2D(1, 0, 0, 1, vPos.x, vPos.y);
 			trackLocalColor[i] = color;
 
+			if(trackAppliedKey[i] == k)
+				continue;
+			trackAppliedKey[i] = k;
 			SpritePlay spr = listTrackObject[i] as SpritePlay;
 			if(spr != null)
 			{

@@ -1,6 +1,7 @@
 // Stands in for the game server the client's ProxyServer talks to: a TCP listener on 127.0.0.1
 // speaking the client's packet format (see WireWriter). It keeps every account in memory (the
-// users who registered, their inventory, aquariums, stages, mini-games, friends and gifts) and
+// users who registered, their inventory, aquariums, stages, mini-games, friends, gifts and the
+// notices they read) and
 // answers each request from that state, sending the notices the client expects after a change.
 // What goods give and cost, what a box or the gacha machine gives and what sold fish and bait
 // pay is the game's data, which the server is given through AddGoods and its settings; goods it
@@ -117,6 +118,8 @@ namespace Servers
 		Dictionary<uint, uint[]> m_boxRewards = new Dictionary<uint, uint[]>();
 		Dictionary<uint, uint[]> m_fishSellCoins = new Dictionary<uint, uint[]>();
 		List<Room> m_rooms = new List<Room>();
+		// The notices every user gets at login until the user has read them: title and contents by serial number.
+		SortedDictionary<ulong, string[]> m_notices = new SortedDictionary<ulong, string[]>();
 		uint m_nextSN = 1000;
 		ulong m_nextItemSN = 1;
 
@@ -204,6 +207,17 @@ namespace Servers
 			lock (m_lock)
 			{
 				return Find(a => a.m_nickname == nickname);
+			}
+		}
+
+		/// <summary>
+		/// A notice for every user, sent at login until the user reads it.
+		/// </summary>
+		public void AddNotice(ulong sn, string title, string contents)
+		{
+			lock (m_lock)
+			{
+				m_notices[sn] = new[] { title, contents };
 			}
 		}
 
@@ -338,6 +352,14 @@ namespace Servers
 				Login(s, t, r);
 				break;
 			case Code.READ_NOTICE:
+				for (int i = r.U1(); i > 0; --i)
+				{
+					ulong sn = r.U8();
+					if (!a.m_readNotices.Contains(sn))
+					{
+						a.m_readNotices.Add(sn);
+					}
+				}
 				s.Send(Answer(code, t, 0));
 				break;
 			case Code.CHANGE_COUNTRY_CODE:
@@ -529,7 +551,10 @@ namespace Servers
 			{
 				WriteInventory(user.U1(tab), a, tab);
 			}
-			user.U2(0).EndRecord();
+			List<ulong> unread = new List<ulong>(m_notices.Keys).FindAll(sn => !a.m_readNotices.Contains(sn));
+			user.U2((ushort)unread.Count);
+			unread.ForEach(sn => user.U8(sn).Utf8(m_notices[sn][0]).Utf8(m_notices[sn][1]));
+			user.EndRecord();
 			a.m_isSync = true;
 			WireWriter w = WriteRecord(Answer(Code.LOGIN, t, 0).Buffer(user.ToArray()), a);
 			s.Send(w.Ansi(m_ranking != null ? "127.0.0.1" : string.Empty).U2((ushort)(m_ranking != null ? m_ranking.Port : 0)));

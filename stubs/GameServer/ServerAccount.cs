@@ -120,6 +120,7 @@ namespace Servers
 		public List<uint> m_friends = new List<uint>();
 		public List<string> m_friendRequests = new List<string>();
 		public Dictionary<uint, DateTime> m_liked = new Dictionary<uint, DateTime>();
+		public List<ulong> m_readNotices = new List<ulong>();
 
 		public ServerAccount()
 		{

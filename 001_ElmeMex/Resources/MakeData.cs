@@ -103,6 +103,8 @@ static class MakeData
 			(404070090, "Leave the cart?"), (404060055, "The aquarium is full."), (404030080, "Touch the shell and move it."),
 			(404020050, "Press Set when it is in place."), (404030090, "Well done!"), (404030100, "Buy more objects in the editor."),
 			(404030110, "Enjoy your aquarium!"),
+			// The notices' scroll: its name, a notice's title and text.
+			(411020070, "News"), (411050020, ""), (411050030, ""),
 		};
 
 		// Achievements (folder 701) a first catch completes: id, name, text, coins.

@@ -121,6 +121,7 @@ namespace Servers
 		public List<string> m_friendRequests = new List<string>();
 		public Dictionary<uint, DateTime> m_liked = new Dictionary<uint, DateTime>();
 		public List<uint> m_missions = new List<uint>();
+		public List<ulong> m_readNotices = new List<ulong>();
 
 		public ServerAccount()
 		{

@@ -431,19 +431,20 @@ public class HostTests
 	// tutorial (yes, show me), whose lit editor button opens the editor, where the tutorial's shell is
 	// chosen, touched and set; the tutorial ends with its achievement. The editor again, on its cart:
 	// the rock (dragged and made bigger) and the coral go in, the castle costs too much (the bank is
-	// declined), the cart is bought; the inventory's coral is dragged and set; back to the title. The
-	// client and the game server hold the two objects where they were put, and their price is paid.
+	// declined), the cart is bought with the discount coupon the game server gives the new player;
+	// the inventory's coral is dragged and set; back to the title. The client and the game server
+	// hold the two objects where they were put, their price less 20% is paid and the coupon is used up.
 	[Fact]
 	public void AquariumEditorPlacesBoughtObjectsAfterTheFirstVisitsTutorial()
 	{
-		const uint ROCK = 140110010, CORAL = 140110020, TUTORIAL = 701010130;
+		const uint ROCK = 140110010, CORAL = 140110020, TUTORIAL = 701010130, COUPON = 508020010;
 		GameServer game = null;
 		int iCoin = -1;
 		List<string> listScenes = new List<string>();
-		string strLog = Run(3300, new List<string>(START) { "760,560@800", "480,337@900", "480,337@930", "480,320@1030", "480,320@1110", "388,337@1190",
+		string strLog = Run(3400, new List<string>(START) { "760,560@800", "480,337@900", "480,337@930", "480,320@1030", "480,320@1110", "388,337@1190",
 			"480,320@1300", "875,288@1400", "384,384@1500", "384,384@1540", "862,600@1600", "300,300@1700", "300,300@1800", "300,300@2150", "875,288@2200",
 			"448,48@2260", "312,48@2300", "384,384>250,450@2340-2370", "306,418@2400", "770,48@2440", "448,48@2480", "770,48@2520", "584,48@2560",
-			"770,48@2600", "572,337@2640", "820,600@2680", "908,29@2720", "384,384>560,300@2780-2810", "862,600@2860", "key:Escape@2920" }, () =>
+			"770,48@2600", "572,337@2640", "820,600@2680", "246,454@2720", "908,29@2780", "384,384>560,300@2840-2870", "862,600@2920", "key:Escape@2980" }, () =>
 		{
 			// The coins once the tutorial is over and the editor is open again.
 			if (iCoin < 0 && AquariumEditorUI.shared != null && !AquariumPlay.bTutorialMode)
@@ -452,7 +453,11 @@ public class HostTests
 			ServerAccount a = iCoin >= 0 && MainMenuManager.shared != null ? game.FindAccount("Anna") : null;
 			ItemSlotInfo coral = a == null ? null : UserAquariumInfo.Shared().GetAquariumData().aquariumAll[0].dicItemSlotInfo.Values.FirstOrDefault(i => i.id == CORAL);
 			return coral != null && a.m_aquariums[0].m_objects.TryGetValue(coral.sn, out ServerAccount.AquaObject o) && o.m_posX == coral.ServerPosXAndFlip && o.m_posY == coral.ServerPosY;
-		}, listScenes, server => game = server);
+		}, listScenes, server =>
+		{
+			game = server;
+			game.StartItems = game.StartItems.Concat(new[] { COUPON, 1u }).ToArray();
+		});
 
 		Assert.Equal(enACHIEVEMENT_STATE.COMPLETE, UserAchievement.shared.GetAchievementState(TUTORIAL));
 		List<ItemSlotInfo> listSlots = new List<ItemSlotInfo>(UserAquariumInfo.Shared().GetAquariumData().aquariumAll[0].dicItemSlotInfo.Values);
@@ -468,9 +473,11 @@ public class HostTests
 		// Both left the middle where they came in; the rock is a size bigger than it came.
 		Assert.All(listSlots, i => Assert.NotEqual((480f, 320f), (i.posX, i.posY)));
 		Assert.Equal((4, 3), (listSlots[0].rateIndex, listSlots[1].rateIndex));
-		int iPrice = BF2Table.shared.GetElement(ROCK).ItemInfo.BuyPrice + BF2Table.shared.GetElement(CORAL).ItemInfo.BuyPrice;
+		int iPrice = (BF2Table.shared.GetElement(ROCK).ItemInfo.BuyPrice + BF2Table.shared.GetElement(CORAL).ItemInfo.BuyPrice) * 80 / 100;
 		Assert.Equal(iCoin - iPrice, UserProfileInfo.shared.GetCoin());
 		Assert.Equal((uint)(iCoin - iPrice), account.m_coin);
+		Assert.Empty(UserInventoryInfo.shared.GetHaveCouponList());
+		Assert.DoesNotContain(COUPON, Held(account));
 		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
 	}
 }

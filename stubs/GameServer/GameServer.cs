@@ -823,9 +823,9 @@ namespace Servers
 		/// <summary>
 		/// Checks goods, payment and room; on success takes the price and gives the goods (to the
 		/// receiver's gift box when one is named). A discount coupon the buyer holds lowers the coin
-		/// price and is used up.
+		/// price and is used up (unless more goods bought with it follow).
 		/// </summary>
-		uint Buy(ServerAccount a, uint goodsCode, string iapData1, byte extra, string receiver, Changes changes, uint couponID = 0)
+		uint Buy(ServerAccount a, uint goodsCode, string iapData1, byte extra, string receiver, Changes changes, uint couponID = 0, bool useUpCoupon = true)
 		{
 			Goods goods;
 			if (!m_goods.TryGetValue(goodsCode, out goods))
@@ -884,7 +884,7 @@ namespace Servers
 			}
 			a.m_coin -= priceCoin;
 			a.m_material -= goods.m_priceMaterial;
-			if (coupon != null)
+			if (coupon != null && useUpCoupon)
 			{
 				Take(coupon, 1);
 				changes.m_slots.Add(new KeyValuePair<byte, byte>(couponTab, couponSlot));
@@ -946,11 +946,14 @@ namespace Servers
 			{
 				list.Add(new KeyValuePair<uint, byte>(r.U4(), r.U1()));
 			}
+			// The second kind names a discount coupon: it takes its percent off each of the goods and
+			// is used up with the last.
+			uint couponID = code == Code.BUY_MULTIPLE_GOODS_2 ? r.U4() : 0;
 			Changes changes = new Changes();
 			uint result = 0;
-			foreach (KeyValuePair<uint, byte> goods in list)
+			for (int i = 0; i < list.Count; ++i)
 			{
-				result = result != 0 ? result : Buy(s.m_account, goods.Key, null, goods.Value, null, changes);
+				result = result != 0 ? result : Buy(s.m_account, list[i].Key, null, list[i].Value, null, changes, couponID, i == list.Count - 1);
 			}
 			s.Send(Answer(code, t, result));
 			SendChanges(s, changes);

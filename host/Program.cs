@@ -98,7 +98,8 @@ public static class Program
 	};
 
 	// Where a scene places an object in its parent (x, y; y up, the screen's centre at 0; in front of
-	// a window's pieces) and the size of a control (its collision box), where the code sets neither.
+	// a window's pieces) and the size of a control (its collision box), where the code sets neither;
+	// a prefab's part too ("Prefab/Part").
 	static readonly Dictionary<string, (float x, float y, float w, float h)> dicPlaces = new Dictionary<string, (float, float, float, float)>
 	{
 		// The fish info fills the top half; its buttons sit on its right, the tank picker below them.

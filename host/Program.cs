@@ -184,6 +184,11 @@ public static class Program
 				a.m_aquariums[1].m_fishes[sn] = new ServerAccount.Fish { m_sn = sn, m_fishCode = 201010010, m_grade = grade, m_length = length,
 					m_weight = weight, m_remainedLifeTime = 604800 + life };
 			a.m_aquaItems[504020010] = 2;
+			// A third tank holds a big and a giant bass, which the time machine can make into bait.
+			a.m_aquariums[2] = new ServerAccount.Aquarium();
+			foreach ((ulong sn, byte grade) in new[] { (1000004ul, (byte)3), (1000005ul, (byte)4) })
+				a.m_aquariums[2].m_fishes[sn] = new ServerAccount.Fish { m_sn = sn, m_fishCode = 201010010, m_grade = grade, m_length = 4500u,
+					m_weight = 400u, m_remainedLifeTime = 604800 + 432000u };
 		};
 		game.AddGoods(1001, 300, 0, false, 503010010, 1);
 		game.AddGoods(1002, 800, 0, false, 503010020, 1);
@@ -211,6 +216,8 @@ public static class Program
 		game.UpgradeCosts = new uint[] { 1, 1, 2, 2, 3, 3, 4, 4, 5, 5, 10, 10, 10, 10, 10 };
 		game.GachaCoinPrice = 300;
 		game.GachaItems = new uint[] { 503010010, 503010020 };
+		// The time machine's ancient lures, by the grade of the fish made into bait: big, giant, monster.
+		game.BaitsByGrade = new uint[] { 0, 0, 503040040, 503040050, 503040060 };
 		started?.Invoke(game);
 		using LaunchServer launch = new LaunchServer("127.0.0.1", game.Port);
 		launch.Start(9091);

@@ -503,4 +503,34 @@ public class HostTests
 		Assert.Equal(1u, account.m_material);
 		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
 	}
+
+	// From the world map, the shop scene's time machine (run as host/timemachine.touches): its
+	// tutorial; the bait tab with its tutorial, the third tank's big and giant bass checked and made
+	// into ancient lures; the power button and the shop's exit. Each bass gave the lure of its grade
+	// and is gone, on the client and on the game server; both tutorials are done.
+	[Fact]
+	public void TimeMachineMakesAncientBait()
+	{
+		const uint FLOWER = 503040040, ICEBERG = 503040050;
+		GameServer game = null;
+		List<string> listScenes = new List<string>();
+		List<string> listInput = new List<string>(START);
+		listInput.Remove("key:Escape@720");
+		listInput.AddRange(new[] { "780,120@760", "640,540@820", "480,320@900", "480,320@940", "480,320@980", "330,560@1040", "480,320@1100",
+			"480,320@1140", "480,320@1180", "298,256@1240", "298,332@1270", "858,237@1300", "480,400@1380", "880,570@1420", "870,570@1500" });
+		string strLog = Run(1600, listInput, () => listScenes.Contains(SCENE_LEVEL_NAME.SHOP_MAIN) && WorldMapManager.shared != null, listScenes,
+			server => game = server);
+
+		Assert.Equal(new[] { "WORLD_MAP", "LOADING", "SHOP_MAIN", "LOADING", "WORLD_MAP" }, listScenes.GetRange(listScenes.Count - 5, 5).ToArray());
+		ServerAccount account = game.FindAccount("Anna");
+		Assert.Equal(1, UserInventoryInfo.shared.HasItemCount(FLOWER));
+		Assert.Equal(1, UserInventoryInfo.shared.HasItemCount(ICEBERG));
+		Assert.Contains(FLOWER, Held(account));
+		Assert.Contains(ICEBERG, Held(account));
+		Assert.Empty(UserAquariumInfo.Shared().GetAquariumData().aquariumAll[2].dicCatchedFishInfo);
+		Assert.Empty(account.m_aquariums[2].m_fishes);
+		Assert.True(UserProfileInfo.shared.bIsTutorialComplete_TIMEMACHINE);
+		Assert.True(UserProfileInfo.shared.bIsTutorialComplete_ANCIENT_MAKEBAIT);
+		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
+	}
 }

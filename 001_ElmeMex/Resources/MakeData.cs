@@ -93,6 +93,15 @@ static class MakeData
 			(406030150, "Drag a rod from your inventory to the first slot."), (406030160, "Now touch Strengthen."),
 			(406030170, "Well done! Each level is harder to reach."), (406030180, "Beep! This is my gacha machine."),
 			(406030190, "Every spin gives you an item."), (406030200, "A spin costs 300 coins."),
+			// The time machine: its eras, the travel's question, the bait screen and its result; the dog's
+			// two tutorials.
+			(405040120, "Present day"), (405040130, "Stone age"), (405070070, "Leave {0}? The trip costs {1} coins."),
+			(405040160, "Ancient bait"), (405040170, "No fish of yours can be made into bait."), (401050015, "{0}"),
+			(404060170, "Your bait is ready!"), (404020080, "Old Flower Lure x{0}"), (404020090, "Iceberg Lure x{0}"),
+			(404020100, "Iceberg Poster Lure x{0}"), (406030210, "Woof! This is my time machine."),
+			(406030220, "Pull the lever to travel to another age."), (406030230, "Each trip costs coins."),
+			(406030240, "Woof! I make ancient bait here."), (406030250, "Check the big fish of your aquarium."),
+			(406030260, "Then pull the lever to make bait of them."),
 		};
 
 		// Achievements (folder 701) a first catch completes: id, name, text, coins.
@@ -121,6 +130,10 @@ static class MakeData
 			(501010030, "Joe", "A steady hand on the reel.", 100, 1013, 0, false, 0, 0),
 			// A new inventory tab, bought under the goods code the inventory asks for.
 			(509000020, "Inventory Tab", "Twelve more slots.", 100, 239, 0, false, 0, 0),
+			// The ancient lures the time machine makes of big fish (not sold).
+			(503040040, "Old Flower Lure", "Made of a big fish in the time machine.", 0, 0, 10, false, 0, 0),
+			(503040050, "Iceberg Lure", "Made of a giant fish in the time machine.", 0, 0, 10, false, 0, 0),
+			(503040060, "Iceberg Poster Lure", "Made of a monster fish in the time machine.", 0, 0, 10, false, 0, 0),
 		};
 
 		// Objects placed on a map: layer (BF2STAGE_LAYER), resource, x, y. The table gives each resource

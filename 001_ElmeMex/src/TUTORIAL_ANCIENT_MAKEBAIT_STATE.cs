@@ -4,7 +4,8 @@
 public enum TUTORIAL_ANCIENT_MAKEBAIT_STATE
 {
 	NONE,
-	TUTORIAL_START,
+	// Before the greeting: the state the tutorial starts in and is reset to.
+	TUTORIAL_START = NONE,
 	GREETING,
 	COMPLETE,
 }

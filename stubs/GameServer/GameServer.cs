@@ -137,7 +137,8 @@ namespace Servers
 		public uint[] UpgradeCosts = new uint[0];
 		public uint GachaCoinPrice = 0;
 		public uint[] GachaItems = new uint[0];
-		public uint BaitItemCode = 503040010;
+		// The bait the time machine makes of a fish, by its grade (1 the smallest); 0: none.
+		public uint[] BaitsByGrade = new uint[0];
 		public uint SellPricePerItem = 0;
 		// A fish makes coins for each period of happy seconds, by its grade (1 the smallest).
 		public uint CoinHappySeconds = 3600;
@@ -1378,16 +1379,16 @@ namespace Servers
 				byte aquaNum = r.U1();
 				ulong sn = r.U8();
 				fish = FishOf(a, aquaNum, sn, out aquarium);
-				// A fish gives as many baits as its grade.
-				byte count = fish != null ? Math.Max((byte)1, fish.m_grade) : (byte)0;
-				List<KeyValuePair<uint, uint>> baits = new List<KeyValuePair<uint, uint>>() { new KeyValuePair<uint, uint>(BaitItemCode, count) };
-				uint result = fish == null ? ERR_INVALID_PARAMETER : !Fits(a, baits) || !GiveToInventory(a, BaitItemCode, count, changes) ? ERR_INVENTORY_FULL : 0;
+				// A fish gives one bait of its grade's kind.
+				uint bait = fish != null && fish.m_grade >= 1 && fish.m_grade <= BaitsByGrade.Length ? BaitsByGrade[fish.m_grade - 1] : 0;
+				List<KeyValuePair<uint, uint>> baits = new List<KeyValuePair<uint, uint>>() { new KeyValuePair<uint, uint>(bait, 1) };
+				uint result = bait == 0 ? ERR_INVALID_PARAMETER : !Fits(a, baits) || !GiveToInventory(a, bait, 1, changes) ? ERR_INVENTORY_FULL : 0;
 				if (result == 0)
 				{
 					aquarium.m_fishes.Remove(sn);
 				}
 				WireWriter w = Answer(code, t, result);
-				s.Send(result == 0 ? w.U4(BaitItemCode).U1(count) : w);
+				s.Send(result == 0 ? w.U4(bait).U1(1) : w);
 				break;
 			}
 			}

@@ -218,6 +218,9 @@ public static class Program
 		game.GachaItems = new uint[] { 503010010, 503010020 };
 		// The time machine's ancient lures, by the grade of the fish made into bait: big, giant, monster.
 		game.BaitsByGrade = new uint[] { 0, 0, 503040040, 503040050, 503040060 };
+		// The time machine's trips, as its lever asks: from the present (theme 301) and from the past (302).
+		game.ThemeChangeCoins[301] = 500;
+		game.ThemeChangeCoins[302] = 200;
 		started?.Invoke(game);
 		using LaunchServer launch = new LaunchServer("127.0.0.1", game.Port);
 		launch.Start(9091);

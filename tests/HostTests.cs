@@ -506,23 +506,42 @@ public class HostTests
 
 	// From the world map, the shop scene's time machine (run as host/timemachine.touches): its
 	// tutorial; the bait tab with its tutorial, the third tank's big and giant bass checked and made
-	// into ancient lures; the power button and the shop's exit. Each bass gave the lure of its grade
-	// and is gone, on the client and on the game server; both tutorials are done.
+	// into ancient lures; the time tab's lever to the past (500 coins), its world map's hut to the
+	// past's shop, whose time machine goes back to the present (200 coins); the world map's time
+	// machine, whose lever asks for more coins than are left: the coin message. Each bass gave the
+	// lure of its grade and is gone, the trips' coins are paid and the player is in the present, on
+	// the client and on the game server; both tutorials are done.
 	[Fact]
-	public void TimeMachineMakesAncientBait()
+	public void TimeMachineMakesAncientBaitAndTravelsToThePastAndBack()
 	{
 		const uint FLOWER = 503040040, ICEBERG = 503040050;
 		GameServer game = null;
+		bool bPastShop = false, bCoinMessage = false;
 		List<string> listScenes = new List<string>();
 		List<string> listInput = new List<string>(START);
 		listInput.Remove("key:Escape@720");
 		listInput.AddRange(new[] { "780,120@760", "640,540@820", "480,320@900", "480,320@940", "480,320@980", "330,560@1040", "480,320@1100",
-			"480,320@1140", "480,320@1180", "298,256@1240", "298,332@1270", "858,237@1300", "480,400@1380", "880,570@1420", "870,570@1500" });
-		string strLog = Run(1600, listInput, () => listScenes.Contains(SCENE_LEVEL_NAME.SHOP_MAIN) && WorldMapManager.shared != null, listScenes,
-			server => game = server);
+			"480,320@1140", "480,320@1180", "298,256@1240", "298,332@1270", "858,237@1300", "480,400@1380", "150,560@1420", "858,237@1470",
+			"388,337@1500", "780,120@1620", "640,540@1680", "858,237@1740", "388,337@1770", "36,37@1900", "858,237@1960", "388,337@1990",
+			"572,337@2030", "880,570@2070" });
+		string strLog = Run(2150, listInput, () =>
+		{
+			// The past shop's map holds its menu; the coin message is the dialog shown.
+			bPastShop |= ShopMainManager.shared != null && BF2Stage.shared.GetCurrentMap().FindWithTableID(130420070) != null;
+			GameObject goDialog = GameObject.Find("GUIGlobalDialog");
+			bCoinMessage |= goDialog != null && goDialog.GetComponent<GUIGlobalDialog>().text.textMesh.GetText() == BF2Table.shared.GetElement_STRING(404070040).GetString();
+			return bCoinMessage && GUITimeMachine.shared == null;
+		}, listScenes, server => game = server);
 
-		Assert.Equal(new[] { "WORLD_MAP", "LOADING", "SHOP_MAIN", "LOADING", "WORLD_MAP" }, listScenes.GetRange(listScenes.Count - 5, 5).ToArray());
+		Assert.Equal(new[] { "WORLD_MAP", "LOADING", "SHOP_MAIN", "LOADING", "WORLD_MAP", "LOADING", "SHOP_MAIN", "LOADING", "WORLD_MAP" },
+			listScenes.GetRange(listScenes.Count - 9, 9).ToArray());
+		Assert.True(bPastShop);
+		Assert.True(bCoinMessage);
 		ServerAccount account = game.FindAccount("Anna");
+		Assert.Equal((uint)SHOP_MAIN_THEME.CONTEMPORARY, UserProfileInfo.shared.theme);
+		Assert.Equal((uint)SHOP_MAIN_THEME.CONTEMPORARY, account.m_worldMap);
+		Assert.Equal(1000 - 500 - 200, UserProfileInfo.shared.GetCoin());
+		Assert.Equal(1000u - 500 - 200, account.m_coin);
 		Assert.Equal(1, UserInventoryInfo.shared.HasItemCount(FLOWER));
 		Assert.Equal(1, UserInventoryInfo.shared.HasItemCount(ICEBERG));
 		Assert.Contains(FLOWER, Held(account));

@@ -102,6 +102,8 @@ static class MakeData
 			(406030220, "Pull the lever to travel to another age."), (406030230, "Each trip costs coins."),
 			(406030240, "Woof! I make ancient bait here."), (406030250, "Check the big fish of your aquarium."),
 			(406030260, "Then pull the lever to make bait of them."),
+			// The past shop's Kuma.
+			(405030040, "Welcome to the stone age shop!"),
 		};
 
 		// Achievements (folder 701) a first catch completes: id, name, text, coins.
@@ -153,9 +155,15 @@ static class MakeData
 			// machine, and the layer Kuma's speech goes on.
 			["SHOP_NORMAL"] = new[] { (0, "SHOP_MAIN_DEV.ANI", 480f, 320f), (3, "SHOP_GACHA_ROBOT.ANI", 160f, 520f),
 				(3, "SHOP_TIMEMACHINE_DOG.ANI", 640f, 540f), (5, null, 0f, 0f) },
+			// The past: its world map, and its shop (Kuma, the signs and the exit on one object; the
+			// machines as in the present).
+			["WORLDMAP_302"] = new[] { (0, "PRE_WORLDMAP_ISLAND.ANI", 480f, 320f) },
+			["SHOP_PREHIS"] = new[] { (0, "SHOP_PREHIS_MENU.ANI", 480f, 320f), (3, "SHOP_GACHA_ROBOT.ANI", 160f, 520f),
+				(3, "SHOP_TIMEMACHINE_DOG.ANI", 640f, 540f), (5, null, 0f, 0f) },
 		};
 		// Table ids the code finds a map's object by; the other objects get ids from 101000001.
-		var envIds = new Dictionary<string, uint> { ["SHOP_GACHA_ROBOT.ANI"] = 130420050, ["SHOP_TIMEMACHINE_DOG.ANI"] = 130420040 };
+		var envIds = new Dictionary<string, uint> { ["SHOP_GACHA_ROBOT.ANI"] = 130420050, ["SHOP_TIMEMACHINE_DOG.ANI"] = 130420040,
+			["SHOP_PREHIS_MENU.ANI"] = 130420070 };
 
 		var envs = new List<string>();
 		foreach (var objects in maps.Values)
@@ -201,13 +209,13 @@ static class MakeData
 			}
 		}
 
-		// Stage 301010010 + 10 * n of theme 301, each open once the one before is cleared, which takes
-		// 100 good (a catch adds its weight).
-		void StageElement(BinaryWriter w, int n)
+		// Stage 301010010 + 10 * n of theme 301 (or of another theme), each open once the one before is
+		// cleared, which takes 100 good (a catch adds its weight).
+		void StageElement(BinaryWriter w, int n, uint theme = 301)
 		{
-			uint id = 301010010u + 10u * (uint)n;
+			uint id = theme * 1000000u + 10010u + 10u * (uint)n;
 			w.Write(false); w.Write(false);
-			w.Write(0u); w.Write(301u); w.Write((uint)n + 1); w.Write((ushort)0); w.Write(100u);
+			w.Write(0u); w.Write(theme); w.Write((uint)n + 1); w.Write((ushort)0); w.Write(100u);
 			w.Write((byte)0); w.Write((byte)0); w.Write(n == 0 ? 0u : id - 10); w.Write(0u);
 			foreach (string text in new[] { "", "", "Stage " + (n + 1), "", "Stage " + (n + 1) })
 				StringElement(w, 0, text);
@@ -373,7 +381,9 @@ static class MakeData
 			// The Google store's products (folder 60402), by coin pack: its price as the store shows it (LOCALIZE), its id (SID).
 			() => Folder(w0, 60402, new List<Action> { () => { Str(w0, "D604020010"); w0.Write(604020010u); w0.Write(2);
 				w0.Write(5); StringElement(w0, 0, "$0.99"); w0.Write(4); Str(w0, "coins_1000"); w0.Write(0u); } }));
-		w0.Write(3); Folder(w0, 3, new List<Action>(), () => Folder(w0, 301, new List<Action>(), () => Folder(w0, 30101, listStage)));
+		// The past (theme 302) offers its first stage.
+		w0.Write(3); Folder(w0, 3, new List<Action>(), () => Folder(w0, 301, new List<Action>(), () => Folder(w0, 30101, listStage)),
+			() => Folder(w0, 302, new List<Action>(), () => Folder(w0, 30201, new List<Action> { () => StageElement(w0, 0, 302) })));
 		w0.Write(4); Folder(w0, 4, listString);
 		for (int l = 0; l < 5; l++)
 			w0.Write(0);

@@ -139,6 +139,8 @@ namespace Servers
 		public uint[] GachaItems = new uint[0];
 		// The bait the time machine makes of a fish, by its grade (1 the smallest); 0: none.
 		public uint[] BaitsByGrade = new uint[0];
+		// The coins the time machine's trip from a theme (a world map) to another costs, by the theme left.
+		public Dictionary<uint, uint> ThemeChangeCoins = new Dictionary<uint, uint>();
 		public uint SellPricePerItem = 0;
 		// A fish makes coins for each period of happy seconds, by its grade (1 the smallest).
 		public uint CoinHappySeconds = 3600;
@@ -1790,8 +1792,9 @@ namespace Servers
 
 		/// <summary>
 		/// ACTION_ID 1 likes the aquarium of the user whose SN is the first parameter (once a day:
-		/// popularity and a visit gift to its owner); 2 to 5 count invitations and show-offs; 6 and
-		/// 7 set the world map theme to the first parameter.
+		/// popularity and a visit gift to its owner); 2 to 5 count invitations and show-offs; 6 sets
+		/// the world map theme to the first parameter; 7 travels there in the time machine, for the
+		/// coins of the theme left.
 		/// </summary>
 		uint DoAction(Session s, WireReader r, Changes changes)
 		{
@@ -1828,9 +1831,24 @@ namespace Servers
 				a.m_counts[action - 2]++;
 				changes.m_points.Add((byte)(action + 9));
 			}
-			else if (action == 6 || action == 7)
+			else if (action == 6)
 			{
 				a.m_worldMap = param1;
+			}
+			else if (action == 7)
+			{
+				uint coin;
+				if (param1 == a.m_worldMap || !ThemeChangeCoins.ContainsKey(param1) || !ThemeChangeCoins.TryGetValue(a.m_worldMap, out coin))
+				{
+					return ERR_INVALID_PARAMETER;
+				}
+				if (a.m_coin < coin)
+				{
+					return ERR_NOT_ENOUGH_MONEY;
+				}
+				a.m_coin -= coin;
+				a.m_worldMap = param1;
+				changes.m_points.Add(5);
 			}
 			else
 			{

@@ -105,6 +105,17 @@ static class MakeData
 			(404030110, "Enjoy your aquarium!"),
 			// The notices' scroll: its name, a notice's title and text.
 			(411020070, "News"), (411050020, ""), (411050030, ""),
+			// The time machine: its eras, the travel's question, the bait screen and its result; the dog's
+			// two tutorials.
+			(405040120, "Present day"), (405040130, "Stone age"), (405070070, "Leave {0}? The trip costs {1} coins."),
+			(405040160, "Ancient bait"), (405040170, "No fish of yours can be made into bait."), (401050015, "{0}"),
+			(404060170, "Your bait is ready!"), (404020080, "Old Flower Lure x{0}"), (404020090, "Iceberg Lure x{0}"),
+			(404020100, "Iceberg Poster Lure x{0}"), (406030210, "Woof! This is my time machine."),
+			(406030220, "Pull the lever to travel to another age."), (406030230, "Each trip costs coins."),
+			(406030240, "Woof! I make ancient bait here."), (406030250, "Check the big fish of your aquarium."),
+			(406030260, "Then pull the lever to make bait of them."),
+			// The past shop's Kuma.
+			(405030040, "Welcome to the stone age shop!"),
 		};
 
 		// Achievements (folder 701) a first catch completes: id, name, text, coins.
@@ -144,6 +155,10 @@ static class MakeData
 			(501010030, "Joe", "A steady hand on the reel.", 100, 1013, 0, false, 0, 0),
 			// A new inventory tab, bought under the goods code the inventory asks for.
 			(509000020, "Inventory Tab", "Twelve more slots.", 100, 239, 0, false, 0, 0),
+			// The ancient lures the time machine makes of big fish (not sold).
+			(503040040, "Old Flower Lure", "Made of a big fish in the time machine.", 0, 0, 10, false, 0, 0),
+			(503040050, "Iceberg Lure", "Made of a giant fish in the time machine.", 0, 0, 10, false, 0, 0),
+			(503040060, "Iceberg Poster Lure", "Made of a monster fish in the time machine.", 0, 0, 10, false, 0, 0),
 		};
 
 		// Objects placed on a map: layer (BF2STAGE_LAYER), resource, x, y. The table gives each resource
@@ -163,9 +178,15 @@ static class MakeData
 			// machine, and the layer Kuma's speech goes on.
 			["SHOP_NORMAL"] = new[] { (0, "SHOP_MAIN_DEV.ANI", 480f, 320f), (3, "SHOP_GACHA_ROBOT.ANI", 160f, 520f),
 				(3, "SHOP_TIMEMACHINE_DOG.ANI", 640f, 540f), (5, null, 0f, 0f) },
+			// The past: its world map, and its shop (Kuma, the signs and the exit on one object; the
+			// machines as in the present).
+			["WORLDMAP_302"] = new[] { (0, "PRE_WORLDMAP_ISLAND.ANI", 480f, 320f) },
+			["SHOP_PREHIS"] = new[] { (0, "SHOP_PREHIS_MENU.ANI", 480f, 320f), (3, "SHOP_GACHA_ROBOT.ANI", 160f, 520f),
+				(3, "SHOP_TIMEMACHINE_DOG.ANI", 640f, 540f), (5, null, 0f, 0f) },
 		};
 		// Table ids the code finds a map's object by; the other objects get ids from 101000001.
-		var envIds = new Dictionary<string, uint> { ["SHOP_GACHA_ROBOT.ANI"] = 130420050, ["SHOP_TIMEMACHINE_DOG.ANI"] = 130420040 };
+		var envIds = new Dictionary<string, uint> { ["SHOP_GACHA_ROBOT.ANI"] = 130420050, ["SHOP_TIMEMACHINE_DOG.ANI"] = 130420040,
+			["SHOP_PREHIS_MENU.ANI"] = 130420070 };
 
 		var envs = new List<string>();
 		foreach (var objects in maps.Values)
@@ -211,13 +232,13 @@ static class MakeData
 			}
 		}
 
-		// Stage 301010010 + 10 * n of theme 301, each open once the one before is cleared, which takes
-		// 100 good (a catch adds its weight).
-		void StageElement(BinaryWriter w, int n)
+		// Stage 301010010 + 10 * n of theme 301 (or of another theme), each open once the one before is
+		// cleared, which takes 100 good (a catch adds its weight).
+		void StageElement(BinaryWriter w, int n, uint theme = 301)
 		{
-			uint id = 301010010u + 10u * (uint)n;
+			uint id = theme * 1000000u + 10010u + 10u * (uint)n;
 			w.Write(false); w.Write(false);
-			w.Write(0u); w.Write(301u); w.Write((uint)n + 1); w.Write((ushort)0); w.Write(100u);
+			w.Write(0u); w.Write(theme); w.Write((uint)n + 1); w.Write((ushort)0); w.Write(100u);
 			w.Write((byte)0); w.Write((byte)0); w.Write(n == 0 ? 0u : id - 10); w.Write(0u);
 			foreach (string text in new[] { "", "", "Stage " + (n + 1), "", "Stage " + (n + 1) })
 				StringElement(w, 0, text);
@@ -395,7 +416,9 @@ static class MakeData
 				w0.Write(5); StringElement(w0, 0, "$0.99"); w0.Write(4); Str(w0, "coins_1000"); w0.Write(0u); },
 				() => { Str(w0, "D604020020"); w0.Write(604020020u); w0.Write(2);
 				w0.Write(5); StringElement(w0, 0, "$2.99"); w0.Write(4); Str(w0, "premium"); w0.Write(0u); } }));
-		w0.Write(3); Folder(w0, 3, new List<Action>(), () => Folder(w0, 301, new List<Action>(), () => Folder(w0, 30101, listStage)));
+		// The past (theme 302) offers its first stage.
+		w0.Write(3); Folder(w0, 3, new List<Action>(), () => Folder(w0, 301, new List<Action>(), () => Folder(w0, 30101, listStage)),
+			() => Folder(w0, 302, new List<Action>(), () => Folder(w0, 30201, new List<Action> { () => StageElement(w0, 0, 302) })));
 		w0.Write(4); Folder(w0, 4, listString);
 		for (int l = 0; l < 5; l++)
 			w0.Write(0);

@@ -140,7 +140,10 @@ namespace Servers
 		public uint[] UpgradeCosts = new uint[0];
 		public uint GachaCoinPrice = 0;
 		public uint[] GachaItems = new uint[0];
-		public uint BaitItemCode = 503040010;
+		// The bait the time machine makes of a fish, by its grade (1 the smallest); 0: none.
+		public uint[] BaitsByGrade = new uint[0];
+		// The coins the time machine's trip from a theme (a world map) to another costs, by the theme left.
+		public Dictionary<uint, uint> ThemeChangeCoins = new Dictionary<uint, uint>();
 		public uint SellPricePerItem = 0;
 		// A fish makes coins for each period of happy seconds, by its grade (1 the smallest).
 		public uint CoinHappySeconds = 3600;
@@ -1423,16 +1426,16 @@ namespace Servers
 				byte aquaNum = r.U1();
 				ulong sn = r.U8();
 				fish = FishOf(a, aquaNum, sn, out aquarium);
-				// A fish gives as many baits as its grade.
-				byte count = fish != null ? Math.Max((byte)1, fish.m_grade) : (byte)0;
-				List<KeyValuePair<uint, uint>> baits = new List<KeyValuePair<uint, uint>>() { new KeyValuePair<uint, uint>(BaitItemCode, count) };
-				uint result = fish == null ? ERR_INVALID_PARAMETER : !Fits(a, baits) || !GiveToInventory(a, BaitItemCode, count, changes) ? ERR_INVENTORY_FULL : 0;
+				// A fish gives one bait of its grade's kind.
+				uint bait = fish != null && fish.m_grade >= 1 && fish.m_grade <= BaitsByGrade.Length ? BaitsByGrade[fish.m_grade - 1] : 0;
+				List<KeyValuePair<uint, uint>> baits = new List<KeyValuePair<uint, uint>>() { new KeyValuePair<uint, uint>(bait, 1) };
+				uint result = bait == 0 ? ERR_INVALID_PARAMETER : !Fits(a, baits) || !GiveToInventory(a, bait, 1, changes) ? ERR_INVENTORY_FULL : 0;
 				if (result == 0)
 				{
 					aquarium.m_fishes.Remove(sn);
 				}
 				WireWriter w = Answer(code, t, result);
-				s.Send(result == 0 ? w.U4(BaitItemCode).U1(count) : w);
+				s.Send(result == 0 ? w.U4(bait).U1(1) : w);
 				break;
 			}
 			}
@@ -1834,8 +1837,9 @@ namespace Servers
 
 		/// <summary>
 		/// ACTION_ID 1 likes the aquarium of the user whose SN is the first parameter (once a day:
-		/// popularity and a visit gift to its owner); 2 to 5 count invitations and show-offs; 6 and
-		/// 7 set the world map theme to the first parameter.
+		/// popularity and a visit gift to its owner); 2 to 5 count invitations and show-offs; 6 sets
+		/// the world map theme to the first parameter; 7 travels there in the time machine, for the
+		/// coins of the theme left.
 		/// </summary>
 		uint DoAction(Session s, WireReader r, Changes changes)
 		{
@@ -1872,9 +1876,24 @@ namespace Servers
 				a.m_counts[action - 2]++;
 				changes.m_points.Add((byte)(action + 9));
 			}
-			else if (action == 6 || action == 7)
+			else if (action == 6)
 			{
 				a.m_worldMap = param1;
+			}
+			else if (action == 7)
+			{
+				uint coin;
+				if (param1 == a.m_worldMap || !ThemeChangeCoins.ContainsKey(param1) || !ThemeChangeCoins.TryGetValue(a.m_worldMap, out coin))
+				{
+					return ERR_INVALID_PARAMETER;
+				}
+				if (a.m_coin < coin)
+				{
+					return ERR_NOT_ENOUGH_MONEY;
+				}
+				a.m_coin -= coin;
+				a.m_worldMap = param1;
+				changes.m_points.Add(5);
 			}
 			else
 			{

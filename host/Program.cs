@@ -1,7 +1,7 @@
 // The engine's part of the program: sets the screen and the data folders, starts the stand-in
 // servers, builds each scene the game asks for with the objects that scene itself holds, runs the
 // frames and feeds the touches it is given. Everything else the game's own code creates.
-//   dotnet run --project host -- [--data DIR] [--frames N] [--item CODE] [--notice TITLE|CONTENTS] [--touches FILE] [X,Y@FRAME ...]
+//   dotnet run --project host -- [--data DIR] [--frames N] [--item CODE] [--notice TITLE|CONTENTS] [--gls-notice TITLE|CONTENTS] [--touches FILE] [X,Y@FRAME ...]
 // A touch file holds one "X Y FRAME" a line: a tap at (X, Y) of the game's 960x640 layout (origin
 // top left, as the game places its objects), down at that frame and up at the next ("X Y FRAME
 // UPFRAME": held down until UPFRAME; "X Y FRAME UPFRAME X2 Y2": dragged to (X2, Y2) by UPFRAME);
@@ -126,6 +126,8 @@ public static class Program
 		List<uint> listItems = new List<uint>();
 		// Notices the game server stand-in holds for every player: "TITLE|CONTENTS".
 		List<string> listNotices = new List<string>();
+		// And those the server list (the launch server stand-in) holds.
+		List<string> listGLSNotices = new List<string>();
 		for (int i = 0; i < args.Length; i++)
 		{
 			if (args[i] == "--data")
@@ -136,6 +138,8 @@ public static class Program
 				listItems.AddRange(new[] { uint.Parse(args[++i]), 1u });
 			else if (args[i] == "--notice")
 				listNotices.Add(args[++i]);
+			else if (args[i] == "--gls-notice")
+				listGLSNotices.Add(args[++i]);
 			else if (args[i] == "--touches")
 				foreach (string strLine in File.ReadAllLines(args[++i]))
 				{
@@ -151,6 +155,10 @@ public static class Program
 			game.StartItems = game.StartItems.Concat(listItems).ToArray();
 			for (int i = 0; i < listNotices.Count; i++)
 				game.AddNotice((ulong)i + 1, listNotices[i].Split('|')[0], listNotices[i].Substring(listNotices[i].IndexOf('|') + 1));
+		}, launch =>
+		{
+			for (int i = 0; i < listGLSNotices.Count; i++)
+				launch.AddNotice(0, (uint)i + 1, listGLSNotices[i].Split('|')[0], listGLSNotices[i].Substring(listGLSNotices[i].IndexOf('|') + 1));
 		});
 		return 0;
 	}
@@ -159,9 +167,9 @@ public static class Program
 	/// Runs the program for at most iFrames frames, or until bStop says so. Each frame is 1/30 s of
 	/// game time and lasts at least iFrameMs of real time, which the servers' answers arrive in.
 	/// Input as the arguments give it: X,Y[>X2,Y2]@FRAME[-UPFRAME], type:TEXT@FRAME, key:NAME@FRAME. started gets the
-	/// game server once it runs.
+	/// game server once it runs, launched the launch server.
 	/// </summary>
-	public static void Run(string strDataPath, int iFrames, List<string> listInput, int iFrameMs, Func<bool> bStop, Action<GameServer> started = null)
+	public static void Run(string strDataPath, int iFrames, List<string> listInput, int iFrameMs, Func<bool> bStop, Action<GameServer> started = null, Action<LaunchServer> launched = null)
 	{
 		using RankingServer ranking = new RankingServer();
 		ranking.Start();
@@ -190,6 +198,7 @@ public static class Program
 		started?.Invoke(game);
 		using LaunchServer launch = new LaunchServer("127.0.0.1", game.Port);
 		launch.Start(9091);
+		launched?.Invoke(launch);
 
 		EngineHost.Reset();
 		// A new program: the game's quit flag is clear.

@@ -17,7 +17,7 @@ public class HostTests
 
 	// Runs the host in-process from a new install (or the data folder strData of an earlier run) with
 	// the game's statics reset; returns the game's log and the scenes loaded, in order.
-	static string Run(int iFrames, List<string> listInput, Func<bool> bStop, List<string> listScenes, Action<GameServer> started = null, string strData = null)
+	static string Run(int iFrames, List<string> listInput, Func<bool> bStop, List<string> listScenes, Action<GameServer> started = null, string strData = null, Action<LaunchServer> launched = null)
 	{
 		foreach (string strField in new[] { "dicSprite", "dicAni" })
 			((IDictionary)typeof(SprMotManager).GetField(strField, BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
@@ -44,7 +44,7 @@ public class HostTests
 			if (Application.loadedLevelName.Length > 0 && (listScenes.Count == 0 || listScenes[listScenes.Count - 1] != Application.loadedLevelName))
 				listScenes.Add(Application.loadedLevelName);
 			return bStop();
-		}, started);
+		}, started, launched);
 		System.Console.SetOut(console);
 		ProxyServer.Instance.Uninitialize(out _);
 		if (strData == null)
@@ -465,18 +465,21 @@ public class HostTests
 		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
 	}
 
-	// The game server holds two notices, which the start's login brings: the world map's balloon
-	// tells of them and back on the title the notices' scroll opens on the first; a tap closes it,
-	// a tap on the second opens that one, the exit closes the scroll. Both are read, in the
-	// player's notices and messages, and on the game server.
+	// The server list and the game server hold two notices each; the start's login brings the
+	// game server's: the world map's balloon tells of them. Back on the title the server list's
+	// notices open in a scroll on the newest; a tap closes it, a tap on the second opens that one,
+	// the exit closes the scroll. Then the game server's notices, the same way. All are read: the
+	// server list's in the player's messenger data, the game server's in the player's notices and
+	// messages and on the game server.
 	[Fact]
 	public void TitleShowsTheServersNoticesAndReadsThem()
 	{
 		GameServer game = null;
-		bool bPaper = false, bBalloon = false;
+		bool bGLSPaper = false, bPaper = false, bBalloon = false;
 		(ulong, bool)[] notices = null;
-		string strLog = Run(1100, new List<string>(START) { "400,400@840", "250,236@870", "818,88@920" }, () =>
+		string strLog = Run(1300, new List<string>(START) { "400,400@840", "250,236@870", "818,88@920", "400,400@1020", "250,236@1050", "818,88@1100" }, () =>
 		{
+			bGLSPaper |= GameObject.Find("GLSGameObject") != null;
 			// The balloon's clip for new notices, as the world map is left.
 			bBalloon |= Time.frameCount == 700 && (WorldMapSelect.shared?.aniWorldMapBasic.GetAniTrackPlayObjectBaseForName("AIR BALLOON") as AnimationPlay)?.CurrAniIdx == 32;
 			bool bShown = GameObject.Find("PaperGO") != null;
@@ -488,9 +491,14 @@ public class HostTests
 			game = server;
 			game.AddNotice(1, "Spring fishing", "The lakes are full of bass this week.");
 			game.AddNotice(2, "Server rest", "The server rests on Monday morning.");
+		}, null, launch =>
+		{
+			launch.AddNotice(0, 1, "Summer event", "Big fish all week.");
+			launch.AddNotice(0, 2, "New lake", "A new lake opens soon.");
 		});
 
-		Assert.True(bPaper && bBalloon);
+		Assert.True(bGLSPaper && bPaper && bBalloon);
+		Assert.Equal(new[] { true, true }, new[] { UserMessengerCommunity.shared.dicGLSReadDATA[1], UserMessengerCommunity.shared.dicGLSReadDATA[2] });
 		Assert.Equal(new[] { (2ul, true), (1ul, true) }, notices);
 		Assert.Equal(2, UserMessengerCommunity.shared.listMessageData.FindAll(m => m.sn <= 2 && m.bRead).Count);
 		Assert.Equal(new[] { 1ul, 2ul }, game.FindAccount("Anna").m_readNotices.ToArray());

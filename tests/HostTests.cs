@@ -504,4 +504,31 @@ public class HostTests
 		Assert.Equal(new[] { 1ul, 2ul }, game.FindAccount("Anna").m_readNotices.ToArray());
 		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
 	}
+
+	// A new install: the account popup's Facebook button (an ID account) meets the sign-in
+	// stand-in, which answers not signed in: the account could not be made (OK) and the popup
+	// stays, so the player starts as a guest. On the single menu the Facebook icon's offer to
+	// connect the guest, yes: not signed in again, and the player stays the guest the server holds.
+	[Fact]
+	public void IdAccountsAnswerNotSignedInAndThePlayerStaysAGuest()
+	{
+		GameServer game = null;
+		bool bLogin = false;
+		List<string> listScenes = new List<string>();
+		string strLog = Run(1200, new List<string> { "360,400@300", "480,337@340", "600,400@400", "388,337@450", "230,320@520", "840,580@550", "type:Anna@580",
+			"360,384@620", "480,337@780", "key:Escape@820", "200,560@900", "275,233@960", "388,337@1000" }, () =>
+		{
+			bool bShown = GameObject.Find("GUIGlobalLogin") != null;
+			bLogin |= bShown;
+			return bLogin && !bShown;
+		}, listScenes, server => game = server);
+
+		Assert.Equal(2, strLog.Split("facebookLoginDidFail").Length - 1);
+		Assert.Contains(SCENE_LEVEL_NAME.CHARACTER_SELECT, listScenes);
+		Assert.Equal(enACCOUNT_TYPE.GUEST, AccountInfo.shared.AccountType);
+		ServerAccount account = game.FindAccount("Anna");
+		Assert.Equal((byte)USER_TYPE_CODE.GUEST, account.m_typeCode);
+		Assert.Equal(AccountInfo.shared.GetAccountID(), account.m_userID);
+		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
+	}
 }

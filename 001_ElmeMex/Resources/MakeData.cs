@@ -76,6 +76,8 @@ static class MakeData
 			(401070350, "Go premium for {0}?"), (401070430, "Quit the game?"),
 			// The notices' scroll: its name, a notice's title and text.
 			(411020070, "News"), (411050020, ""), (411050030, ""),
+			// A guest's way to a Facebook account.
+			(401070260, "Connect your guest account to Facebook?"),
 		};
 
 		// Achievements (folder 701) a first catch completes: id, name, text, coins.

@@ -1,8 +1,8 @@
 // Stands in for the game server the client's ProxyServer talks to: a TCP listener on 127.0.0.1
 // speaking the client's packet format (see WireWriter). It keeps every account in memory (the
 // users who registered, their inventory, aquariums, stages, mini-games, friends, gifts and the
-// notices they read) and
-// answers each request from that state, sending the notices the client expects after a change.
+// notices they read) and answers each request from that state, sending the notices the client
+// expects after a change.
 // What goods give and cost, what a box or the gacha machine gives and what sold fish and bait
 // pay is the game's data, which the server is given through AddGoods and its settings; goods it
 // doesn't know can't be bought. Goods paid with real money are answered as not paid, unless a

@@ -116,6 +116,8 @@ static class MakeData
 			(406030260, "Then pull the lever to make bait of them."),
 			// The past shop's Kuma.
 			(405030040, "Welcome to the stone age shop!"),
+			// A guest's way to a Facebook account.
+			(401070260, "Connect your guest account to Facebook?"),
 		};
 
 		// Achievements (folder 701) a first catch completes: id, name, text, coins.

@@ -1,7 +1,7 @@
 // The engine's part of the program: sets the screen and the data folders, starts the stand-in
 // servers, builds each scene the game asks for with the objects that scene itself holds, runs the
 // frames and feeds the touches it is given. Everything else the game's own code creates.
-//   dotnet run --project host -- [--data DIR] [--frames N] [--item CODE] [--touches FILE] [X,Y@FRAME ...]
+//   dotnet run --project host -- [--data DIR] [--frames N] [--item CODE] [--gift CODE] [--touches FILE] [X,Y@FRAME ...]
 // A touch file holds one "X Y FRAME" a line: a tap at (X, Y) of the game's 960x640 layout (origin
 // top left, as the game places its objects), down at that frame and up at the next ("X Y FRAME
 // UPFRAME": held down until UPFRAME; "X Y FRAME UPFRAME X2 Y2": dragged to (X2, Y2) by UPFRAME);
@@ -33,8 +33,8 @@ public static class Program
 				typeof(AnglerInfo), typeof(FishProbabiltyInfo) }),
 			("SESoundManager", new[] { typeof(SESoundManager) }),
 			("BFProxyServer", new[] { typeof(BFProxyServer), typeof(MultiplayData) }),
-			("FacebookManager", new[] { typeof(FacebookManager), typeof(BF2FacebookHandler) }),
-			("SEFacebook", new[] { typeof(SEFacebook) }),
+			// SEFacebook's object takes the picture downloads' messages to FacebookManager.
+			("FacebookManager", new[] { typeof(FacebookManager), typeof(BF2FacebookHandler), typeof(SEFacebook) }),
 			("SEInAppPurchase", new[] { typeof(SEInAppPurchase) }),
 			("BF2ShaderLink", new[] { typeof(BF2ShaderLink) }),
 			("UserPlayData", null),
@@ -132,6 +132,8 @@ public static class Program
 		List<string> listInput = new List<string>();
 		// Items the game server stand-in gives a new player, one of each.
 		List<uint> listItems = new List<uint>();
+		// Goods Mira has sent a new player as a gift, with a visit to the player's aquarium.
+		uint uGift = 0;
 		for (int i = 0; i < args.Length; i++)
 		{
 			if (args[i] == "--data")
@@ -140,6 +142,8 @@ public static class Program
 				iFrames = int.Parse(args[++i]);
 			else if (args[i] == "--item")
 				listItems.AddRange(new[] { uint.Parse(args[++i]), 1u });
+			else if (args[i] == "--gift")
+				uGift = uint.Parse(args[++i]);
 			else if (args[i] == "--touches")
 				foreach (string strLine in File.ReadAllLines(args[++i]))
 				{
@@ -150,7 +154,12 @@ public static class Program
 			else
 				listInput.Add(args[i]);
 		}
-		Run(strData, iFrames, listInput, 1000 / BF2Global.GAME_FRAME, null, game => game.StartItems = game.StartItems.Concat(listItems).ToArray());
+		Run(strData, iFrames, listInput, 1000 / BF2Global.GAME_FRAME, null, game =>
+		{
+			game.StartItems = game.StartItems.Concat(listItems).ToArray();
+			if (uGift != 0)
+				game.Starting += a => { game.SendGift(a, "Mira", 1, uGift); game.SendGift(a, "Mira", 4, 0); };
+		});
 		return 0;
 	}
 
@@ -204,6 +213,9 @@ public static class Program
 		// The coins of the shipped table's achievements a first catch completes.
 		game.AddMission(701010030, 100);
 		game.AddMission(701010050, 100);
+		// Two other players.
+		game.AddUser("Mira");
+		game.AddUser("Tom");
 		started?.Invoke(game);
 		using LaunchServer launch = new LaunchServer("127.0.0.1", game.Port);
 		launch.Start(9091);
@@ -345,8 +357,8 @@ public static class Program
 			probability.simulation3StepTime = probability.arcade3StepTime = new FishProByGrade { small = 2, medium = 2, big = 2, giant = 2, monster = 2 };
 			list[1].GetComponent<BF2Global>().prefab_UserPlayData = (GameObject)Resources.Load("UserPlayData");
 			list[2].GetComponent<SESoundManager>().prefabAudioSource = Resources.Load("AudioSource");
-			list[7].GetComponent<BF2ShaderLink>().prefab_Sprite2D_SharedMesh = Resources.Load("SharedMesh");
-			list[7].GetComponent<BF2ShaderLink>().prefab_Sprite2D_SharedMesh_Mask = Resources.Load("SharedMesh_Mask");
+			list[6].GetComponent<BF2ShaderLink>().prefab_Sprite2D_SharedMesh = Resources.Load("SharedMesh");
+			list[6].GetComponent<BF2ShaderLink>().prefab_Sprite2D_SharedMesh_Mask = Resources.Load("SharedMesh_Mask");
 		}
 		else if (strScene == SCENE_LEVEL_NAME.STAGE)
 		{

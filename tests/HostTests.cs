@@ -32,6 +32,7 @@ public class HostTests
 		GUIInventory_Tabs.shared = null;
 		GUIInventory_Character.shared = null;
 		InputControl.listDelegateMethod_BackPressed.Clear();
+		PlayObjectRoot.dicPlayEndDelegate.Clear();
 		string strDir = strData ?? Path.Combine(Path.GetTempPath(), "host-test-" + Path.GetRandomFileName());
 
 		TextWriter console = System.Console.Out;
@@ -428,6 +429,55 @@ public class HostTests
 		Assert.Equal(1000u + (uint)iSellCoin, account.m_coin);
 		Assert.Equal(1u, account.m_stages[STAGE].m_repFishes[FISH].m_count);
 		Assert.DoesNotContain(account.m_aquariums[0].m_fishes.Values, f => f.m_fishCode == FISH);
+		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
+	}
+
+	// A new player to whom Mira, one of the game server's two other players, has sent a gift (a
+	// line) and whose aquarium she has visited: past the world map's notice of the gift, back to
+	// the title. Its friend list adds Mira and Tom by name and refuses a name nobody has; its
+	// messenger reads the visit and takes the gift. Both are friends on the client and the game
+	// server, the line is in the inventory on both, the gift is gone and no message is unread.
+	[Fact]
+	public void FriendsAddedByNameAndMiraGiftTakenFromTheMessenger()
+	{
+		const uint LINE = 503050010;
+		GameServer game = null;
+		List<string> listScenes = new List<string>();
+		List<string> listTexts = new List<string>();
+		bool bMessenger = false;
+		List<string> listInput = new List<string>(START);
+		listInput.Remove("key:Escape@720");
+		listInput.AddRange(new[] { "480,337@720", "key:Escape@760", "901,70@840", "118,586@900", "type:Mira@930", "360,384@1000",
+			"118,586@1060", "type:Tom@1090", "360,384@1160", "118,586@1220", "type:Nobody@1250", "360,384@1320", "480,337@1380", "858,56@1420",
+			"806,70@1480", "594,169@1560", "480,600@1600", "594,238@1640", "852,262@1680", "480,337@1740", "862,58@1780" });
+		string strLog = Run(1900, listInput, () =>
+		{
+			// The title's dialogs.
+			if (GUIMainMenuCustum.shared != null && GUIGlobalDialog.bIsShowingDialog() && Time.frameCount % 5 == 0)
+				Texts(GUIMainMenuCustum.shared.transform, listTexts);
+			bMessenger |= GUIMessengerMainFrame.shared != null;
+			return bMessenger && GUIMessengerMainFrame.shared == null && UserInventoryInfo.shared.isHasItem(LINE);
+		}, listScenes, server =>
+		{
+			game = server;
+			game.Starting += a => { game.SendGift(a, "Mira", 1, 1005); game.SendGift(a, "Mira", 4, 0); };
+		});
+
+		ServerAccount account = game.FindAccount("Anna"), mira = game.FindAccount("Mira"), tom = game.FindAccount("Tom");
+		List<string> listNames = UserMessengerCommunity.shared.listFriendListData.ConvertAll(f => f.name);
+		listNames.Sort();
+		Assert.Equal(new[] { "Mira", "Tom" }, listNames);
+		Assert.Equal(2, BFProxyServer.shared.Server.Me.FriendGroup.Friends.Count);
+		Assert.Equal(new[] { mira.m_sn, tom.m_sn }, account.m_friends);
+		Assert.Contains(account.m_sn, mira.m_friends);
+		Assert.Contains("Nobody has that name.", listTexts);
+		Assert.Contains("Mira sent you Nylon Line.", listTexts);
+		// The line arrived on both sides; only Mira's visit is left in the gift box, read.
+		Assert.True(UserInventoryInfo.shared.isHasItem(LINE));
+		Assert.Contains(LINE, Held(account));
+		Assert.Equal(4, Assert.Single(account.m_gifts.Values).m_type);
+		Assert.Equal(0, UserMessengerCommunity.shared.GetNonReadMessageCount());
+		Assert.Single(UserMessengerCommunity.shared.listMessageData, m => m.messageType == MESSENGER_MESSAGETYPE.VISITOR && m.bRead);
 		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
 	}
 }

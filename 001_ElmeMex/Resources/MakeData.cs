@@ -78,6 +78,15 @@ static class MakeData
 			(401070040, "Open a new tab for {0} coins?"), (405060020, "{0} is yours."),
 			(401040130, "The treasure box held"), (401040140, "{0} coins"), (401040150, "{0} x{1}"), (401070030, "Buy this angler for {0} coins?"),
 			(405060040, "{0} joins you."),
+			// The friend list: its title, column heads and buttons, adding a friend by name, choosing friends.
+			(411040020, "Friends"), (411040070, "Name"), (411040080, "Points"), (411040090, "Multiplay"), (411040100, "Aquarium"), (411040110, "Online"),
+			(411010120, "Add"), (411010090, "Gift"), (411010140, "Challenge"), (411010150, "Visit"), (411050010, "{0}"), (401060320, "Nobody has that name."),
+			(411060020, "Choose a friend first."), (411060030, "Choose one friend only."), (411060040, "Choose three friends at most."),
+			// The messenger: its title, delete button, messages, a gift's goods, a received gift.
+			(411040010, "Messages"), (411010010, "Delete"), (411070010, "Delete the checked messages?"), (411060010, "{0}"),
+			(411020030, "{0} challenges you!"), (411020040, "{0} sent you a gift."), (411020050, "{0} sent you {1}."), (411020060, "{0} visited your aquarium."),
+			(411070030, "Visit {0}'s aquarium?"), (403040090, " coins"), (401040530, "Cash"), (409040270, "{0} P"), (411060050, "{0} sent you a gift. See your messages."),
+			(401060340, "{0} sent you {1} coins."), (401060370, "{0} sent you a bigger aquarium."), (401060430, "{0} sent you {1}."),
 		};
 
 		// Achievements (folder 701) a first catch completes: id, name, text, coins.

@@ -201,12 +201,13 @@ public class GUIMessengerMainFrame : MonoBehaviour
 	
 	void RefreshMessengerListCheck(SCROLL_SORT_TYPE type)
 	{
-		// Any sort type other than REVERSE and NONE lays out through RefreshMessengerList_Begin.
+		// A message opened in place (FRONT) lays out the list below it, as NONE does; BEGIN shows it
+		// alone at the top.
 		if(type == SCROLL_SORT_TYPE.REVERSE)
 		{
 			RefreshMessengerList_Reverse();
 		}
-		else if(type == SCROLL_SORT_TYPE.NONE)
+		else if(type == SCROLL_SORT_TYPE.NONE || type == SCROLL_SORT_TYPE.FRONT)
 		{
 			RefreshMessengerList();
 		}
@@ -659,6 +660,7 @@ public class GUIMessengerMainFrame : MonoBehaviour
 						UserMessengerData tempData = UserMessengerCommunity.shared.GetMessengerDataWithLocalSN(listMessengerContainers[selectedMessageContentIndex].messageTypeBase.local_sn);
 						if( tempData != null )
 						{
+							tempData.bRead = true;
 							UserNoticeDataInfo.shared.SetReadNoticeData( tempData.sn );
 							UserMessengerCommunity.shared.SaveToLocal();
 						}

@@ -216,6 +216,32 @@ namespace Servers
 			}
 		}
 
+		/// <summary>
+		/// Another player the server holds, who plays elsewhere: a nickname and an aquarium.
+		/// </summary>
+		public ServerAccount AddUser(string nickname)
+		{
+			lock (m_lock)
+			{
+				ServerAccount a = new ServerAccount() { m_sn = ++m_nextSN, m_userID = "user" + m_nextSN, m_nickname = nickname };
+				a.m_aquariums[0] = new ServerAccount.Aquarium();
+				m_accounts[a.m_sn] = a;
+				return a;
+			}
+		}
+
+		/// <summary>
+		/// A gift of a kind (GIFT_TYPE: 1 from a user, 4 a visit) and goods, sent to a user.
+		/// </summary>
+		public void SendGift(ServerAccount to, string sender, byte type, uint goodsCode)
+		{
+			lock (m_lock)
+			{
+				ServerAccount.Gift gift = new ServerAccount.Gift() { m_sn = m_nextItemSN++, m_type = type, m_goodsCode = goodsCode, m_sender = sender };
+				to.m_gifts[gift.m_sn] = gift;
+			}
+		}
+
 		public ServerAccount FindAccount(string nickname)
 		{
 			lock (m_lock)

@@ -434,9 +434,10 @@ public class HostTests
 
 	// A new player to whom Mira, one of the game server's two other players, has sent a gift (a
 	// line) and whose aquarium she has visited: past the world map's notice of the gift, back to
-	// the title. Its friend list adds Mira and Tom by name and refuses a name nobody has; its
-	// messenger reads the visit and takes the gift. Both are friends on the client and the game
-	// server, the line is in the inventory on both, the gift is gone and no message is unread.
+	// the title. Its friend list adds Mira and Tom by name, sorts them by name and refuses a name
+	// nobody has; its messenger reads the visit and takes the gift. Both are friends on the client
+	// and the game server, the line is in the inventory on both, the gift is gone and no message is
+	// unread.
 	[Fact]
 	public void FriendsAddedByNameAndMiraGiftTakenFromTheMessenger()
 	{
@@ -444,17 +445,22 @@ public class HostTests
 		GameServer game = null;
 		List<string> listScenes = new List<string>();
 		List<string> listTexts = new List<string>();
+		List<string> listSorted = null;
 		bool bMessenger = false;
 		List<string> listInput = new List<string>(START);
 		listInput.Remove("key:Escape@720");
 		listInput.AddRange(new[] { "480,337@720", "key:Escape@760", "901,70@840", "118,586@900", "type:Mira@930", "360,384@1000",
-			"118,586@1060", "type:Tom@1090", "360,384@1160", "118,586@1220", "type:Nobody@1250", "360,384@1320", "480,337@1380", "858,56@1420",
+			"118,586@1060", "type:Tom@1090", "360,384@1160", "183,128@1190", "118,586@1220", "type:Nobody@1250", "360,384@1320", "480,337@1380", "858,56@1420",
 			"806,70@1480", "594,169@1560", "480,600@1600", "594,238@1640", "852,262@1680", "480,337@1740", "862,58@1780" });
 		string strLog = Run(1900, listInput, () =>
 		{
 			// The title's dialogs.
 			if (GUIMainMenuCustum.shared != null && GUIGlobalDialog.bIsShowingDialog() && Time.frameCount % 5 == 0)
 				Texts(GUIMainMenuCustum.shared.transform, listTexts);
+			// The friend list's rows once sorted by name (Tom was added on top).
+			if (Time.frameCount == 1210)
+				listSorted = ((List<FriendListContainer>)typeof(GUIFriendListDialog).GetField("listFriendListContainers", BindingFlags.NonPublic | BindingFlags.Instance)
+					.GetValue(GUIFriendListDialog.shared)).ConvertAll(row => row.sprTxtFriendName.txt.textMesh.GetText());
 			bMessenger |= GUIMessengerMainFrame.shared != null;
 			return bMessenger && GUIMessengerMainFrame.shared == null && UserInventoryInfo.shared.isHasItem(LINE);
 		}, listScenes, server =>
@@ -470,6 +476,7 @@ public class HostTests
 		Assert.Equal(2, BFProxyServer.shared.Server.Me.FriendGroup.Friends.Count);
 		Assert.Equal(new[] { mira.m_sn, tom.m_sn }, account.m_friends);
 		Assert.Contains(account.m_sn, mira.m_friends);
+		Assert.Equal(new[] { "Mira", "Tom" }, listSorted);
 		Assert.Contains("Nobody has that name.", listTexts);
 		Assert.Contains("Mira sent you Nylon Line.", listTexts);
 		// The line arrived on both sides; only Mira's visit is left in the gift box, read.

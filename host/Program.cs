@@ -6,7 +6,10 @@
 // top left, as the game places its objects), down at that frame and up at the next ("X Y FRAME
 // UPFRAME": held down until UPFRAME); "type TEXT
 // FRAME" types TEXT on the open on-screen keyboard and closes it; "key NAME FRAME" presses a key
-// (Escape is the device's back button). As arguments: X,Y@FRAME[-UPFRAME], type:TEXT@FRAME, key:NAME@FRAME.
+// (Escape is the device's back button); "shake G FRAME [UPFRAME]" shakes the device at G times
+// gravity (until UPFRAME); "circle X Y R FRAME UPFRAME" holds a finger down going round (X, Y) at
+// radius R, counter-clockwise, until UPFRAME. As arguments: X,Y@FRAME[-UPFRAME], type:TEXT@FRAME,
+// key:NAME@FRAME, shake:G@FRAME[-UPFRAME], circle:X,Y,R@FRAME-UPFRAME.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -127,12 +130,7 @@ public static class Program
 			else if (args[i] == "--frames")
 				iFrames = int.Parse(args[++i]);
 			else if (args[i] == "--touches")
-				foreach (string strLine in File.ReadAllLines(args[++i]))
-				{
-					string[] t = strLine.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-					if (t.Length >= 3 && !t[0].StartsWith("#"))
-						listInput.Add(t[0] + (t[0] == "type" || t[0] == "key" ? ":" : ",") + t[1] + "@" + t[2] + (t.Length > 3 ? "-" + t[3] : ""));
-				}
+				listInput.AddRange(Touches(args[++i]));
 			else
 				listInput.Add(args[i]);
 		}
@@ -141,9 +139,24 @@ public static class Program
 	}
 
 	/// <summary>
+	/// A touch file's lines as arguments.
+	/// </summary>
+	public static IEnumerable<string> Touches(string strFile)
+	{
+		foreach (string strLine in File.ReadAllLines(strFile))
+		{
+			string[] t = strLine.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+			if (t.Length >= 6 && t[0] == "circle")
+				yield return "circle:" + string.Join(",", t, 1, 3) + "@" + t[4] + "-" + t[5];
+			else if (t.Length >= 3 && !t[0].StartsWith("#"))
+				yield return t[0] + (t[0] == "type" || t[0] == "key" || t[0] == "shake" ? ":" : ",") + t[1] + "@" + t[2] + (t.Length > 3 ? "-" + t[3] : "");
+		}
+	}
+
+	/// <summary>
 	/// Runs the program for at most iFrames frames, or until bStop says so. Each frame is 1/30 s of
 	/// game time and lasts at least iFrameMs of real time, which the servers' answers arrive in.
-	/// Input as the arguments give it: X,Y@FRAME[-UPFRAME], type:TEXT@FRAME, key:NAME@FRAME. started gets the
+	/// Input as the arguments give it: X,Y@FRAME[-UPFRAME], type:TEXT@FRAME, key:NAME@FRAME, shake:G@FRAME[-UPFRAME], circle:X,Y,R@FRAME-UPFRAME. started gets the
 	/// game server once it runs.
 	/// </summary>
 	public static void Run(string strDataPath, int iFrames, List<string> listInput, int iFrameMs, Func<bool> bStop, Action<GameServer> started = null)
@@ -194,6 +207,16 @@ public static class Program
 				string[] t = strWhat.Split(',');
 				if (strWhat.StartsWith("key:") && iAt == iFrame)
 					EngineHost.QueueKey(Enum.Parse<KeyCode>(strWhat.Substring(4)));
+				else if (strWhat.StartsWith("shake:") && iAt <= iFrame && iFrame <= iUp)
+					EngineHost.QueueShake(float.Parse(strWhat.Substring(6)));
+				else if (strWhat.StartsWith("circle:") && iAt <= iFrame && iFrame <= iUp)
+				{
+					// A finger going round the centre counter-clockwise, a sixth of a turn a frame.
+					float[] c = Array.ConvertAll(strWhat.Substring(7).Split(','), float.Parse);
+					float fAngle = (iFrame - iAt) * Mathf.PI / 3f;
+					EngineHost.QueueTouch(new Touch { position = new Vector2(c[0] + c[2] * Mathf.Cos(fAngle), 640f - c[1] + c[2] * Mathf.Sin(fAngle)) * (Screen.height / 640f),
+						phase = iAt == iFrame ? TouchPhase.Began : iUp == iFrame ? TouchPhase.Ended : TouchPhase.Moved, tapCount = 1 });
+				}
 				else if (strWhat.StartsWith("type:") && iAt == iFrame && TouchScreenKeyboard.Opened != null)
 				{
 					TouchScreenKeyboard.Opened.text = strWhat.Substring(5);
@@ -300,6 +323,9 @@ public static class Program
 		}
 		else if (strScene == SCENE_LEVEL_NAME.STAGE)
 		{
+			// The stage's chances (bites, the fish's moves) start from the same seed however long
+			// the servers took before it, so a touch script plays the same each time.
+			UnityEngine.Random.seed = 1;
 			// The fight's tuning: the fish swims at 50, angers a step every 3 s, shakes its head
 			// after 30 s and rampages only as near as the catch area, where it is landed.
 			FishDifficultInfo difficult = list[3].GetComponent<FishDifficultInfo>();

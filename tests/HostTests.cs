@@ -218,27 +218,36 @@ public class HostTests
 			Texts(child, list);
 	}
 
-	// From the world map, the first stage in one-touch mode as above, but the catch's result popup
-	// sells the fish: the game server pays its sell coins for its grade and the player's coins follow.
+	// host/fishing-simulation.touches: from the world map, the first stage in simulation mode (its
+	// lesson declined); a catch reeled in and sold, a fish lost for want of a strike, a catch kept;
+	// the exit to the map and back to the main title. Both catches are in the player's records and
+	// on the game server, the kept one in its aquarium, the sold one's coins with the player on both
+	// sides, and the catches' experience has raised the player's level.
 	[Fact]
-	public void FishingSellsTheCatchForItsCoins()
+	public void SimulationFishingSellsOneLosesOneKeepsOneAndLevelsUp()
 	{
 		const uint FISH = 201010010, STAGE = 301010010;
 		GameServer game = null;
 		List<string> listScenes = new List<string>();
-		List<string> listInput = new List<string>(START);
-		listInput.Remove("key:Escape@720");
-		listInput.AddRange(new[] { "280,420@760", "110,148@820", "790,590@850", "450,440@1110", "860,560@1140", "480,340@1160", "860,560@1182",
-			"480,320@1310", "480,320@1330", "480,320@1345-2150", "377,490@2170" });
-		string strLog = Run(2500, listInput, () => UserStageInfo.shared != null && UserStageInfo.shared.GetStageInfo(STAGE).fishRecord.GetCatchTotalCount() == 1
-			&& UserProfileInfo.shared.GetCoin() != 1000, listScenes, server => game = server);
+		string strRoot = AppContext.BaseDirectory;
+		while (!Directory.Exists(Path.Combine(strRoot, "host")))
+			strRoot = Path.GetDirectoryName(strRoot.TrimEnd('/', '\\'));
+		List<string> listInput = new List<string>(Program.Touches(Path.Combine(strRoot, "host", "fishing-simulation.touches")));
+		string strLog = Run(3900, listInput, () => listScenes.Contains("STAGE") && MainMenuManager.shared != null && game.FindAccount("Anna").m_level == 2,
+			listScenes, server => game = server);
 
+		Assert.Equal(new[] { "STAGE", "LOADING", "WORLD_MAP", "LOADING", "MAIN_TITLE" }, listScenes.GetRange(listScenes.Count - 5, 5).ToArray());
+		Assert.Equal(enSTAGE_PLAY_MODE.SIMULATION, UserProfileInfo.shared.lastPlayedMode);
+		Assert.Equal(2, UserFishRecord.shared.FishRecord.GetFishCatchInfo(FISH).catchCount);
+		Assert.Equal(2, UserStageInfo.shared.GetStageInfo(STAGE).fishRecord.GetCatchTotalCount());
+		Assert.Equal(1, UserProfileInfo.shared.fishingFailed);
 		int iSellCoin = BF2Table.shared.GetElement_FISH(FISH).GetSellCoin(enFISH_GRADE.SMALL);
 		Assert.Equal(1000 + iSellCoin, UserProfileInfo.shared.GetCoin());
+		Assert.Equal(1, UserProfileInfo.shared.Level);
 		ServerAccount account = game.FindAccount("Anna");
 		Assert.Equal(1000u + (uint)iSellCoin, account.m_coin);
-		Assert.Equal(1u, account.m_stages[STAGE].m_repFishes[FISH].m_count);
-		Assert.DoesNotContain(account.m_aquariums[0].m_fishes.Values, f => f.m_fishCode == FISH);
+		Assert.Equal(2u, account.m_stages[STAGE].m_repFishes[FISH].m_count);
+		Assert.Single(account.m_aquariums[0].m_fishes.Values, f => f.m_fishCode == FISH);
 		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
 	}
 }

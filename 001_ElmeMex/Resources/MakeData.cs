@@ -60,12 +60,25 @@ static class MakeData
 			(401040040, "{0:0.00} kg  {1:0.0} cm"), (401040030, "{0} points"), (401050010, "{0}"), (401020010, "Sell it for coins or keep it in your aquarium."),
 			(402060010, "You are out of stamina."), (401040090, "Shop"), (401040095, "Aquarium"), (401040110, "Exit to the map"), (401040120, "Back to fishing"),
 			(404010170, "Sell {0}"), (404010180, "Keep"), (410050080, "Achievement"), (410050090, "{0}"), (410040010, "+{0} coins  +{1} points"),
+			// Simulation mode: its notice below Bronze, the lesson the first simulation play offers, and declining it.
+			(402060070, "Simulation is hard. It is meant for Bronze anglers and up."), (407120010, "Hi, I'm Al. Let's fish the real way!"),
+			(407120020, "Here you work the rod and the reel yourself."), (406070010, "Shall I teach you? The lesson pays {0} coins."),
+			(406070020, "Shall I teach you? The lesson pays {0} coins."), (406070070, "Try the easy guide instead? It pays {0} coins."),
+			// The fight's helps, each shown once.
+			(402060130, "The good gauge fills as you land fish. Fill it to clear the stage."),
+			(402060140, "The bad gauge fills with each fish you lose. When it is full, the stage is over."),
+			(402060170, "The line is slack. Reel in to keep it tight."), (402060180, "The line is about to break! Stop reeling until the tension drops."),
+			(402060200, "The fish is furious. Hold on and don't reel too hard."), (402060210, "The fish is rampaging! Let it run."),
+			(402060220, "The fish is tired out. Reel it in now!"),
 		};
 
 		// Achievements (folder 701) a first catch completes: id, name, text, coins.
 		var achievements = new (uint, string, string, int)[]
 		{
 			(701010030, "First Catch", "You landed your first fish.", 100), (701010050, "Clean Catch", "You landed a small fish without a mistake.", 100),
+			// The lessons and easy guides the stage offers (one-touch, simulation).
+			(701010010, "Lesson", "You finished Al's lesson.", 200), (701010020, "Simulation Lesson", "You finished Al's simulation lesson.", 200),
+			(701010021, "Easy Guide", "You finished the easy guide.", 100), (701010022, "Simulation Guide", "You finished the simulation easy guide.", 100),
 		};
 
 		// The shop's rods (folder 50301), sold for coins: id, name, text, price, goods code (the game

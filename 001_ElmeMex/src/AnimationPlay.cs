@@ -7,7 +7,7 @@ using System.Collections.Generic;
 /// track's keys give aniMatrix_Tracks and aniColor_Tracks, through which the child and anything a
 /// caller hangs on the track are placed. A loop ends on the last frame; playEndDelegate is queued
 /// on the root at the end of every loop, and after maxLoopCnt loops (0 = endless) the animation
-/// stops with bEndAnimation set.
+/// stops with bEndAnimation set (with a delegate, as the root calls it).
 /// </summary>
 public class AnimationPlay : PlayObjectBase, IPlayObjectManager
 {
@@ -30,6 +30,10 @@ public class AnimationPlay : PlayObjectBase, IPlayObjectManager
 	int nTotalFrame;
 	// Set when a loop has ended and the next step starts the following one.
 	bool bWrapPending;
+	// Set when the last loop has ended and its play-end delegate waits on the root: bEndAnimation
+	// is set as the root calls it, so a script that polls the flag sees the end no sooner than
+	// the delegate does.
+	bool bEndPending;
 
 	Matrix2D[] trackLocalMatrix = new Matrix2D[0];
 	Color[] trackLocalColor = new Color[0];
@@ -406,6 +410,7 @@ public class AnimationPlay : PlayObjectBase, IPlayObjectManager
 		nCurrentFrame = 0;
 		loopCnt = 0;
 		bWrapPending = false;
+		bEndPending = false;
 		listEventOccurIdx.Clear();
 
 		// Sounds bound to the old motion stop now, so those the new motion starts on its first
@@ -503,14 +508,31 @@ public class AnimationPlay : PlayObjectBase, IPlayObjectManager
 		if(pob.playEndDelegate == null)
 			return;
 
+		PlayEndDelegate dele = pob.playEndDelegate;
+		AnimationPlay ani = pob as AnimationPlay;
+		if(ani != null && ani.bEndPending)
+		{
+			PlayEndDelegate end = dele;
+			dele = obj =>
+			{
+				// Ends now, unless the animation was set again in the meantime.
+				if(ani.bEndPending)
+				{
+					ani.bEndPending = false;
+					ani.bEndAnimation = true;
+				}
+				end(obj);
+			};
+		}
+
 		PlayObjectBase top = pob;
 		while(top.parentPlayObject != null)
 			top = top.parentPlayObject;
 
 		if(top is PlayObjectRootGUI)
-			PlayObjectRootGUI.dicPlayEndDelegate[pob] = pob.playEndDelegate;
+			PlayObjectRootGUI.dicPlayEndDelegate[pob] = dele;
 		else
-			PlayObjectRoot.dicPlayEndDelegate[pob] = pob.playEndDelegate;
+			PlayObjectRoot.dicPlayEndDelegate[pob] = dele;
 	}
 
 	/// <summary>
@@ -542,7 +564,10 @@ public class AnimationPlay : PlayObjectBase, IPlayObjectManager
 		// the root's next step, still sees the loop that ended.
 		if(maxLoopCnt > 0 && loopCnt >= maxLoopCnt - 1)
 		{
-			bEndAnimation = true;
+			if(playEndDelegate != null)
+				bEndPending = true;
+			else
+				bEndAnimation = true;
 			if(bLoopEndToResetAnimation || bLoopEndToFirstFrame)
 			{
 				bLoopEndToResetAnimation = false;
@@ -564,7 +589,7 @@ public class AnimationPlay : PlayObjectBase, IPlayObjectManager
 		// A change flagged from outside while this was hidden has been seen by the sound manager.
 		bMotionChangeOccur = false;
 
-		bool bEnded = bEndAnimation;
+		bool bEnded = bEndAnimation || bEndPending;
 		if(bEnded == false)
 			StepFrame();
 

@@ -113,6 +113,9 @@ public class BF2Global : MonoBehaviour
 	{
 		shared = this;
 		DontDestroyOnLoad(gameObject);
+		// The guarded values (GoodDay) of each kind in use read and write through these tables.
+		GoodDay<int>.InitPattern();
+		GoodDay<uint>.InitPattern();
 
 		if (textAsset_table == null)
 			textAsset_table = Resources.Load(strTablePath) as TextAsset;

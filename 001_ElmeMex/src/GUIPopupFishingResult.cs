@@ -147,8 +147,8 @@ public class GUIPopupFishingResult : BFPacketHandler
 			// check empty slot to keep or not to keep
 			if (iAquariumEmptySlot < iMaxAquariumSlot)
 			{
-				Hide();
                 bIsForSelling = false;
+				Hide();
 			}
 			else
 			{
@@ -171,8 +171,8 @@ public class GUIPopupFishingResult : BFPacketHandler
 
     private void deleFishKeepOK()
     {
-        Hide();
         bIsForSelling = false;
+        Hide();
     }
     private void deleFishSellOK()
     {

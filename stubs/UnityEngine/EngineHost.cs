@@ -64,6 +64,12 @@ namespace UnityEngine
 			Input.setQueuedKeys.Add(key);
 		}
 
+		// The device shaken this frame: gravity times fForce.
+		public static void QueueShake(float fForce)
+		{
+			Input.vQueuedAcceleration = new Vector3(0f, 0f, -fForce);
+		}
+
 		// One frame: Start, FixedUpdate (as often as fixedDeltaTime fits the game time that passed),
 		// Update, Invoke calls, coroutines, LateUpdate, OnGUI, pending Destroys, then level loads.
 		public static void Step(float fDeltaTime)

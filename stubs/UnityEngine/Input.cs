@@ -1,6 +1,7 @@
 // Stands in for the engine's Input: the touches and keys the host queued (EngineHost.QueueTouch /
 // QueueKey) before this frame. A queued key is down and held this frame and up the next. The mouse
-// follows the first touch, and button "Fire1" is that touch pressed.
+// follows the first touch, and button "Fire1" is that touch pressed. The device lies still (gravity
+// alone) but for the frames a shake was queued (EngineHost.QueueShake).
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -9,6 +10,8 @@ namespace UnityEngine
 	{
 		internal static readonly List<Touch> listQueuedTouches = new List<Touch>();
 		internal static readonly HashSet<KeyCode> setQueuedKeys = new HashSet<KeyCode>();
+		internal static Vector3? vQueuedAcceleration;
+		static Vector3 vAcceleration = new Vector3(0f, 0f, -1f);
 		static Touch[] aTouches = new Touch[0];
 		static HashSet<KeyCode> setHeld = new HashSet<KeyCode>();
 		static HashSet<KeyCode> setUp = new HashSet<KeyCode>();
@@ -17,7 +20,7 @@ namespace UnityEngine
 
 		public static Touch[] touches { get { return (Touch[])aTouches.Clone(); } }
 		public static Vector3 mousePosition { get { return vMouse; } }
-		public static Vector3 acceleration { get { return new Vector3(0f, 0f, -1f); } }
+		public static Vector3 acceleration { get { return vAcceleration; } }
 
 		public static bool GetKey(KeyCode key) { return setHeld.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return setHeld.Contains(key); }
@@ -32,6 +35,8 @@ namespace UnityEngine
 			setUp = setHeld;
 			setHeld = new HashSet<KeyCode>(setQueuedKeys);
 			setQueuedKeys.Clear();
+			vAcceleration = vQueuedAcceleration ?? new Vector3(0f, 0f, -1f);
+			vQueuedAcceleration = null;
 			aTouches = listQueuedTouches.ToArray();
 			listQueuedTouches.Clear();
 			bMouseDown = bMouseUp = false;
@@ -53,6 +58,8 @@ namespace UnityEngine
 		{
 			listQueuedTouches.Clear();
 			setQueuedKeys.Clear();
+			vQueuedAcceleration = null;
+			vAcceleration = new Vector3(0f, 0f, -1f);
 			aTouches = new Touch[0];
 			setHeld = new HashSet<KeyCode>();
 			setUp = new HashSet<KeyCode>();

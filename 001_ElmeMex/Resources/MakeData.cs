@@ -127,6 +127,16 @@ static class MakeData
 			(411020030, "{0} challenges you!"), (411020040, "{0} sent you a gift."), (411020050, "{0} sent you {1}."), (411020060, "{0} visited your aquarium."),
 			(411070030, "Visit {0}'s aquarium?"), (403040090, " coins"), (401040530, "Cash"), (409040270, "{0} P"), (411060050, "{0} sent you a gift. See your messages."),
 			(401060340, "{0} sent you {1} coins."), (401060370, "{0} sent you a bigger aquarium."), (401060430, "{0} sent you {1}."),
+			// Simulation mode: its notice below Bronze, the lesson the first simulation play offers, and declining it.
+			(402060070, "Simulation is hard. It is meant for Bronze anglers and up."), (407120010, "Hi, I'm Al. Let's fish the real way!"),
+			(407120020, "Here you work the rod and the reel yourself."), (406070010, "Shall I teach you? The lesson pays {0} coins."),
+			(406070020, "Shall I teach you? The lesson pays {0} coins."), (406070070, "Try the easy guide instead? It pays {0} coins."),
+			// The fight's helps, each shown once.
+			(402060130, "The good gauge fills as you land fish. Fill it to clear the stage."),
+			(402060140, "The bad gauge fills with each fish you lose. When it is full, the stage is over."),
+			(402060170, "The line is slack. Reel in to keep it tight."), (402060180, "The line is about to break! Stop reeling until the tension drops."),
+			(402060200, "The fish is furious. Hold on and don't reel too hard."), (402060210, "The fish is rampaging! Let it run."),
+			(402060220, "The fish is tired out. Reel it in now!"),
 		};
 
 		// Achievements (folder 701) a first catch completes: id, name, text, coins.
@@ -134,6 +144,9 @@ static class MakeData
 		{
 			(701010030, "First Catch", "You landed your first fish.", 100), (701010050, "Clean Catch", "You landed a small fish without a mistake.", 100),
 			(701010130, "Aquarium Guide", "You finished the aquarium's tutorial.", 0),
+			// The lessons and easy guides the stage offers (one-touch, simulation).
+			(701010010, "Lesson", "You finished Al's lesson.", 200), (701010020, "Simulation Lesson", "You finished Al's simulation lesson.", 200),
+			(701010021, "Easy Guide", "You finished the easy guide.", 100), (701010022, "Simulation Guide", "You finished the simulation easy guide.", 100),
 		};
 
 		// The aquarium editor's objects (OBJ_ENV, folder by the id's first five digits): id, name, price,

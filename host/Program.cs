@@ -95,6 +95,13 @@ public static class Program
 			.Concat(Controls("AquariumEditorUI/InventoryBase/", new[] { typeof(SETextMesh_EZ) }, "NoticeMessage"))
 			.Concat(Controls("AquariumEditorUI/EditorTabRadio/", new[] { typeof(UIRadioBtn) }, "CartRadio InvenRadio"))
 			.Concat(Controls("AquariumEditorUI/Sounds/", new[] { typeof(AudioSource) }, "UIButtonItemSelection UIButtonEdit UIButtonItemDelete UIButtonInCart")).ToArray(),
+		// The photo studio: its choice of a background, the background's preview, and the shot.
+		[SCENE_LEVEL_NAME.PHOTO_STUDIO] = new[] { ("PlayObjectRoot", new[] { typeof(PlayObjectRootCreate) }), ("BGM", new[] { typeof(AudioSource), typeof(BGMScript) }),
+			("PhotoStudioManager", new[] { typeof(PhotoStudioManager) }), ("GUIPhotoStudioCustum", new[] { typeof(GUIPhotoStudioCustum) }) },
+		[SCENE_LEVEL_NAME.PHOTO_PREVIEW] = new[] { ("PlayObjectRoot", new[] { typeof(PlayObjectRootCreate) }), ("BGM", new[] { typeof(AudioSource), typeof(BGMScript) }),
+			("PhotoPreviewManager", new[] { typeof(PhotoPreviewManager) }) },
+		[SCENE_LEVEL_NAME.PHOTO_TAKE_SHOT] = new[] { ("PlayObjectRoot", new[] { typeof(PlayObjectRootCreate) }), ("BGM", new[] { typeof(AudioSource), typeof(BGMScript) }),
+			("PhotoTakeShotManager", new[] { typeof(PhotoTakeShotManager) }), ("GUIPhotoTakeShotCustum", new[] { typeof(GUIPhotoTakeShotCustum) }) },
 	};
 
 	// Where a scene places an object in its parent (x, y; y up, the screen's centre at 0; in front of

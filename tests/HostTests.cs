@@ -750,4 +750,33 @@ public class HostTests
 		Assert.Equal(AccountInfo.shared.GetAccountID(), account.m_userID);
 		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
 	}
+
+	// From the world map, the photo studio (run as host/photo.touches): the world map as the
+	// background, shot and saved; a stage not yet cleared can't be chosen; the special scene as the
+	// background, shot with the other camera and left unsaved. The album holds the one saved shot:
+	// a JPEG of the screen's size, in the player's data.
+	[Fact]
+	public void PhotoStudioShootsTwoBackgroundsAndSavesOne()
+	{
+		List<string> listScenes = new List<string>();
+		List<string> listInput = new List<string>(START);
+		listInput.Remove("key:Escape@720");
+		listInput.AddRange(new[] { "730,190@760", "830,590@830", "735,237@900", "800,590@930", "800,590@980", "676,366@1020", "480,337@1050",
+			"885,50@1080", "735,357@1120", "800,590@1150", "735,317@1180", "800,590@1210", "100,80@1260", "800,590@1290", "885,50@1340", "160,590@1400" });
+		string strData = Path.Combine(Path.GetTempPath(), "host-test-" + Path.GetRandomFileName());
+		string strLog = Run(1500, listInput, () => listScenes.Count(s => s == SCENE_LEVEL_NAME.PHOTO_TAKE_SHOT) == 2
+			&& Application.loadedLevelName == SCENE_LEVEL_NAME.WORLD_MAP, listScenes, null, strData);
+		string[] files = Directory.GetFiles(strData, "*.jpg", SearchOption.AllDirectories);
+		byte[] jpg = files.Length == 1 ? File.ReadAllBytes(files[0]) : new byte[0];
+		Directory.Delete(strData, true);
+
+		Assert.Equal(new[] { "WORLD_MAP", "PHOTO_STUDIO", "WORLD_MAP", "PHOTO_TAKE_SHOT", "PHOTO_STUDIO", "PHOTO_PREVIEW", "PHOTO_TAKE_SHOT", "PHOTO_STUDIO", "WORLD_MAP" },
+			listScenes.Where(s => s != BF2SceneLevel.strLoadingScene).Skip(4).ToArray());
+		Assert.Single(files);
+		// The JPEG's start, and its frame's height and width (its SOF0 segment): the host's screen.
+		int iFrame = Enumerable.Range(0, jpg.Length - 9).First(i => jpg[i] == 0xFF && jpg[i + 1] == 0xC0);
+		Assert.Equal(new byte[] { 0xFF, 0xD8 }, jpg.Take(2).ToArray());
+		Assert.Equal((640, 960), (jpg[iFrame + 5] << 8 | jpg[iFrame + 6], jpg[iFrame + 7] << 8 | jpg[iFrame + 8]));
+		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
+	}
 }

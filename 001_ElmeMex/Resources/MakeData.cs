@@ -118,6 +118,13 @@ static class MakeData
 			(405030040, "Welcome to the stone age shop!"),
 			// A guest's way to a Facebook account.
 			(401070260, "Connect your guest account to Facebook?"),
+			// The photo studio: its title, backgrounds and buttons, a locked stage's note, the wait for a
+			// background, the printed shot's buttons and the saved notice.
+			(409040420, "Photo Studio"), (409040370, "Backgrounds"), (409040380, "World map"), (409040390, "Aquarium"),
+			(409040430, "Special scene"), (409050010, "{0}"), (409050020, "{0}"), (401010160, "Exit"),
+			(409020050, "Clear {0} first to take photos there."), (409020060, "Getting the background ready..."),
+			(409040340, "Your photo is ready!"), (409040350, "Share"), (409040355, "Save"), (409040360, "Take another"),
+			(409060080, "The photo is saved."),
 		};
 
 		// Achievements (folder 701) a first catch completes: id, name, text, coins.
@@ -235,14 +242,14 @@ static class MakeData
 		}
 
 		// Stage 301010010 + 10 * n of theme 301 (or of another theme), each open once the one before is
-		// cleared, which takes 100 good (a catch adds its weight).
-		void StageElement(BinaryWriter w, int n, uint theme = 301)
+		// cleared, which takes 100 good (a catch adds its weight); or the stage of that id and name.
+		void StageElement(BinaryWriter w, int n, uint theme = 301, uint id = 0, string name = null)
 		{
-			uint id = theme * 1000000u + 10010u + 10u * (uint)n;
+			id = id != 0 ? id : theme * 1000000u + 10010u + 10u * (uint)n;
 			w.Write(false); w.Write(false);
 			w.Write(0u); w.Write(theme); w.Write((uint)n + 1); w.Write((ushort)0); w.Write(100u);
 			w.Write((byte)0); w.Write((byte)0); w.Write(n == 0 ? 0u : id - 10); w.Write(0u);
-			foreach (string text in new[] { "", "", "Stage " + (n + 1), "", "Stage " + (n + 1) })
+			foreach (string text in new[] { "", "", name ?? "Stage " + (n + 1), "", name ?? "Stage " + (n + 1) })
 				StringElement(w, 0, text);
 			Str(w, "D" + id); w.Write(0u); w.Write(0); w.Write(0u);
 			Str(w, "STAGE" + id); w.Write(id); Str(w, "LOCAL_" + id + ".ANI"); w.Write((byte)0);
@@ -419,7 +426,9 @@ static class MakeData
 				() => { Str(w0, "D604020020"); w0.Write(604020020u); w0.Write(2);
 				w0.Write(5); StringElement(w0, 0, "$2.99"); w0.Write(4); Str(w0, "premium"); w0.Write(0u); } }));
 		// The past (theme 302) offers its first stage.
-		w0.Write(3); Folder(w0, 3, new List<Action>(), () => Folder(w0, 301, new List<Action>(), () => Folder(w0, 30101, listStage)),
+		// The present's minigames (folder 30102): the photo studio (its type, 100, in the id).
+		w0.Write(3); Folder(w0, 3, new List<Action>(), () => Folder(w0, 301, new List<Action>(), () => Folder(w0, 30101, listStage),
+			() => Folder(w0, 30102, new List<Action> { () => StageElement(w0, 0, 301, 301020100, "Photo Studio") })),
 			() => Folder(w0, 302, new List<Action>(), () => Folder(w0, 30201, new List<Action> { () => StageElement(w0, 0, 302) })));
 		w0.Write(4); Folder(w0, 4, listString);
 		for (int l = 0; l < 5; l++)

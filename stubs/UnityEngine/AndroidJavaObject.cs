@@ -1,7 +1,7 @@
 // Stands in for the engine's Android bridge (a Java object). There is no Java here: calls do
 // nothing and return default values, except that a call returning a Java object gives another
-// plain object of the same class, and the billing plug-ins' calls go to the store stand-in
-// (InAppStore).
+// plain object of the same class, the billing plug-ins' calls go to the store stand-in
+// (InAppStore) and the album plug-in's to the photo album stand-in (PhotoAlbum).
 using System;
 
 namespace UnityEngine
@@ -28,6 +28,10 @@ namespace UnityEngine
 			if (InAppStore.IsStore(strClassName))
 			{
 				return Answer<T>(InAppStore.Call(methodName, args));
+			}
+			if (PhotoAlbum.IsAlbum(strClassName))
+			{
+				return Answer<T>(PhotoAlbum.Call(methodName, args));
 			}
 			return Answer<T>(null);
 		}

@@ -100,6 +100,8 @@ public static class Program
 			("PhotoStudioManager", new[] { typeof(PhotoStudioManager) }), ("GUIPhotoStudioCustum", new[] { typeof(GUIPhotoStudioCustum) }) },
 		[SCENE_LEVEL_NAME.PHOTO_PREVIEW] = new[] { ("PlayObjectRoot", new[] { typeof(PlayObjectRootCreate) }), ("BGM", new[] { typeof(AudioSource), typeof(BGMScript) }),
 			("PhotoPreviewManager", new[] { typeof(PhotoPreviewManager) }) },
+		[SCENE_LEVEL_NAME.STAGE_PREVIEW] = new[] { ("PlayObjectRoot", new[] { typeof(PlayObjectRootCreate) }), ("BGM", new[] { typeof(AudioSource), typeof(BGMScript) }),
+			("StagePreviewManager", new[] { typeof(StagePreviewManager) }) },
 		[SCENE_LEVEL_NAME.PHOTO_TAKE_SHOT] = new[] { ("PlayObjectRoot", new[] { typeof(PlayObjectRootCreate) }), ("BGM", new[] { typeof(AudioSource), typeof(BGMScript) }),
 			("PhotoTakeShotManager", new[] { typeof(PhotoTakeShotManager) }), ("GUIPhotoTakeShotCustum", new[] { typeof(GUIPhotoTakeShotCustum) }) },
 	};
@@ -403,7 +405,8 @@ public static class Program
 	static void Build(string strScene)
 	{
 		Console.WriteLine("[host] frame " + Time.frameCount + ": scene " + strScene);
-		if (!dicScenes.TryGetValue(strScene, out (string, Type[])[] objects))
+		// The aquarium's preview (a background of the photo studio) holds what the aquarium holds.
+		if (!dicScenes.TryGetValue(strScene == SCENE_LEVEL_NAME.AQUARIUM_PREVIEW ? SCENE_LEVEL_NAME.AQUARIUM : strScene, out (string, Type[])[] objects))
 			return;
 		List<GameObject> list = new List<GameObject>();
 		foreach ((string strName, Type[] types) in objects)
@@ -455,7 +458,7 @@ public static class Program
 		else if (strScene == SCENE_LEVEL_NAME.SHOP_MAIN)
 			// The shop's chances (which machine the robot opens) are the same in every run, however long the way there took.
 			UnityEngine.Random.seed = 1;
-		else if (strScene == SCENE_LEVEL_NAME.AQUARIUM)
+		else if (strScene == SCENE_LEVEL_NAME.AQUARIUM || strScene == SCENE_LEVEL_NAME.AQUARIUM_PREVIEW)
 			// The UI's cameras: the main camera's rays hit no control, the UI camera's the GUI layer.
 			list[10].GetComponent<SEUIManager>().uiCameras = new[] { new EZCameraSettings { camera = Camera.main, mask = 0 },
 				new EZCameraSettings { camera = NewPrefab("UICameraObject").GetComponent<Camera>(), mask = 1 << LayerMask.NameToLayer("GUI") } };

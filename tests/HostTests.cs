@@ -779,4 +779,42 @@ public class HostTests
 		Assert.Equal((640, 960), (jpg[iFrame + 5] << 8 | jpg[iFrame + 6], jpg[iFrame + 7] << 8 | jpg[iFrame + 8]));
 		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
 	}
+
+	// The photo studio's other backgrounds: a player whose first stage the game server holds as
+	// cleared chooses it in the studio; its preview loads the stage's map of the player's stars
+	// (none: level 0), the background of the camera's screen; its exit back to the studio, where the
+	// aquarium's preview shows the player's aquarium.
+	[Fact]
+	public void PhotoStudioShootsAClearedStageAndTheAquarium()
+	{
+		string strPreviewMap = null;
+		bool bAquarium = false;
+		List<string> listScenes = new List<string>();
+		List<string> listInput = new List<string>(START);
+		listInput.Remove("key:Escape@720");
+		listInput.AddRange(new[] { "730,190@760", "830,590@830", "735,357@900", "800,590@930", "160,590@1000", "735,277@1060", "800,590@1090" });
+		string strLog = Run(1300, listInput, () =>
+		{
+			if (Application.loadedLevelName == SCENE_LEVEL_NAME.STAGE_PREVIEW)
+				strPreviewMap = BF2Stage.shared.GetStageInfo().strName;
+			bAquarium |= BF2SceneLevel.shared?.CurrentScene == SCENE_LEVEL_NAME.AQUARIUM_PREVIEW && AquariumLayer.shared != null
+				&& BF2Stage.shared.GetStageInfo().strName == "AQUARIUM_140200010";
+			return bAquarium && GUIPhotoTakeShotPreview.shared != null && PhotoStudioMakeSnapshot.shared == null;
+		}, listScenes, server =>
+		{
+			Action<ServerAccount> starting = server.Starting;
+			server.Starting = a =>
+			{
+				starting(a);
+				a.m_stages[301010010] = new ServerAccount.Stage { m_mapCode = 301010010, m_cntClear = 1 };
+			};
+		});
+
+		// The aquarium's preview loads its main UI on top in the frame it is built.
+		Assert.Equal(new[] { "PHOTO_STUDIO", "STAGE_PREVIEW", "PHOTO_TAKE_SHOT", "PHOTO_STUDIO", nameof(SEUIType.AquariumMainUI), "PHOTO_TAKE_SHOT" },
+			listScenes.Where(s => s != BF2SceneLevel.strLoadingScene).Skip(5).ToArray());
+		Assert.Equal("STAGE_301010010_0", strPreviewMap);
+		Assert.True(bAquarium);
+		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
+	}
 }

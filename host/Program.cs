@@ -1,12 +1,15 @@
 // The engine's part of the program: sets the screen and the data folders, starts the stand-in
 // servers, builds each scene the game asks for with the objects that scene itself holds, runs the
 // frames and feeds the touches it is given. Everything else the game's own code creates.
-//   dotnet run --project host -- [--data DIR] [--frames N] [--item CODE] [--notice TITLE|CONTENTS] [--gls-notice TITLE|CONTENTS] [--touches FILE] [X,Y@FRAME ...]
+//   dotnet run --project host -- [--data DIR] [--frames N] [--item CODE] [--gift CODE] [--notice TITLE|CONTENTS] [--gls-notice TITLE|CONTENTS] [--touches FILE] [X,Y@FRAME ...]
 // A touch file holds one "X Y FRAME" a line: a tap at (X, Y) of the game's 960x640 layout (origin
 // top left, as the game places its objects), down at that frame and up at the next ("X Y FRAME
 // UPFRAME": held down until UPFRAME; "X Y FRAME UPFRAME X2 Y2": dragged to (X2, Y2) by UPFRAME);
 // "type TEXT FRAME" types TEXT on the open on-screen keyboard and closes it; "key NAME FRAME" presses a key
-// (Escape is the device's back button). As arguments: X,Y[>X2,Y2]@FRAME[-UPFRAME], type:TEXT@FRAME, key:NAME@FRAME.
+// (Escape is the device's back button); "shake G FRAME [UPFRAME]" shakes the device at G times
+// gravity (until UPFRAME); "circle X Y R FRAME UPFRAME" holds a finger down going round (X, Y) at
+// radius R, counter-clockwise, until UPFRAME. As arguments: X,Y[>X2,Y2]@FRAME[-UPFRAME], type:TEXT@FRAME,
+// key:NAME@FRAME, shake:G@FRAME[-UPFRAME], circle:X,Y,R@FRAME-UPFRAME.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -33,8 +36,8 @@ public static class Program
 				typeof(AnglerInfo), typeof(FishProbabiltyInfo) }),
 			("SESoundManager", new[] { typeof(SESoundManager) }),
 			("BFProxyServer", new[] { typeof(BFProxyServer), typeof(MultiplayData) }),
-			("FacebookManager", new[] { typeof(FacebookManager), typeof(BF2FacebookHandler) }),
-			("SEFacebook", new[] { typeof(SEFacebook) }),
+			// SEFacebook's object takes the picture downloads' messages to FacebookManager.
+			("FacebookManager", new[] { typeof(FacebookManager), typeof(BF2FacebookHandler), typeof(SEFacebook) }),
 			("SEInAppPurchase", new[] { typeof(SEInAppPurchase) }),
 			("BF2ShaderLink", new[] { typeof(BF2ShaderLink) }),
 			("UserPlayData", null),
@@ -182,6 +185,8 @@ public static class Program
 		List<string> listNotices = new List<string>();
 		// And those the server list (the launch server stand-in) holds.
 		List<string> listGLSNotices = new List<string>();
+		// Goods Mira has sent a new player as a gift, with a visit to the player's aquarium.
+		uint uGift = 0;
 		for (int i = 0; i < args.Length; i++)
 		{
 			if (args[i] == "--data")
@@ -194,13 +199,10 @@ public static class Program
 				listNotices.Add(args[++i]);
 			else if (args[i] == "--gls-notice")
 				listGLSNotices.Add(args[++i]);
+			else if (args[i] == "--gift")
+				uGift = uint.Parse(args[++i]);
 			else if (args[i] == "--touches")
-				foreach (string strLine in File.ReadAllLines(args[++i]))
-				{
-					string[] t = strLine.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-					if (t.Length >= 3 && !t[0].StartsWith("#"))
-						listInput.Add(t[0] + (t[0] == "type" || t[0] == "key" ? ":" : ",") + t[1] + (t.Length > 5 ? ">" + t[4] + "," + t[5] : "") + "@" + t[2] + (t.Length > 3 ? "-" + t[3] : ""));
-				}
+				listInput.AddRange(Touches(args[++i]));
 			else
 				listInput.Add(args[i]);
 		}
@@ -209,6 +211,8 @@ public static class Program
 			game.StartItems = game.StartItems.Concat(listItems).ToArray();
 			for (int i = 0; i < listNotices.Count; i++)
 				game.AddNotice((ulong)i + 1, listNotices[i].Split('|')[0], listNotices[i].Substring(listNotices[i].IndexOf('|') + 1));
+			if (uGift != 0)
+				game.Starting += a => { game.SendGift(a, "Mira", 1, uGift); game.SendGift(a, "Mira", 4, 0); };
 		}, launch =>
 		{
 			for (int i = 0; i < listGLSNotices.Count; i++)
@@ -218,10 +222,25 @@ public static class Program
 	}
 
 	/// <summary>
+	/// A touch file's lines as arguments.
+	/// </summary>
+	public static IEnumerable<string> Touches(string strFile)
+	{
+		foreach (string strLine in File.ReadAllLines(strFile))
+		{
+			string[] t = strLine.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+			if (t.Length >= 6 && t[0] == "circle")
+				yield return "circle:" + string.Join(",", t, 1, 3) + "@" + t[4] + "-" + t[5];
+			else if (t.Length >= 3 && !t[0].StartsWith("#"))
+				yield return t[0] + (t[0] == "type" || t[0] == "key" || t[0] == "shake" ? ":" : ",") + t[1] + (t.Length > 5 ? ">" + t[4] + "," + t[5] : "") + "@" + t[2] + (t.Length > 3 ? "-" + t[3] : "");
+		}
+	}
+
+	/// <summary>
 	/// Runs the program for at most iFrames frames, or until bStop says so. Each frame is 1/30 s of
 	/// game time and lasts at least iFrameMs of real time, which the servers' answers arrive in.
-	/// Input as the arguments give it: X,Y[>X2,Y2]@FRAME[-UPFRAME], type:TEXT@FRAME, key:NAME@FRAME. started gets the
-	/// game server once it runs, launched the launch server.
+	/// Input as the arguments give it: X,Y[>X2,Y2]@FRAME[-UPFRAME], type:TEXT@FRAME, key:NAME@FRAME, shake:G@FRAME[-UPFRAME],
+	/// circle:X,Y,R@FRAME-UPFRAME. started gets the game server once it runs, launched the launch server.
 	/// </summary>
 	public static void Run(string strDataPath, int iFrames, List<string> listInput, int iFrameMs, Func<bool> bStop, Action<GameServer> started = null, Action<LaunchServer> launched = null)
 	{
@@ -287,6 +306,9 @@ public static class Program
 		// The time machine's trips, as its lever asks: from the present (theme 301) and from the past (302).
 		game.ThemeChangeCoins[301] = 500;
 		game.ThemeChangeCoins[302] = 200;
+		// Two other players.
+		game.AddUser("Mira");
+		game.AddUser("Tom");
 		started?.Invoke(game);
 		using LaunchServer launch = new LaunchServer("127.0.0.1", game.Port);
 		launch.Start(9091);
@@ -323,6 +345,16 @@ public static class Program
 				string[] t = ends[0].Split(','), t2 = ends[ends.Length - 1].Split(',');
 				if (strWhat.StartsWith("key:") && iAt == iFrame)
 					EngineHost.QueueKey(Enum.Parse<KeyCode>(strWhat.Substring(4)));
+				else if (strWhat.StartsWith("shake:") && iAt <= iFrame && iFrame <= iUp)
+					EngineHost.QueueShake(float.Parse(strWhat.Substring(6)));
+				else if (strWhat.StartsWith("circle:") && iAt <= iFrame && iFrame <= iUp)
+				{
+					// A finger going round the centre counter-clockwise, a sixth of a turn a frame.
+					float[] c = Array.ConvertAll(strWhat.Substring(7).Split(','), float.Parse);
+					float fAngle = (iFrame - iAt) * Mathf.PI / 3f;
+					EngineHost.QueueTouch(new Touch { position = new Vector2(c[0] + c[2] * Mathf.Cos(fAngle), 640f - c[1] + c[2] * Mathf.Sin(fAngle)) * (Screen.height / 640f),
+						phase = iAt == iFrame ? TouchPhase.Began : iUp == iFrame ? TouchPhase.Ended : TouchPhase.Moved, tapCount = 1 });
+				}
 				else if (strWhat.StartsWith("type:") && iAt == iFrame && TouchScreenKeyboard.Opened != null)
 				{
 					TouchScreenKeyboard.Opened.text = strWhat.Substring(5);
@@ -442,11 +474,14 @@ public static class Program
 			probability.simulation3StepTime = probability.arcade3StepTime = new FishProByGrade { small = 2, medium = 2, big = 2, giant = 2, monster = 2 };
 			list[1].GetComponent<BF2Global>().prefab_UserPlayData = (GameObject)Resources.Load("UserPlayData");
 			list[2].GetComponent<SESoundManager>().prefabAudioSource = Resources.Load("AudioSource");
-			list[7].GetComponent<BF2ShaderLink>().prefab_Sprite2D_SharedMesh = Resources.Load("SharedMesh");
-			list[7].GetComponent<BF2ShaderLink>().prefab_Sprite2D_SharedMesh_Mask = Resources.Load("SharedMesh_Mask");
+			list[6].GetComponent<BF2ShaderLink>().prefab_Sprite2D_SharedMesh = Resources.Load("SharedMesh");
+			list[6].GetComponent<BF2ShaderLink>().prefab_Sprite2D_SharedMesh_Mask = Resources.Load("SharedMesh_Mask");
 		}
 		else if (strScene == SCENE_LEVEL_NAME.STAGE)
 		{
+			// The stage's chances (bites, the fish's moves) start from the same seed however long
+			// the servers took before it, so a touch script plays the same each time.
+			UnityEngine.Random.seed = 1;
 			// The fight's tuning: the fish swims at 50, angers a step every 3 s, shakes its head
 			// after 30 s and rampages only as near as the catch area, where it is landed.
 			FishDifficultInfo difficult = list[3].GetComponent<FishDifficultInfo>();

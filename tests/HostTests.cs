@@ -411,27 +411,37 @@ public class HostTests
 			Texts(child, list);
 	}
 
-	// From the world map, the first stage in one-touch mode as above, but the catch's result popup
-	// sells the fish: the game server pays its sell coins for its grade and the player's coins follow.
+	// host/fishing-simulation.touches: from the world map, the first stage in simulation mode (its
+	// lesson declined); a catch reeled in and sold, a fish lost for want of a strike, a catch kept;
+	// the exit to the map and back to the main title. Both catches are in the player's records and
+	// on the game server, the kept one in its aquarium, the sold one's coins with the player on both
+	// sides, and the catches' experience has raised the player's level.
 	[Fact]
-	public void FishingSellsTheCatchForItsCoins()
+	public void SimulationFishingSellsOneLosesOneKeepsOneAndLevelsUp()
 	{
 		const uint FISH = 201010010, STAGE = 301010010;
 		GameServer game = null;
 		List<string> listScenes = new List<string>();
-		List<string> listInput = new List<string>(START);
-		listInput.Remove("key:Escape@720");
-		listInput.AddRange(new[] { "280,420@760", "110,148@820", "790,590@850", "450,440@1110", "860,560@1140", "480,340@1160", "860,560@1182",
-			"480,320@1310", "480,320@1330", "480,320@1345-2150", "377,490@2170" });
-		string strLog = Run(2500, listInput, () => UserStageInfo.shared != null && UserStageInfo.shared.GetStageInfo(STAGE).fishRecord.GetCatchTotalCount() == 1
-			&& UserProfileInfo.shared.GetCoin() != 1000, listScenes, server => game = server);
+		string strRoot = AppContext.BaseDirectory;
+		while (!Directory.Exists(Path.Combine(strRoot, "host")))
+			strRoot = Path.GetDirectoryName(strRoot.TrimEnd('/', '\\'));
+		List<string> listInput = new List<string>(Program.Touches(Path.Combine(strRoot, "host", "fishing-simulation.touches")));
+		string strLog = Run(3900, listInput, () => listScenes.Contains("STAGE") && MainMenuManager.shared != null && game.FindAccount("Anna").m_level == 2,
+			listScenes, server => game = server);
 
-		int iSellCoin = BF2Table.shared.GetElement_FISH(FISH).GetSellCoin(enFISH_GRADE.SMALL);
-		Assert.Equal(1000 + iSellCoin, UserProfileInfo.shared.GetCoin());
+		Assert.Equal(new[] { "STAGE", "LOADING", "WORLD_MAP", "LOADING", "MAIN_TITLE" }, listScenes.GetRange(listScenes.Count - 5, 5).ToArray());
+		Assert.Equal(enSTAGE_PLAY_MODE.SIMULATION, UserProfileInfo.shared.lastPlayedMode);
+		Assert.Equal(2, UserFishRecord.shared.FishRecord.GetFishCatchInfo(FISH).catchCount);
+		Assert.Equal(2, UserStageInfo.shared.GetStageInfo(STAGE).fishRecord.GetCatchTotalCount());
+		Assert.Equal(1, UserProfileInfo.shared.fishingFailed);
+		// The sold fish's coins and the coins of the two achievements the first catch completes.
+		int iCoin = 1000 + BF2Table.shared.GetElement_FISH(FISH).GetSellCoin(enFISH_GRADE.SMALL) + 2 * 100;
+		Assert.Equal(iCoin, UserProfileInfo.shared.GetCoin());
+		Assert.Equal(1, UserProfileInfo.shared.Level);
 		ServerAccount account = game.FindAccount("Anna");
-		Assert.Equal(1000u + (uint)iSellCoin, account.m_coin);
-		Assert.Equal(1u, account.m_stages[STAGE].m_repFishes[FISH].m_count);
-		Assert.DoesNotContain(account.m_aquariums[0].m_fishes.Values, f => f.m_fishCode == FISH);
+		Assert.Equal((uint)iCoin, account.m_coin);
+		Assert.Equal(2u, account.m_stages[STAGE].m_repFishes[FISH].m_count);
+		Assert.Single(account.m_aquariums[0].m_fishes.Values, f => f.m_fishCode == FISH);
 		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
 	}
 
@@ -563,7 +573,7 @@ public class HostTests
 		const uint PREMIUM = 506020010;
 		GameServer game = null;
 		int iFrame = 0, iQueued = -1;
-		string strLog = Run(1400, new List<string>(START) { "880,60@800", "388,337@850", "key:Escape@900", "572,337@940", "key:Escape@1000", "388,337@1040" }, () =>
+		string strLog = Run(1400, new List<string>(START) { "880,440@800", "388,337@850", "key:Escape@900", "572,337@940", "key:Escape@1000", "388,337@1040" }, () =>
 		{
 			iFrame = Time.frameCount;
 			if (UserInAppPurchaseInfo.shared != null)
@@ -800,21 +810,69 @@ public class HostTests
 			bAquarium |= BF2SceneLevel.shared?.CurrentScene == SCENE_LEVEL_NAME.AQUARIUM_PREVIEW && AquariumLayer.shared != null
 				&& BF2Stage.shared.GetStageInfo().strName == "AQUARIUM_140200010";
 			return bAquarium && GUIPhotoTakeShotPreview.shared != null && PhotoStudioMakeSnapshot.shared == null;
-		}, listScenes, server =>
-		{
-			Action<ServerAccount> starting = server.Starting;
-			server.Starting = a =>
-			{
-				starting(a);
-				a.m_stages[301010010] = new ServerAccount.Stage { m_mapCode = 301010010, m_cntClear = 1 };
-			};
-		});
+		}, listScenes, server => server.Starting += a => a.m_stages[301010010] = new ServerAccount.Stage { m_mapCode = 301010010, m_cntClear = 1 });
 
 		// The aquarium's preview loads its main UI on top in the frame it is built.
 		Assert.Equal(new[] { "PHOTO_STUDIO", "STAGE_PREVIEW", "PHOTO_TAKE_SHOT", "PHOTO_STUDIO", nameof(SEUIType.AquariumMainUI), "PHOTO_TAKE_SHOT" },
 			listScenes.Where(s => s != BF2SceneLevel.strLoadingScene).Skip(5).ToArray());
 		Assert.Equal("STAGE_301010010_0", strPreviewMap);
 		Assert.True(bAquarium);
+		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
+	}
+
+	// A new player to whom Mira, one of the game server's two other players, has sent a gift (a
+	// line) and whose aquarium she has visited: past the world map's notice of the gift, back to
+	// the title. Its friend list adds Mira and Tom by name, sorts them by name and refuses a name
+	// nobody has; its messenger reads the visit and takes the gift. Both are friends on the client
+	// and the game server, the line is in the inventory on both, the gift is gone and no message is
+	// unread.
+	[Fact]
+	public void FriendsAddedByNameAndMiraGiftTakenFromTheMessenger()
+	{
+		const uint LINE = 503050010;
+		GameServer game = null;
+		List<string> listScenes = new List<string>();
+		List<string> listTexts = new List<string>();
+		List<string> listSorted = null;
+		bool bMessenger = false;
+		List<string> listInput = new List<string>(START);
+		listInput.Remove("key:Escape@720");
+		listInput.AddRange(new[] { "480,337@720", "key:Escape@760", "901,70@840", "118,586@900", "type:Mira@930", "360,384@1000",
+			"118,586@1060", "type:Tom@1090", "360,384@1160", "183,128@1190", "118,586@1220", "type:Nobody@1250", "360,384@1320", "480,337@1380", "858,56@1420",
+			"806,70@1480", "594,169@1560", "480,600@1600", "594,238@1640", "852,262@1680", "480,337@1740", "862,58@1780" });
+		string strLog = Run(1900, listInput, () =>
+		{
+			// The title's dialogs.
+			if (GUIMainMenuCustum.shared != null && GUIGlobalDialog.bIsShowingDialog() && Time.frameCount % 5 == 0)
+				Texts(GUIMainMenuCustum.shared.transform, listTexts);
+			// The friend list's rows once sorted by name (Tom was added on top).
+			if (Time.frameCount == 1210)
+				listSorted = ((List<FriendListContainer>)typeof(GUIFriendListDialog).GetField("listFriendListContainers", BindingFlags.NonPublic | BindingFlags.Instance)
+					.GetValue(GUIFriendListDialog.shared)).ConvertAll(row => row.sprTxtFriendName.txt.textMesh.GetText());
+			bMessenger |= GUIMessengerMainFrame.shared != null;
+			return bMessenger && GUIMessengerMainFrame.shared == null && UserInventoryInfo.shared.isHasItem(LINE);
+		}, listScenes, server =>
+		{
+			game = server;
+			game.Starting += a => { game.SendGift(a, "Mira", 1, 1005); game.SendGift(a, "Mira", 4, 0); };
+		});
+
+		ServerAccount account = game.FindAccount("Anna"), mira = game.FindAccount("Mira"), tom = game.FindAccount("Tom");
+		List<string> listNames = UserMessengerCommunity.shared.listFriendListData.ConvertAll(f => f.name);
+		listNames.Sort();
+		Assert.Equal(new[] { "Mira", "Tom" }, listNames);
+		Assert.Equal(2, BFProxyServer.shared.Server.Me.FriendGroup.Friends.Count);
+		Assert.Equal(new[] { mira.m_sn, tom.m_sn }, account.m_friends);
+		Assert.Contains(account.m_sn, mira.m_friends);
+		Assert.Equal(new[] { "Mira", "Tom" }, listSorted);
+		Assert.Contains("Nobody has that name.", listTexts);
+		Assert.Contains("Mira sent you Nylon Line.", listTexts);
+		// The line arrived on both sides; only Mira's visit is left in the gift box, read.
+		Assert.True(UserInventoryInfo.shared.isHasItem(LINE));
+		Assert.Contains(LINE, Held(account));
+		Assert.Equal(4, Assert.Single(account.m_gifts.Values).m_type);
+		Assert.Equal(0, UserMessengerCommunity.shared.GetNonReadMessageCount());
+		Assert.Single(UserMessengerCommunity.shared.listMessageData, m => m.messageType == MESSENGER_MESSAGETYPE.VISITOR && m.bRead);
 		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
 	}
 }

@@ -750,4 +750,19 @@ public class HostTests
 		Assert.Equal(AccountInfo.shared.GetAccountID(), account.m_userID);
 		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
 	}
+
+	// After the start, the title's multi button and the multi menu's go-fishing button: the game
+	// server takes the player into the lobby, and the world map opens on the quick match.
+	[Fact]
+	public void MultiMenuJoinsTheLobbyAndOpensTheQuickMatch()
+	{
+		List<string> listScenes = new List<string>();
+		bool bInLobby = false;
+		string strLog = Run(1300, new List<string>(START) { "760,460@780", "765,560@900" }, () => GUIWorldMapQuickMatch.shared != null
+			&& (bInLobby = MultiplayData.shared.MultiplayActive && BFProxyServer.shared.Server.IsJoinedLobby), listScenes);
+
+		Assert.Equal(new[] { "MAIN_TITLE", "LOADING", "WORLD_MAP" }, listScenes.GetRange(listScenes.Count - 3, 3).ToArray());
+		Assert.True(bInLobby);
+		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
+	}
 }

@@ -118,6 +118,11 @@ static class MakeData
 			(405030040, "Welcome to the stone age shop!"),
 			// A guest's way to a Facebook account.
 			(401070260, "Connect your guest account to Facebook?"),
+			// Multiplay: the world map's quick match (angler, mode, league), its search and its cancel.
+			(403040115, "Quick match"), (403040120, "Angler"), (403040140, "Game mode"), (403040141, "League"),
+			(403020340, "Amateur league: for every angler."), (403020350, "Pro league"), (403020360, "Star league"), (403010130, "Quick match"),
+			(403040230, "Looking for an opponent..."), (403020270, "The biggest fish wins the game.|Items slow your opponents down."),
+			(403010260, "Cancel"), (403040240, "The opponent is here!"),
 		};
 
 		// Achievements (folder 701) a first catch completes: id, name, text, coins.

@@ -306,9 +306,14 @@ public static class Program
 		// The time machine's trips, as its lever asks: from the present (theme 301) and from the past (302).
 		game.ThemeChangeCoins[301] = 500;
 		game.ThemeChangeCoins[302] = 200;
+		// The shark attack's coins when played again within the hour, as the table has them.
+		game.MiniGameCoins[5] = 100;
 		// Two other players.
 		game.AddUser("Mira");
 		game.AddUser("Tom");
+		// The coins of a long cast or a treasure round played within an hour of the last, as the table has them.
+		game.MiniGameRetryHours = 1;
+		game.MiniGameCoins[2] = game.MiniGameCoins[3] = 100;
 		started?.Invoke(game);
 		using LaunchServer launch = new LaunchServer("127.0.0.1", game.Port);
 		launch.Start(9091);

@@ -898,4 +898,48 @@ public class HostTests
 		Assert.True(bInLobby);
 		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
 	}
+
+	// host/shark.touches: from the world map, the shark attack's panel; the first round with the
+	// keyboard's tutorial (a tap doesn't end it, the keys do), a second for coins with none, the
+	// angler steered on the bottom band; each ends when the sharks have taken his stamina, in its
+	// result and grade, then the world map. Both results reached the game server, which keeps the
+	// better score and takes the second round's coins as the client did.
+	[Fact]
+	public void SharkAttackRoundsKeepTheBestScoreAndTheCoinsOnBothSides()
+	{
+		const uint SHARK = 301020070;
+		GameServer game = null;
+		List<string> listScenes = new List<string>();
+		List<bool> listTutorial = new List<bool>();
+		List<(int, int)> listRounds = new List<(int, int)>();
+		string strRoot = AppContext.BaseDirectory;
+		while (!Directory.Exists(Path.Combine(strRoot, "host")))
+			strRoot = Path.GetDirectoryName(strRoot.TrimEnd('/', '\\'));
+		IList listHistory() => (IList)typeof(UserStageInfo).GetField("listMinigameResultHistory", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(UserStageInfo.shared);
+		string strLog = Run(5400, new List<string>(Program.Touches(Path.Combine(strRoot, "host", "shark.touches"))), () =>
+		{
+			int iRound = listScenes.Count(s => s == "STAGE");
+			// Each round: whether the tutorial held it once the play info had gone, and its points and coins at its result.
+			if (listTutorial.Count < iRound && GUIPopupFishingPlayInfo_Minigame.shared?.IsPlayInfoShowEnd() == true)
+				listTutorial.Add(!GUIStageMinigameSharkKeyboardTutorial.shared.TutorialEnd());
+			if (listRounds.Count < iRound && GUIStageMinigameSharkResult.shared?.enabled == true)
+				listRounds.Add((GUIStageMinigameSharkAttack.shared.GetPoint(), GUIStageMinigameSharkAttack.shared.coin.GetValue()));
+			return iRound == 2 && Application.loadedLevelName == SCENE_LEVEL_NAME.WORLD_MAP && listHistory().Count == 0;
+		}, listScenes, server => game = server);
+
+		Assert.Equal(new[] { "STAGE", "LOADING", "STAGE", "LOADING", "WORLD_MAP" }, listScenes.GetRange(listScenes.Count - 5, 5).ToArray());
+		Assert.Equal(new[] { true, false }, listTutorial);
+		Assert.Equal(2, listRounds.Count);
+		Assert.True(listRounds[1].Item1 > listRounds[0].Item1);
+		ServerAccount account = game.FindAccount("Anna");
+		Assert.Equal((uint)listRounds[1].Item1, account.m_miniGames[5].m_scoreMax);
+		UserStagePlayInfo info = UserStageInfo.shared.GetStageInfo(SHARK);
+		Assert.Equal(listRounds[1].Item1, info.minigame_bestScore);
+		Assert.Equal(2, info.clearCount);
+		Assert.Empty(listHistory());
+		int iCoin = 1000 - BF2Table.shared.GetElement_STAGE(SHARK).GetMinigameNeedCoin() + listRounds[0].Item2 + listRounds[1].Item2;
+		Assert.Equal(iCoin, UserProfileInfo.shared.GetCoin());
+		Assert.Equal((uint)iCoin, account.m_coin);
+		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
+	}
 }

@@ -137,6 +137,15 @@ static class MakeData
 			(402060170, "The line is slack. Reel in to keep it tight."), (402060180, "The line is about to break! Stop reeling until the tension drops."),
 			(402060200, "The fish is furious. Hold on and don't reel too hard."), (402060210, "The fish is rampaging! Let it run."),
 			(402060220, "The fish is tired out. Reel it in now!"),
+			// The minigames: the world map's panel, the play info, the grade's question (as on the long cast's
+			// branch); the shark attack: its explanation, the shark's talk, the first try's notice, the keyboard's
+			// tutorial, the points, coins and seconds, the result.
+			(409040010, "Mission"), (409040030, "World record"), (409040040, "{0} {1}"), (409040050, "Your best"), (409040060, "{0}"),
+			(402060090, "A minigame is free once an hour."), (409070040, "Play again now for {0} coins?"), (409070030, "Play again for {0} coins?"),
+			(409030040, "Dodge the sharks! Each shark that swims past scores."), (409030060, "This is my sea!"), (409030070, "Nobody fishes here."),
+			(409030080, "Get him, boys!"), (409060090, "Sharks cost you stamina. Stay out of their way!"),
+			(401060530, "Hold A and D to walk left and right."), (409040450, "{0}"), (409040460, "Coins {0}"), (409040470, "Time {0}"),
+			(409040480, "Score {0}"), (409040500, "Time {0} s"), (409040490, "Coins {0}"), (409040520, "Your best {0}"), (409040510, "World record {0} {1}"),
 			// The photo studio: its title, backgrounds and buttons, a locked stage's note, the wait for a
 			// background, the printed shot's buttons and the saved notice.
 			(409040420, "Photo Studio"), (409040370, "Backgrounds"), (409040380, "World map"), (409040390, "Aquarium"),
@@ -210,6 +219,9 @@ static class MakeData
 			// The first stage: its layers from the background to the front (BG to F2), empty.
 			["STAGE_301010010_0"] = new[] { (0, null, 0f, 0f), (1, null, 0f, 0f), (2, null, 0f, 0f), (3, (string)null, 0f, 0f), (4, null, 0f, 0f),
 				(5, null, 0f, 0f), (6, null, 0f, 0f), (7, null, 0f, 0f), (8, null, 0f, 0f) },
+			// The shark attack's stage, its layers as the first stage's.
+			["MINI_301020070"] = new[] { (0, null, 0f, 0f), (1, null, 0f, 0f), (2, null, 0f, 0f), (3, (string)null, 0f, 0f), (4, null, 0f, 0f),
+				(5, null, 0f, 0f), (6, null, 0f, 0f), (7, null, 0f, 0f), (8, null, 0f, 0f) },
 			// The shop of a player spending little: its room, the strengthen (gacha) machine, the time
 			// machine, and the layer Kuma's speech goes on.
 			["SHOP_NORMAL"] = new[] { (0, "SHOP_MAIN_DEV.ANI", 480f, 320f), (3, "SHOP_GACHA_ROBOT.ANI", 160f, 520f),
@@ -277,6 +289,19 @@ static class MakeData
 			w.Write(0u); w.Write(theme); w.Write((uint)n + 1); w.Write((ushort)0); w.Write(100u);
 			w.Write((byte)0); w.Write((byte)0); w.Write(n == 0 ? 0u : id - 10); w.Write(0u);
 			foreach (string text in new[] { "", "", name ?? "Stage " + (n + 1), "", name ?? "Stage " + (n + 1) })
+				StringElement(w, 0, text);
+			Str(w, "D" + id); w.Write(0u); w.Write(0); w.Write(0u);
+			Str(w, "STAGE" + id); w.Write(id); Str(w, "LOCAL_" + id + ".ANI"); w.Write((byte)0);
+		}
+
+		// A minigame stage (folder 30102, its type the id's tens), open once the stage before it (if any)
+		// is cleared.
+		void MinigameElement(BinaryWriter w, uint id, uint prev, string name, string explain)
+		{
+			w.Write(false); w.Write(false);
+			w.Write(0u); w.Write(301u); w.Write(id % 100 / 10); w.Write((ushort)0); w.Write(100u);
+			w.Write((byte)0); w.Write((byte)0); w.Write(prev); w.Write(0u);
+			foreach (string text in new[] { "", explain, name, "", name })
 				StringElement(w, 0, text);
 			Str(w, "D" + id); w.Write(0u); w.Write(0); w.Write(0u);
 			Str(w, "STAGE" + id); w.Write(id); Str(w, "LOCAL_" + id + ".ANI"); w.Write((byte)0);
@@ -434,6 +459,8 @@ static class MakeData
 			() => Folder(w0, 20106, new List<Action> { () => FishElement(w0, 201060010, "Tuna", 300) }));
 		w0.Write(6); Folder(w0, 6, new List<Action> { () => DataElement(w0, 603000010, 9, 29, 59, 99), () => DataElement(w0, 602000020, 10, 20, 30, 40, 50),
 			() => DataElement(w0, 603000030, 0, 20, 30),
+			// The shark attack's grades by points (bronze from the first, silver the third, gold the fourth).
+			() => RangeDataElement(w0, 601000130, 20, 0, 50, 0, 100, 0, 150, 0, 200, 0),
 			// A monster's size bonus: catches before it grows (int), percent per catch (float), cap (int).
 			() => { Str(w0, "D603000020"); w0.Write(603000020u); w0.Write(3); w0.Write(0); w0.Write(10); w0.Write(1); w0.Write(1f); w0.Write(0); w0.Write(10); w0.Write(0u); },
 			// The aquarium: seconds of a fish's happy time before it makes coins, and the coins, by grade;
@@ -445,7 +472,10 @@ static class MakeData
 			// is given the same chances and costs).
 			() => RangeDataElement(w0, 603000110, 1, 2, 2, 4, 3, 6, 4, 8, 5, 10, 6, 12, 7, 14, 8, 16, 9, 18, 10, 20, 11, 22, 12, 24, 13, 26, 14, 28, 15, 30),
 			() => DataElement(w0, 603000130, 100, 100, 90, 80, 70, 60, 50, 40, 30, 25, 20, 15, 10, 5, 5),
-			() => RangeDataElement(w0, 603000140, 1, 1, 1, 1, 2, 2, 2, 2, 3, 3, 3, 3, 4, 4, 4, 4, 5, 5, 5, 5, 10, 10, 10, 10, 10, 10, 10, 10, 10, 10) },
+			() => RangeDataElement(w0, 603000140, 1, 1, 1, 1, 2, 2, 2, 2, 3, 3, 3, 3, 4, 4, 4, 4, 5, 5, 5, 5, 10, 10, 10, 10, 10, 10, 10, 10, 10, 10),
+			// The minigames: the coins of a play within the hours before a free one (casting, long cast,
+			// treasure, shark, versus) and those hours.
+			() => DataElement(w0, 601000030, 100, 100, 100, 100, 100), () => DataElement(w0, 601000080, 1) },
 			// The Google store's products (folder 60402), by coin pack: its price as the store shows it (LOCALIZE), its id (SID);
 			// the title's premium (506020010) is the second.
 			() => Folder(w0, 60402, new List<Action> { () => { Str(w0, "D604020010"); w0.Write(604020010u); w0.Write(2);
@@ -453,9 +483,10 @@ static class MakeData
 				() => { Str(w0, "D604020020"); w0.Write(604020020u); w0.Write(2);
 				w0.Write(5); StringElement(w0, 0, "$2.99"); w0.Write(4); Str(w0, "premium"); w0.Write(0u); } }));
 		// The past (theme 302) offers its first stage.
-		// The present's minigames (folder 30102): the photo studio (its type, 100, in the id).
+		// The present's minigames (folder 30102): the photo studio and the shark attack (their types, 100 and 70, in the ids).
 		w0.Write(3); Folder(w0, 3, new List<Action>(), () => Folder(w0, 301, new List<Action>(), () => Folder(w0, 30101, listStage),
-			() => Folder(w0, 30102, new List<Action> { () => StageElement(w0, 0, 301, 301020100, "Photo Studio") })),
+			() => Folder(w0, 30102, new List<Action> { () => StageElement(w0, 0, 301, 301020100, "Photo Studio"),
+				() => MinigameElement(w0, 301020070, 0, "Shark Attack", "Dodge the sharks as long as you can.") })),
 			() => Folder(w0, 302, new List<Action>(), () => Folder(w0, 30201, new List<Action> { () => StageElement(w0, 0, 302) })));
 		w0.Write(4); Folder(w0, 4, listString);
 		for (int l = 0; l < 5; l++)
@@ -524,7 +555,7 @@ static class MakeData
 					}
 				}
 				// No music, water level 0, then the bite chance of each play mode: sure on a stage.
-				bool bStage = map.Key.StartsWith("STAGE_");
+				bool bStage = map.Key.StartsWith("STAGE_") || map.Key.StartsWith("MINI_");
 				w.Write(0);
 				w.Write(0);
 				for (int i = 0; i < 3; i++)

@@ -216,7 +216,11 @@ public class GUIPopupFishingPlayInfo_Minigame : MonoBehaviour
 			}
 			else if( StageManager.shared.minigameType == enMINIGAME_TYPE.SHARK )
 			{
-				StageMinigameSharkTalk.shared.Show();
+				// The keyboard's tutorial on the first try; either mode then shows the shark's talk.
+				if( userStagePlayInfo.timeLastPlay.Ticks == 0 )
+					GUIStageMinigameSharkKeyboardTutorial.shared.SetTutorialMode();
+				else
+					GUIStageMinigameSharkKeyboardTutorial.shared.SetPlayMode();
 			}
 			
 			GUIStageSystemBtn.shared.Show();

@@ -134,6 +134,7 @@ public class GUIStageCustum : PlayObjectBase, IPlayObjectManager {
 			gameObject.AddComponent<GUIStageMinigameTreasureResult>();
 			break;
 		case enMINIGAME_TYPE.SHARK:
+			gameObject.AddComponent<GUIStageMinigameSharkKeyboardTutorial>();
 			gameObject.AddComponent<GUIStageMinigameSharkAttack>();
 			gameObject.AddComponent<GUIStageMinigameSharkStamina>();
 			gameObject.AddComponent<GUIStageMinigameSharkResult>();

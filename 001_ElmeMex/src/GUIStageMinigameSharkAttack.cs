@@ -58,7 +58,7 @@ public class GUIStageMinigameSharkAttack : MonoBehaviour
 		aniALEffect.eventOccurDelegate = EventOccurDelegate_ALEffect;
 		
 		// OnDestroy removes the handler by this same handle.
-		InputControl.shared.ADD_DelegateMethod(TouchBegin, null, null, DelegateMethodHandleValue.apTouchBegin_210);
+		InputControl.shared.ADD_DelegateMethod(TouchBegin, null, null, (int)enINPUT_LAYER.MINIGAME_SHARK);
 	}
 	
 	/// <summary>
@@ -295,6 +295,6 @@ public class GUIStageMinigameSharkAttack : MonoBehaviour
 			return;
 			
 		shared = null;
-		InputControl.shared.DEL_DelegateMethod(DelegateMethodHandleValue.apTouchBegin_210);	
+		InputControl.shared.DEL_DelegateMethod((int)enINPUT_LAYER.MINIGAME_SHARK);	
 	}
 }

@@ -34,7 +34,7 @@ public class GUIStageMinigameSharkKeyboardTutorial : MonoBehaviour
 		
 		// TouchBegin always returns true, so every touch is swallowed until SetPlayMode removes
 		// this handle.
-		InputControl.shared.ADD_DelegateMethod(TouchBegin, null, null, DelegateMethodHandleValue.apMinigameSharkKeyBoardTutorial_209);	
+		InputControl.shared.ADD_DelegateMethod(TouchBegin, null, null, (int)enINPUT_LAYER.MINIGAME_KEYBOARD_TUTORIAL);	
 	}
 
 	public void SetTutorialMode()
@@ -68,7 +68,7 @@ public class GUIStageMinigameSharkKeyboardTutorial : MonoBehaviour
 		
 		PlayObjectTransitionColor.CreateTransitionFadeIn(panel, 0.5f, null);
 	
-		InputControl.shared.DEL_DelegateMethod(DelegateMethodHandleValue.apMinigameSharkKeyBoardTutorial_209);
+		InputControl.shared.DEL_DelegateMethod((int)enINPUT_LAYER.MINIGAME_KEYBOARD_TUTORIAL);
 		
 		StageMinigameSharkTalk.shared.Show();
 	}

@@ -127,7 +127,7 @@ public class GUIStageMinigameSharkResult : MonoBehaviour
 		// Saved after every stageInfo change and the history entry.
 		UserStageInfo.shared.SaveToLocal();
 
-		InputControl.shared.ADD_DelegateMethod(TouchBegin, null, null, DelegateMethodHandleValue.apMinigameSharkResult_212);
+		InputControl.shared.ADD_DelegateMethod(TouchBegin, null, null, (int)enINPUT_LAYER.MINIGAME_SHARK_RESULT);
 		
 		SetActionState(new GUIMinigameSharkResultAction_Title());
 		
@@ -172,6 +172,6 @@ public class GUIStageMinigameSharkResult : MonoBehaviour
 			return;
 			
 		shared = null;
-		InputControl.shared.DEL_DelegateMethod(DelegateMethodHandleValue.apMinigameSharkResult_212);
+		InputControl.shared.DEL_DelegateMethod((int)enINPUT_LAYER.MINIGAME_SHARK_RESULT);
 	}	
 }

@@ -300,6 +300,12 @@ public static class Program
 		// Two other players.
 		game.AddUser("Mira");
 		game.AddUser("Tom");
+		// Their records in the rankings: multiplay points, and the first stage cleared with a bass
+		// landed there (Mira's bigger than a new player's first, Tom's smaller).
+		game.FindAccount("Mira").m_pointMulti = 1500;
+		game.FindAccount("Tom").m_pointMulti = 400;
+		game.AddCatch(game.FindAccount("Mira"), 301010010, 2400, 201010010, 4, 5200, 480);
+		game.AddCatch(game.FindAccount("Tom"), 301010010, 900, 201010010, 1, 2100, 105);
 		started?.Invoke(game);
 		using LaunchServer launch = new LaunchServer("127.0.0.1", game.Port);
 		launch.Start(9091);

@@ -816,4 +816,53 @@ public class HostTests
 		Assert.Single(UserMessengerCommunity.shared.listMessageData, m => m.messageType == MESSENGER_MESSAGETYPE.VISITOR && m.bRead);
 		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
 	}
+
+	// host/fishing.touches, then host/rankings.touches: the first stage's top ranker picture and its
+	// bubble open the stage's ranking, which takes the player's row in third (its share offer meets
+	// the sign-in stand-in); the title's single ranking, the type menu's multiplay ranking and world
+	// records, and the bass's ranking from its column. Each board is the ranking server's, filled
+	// with Mira's and Tom's records and the player's: the catch stands between Mira's and Tom's bass.
+	[Fact]
+	public void RankingsShowTheCatchAmongTheOtherPlayersRecords()
+	{
+		const uint FISH = 201010010, STAGE = 301010010;
+		GameServer game = null;
+		string strRoot = AppContext.BaseDirectory;
+		while (!Directory.Exists(Path.Combine(strRoot, "host")))
+			strRoot = Path.GetDirectoryName(strRoot.TrimEnd('/', '\\'));
+		List<string> listInput = new List<string>(Program.Touches(Path.Combine(strRoot, "host", "fishing.touches")));
+		listInput.AddRange(Program.Touches(Path.Combine(strRoot, "host", "rankings.touches")));
+		// The boards shown, by rank mode: each row's name and score.
+		Dictionary<RANK_MODE, string[]> dicBoards = new Dictionary<RANK_MODE, string[]>();
+		List<string> listRecords = new List<string>();
+		string strLog = Run(3900, listInput, () =>
+		{
+			GUIRankingDetailPage page = GUIRankingMain.shared?.guiDetailPage;
+			if (page != null && page.bShow)
+			{
+				List<GUIGlobalStageRanking_User> rows = (List<GUIGlobalStageRanking_User>)typeof(GUIRankingDetailPage)
+					.GetField("listRow", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(page);
+				if (rows.Count > 0)
+					dicBoards[(RANK_MODE)rows[0].userInfo.m_rankMode] = rows.ConvertAll(row => row.userInfo.m_nickname + " " + row.userInfo.m_score).ToArray();
+			}
+			if (listRecords.Count == 0 && GUIRankingMain.shared?.guiWorldRecord.panel.gameObject.activeSelf == true)
+				Texts(GUIRankingMain.shared.guiWorldRecord.panel.transform, listRecords);
+			return dicBoards.Count == 3 && GUIRankingMain.shared == null;
+		}, new List<string>(), server => game = server);
+
+		// The stage's ranking: Mira, Tom and the player third, who caught a fish there but cleared nothing.
+		StageRankingData stage = UserStageRankingInfo.shared.GetStageRankingDataFromCache(STAGE);
+		Assert.Equal(new[] { "Mira", "Tom", "Anna" }, Array.ConvertAll(stage.rankInfo, info => info.m_nickname));
+		Assert.Equal(3u, stage.myInfo.m_ranking);
+		Assert.Equal(new[] { "Mira 2400", "Tom 900", "Anna 0" }, dicBoards[RANK_MODE.SINGLE]);
+		Assert.Equal(new[] { "Mira 1500", "Tom 400", "Anna 0" }, dicBoards[RANK_MODE.MULTI]);
+		// The bass's world record is Mira's; the player's record, as the game server keeps it, is next.
+		float fWeight = UserFishRecord.shared.FishRecord.GetFishCatchInfo(FISH).maxFishInfo.fWeight;
+		uint uWeight = game.FindAccount("Anna").m_stages[STAGE].m_repFishes[FISH].m_weightMax;
+		Assert.Equal(fWeight.ToString("0.00"), (uWeight / 100f).ToString("0.00"));
+		Assert.Equal(new[] { "Mira 480", "Anna " + uWeight, "Tom 105" }, dicBoards[RANK_MODE.FISH_010]);
+		Assert.Contains("Mira", listRecords);
+		Assert.Contains(fWeight.ToString("0.00") + " kg", listRecords);
+		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
+	}
 }

@@ -137,6 +137,15 @@ static class MakeData
 			(402060170, "The line is slack. Reel in to keep it tight."), (402060180, "The line is about to break! Stop reeling until the tension drops."),
 			(402060200, "The fish is furious. Hold on and don't reel too hard."), (402060210, "The fish is rampaging! Let it run."),
 			(402060220, "The fish is tired out. Reel it in now!"),
+			// The rankings: the type menu (its boards' names), the world records' chart, a stage's
+			// ranking and its best on the stage's panel.
+			(408040160, "Rankings"), (408040170, "World records"), (408040180, "Single"), (408040190, "Multiplay"), (408040195, "Aquarium"),
+			(408040200, "Casting"), (408040210, "Long cast"), (408040220, "Treasure"), (408040221, "Shark attack"),
+			(408040230, "World records"), (408020390, "The heaviest fish ever landed"), (408040240, "You"), (408040250, "Record"),
+			(408040260, "Fish"), (408040270, "Holder"), (408040280, "Weight"), (408040285, "{0:0.00} kg"), (408040286, "{0:0.00} kg"),
+			(401040390, "World ranking"), (401040400, "Friends' ranking"), (401020130, "The best points on this stage"),
+			(401020140, "Your friends' points on this stage"), (402040570, "Best {0}"), (402040580, "You {0}"),
+			(411070050, "You are number {0} on this stage! Share it on Facebook?"),
 		};
 
 		// Achievements (folder 701) a first catch completes: id, name, text, coins.

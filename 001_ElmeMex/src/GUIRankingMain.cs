@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Root of the ranking screen, built when a ranking button is touched: the type menu, the fish
 /// world records and one leaderboard page, centred on the screen, with a back button. Back goes
-/// from a page to the type menu, and from the menu (or a page opened directly) out of the screen.
+/// from a page to the type menu, and from the menu out of the screen.
 /// </summary>
 public class GUIRankingMain : MonoBehaviour
 {
@@ -18,8 +18,6 @@ public class GUIRankingMain : MonoBehaviour
 	// Holder of the last reset record, shown on the type menu when known.
 	public CyleDor.Ranking.Prilevik.Comm2Prilevik.UserRankingInfo					resetRank;
 	AnimationPlay							aniBack;
-	// Set when the opener went straight to a page and hid the type menu.
-	bool									bDirectPage;
 
 	void Awake()
 	{
@@ -42,11 +40,6 @@ public class GUIRankingMain : MonoBehaviour
 
 		InputControl.shared.ADD_DelegateMethod(TouchBegin, null, null, TOUCH_ORDER);
 		InputControl.shared.ADD_DelegateMethod_BackPressed(BackPressed, TOUCH_ORDER);
-	}
-
-	void Start()
-	{
-		bDirectPage = guiTypeSelect.bShow == false;
 	}
 
 	void PlayEndDelegate(PlayObjectBase obj)
@@ -75,7 +68,7 @@ public class GUIRankingMain : MonoBehaviour
 		{
 			return true;
 		}
-		if(bDirectPage == false && (guiDetailPage.bShow || guiWorldRecord.panel.gameObject.activeSelf))
+		if(guiDetailPage.bShow || guiWorldRecord.panel.gameObject.activeSelf)
 		{
 			guiDetailPage.Hide();
 			guiWorldRecord.Hide();

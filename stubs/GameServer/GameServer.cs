@@ -285,6 +285,43 @@ namespace Servers
 			}
 		}
 
+		/// <summary>
+		/// A user's cleared play of a stage with its points and a fish landed there (grade, length
+		/// and weight in hundredths), kept and reported to the rankings as a play's result is.
+		/// </summary>
+		public void AddCatch(ServerAccount a, uint mapCode, uint mapPoint, uint fishCode, byte grade, uint length, uint weight)
+		{
+			lock (m_lock)
+			{
+				ServerAccount.Stage stage;
+				if (!a.m_stages.TryGetValue(mapCode, out stage))
+				{
+					stage = new ServerAccount.Stage() { m_mapCode = mapCode };
+					a.m_stages[mapCode] = stage;
+				}
+				stage.m_cntClear++;
+				stage.m_mapPoint = Math.Max(stage.m_mapPoint, mapPoint);
+				ServerAccount.RepFish rep;
+				if (!stage.m_repFishes.TryGetValue(fishCode, out rep))
+				{
+					rep = new ServerAccount.RepFish() { m_fishCode = fishCode };
+					stage.m_repFishes[fishCode] = rep;
+				}
+				rep.m_count++;
+				rep.m_gradeMax = Math.Max(rep.m_gradeMax, grade);
+				rep.m_lengthMax = Math.Max(rep.m_lengthMax, length);
+				rep.m_weightMax = Math.Max(rep.m_weightMax, weight);
+				a.m_pointSingle = 0;
+				foreach (ServerAccount.Stage each in a.m_stages.Values)
+				{
+					a.m_pointSingle += each.m_mapPoint;
+				}
+				ReportFish(a, fishCode);
+				Report(RANK_SINGLE, mapCode, a, stage.m_mapPoint, 0);
+				ReportTotals(a);
+			}
+		}
+
 		ServerAccount Find(Predicate<ServerAccount> match)
 		{
 			foreach (ServerAccount account in m_accounts.Values)

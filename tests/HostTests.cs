@@ -819,9 +819,10 @@ public class HostTests
 
 	// host/fishing.touches, then host/rankings.touches: the first stage's top ranker picture and its
 	// bubble open the stage's ranking, which takes the player's row in third (its share offer meets
-	// the sign-in stand-in); the title's single ranking, the type menu's multiplay ranking and world
-	// records, and the bass's ranking from its column. Each board is the ranking server's, filled
-	// with Mira's and Tom's records and the player's: the catch stands between Mira's and Tom's bass.
+	// the sign-in stand-in); the single menu's ranking, the type menu's multiplay ranking and world
+	// records, the bass's ranking from its column, and the multi menu's ranking. Each board is the
+	// ranking server's, filled with Mira's and Tom's records and the player's: the catch stands
+	// between Mira's and Tom's bass.
 	[Fact]
 	public void RankingsShowTheCatchAmongTheOtherPlayersRecords()
 	{
@@ -832,28 +833,38 @@ public class HostTests
 			strRoot = Path.GetDirectoryName(strRoot.TrimEnd('/', '\\'));
 		List<string> listInput = new List<string>(Program.Touches(Path.Combine(strRoot, "host", "fishing.touches")));
 		listInput.AddRange(Program.Touches(Path.Combine(strRoot, "host", "rankings.touches")));
-		// The boards shown, by rank mode: each row's name and score.
+		// The boards shown, in order, and by rank mode each row's name and score.
+		List<RANK_MODE> listShown = new List<RANK_MODE>();
 		Dictionary<RANK_MODE, string[]> dicBoards = new Dictionary<RANK_MODE, string[]>();
 		List<string> listRecords = new List<string>();
-		string strLog = Run(3900, listInput, () =>
+		enMAINMENU_LEVEL? level = null;
+		string strLog = Run(4300, listInput, () =>
 		{
 			GUIRankingDetailPage page = GUIRankingMain.shared?.guiDetailPage;
 			if (page != null && page.bShow)
 			{
 				List<GUIGlobalStageRanking_User> rows = (List<GUIGlobalStageRanking_User>)typeof(GUIRankingDetailPage)
 					.GetField("listRow", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(page);
-				if (rows.Count > 0)
-					dicBoards[(RANK_MODE)rows[0].userInfo.m_rankMode] = rows.ConvertAll(row => row.userInfo.m_nickname + " " + row.userInfo.m_score).ToArray();
+				RANK_MODE mode = rows.Count > 0 ? (RANK_MODE)rows[0].userInfo.m_rankMode : 0;
+				if (mode != 0 && (listShown.Count == 0 || listShown[listShown.Count - 1] != mode))
+					listShown.Add(mode);
+				if (mode != 0)
+					dicBoards[mode] = rows.ConvertAll(row => row.userInfo.m_nickname + " " + row.userInfo.m_score).ToArray();
 			}
 			if (listRecords.Count == 0 && GUIRankingMain.shared?.guiWorldRecord.panel.gameObject.activeSelf == true)
 				Texts(GUIRankingMain.shared.guiWorldRecord.panel.transform, listRecords);
-			return dicBoards.Count == 3 && GUIRankingMain.shared == null;
+			// The last board is closed on the multi menu.
+			if (listShown.Count == 4 && GUIRankingMain.shared == null)
+				level = MainMenuManager.shared.mainMenuLevel;
+			return level != null;
 		}, new List<string>(), server => game = server);
 
 		// The stage's ranking: Mira, Tom and the player third, who caught a fish there but cleared nothing.
 		StageRankingData stage = UserStageRankingInfo.shared.GetStageRankingDataFromCache(STAGE);
 		Assert.Equal(new[] { "Mira", "Tom", "Anna" }, Array.ConvertAll(stage.rankInfo, info => info.m_nickname));
 		Assert.Equal(3u, stage.myInfo.m_ranking);
+		Assert.Equal(new[] { RANK_MODE.SINGLE, RANK_MODE.MULTI, RANK_MODE.FISH_010, RANK_MODE.MULTI }, listShown);
+		Assert.Equal(enMAINMENU_LEVEL.MULTI, level);
 		Assert.Equal(new[] { "Mira 2400", "Tom 900", "Anna 0" }, dicBoards[RANK_MODE.SINGLE]);
 		Assert.Equal(new[] { "Mira 1500", "Tom 400", "Anna 0" }, dicBoards[RANK_MODE.MULTI]);
 		// The bass's world record is Mira's; the player's record, as the game server keeps it, is next.
@@ -930,6 +941,21 @@ public class HostTests
 			listScenes.Where(s => s != BF2SceneLevel.strLoadingScene).Skip(5).ToArray());
 		Assert.Equal("STAGE_301010010_0", strPreviewMap);
 		Assert.True(bAquarium);
+		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
+	}
+
+	// After the start, the title's multi button and the multi menu's go-fishing button: the game
+	// server takes the player into the lobby, and the world map opens on the quick match.
+	[Fact]
+	public void MultiMenuJoinsTheLobbyAndOpensTheQuickMatch()
+	{
+		List<string> listScenes = new List<string>();
+		bool bInLobby = false;
+		string strLog = Run(1300, new List<string>(START) { "760,460@780", "765,560@900" }, () => GUIWorldMapQuickMatch.shared != null
+			&& (bInLobby = MultiplayData.shared.MultiplayActive && BFProxyServer.shared.Server.IsJoinedLobby), listScenes);
+
+		Assert.Equal(new[] { "MAIN_TITLE", "LOADING", "WORLD_MAP" }, listScenes.GetRange(listScenes.Count - 3, 3).ToArray());
+		Assert.True(bInLobby);
 		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
 	}
 }

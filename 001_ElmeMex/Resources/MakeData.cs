@@ -153,6 +153,11 @@ static class MakeData
 			(409020050, "Clear {0} first to take photos there."), (409020060, "Getting the background ready..."),
 			(409040340, "Your photo is ready!"), (409040350, "Share"), (409040355, "Save"), (409040360, "Take another"),
 			(409060080, "The photo is saved."),
+			// Multiplay: the world map's quick match (angler, mode, league), its search and its cancel.
+			(403040115, "Quick match"), (403040120, "Angler"), (403040140, "Game mode"), (403040141, "League"),
+			(403020340, "Amateur league: for every angler."), (403020350, "Pro league"), (403020360, "Star league"), (403010130, "Quick match"),
+			(403040230, "Looking for an opponent..."), (403020270, "The biggest fish wins the game.|Items slow your opponents down."),
+			(403010260, "Cancel"), (403040240, "The opponent is here!"),
 		};
 
 		// Achievements (folder 701) a first catch completes: id, name, text, coins.

@@ -297,9 +297,16 @@ public static class Program
 		// The time machine's trips, as its lever asks: from the present (theme 301) and from the past (302).
 		game.ThemeChangeCoins[301] = 500;
 		game.ThemeChangeCoins[302] = 200;
-		// Two other players.
-		game.AddUser("Mira");
-		game.AddUser("Tom");
+		// Two other players, whose aquariums are this week's best (aquarium points, popularity): Mira's
+		// first tank holds a small and a big bass and the rock, Tom's a giant bass and the coral, set
+		// in the middle (x with 2000 added, y, in hundredths; layer F1).
+		ServerAccount mira = game.AddUser("Mira", 300, 20), tom = game.AddUser("Tom", 150, 5);
+		foreach ((ServerAccount a, ulong sn, byte grade) in new[] { (mira, 2000001ul, (byte)1), (mira, 2000002ul, (byte)3), (tom, 2000003ul, (byte)4) })
+			a.m_aquariums[0].m_fishes[sn] = new ServerAccount.Fish { m_sn = sn, m_fishCode = 201010010, m_grade = grade, m_length = 3000u,
+				m_weight = 200u, m_remainedLifeTime = 604800 + 432000u };
+		foreach ((ServerAccount a, ulong sn, uint item) in new[] { (mira, 2000004ul, 140110010u), (tom, 2000005ul, 140110020u) })
+			a.m_aquariums[0].m_objects[sn] = new ServerAccount.AquaObject { m_sn = sn, m_itemCode = item, m_posX = 50000, m_posY = 30000,
+				m_layerAndSeq = (int)BF2STAGE_LAYER.F1 * 10000000 + 1 };
 		started?.Invoke(game);
 		using LaunchServer launch = new LaunchServer("127.0.0.1", game.Port);
 		launch.Start(9091);
@@ -480,6 +487,10 @@ public static class Program
 			difficult.one_touch_shake.values = new[] { new FishRangeValue(30, 30) };
 			difficult.implicitRampageArea = CELL_SIZE.CATCH_AREA_FEET;
 		}
+		else if (strScene == SCENE_LEVEL_NAME.MAIN_TITLE)
+			// The title's chances are the same each time the host builds it: its aquarium button opens
+			// the player's own aquarium, not one of the week's best (a 30% chance).
+			UnityEngine.Random.seed = 2;
 		else if (strScene == SCENE_LEVEL_NAME.SHOP_MAIN)
 			// The shop's chances (which machine the robot opens) are the same in every run, however long the way there took.
 			UnityEngine.Random.seed = 1;

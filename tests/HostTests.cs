@@ -816,4 +816,57 @@ public class HostTests
 		Assert.Single(UserMessengerCommunity.shared.listMessageData, m => m.messageType == MESSENGER_MESSAGETYPE.VISITOR && m.bRead);
 		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
 	}
+
+	// host/other-aquariums.touches: the aquarium's week-top button lists the week's best aquariums (the
+	// ranking's); Mira's is visited and she is added as a friend from it; Tom's is visited from hers
+	// and left for the title; the title's friend list visits Mira again, where adding her once more is
+	// refused. Each visit shows the owner's fish and objects as the game server holds them, the
+	// player's own aquarium stays as it was, and Mira alone is a friend on both sides.
+	[Fact]
+	public void AquariumOfTheWeekVisitsMiraAndTomAndAddsMiraOnce()
+	{
+		GameServer game = null;
+		AquariumPlay visit = null;
+		List<(string, ulong[], uint[], int)> listVisits = new List<(string, ulong[], uint[], int)>();
+		List<string> listScenes = new List<string>(), listTexts = new List<string>(), listWeek = null;
+		List<string> listInput = new List<string>(START) { "760,560@800", "480,337@900", "480,337@930", "480,320@1030", "480,320@1110", "572,337@1190",
+			"880,392@1250", "145,174@1330", "814,594@1370", "880,560@1450", "388,337@1490", "880,208@1540", "145,535@1620", "814,594@1660", "880,110@1760",
+			"901,70@1850", "63,167@1920", "836,586@1960", "880,560@2060", "480,337@2100", "880,110@2160" };
+		string strLog = Run(2400, listInput, () =>
+		{
+			// Each visited aquarium once its fish swim: its owner, fish, objects and fish shown.
+			if (AquariumPlay.shared != null && AquariumPlay.shared != visit && AquariumPlay.bOtherPlayerEnterAquarium && AquariumFishObjectManager.shared.ListFishObject.Count > 0)
+			{
+				AquariumInfo shown = UserAquariumInfo.Shared().GetAquariumData().aquariumAll[0];
+				listVisits.Add((AquariumPlay.enterAquariumOtherUserName, shown.dicCatchedFishInfo.Keys.OrderBy(sn => sn).ToArray(),
+					shown.dicItemSlotInfo.Values.Select(i => i.id).ToArray(), AquariumFishObjectManager.shared.ListFishObject.Count));
+				visit = AquariumPlay.shared;
+			}
+			if (GUIAquariumOfTheWeek.IsValidShared())
+				listWeek = UserMessengerCommunity.shared.listAquariumOfTheWeekData.ConvertAll(w => w.name + " " + (w.aquariumScore + w.charmScore));
+			if (GUIGlobalDialog.bIsShowingDialog() && Time.frameCount % 5 == 0)
+				Texts(BF2Global.shared.GetCurrentGUICustum().transform, listTexts);
+			return listVisits.Count == 3 && MainMenuManager.shared != null;
+		}, listScenes, server => game = server);
+
+		ServerAccount account = game.FindAccount("Anna"), mira = game.FindAccount("Mira"), tom = game.FindAccount("Tom");
+		Assert.Equal(new[] { "Mira 320", "Tom 155", "Anna 0" }, listWeek);
+		Assert.Equal(new[] { "Mira", "Tom", "Mira" }, listVisits.ConvertAll(v => v.Item1));
+		foreach ((string strName, ulong[] fishes, uint[] objects, int iFishShown) in listVisits)
+		{
+			ServerAccount.Aquarium aquarium = game.FindAccount(strName).m_aquariums[0];
+			Assert.Equal(aquarium.m_fishes.Keys.OrderBy(sn => sn), fishes);
+			Assert.Equal(aquarium.m_objects.Values.Select(o => o.m_itemCode), objects);
+			Assert.Equal(fishes.Length, iFishShown);
+		}
+		// Back home: the player's own tanks as the game server gave them.
+		Assert.False(UserAquariumInfo.GetbVisitMode());
+		Assert.Equal(new ulong[] { 1000001, 1000002, 1000003 }, UserAquariumInfo.Shared().GetAquariumData().aquariumAll[1].dicCatchedFishInfo.Keys.OrderBy(sn => sn));
+		Assert.Contains("Add Mira as a friend?", listTexts);
+		Assert.Contains("Mira is already your friend.", listTexts);
+		Assert.Equal(new[] { mira.m_sn }, account.m_friends);
+		Assert.Equal(new[] { account.m_sn }, mira.m_friends);
+		Assert.Empty(tom.m_friends);
+		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
+	}
 }

@@ -137,6 +137,11 @@ static class MakeData
 			(402060170, "The line is slack. Reel in to keep it tight."), (402060180, "The line is about to break! Stop reeling until the tension drops."),
 			(402060200, "The fish is furious. Hold on and don't reel too hard."), (402060210, "The fish is rampaging! Let it run."),
 			(402060220, "The fish is tired out. Reel it in now!"),
+			// The aquarium of the week: its names, notice, column heads and buttons; adding the owner of a visited aquarium.
+			(404010190, "Aquarium of the week"), (404010200, "Friends' aquariums"), (404020060, "The best aquariums of this week."),
+			(404010210, "Rank"), (404010220, "Name"), (404010230, "Aquarium"), (404010240, "Charm"), (404010250, "Total"),
+			(404010020, "This week"), (404010030, "Friends"), (404010050, "Search"), (404010060, "Visit"),
+			(403070020, "Add {0} as a friend?"), (403060170, "{0} is already your friend."), (404060180, "Welcome to {0}'s aquarium!"),
 		};
 
 		// Achievements (folder 701) a first catch completes: id, name, text, coins.

@@ -72,14 +72,15 @@ public class BF2SceneLevel : MonoBehaviour
 	}
 
 	/// <summary>
-	/// With bUserPlayData_ the user data is made anew on the way (see bUserPlayData).
+	/// With bUserPlayData_ the user data is made anew on the way (see bUserPlayData), but not on the
+	/// way to a visit: the player's own aquarium data going would end it (UserAquariumInfo).
 	/// </summary>
 	public void GotoNextScene(string strNextScene_, bool bUserPlayData_ = false)
 	{
 		Debug.Log("GotoNextScene : " + CurrentScene + " -> " + strNextScene_);
 
 		strNextScene = strNextScene_;
-		if (bUserPlayData_)
+		if (bUserPlayData_ && !UserAquariumInfo.GetbVisitMode())
 			bUserPlayData = true;
 
 		CurrentScene = strLoadingScene;

@@ -229,15 +229,17 @@ namespace Servers
 		}
 
 		/// <summary>
-		/// Another player the server holds, who plays elsewhere: a nickname and an aquarium.
+		/// Another player the server holds, who plays elsewhere: a nickname and an aquarium, with its
+		/// points and popularity this week, which the ranking gets.
 		/// </summary>
-		public ServerAccount AddUser(string nickname)
+		public ServerAccount AddUser(string nickname, ulong pointAqua = 0, ulong popularity = 0)
 		{
 			lock (m_lock)
 			{
-				ServerAccount a = new ServerAccount() { m_sn = ++m_nextSN, m_userID = "user" + m_nextSN, m_nickname = nickname };
+				ServerAccount a = new ServerAccount() { m_sn = ++m_nextSN, m_userID = "user" + m_nextSN, m_nickname = nickname, m_pointAqua = pointAqua, m_popularity = popularity };
 				a.m_aquariums[0] = new ServerAccount.Aquarium();
 				m_accounts[a.m_sn] = a;
+				ReportTotals(a);
 				return a;
 			}
 		}

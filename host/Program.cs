@@ -98,6 +98,15 @@ public static class Program
 			.Concat(Controls("AquariumEditorUI/InventoryBase/", new[] { typeof(SETextMesh_EZ) }, "NoticeMessage"))
 			.Concat(Controls("AquariumEditorUI/EditorTabRadio/", new[] { typeof(UIRadioBtn) }, "CartRadio InvenRadio"))
 			.Concat(Controls("AquariumEditorUI/Sounds/", new[] { typeof(AudioSource) }, "UIButtonItemSelection UIButtonEdit UIButtonItemDelete UIButtonInCart")).ToArray(),
+		// The photo studio: its choice of a background, the background's preview, and the shot.
+		[SCENE_LEVEL_NAME.PHOTO_STUDIO] = new[] { ("PlayObjectRoot", new[] { typeof(PlayObjectRootCreate) }), ("BGM", new[] { typeof(AudioSource), typeof(BGMScript) }),
+			("PhotoStudioManager", new[] { typeof(PhotoStudioManager) }), ("GUIPhotoStudioCustum", new[] { typeof(GUIPhotoStudioCustum) }) },
+		[SCENE_LEVEL_NAME.PHOTO_PREVIEW] = new[] { ("PlayObjectRoot", new[] { typeof(PlayObjectRootCreate) }), ("BGM", new[] { typeof(AudioSource), typeof(BGMScript) }),
+			("PhotoPreviewManager", new[] { typeof(PhotoPreviewManager) }) },
+		[SCENE_LEVEL_NAME.STAGE_PREVIEW] = new[] { ("PlayObjectRoot", new[] { typeof(PlayObjectRootCreate) }), ("BGM", new[] { typeof(AudioSource), typeof(BGMScript) }),
+			("StagePreviewManager", new[] { typeof(StagePreviewManager) }) },
+		[SCENE_LEVEL_NAME.PHOTO_TAKE_SHOT] = new[] { ("PlayObjectRoot", new[] { typeof(PlayObjectRootCreate) }), ("BGM", new[] { typeof(AudioSource), typeof(BGMScript) }),
+			("PhotoTakeShotManager", new[] { typeof(PhotoTakeShotManager) }), ("GUIPhotoTakeShotCustum", new[] { typeof(GUIPhotoTakeShotCustum) }) },
 	};
 
 	// Where a scene places an object in its parent (x, y; y up, the screen's centre at 0; in front of
@@ -435,7 +444,8 @@ public static class Program
 	static void Build(string strScene)
 	{
 		Console.WriteLine("[host] frame " + Time.frameCount + ": scene " + strScene);
-		if (!dicScenes.TryGetValue(strScene, out (string, Type[])[] objects))
+		// The aquarium's preview (a background of the photo studio) holds what the aquarium holds.
+		if (!dicScenes.TryGetValue(strScene == SCENE_LEVEL_NAME.AQUARIUM_PREVIEW ? SCENE_LEVEL_NAME.AQUARIUM : strScene, out (string, Type[])[] objects))
 			return;
 		List<GameObject> list = new List<GameObject>();
 		foreach ((string strName, Type[] types) in objects)
@@ -494,7 +504,7 @@ public static class Program
 		else if (strScene == SCENE_LEVEL_NAME.SHOP_MAIN)
 			// The shop's chances (which machine the robot opens) are the same in every run, however long the way there took.
 			UnityEngine.Random.seed = 1;
-		else if (strScene == SCENE_LEVEL_NAME.AQUARIUM)
+		else if (strScene == SCENE_LEVEL_NAME.AQUARIUM || strScene == SCENE_LEVEL_NAME.AQUARIUM_PREVIEW)
 			// The UI's cameras: the main camera's rays hit no control, the UI camera's the GUI layer.
 			list[10].GetComponent<SEUIManager>().uiCameras = new[] { new EZCameraSettings { camera = Camera.main, mask = 0 },
 				new EZCameraSettings { camera = NewPrefab("UICameraObject").GetComponent<Camera>(), mask = 1 << LayerMask.NameToLayer("GUI") } };

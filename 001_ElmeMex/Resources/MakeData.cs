@@ -158,6 +158,11 @@ static class MakeData
 			(403020340, "Amateur league: for every angler."), (403020350, "Pro league"), (403020360, "Star league"), (403010130, "Quick match"),
 			(403040230, "Looking for an opponent..."), (403020270, "The biggest fish wins the game.|Items slow your opponents down."),
 			(403010260, "Cancel"), (403040240, "The opponent is here!"),
+			// The aquarium of the week: its names, notice, column heads and buttons; adding the owner of a visited aquarium.
+			(404010190, "Aquarium of the week"), (404010200, "Friends' aquariums"), (404020060, "The best aquariums of this week."),
+			(404010210, "Rank"), (404010220, "Name"), (404010230, "Aquarium"), (404010240, "Charm"), (404010250, "Total"),
+			(404010020, "This week"), (404010030, "Friends"), (404010050, "Search"), (404010060, "Visit"),
+			(403070020, "Add {0} as a friend?"), (403060170, "{0} is already your friend."), (404060180, "Welcome to {0}'s aquarium!"),
 		};
 
 		// Achievements (folder 701) a first catch completes: id, name, text, coins.

@@ -817,6 +817,66 @@ public class HostTests
 		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
 	}
 
+	// host/fishing.touches, then host/rankings.touches: the first stage's top ranker picture and its
+	// bubble open the stage's ranking, which takes the player's row in third (its share offer meets
+	// the sign-in stand-in); the single menu's ranking, the type menu's multiplay ranking and world
+	// records, the bass's ranking from its column, and the multi menu's ranking. Each board is the
+	// ranking server's, filled with Mira's and Tom's records and the player's: the catch stands
+	// between Mira's and Tom's bass.
+	[Fact]
+	public void RankingsShowTheCatchAmongTheOtherPlayersRecords()
+	{
+		const uint FISH = 201010010, STAGE = 301010010;
+		GameServer game = null;
+		string strRoot = AppContext.BaseDirectory;
+		while (!Directory.Exists(Path.Combine(strRoot, "host")))
+			strRoot = Path.GetDirectoryName(strRoot.TrimEnd('/', '\\'));
+		List<string> listInput = new List<string>(Program.Touches(Path.Combine(strRoot, "host", "fishing.touches")));
+		listInput.AddRange(Program.Touches(Path.Combine(strRoot, "host", "rankings.touches")));
+		// The boards shown, in order, and by rank mode each row's name and score.
+		List<RANK_MODE> listShown = new List<RANK_MODE>();
+		Dictionary<RANK_MODE, string[]> dicBoards = new Dictionary<RANK_MODE, string[]>();
+		List<string> listRecords = new List<string>();
+		enMAINMENU_LEVEL? level = null;
+		string strLog = Run(4300, listInput, () =>
+		{
+			GUIRankingDetailPage page = GUIRankingMain.shared?.guiDetailPage;
+			if (page != null && page.bShow)
+			{
+				List<GUIGlobalStageRanking_User> rows = (List<GUIGlobalStageRanking_User>)typeof(GUIRankingDetailPage)
+					.GetField("listRow", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(page);
+				RANK_MODE mode = rows.Count > 0 ? (RANK_MODE)rows[0].userInfo.m_rankMode : 0;
+				if (mode != 0 && (listShown.Count == 0 || listShown[listShown.Count - 1] != mode))
+					listShown.Add(mode);
+				if (mode != 0)
+					dicBoards[mode] = rows.ConvertAll(row => row.userInfo.m_nickname + " " + row.userInfo.m_score).ToArray();
+			}
+			if (listRecords.Count == 0 && GUIRankingMain.shared?.guiWorldRecord.panel.gameObject.activeSelf == true)
+				Texts(GUIRankingMain.shared.guiWorldRecord.panel.transform, listRecords);
+			// The last board is closed on the multi menu.
+			if (listShown.Count == 4 && GUIRankingMain.shared == null)
+				level = MainMenuManager.shared.mainMenuLevel;
+			return level != null;
+		}, new List<string>(), server => game = server);
+
+		// The stage's ranking: Mira, Tom and the player third, who caught a fish there but cleared nothing.
+		StageRankingData stage = UserStageRankingInfo.shared.GetStageRankingDataFromCache(STAGE);
+		Assert.Equal(new[] { "Mira", "Tom", "Anna" }, Array.ConvertAll(stage.rankInfo, info => info.m_nickname));
+		Assert.Equal(3u, stage.myInfo.m_ranking);
+		Assert.Equal(new[] { RANK_MODE.SINGLE, RANK_MODE.MULTI, RANK_MODE.FISH_010, RANK_MODE.MULTI }, listShown);
+		Assert.Equal(enMAINMENU_LEVEL.MULTI, level);
+		Assert.Equal(new[] { "Mira 2400", "Tom 900", "Anna 0" }, dicBoards[RANK_MODE.SINGLE]);
+		Assert.Equal(new[] { "Mira 1500", "Tom 400", "Anna 0" }, dicBoards[RANK_MODE.MULTI]);
+		// The bass's world record is Mira's; the player's record, as the game server keeps it, is next.
+		float fWeight = UserFishRecord.shared.FishRecord.GetFishCatchInfo(FISH).maxFishInfo.fWeight;
+		uint uWeight = game.FindAccount("Anna").m_stages[STAGE].m_repFishes[FISH].m_weightMax;
+		Assert.Equal(fWeight.ToString("0.00"), (uWeight / 100f).ToString("0.00"));
+		Assert.Equal(new[] { "Mira 480", "Anna " + uWeight, "Tom 105" }, dicBoards[RANK_MODE.FISH_010]);
+		Assert.Contains("Mira", listRecords);
+		Assert.Contains(fWeight.ToString("0.00") + " kg", listRecords);
+		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
+	}
+
 	// From the world map, the photo studio (run as host/photo.touches): the world map as the
 	// background, shot and saved; a stage not yet cleared can't be chosen; the special scene as the
 	// background, shot with the other camera and left unsaved. The album holds the one saved shot:
@@ -896,6 +956,59 @@ public class HostTests
 
 		Assert.Equal(new[] { "MAIN_TITLE", "LOADING", "WORLD_MAP" }, listScenes.GetRange(listScenes.Count - 3, 3).ToArray());
 		Assert.True(bInLobby);
+		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
+	}
+
+	// host/other-aquariums.touches: the aquarium's week-top button lists the week's best aquariums (the
+	// ranking's); Mira's is visited and she is added as a friend from it; Tom's is visited from hers
+	// and left for the title; the title's friend list visits Mira again, where adding her once more is
+	// refused. Each visit shows the owner's fish and objects as the game server holds them, the
+	// player's own aquarium stays as it was, and Mira alone is a friend on both sides.
+	[Fact]
+	public void AquariumOfTheWeekVisitsMiraAndTomAndAddsMiraOnce()
+	{
+		GameServer game = null;
+		AquariumPlay visit = null;
+		List<(string, ulong[], uint[], int)> listVisits = new List<(string, ulong[], uint[], int)>();
+		List<string> listScenes = new List<string>(), listTexts = new List<string>(), listWeek = null;
+		List<string> listInput = new List<string>(START) { "760,560@800", "480,337@900", "480,337@930", "480,320@1030", "480,320@1110", "572,337@1190",
+			"880,392@1250", "145,174@1330", "814,594@1370", "880,560@1450", "388,337@1490", "880,208@1540", "145,535@1620", "814,594@1660", "880,110@1760",
+			"901,70@1850", "63,167@1920", "836,586@1960", "880,560@2060", "480,337@2100", "880,110@2160" };
+		string strLog = Run(2400, listInput, () =>
+		{
+			// Each visited aquarium once its fish swim: its owner, fish, objects and fish shown.
+			if (AquariumPlay.shared != null && AquariumPlay.shared != visit && AquariumPlay.bOtherPlayerEnterAquarium && AquariumFishObjectManager.shared.ListFishObject.Count > 0)
+			{
+				AquariumInfo shown = UserAquariumInfo.Shared().GetAquariumData().aquariumAll[0];
+				listVisits.Add((AquariumPlay.enterAquariumOtherUserName, shown.dicCatchedFishInfo.Keys.OrderBy(sn => sn).ToArray(),
+					shown.dicItemSlotInfo.Values.Select(i => i.id).ToArray(), AquariumFishObjectManager.shared.ListFishObject.Count));
+				visit = AquariumPlay.shared;
+			}
+			if (GUIAquariumOfTheWeek.IsValidShared())
+				listWeek = UserMessengerCommunity.shared.listAquariumOfTheWeekData.ConvertAll(w => w.name + " " + (w.aquariumScore + w.charmScore));
+			if (GUIGlobalDialog.bIsShowingDialog() && Time.frameCount % 5 == 0)
+				Texts(BF2Global.shared.GetCurrentGUICustum().transform, listTexts);
+			return listVisits.Count == 3 && MainMenuManager.shared != null;
+		}, listScenes, server => game = server);
+
+		ServerAccount account = game.FindAccount("Anna"), mira = game.FindAccount("Mira"), tom = game.FindAccount("Tom");
+		Assert.Equal(new[] { "Mira 320", "Tom 155", "Anna 0" }, listWeek);
+		Assert.Equal(new[] { "Mira", "Tom", "Mira" }, listVisits.ConvertAll(v => v.Item1));
+		foreach ((string strName, ulong[] fishes, uint[] objects, int iFishShown) in listVisits)
+		{
+			ServerAccount.Aquarium aquarium = game.FindAccount(strName).m_aquariums[0];
+			Assert.Equal(aquarium.m_fishes.Keys.OrderBy(sn => sn), fishes);
+			Assert.Equal(aquarium.m_objects.Values.Select(o => o.m_itemCode), objects);
+			Assert.Equal(fishes.Length, iFishShown);
+		}
+		// Back home: the player's own tanks as the game server gave them.
+		Assert.False(UserAquariumInfo.GetbVisitMode());
+		Assert.Equal(new ulong[] { 1000001, 1000002, 1000003 }, UserAquariumInfo.Shared().GetAquariumData().aquariumAll[1].dicCatchedFishInfo.Keys.OrderBy(sn => sn));
+		Assert.Contains("Add Mira as a friend?", listTexts);
+		Assert.Contains("Mira is already your friend.", listTexts);
+		Assert.Equal(new[] { mira.m_sn }, account.m_friends);
+		Assert.Equal(new[] { account.m_sn }, mira.m_friends);
+		Assert.Empty(tom.m_friends);
 		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
 	}
 

@@ -146,6 +146,15 @@ static class MakeData
 			(409030080, "Get him, boys!"), (409060090, "Sharks cost you stamina. Stay out of their way!"),
 			(401060530, "Hold A and D to walk left and right."), (409040450, "{0}"), (409040460, "Coins {0}"), (409040470, "Time {0}"),
 			(409040480, "Score {0}"), (409040500, "Time {0} s"), (409040490, "Coins {0}"), (409040520, "Your best {0}"), (409040510, "World record {0} {1}"),
+			// The rankings: the type menu (its boards' names), the world records' chart, a stage's
+			// ranking and its best on the stage's panel.
+			(408040160, "Rankings"), (408040170, "World records"), (408040180, "Single"), (408040190, "Multiplay"), (408040195, "Aquarium"),
+			(408040200, "Casting"), (408040210, "Long cast"), (408040220, "Treasure"), (408040221, "Shark attack"),
+			(408040230, "World records"), (408020390, "The heaviest fish ever landed"), (408040240, "You"), (408040250, "Record"),
+			(408040260, "Fish"), (408040270, "Holder"), (408040280, "Weight"), (408040285, "{0:0.00} kg"), (408040286, "{0:0.00} kg"),
+			(401040390, "World ranking"), (401040400, "Friends' ranking"), (401020130, "The best points on this stage"),
+			(401020140, "Your friends' points on this stage"), (402040570, "Best {0}"), (402040580, "You {0}"),
+			(411070050, "You are number {0} on this stage! Share it on Facebook?"),
 			// The photo studio: its title, backgrounds and buttons, a locked stage's note, the wait for a
 			// background, the printed shot's buttons and the saved notice.
 			(409040420, "Photo Studio"), (409040370, "Backgrounds"), (409040380, "World map"), (409040390, "Aquarium"),
@@ -158,6 +167,11 @@ static class MakeData
 			(403020340, "Amateur league: for every angler."), (403020350, "Pro league"), (403020360, "Star league"), (403010130, "Quick match"),
 			(403040230, "Looking for an opponent..."), (403020270, "The biggest fish wins the game.|Items slow your opponents down."),
 			(403010260, "Cancel"), (403040240, "The opponent is here!"),
+			// The aquarium of the week: its names, notice, column heads and buttons; adding the owner of a visited aquarium.
+			(404010190, "Aquarium of the week"), (404010200, "Friends' aquariums"), (404020060, "The best aquariums of this week."),
+			(404010210, "Rank"), (404010220, "Name"), (404010230, "Aquarium"), (404010240, "Charm"), (404010250, "Total"),
+			(404010020, "This week"), (404010030, "Friends"), (404010050, "Search"), (404010060, "Visit"),
+			(403070020, "Add {0} as a friend?"), (403060170, "{0} is already your friend."), (404060180, "Welcome to {0}'s aquarium!"),
 		};
 
 		// Achievements (folder 701) a first catch completes: id, name, text, coins.

@@ -1055,4 +1055,41 @@ public class HostTests
 		Assert.Equal((uint)iCoin, account.m_coin);
 		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
 	}
+
+	// host/toby.touches: three catches in a row on the first stage, then Toby comes in the fourth
+	// fight, swims to the lure while the reel rests and steals; the fish is reeled in and landed under
+	// his nose, so his steal fails and he leaves; the catch is kept and the player goes back to the
+	// world map. Every catch is in the player's records and the game server's stage.
+	[Fact]
+	public void TobyComesInTheFourthFightAndHisStealFailsWhenTheFishIsLanded()
+	{
+		const uint FISH = 201010010, STAGE = 301010010;
+		GameServer game = null;
+		List<string> listScenes = new List<string>();
+		List<enTOBY_STEAL_STATE> listToby = new List<enTOBY_STEAL_STATE>();
+		int iCountAtToby = -1;
+		string strRoot = AppContext.BaseDirectory;
+		while (!Directory.Exists(Path.Combine(strRoot, "host")))
+			strRoot = Path.GetDirectoryName(strRoot.TrimEnd('/', '\\'));
+		string strLog = Run(5900, new List<string>(Program.Touches(Path.Combine(strRoot, "host", "toby.touches"))), () =>
+		{
+			// Toby's states in turn, and the run of catches that brought him.
+			if (StageTobySteal.shared != null && (listToby.Count == 0 || listToby[listToby.Count - 1] != StageTobySteal.shared.state))
+			{
+				if (listToby.Count == 0)
+					iCountAtToby = UserStagePlayingData.shared.GetPlayingData().continuesFishingSuccessCountByToby;
+				listToby.Add(StageTobySteal.shared.state);
+			}
+			return listScenes.Contains("STAGE") && Application.loadedLevelName == SCENE_LEVEL_NAME.WORLD_MAP && WorldMapManager.shared != null;
+		}, listScenes, server => game = server);
+
+		Assert.Equal(new[] { "WORLD_MAP", "LOADING", "STAGE", "LOADING", "WORLD_MAP" }, listScenes.GetRange(listScenes.Count - 5, 5).ToArray());
+		Assert.Equal(new[] { enTOBY_STEAL_STATE.IDLE, enTOBY_STEAL_STATE.COME, enTOBY_STEAL_STATE.SWIM, enTOBY_STEAL_STATE.STEALING, enTOBY_STEAL_STATE.STEALING_FAIL }, listToby);
+		// His coming starts the run of catches again.
+		Assert.Equal(0, iCountAtToby);
+		Assert.Null(StageTobySteal.shared);
+		Assert.Equal(4, UserFishRecord.shared.FishRecord.GetFishCatchInfo(FISH).catchCount);
+		Assert.Equal(4u, game.FindAccount("Anna").m_stages[STAGE].m_repFishes[FISH].m_count);
+		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
+	}
 }

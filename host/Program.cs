@@ -499,8 +499,9 @@ public static class Program
 		}
 		else if (strScene == SCENE_LEVEL_NAME.MAIN_TITLE)
 			// The title's chances are the same each time the host builds it: its aquarium button opens
-			// the player's own aquarium, not one of the week's best (a 30% chance).
-			UnityEngine.Random.seed = 2;
+			// the player's own aquarium, not one of the week's best (a 30% chance), unless the friend
+			// list has drawn its order first; then it visits Tom's.
+			UnityEngine.Random.seed = 9;
 		else if (strScene == SCENE_LEVEL_NAME.SHOP_MAIN)
 			// The shop's chances (which machine the robot opens) are the same in every run, however long the way there took.
 			UnityEngine.Random.seed = 1;
@@ -526,7 +527,8 @@ public static class Program
 		for (int i = 0; i < list.Count; i++)
 			if (list[i] == null)
 				UnityEngine.Object.Instantiate(Resources.Load(objects[i].Item1)).name = objects[i].Item1;
-			else
+			// Only the asleep ones: a child its parent's scripts turned off stays off.
+			else if (!objects[i].Item1.Contains('/'))
 				list[i].SetActive(true);
 	}
 }

@@ -902,19 +902,23 @@ public class HostTests
 	// host/other-aquariums.touches: the aquarium's week-top button lists the week's best aquariums (the
 	// ranking's); Mira's is visited and she is added as a friend from it; Tom's is visited from hers
 	// and left for the title; the title's friend list visits Mira again, where adding her once more is
-	// refused. Each visit shows the owner's fish and objects as the game server holds them, the
-	// player's own aquarium stays as it was, and Mira alone is a friend on both sides.
+	// refused and her bass eat the player's two foods; after the friend list, the title's aquarium
+	// button visits Tom's. Each visit shows the owner's fish and objects as the game server holds
+	// them, the player's own aquarium stays as it was, the food is used up on both sides, and Mira
+	// alone is a friend on both sides.
 	[Fact]
 	public void AquariumOfTheWeekVisitsMiraAndTomAndAddsMiraOnce()
 	{
 		GameServer game = null;
 		AquariumPlay visit = null;
+		int iEaten = 0;
 		List<(string, ulong[], uint[], int)> listVisits = new List<(string, ulong[], uint[], int)>();
 		List<string> listScenes = new List<string>(), listTexts = new List<string>(), listWeek = null;
 		List<string> listInput = new List<string>(START) { "760,560@800", "480,337@900", "480,337@930", "480,320@1030", "480,320@1110", "572,337@1190",
 			"880,392@1250", "145,174@1330", "814,594@1370", "880,560@1450", "388,337@1490", "880,208@1540", "145,535@1620", "814,594@1660", "880,110@1760",
-			"901,70@1850", "63,167@1920", "836,586@1960", "880,560@2060", "480,337@2100", "880,110@2160" };
-		string strLog = Run(2400, listInput, () =>
+			"901,70@1850", "63,167@1920", "836,586@1960", "880,560@2060", "480,337@2100", "880,306@2130", "431,292@2150", "500,300@2180",
+			"520,300@2220", "880,110@2400", "880,110@2430", "901,70@2500", "858,56@2580", "760,560@2660", "480,337@2760", "880,110@2820" };
+		string strLog = Run(3100, listInput, () =>
 		{
 			// Each visited aquarium once its fish swim: its owner, fish, objects and fish shown.
 			if (AquariumPlay.shared != null && AquariumPlay.shared != visit && AquariumPlay.bOtherPlayerEnterAquarium && AquariumFishObjectManager.shared.ListFishObject.Count > 0)
@@ -924,16 +928,19 @@ public class HostTests
 					shown.dicItemSlotInfo.Values.Select(i => i.id).ToArray(), AquariumFishObjectManager.shared.ListFishObject.Count));
 				visit = AquariumPlay.shared;
 			}
+			// The feedings Mira's fish have eaten in the last visit.
+			if (listVisits.Count == 3 && AquariumPlay.shared != null && AquariumPlay.shared == visit && AquariumPlay.bOtherPlayerEnterAquarium)
+				iEaten = UserAquariumInfo.Shared().GetAquariumData().aquariumAll[0].dicCatchedFishInfo.Values.Sum(f => f.eatFoodCount);
 			if (GUIAquariumOfTheWeek.IsValidShared())
 				listWeek = UserMessengerCommunity.shared.listAquariumOfTheWeekData.ConvertAll(w => w.name + " " + (w.aquariumScore + w.charmScore));
 			if (GUIGlobalDialog.bIsShowingDialog() && Time.frameCount % 5 == 0)
 				Texts(BF2Global.shared.GetCurrentGUICustum().transform, listTexts);
-			return listVisits.Count == 3 && MainMenuManager.shared != null;
+			return listVisits.Count == 4 && MainMenuManager.shared != null && !game.FindAccount("Anna").m_aquaItems.ContainsKey(504020010);
 		}, listScenes, server => game = server);
 
 		ServerAccount account = game.FindAccount("Anna"), mira = game.FindAccount("Mira"), tom = game.FindAccount("Tom");
 		Assert.Equal(new[] { "Mira 320", "Tom 155", "Anna 0" }, listWeek);
-		Assert.Equal(new[] { "Mira", "Tom", "Mira" }, listVisits.ConvertAll(v => v.Item1));
+		Assert.Equal(new[] { "Mira", "Tom", "Mira", "Tom" }, listVisits.ConvertAll(v => v.Item1));
 		foreach ((string strName, ulong[] fishes, uint[] objects, int iFishShown) in listVisits)
 		{
 			ServerAccount.Aquarium aquarium = game.FindAccount(strName).m_aquariums[0];
@@ -946,6 +953,11 @@ public class HostTests
 		Assert.Equal(new ulong[] { 1000001, 1000002, 1000003 }, UserAquariumInfo.Shared().GetAquariumData().aquariumAll[1].dicCatchedFishInfo.Keys.OrderBy(sn => sn));
 		Assert.Contains("Add Mira as a friend?", listTexts);
 		Assert.Contains("Mira is already your friend.", listTexts);
+		Assert.Contains("Welcome to Tom's aquarium!", listTexts);
+		// The player's food, eaten in Mira's aquarium, is used up on both sides.
+		Assert.Equal(2, iEaten);
+		Assert.Equal(0, UserAquariumInfo.Shared().GetAquariumData().GetFishFoodInfoByIndex(0).count);
+		Assert.False(account.m_aquaItems.ContainsKey(504020010));
 		Assert.Equal(new[] { mira.m_sn }, account.m_friends);
 		Assert.Equal(new[] { account.m_sn }, mira.m_friends);
 		Assert.Empty(tom.m_friends);

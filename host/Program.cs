@@ -316,6 +316,12 @@ public static class Program
 		foreach ((ServerAccount a, ulong sn, uint item) in new[] { (mira, 2000004ul, 140110010u), (tom, 2000005ul, 140110020u) })
 			a.m_aquariums[0].m_objects[sn] = new ServerAccount.AquaObject { m_sn = sn, m_itemCode = item, m_posX = 50000, m_posY = 30000,
 				m_layerAndSeq = (int)BF2STAGE_LAYER.F1 * 10000000 + 1 };
+		// Their records in the rankings: multiplay points, and the first stage cleared with a bass
+		// landed there (Mira's bigger than a new player's first, Tom's smaller).
+		mira.m_pointMulti = 1500;
+		tom.m_pointMulti = 400;
+		game.AddCatch(mira, 301010010, 2400, 201010010, 4, 5200, 480);
+		game.AddCatch(tom, 301010010, 900, 201010010, 1, 2100, 105);
 		started?.Invoke(game);
 		using LaunchServer launch = new LaunchServer("127.0.0.1", game.Port);
 		launch.Start(9091);

@@ -58,7 +58,7 @@ public static class Program
 		[SCENE_LEVEL_NAME.USERINFO] = new[] { ("PlayObjectRoot", new[] { typeof(PlayObjectRootCreate) }), ("BGM", new[] { typeof(AudioSource), typeof(BGMScript) }),
 			("UserInfoManager", new[] { typeof(UserInfoManager) }), ("GUIUserInfoCustum", new[] { typeof(GUIUserInfoCustum) }) },
 		[SCENE_LEVEL_NAME.STAGE] = new[] { ("Main Camera", new[] { typeof(Camera), typeof(StageCamera) }), ("PlayObjectRoot", new[] { typeof(PlayObjectRootCreate) }),
-			("BGM", new[] { typeof(AudioSource), typeof(BGMScript) }), ("FishInfo", new[] { typeof(FishDifficultInfo), typeof(PlaySinglePointInfo) }), ("StageManager", new[] { typeof(StageManager), typeof(StageVibrate) }),
+			("BGM", new[] { typeof(AudioSource), typeof(BGMScript) }), ("FishInfo", new[] { typeof(FishDifficultInfo), typeof(PlaySinglePointInfo), typeof(MultiItemDropInfo) }), ("StageManager", new[] { typeof(StageManager), typeof(StageVibrate) }),
 			("GUIStageCustum", new[] { typeof(GUIStageCustum) }), ("Effect", new[] { typeof(EffectStage) }) },
 		[SCENE_LEVEL_NAME.AQUARIUM] = new[] { ("PlayObjectRoot", new[] { typeof(PlayObjectRootCreate) }), ("PlayObjectRootGUI", new[] { typeof(PlayObjectRootGUI) }),
 			("FloatZoomCamera", new[] { typeof(Camera), typeof(FloatZoomCamera) }), ("BGM", new[] { typeof(AudioSource), typeof(BGMScript) }), ("Sounds", Type.EmptyTypes),
@@ -306,9 +306,10 @@ public static class Program
 		// The time machine's trips, as its lever asks: from the present (theme 301) and from the past (302).
 		game.ThemeChangeCoins[301] = 500;
 		game.ThemeChangeCoins[302] = 200;
-		// Two other players.
+		// Two other players; Tom is the one a quick match finds. A multi game lasts a minute.
 		game.AddUser("Mira");
-		game.AddUser("Tom");
+		game.MultiOpponent = game.AddUser("Tom");
+		game.MultiGameSeconds = 60;
 		started?.Invoke(game);
 		using LaunchServer launch = new LaunchServer("127.0.0.1", game.Port);
 		launch.Start(9091);
@@ -489,6 +490,12 @@ public static class Program
 			difficult.one_touch_fury.values = new[] { 3f };
 			difficult.one_touch_shake.values = new[] { new FishRangeValue(30, 30) };
 			difficult.implicitRampageArea = CELL_SIZE.CATCH_AREA_FEET;
+			// A fish that carries a multi item carries the ground bait help: every other item's share
+			// is none.
+			MultiItemDropInfo drop = list[3].GetComponent<MultiItemDropInfo>();
+			drop.ATTACK_WAVE = drop.ATTACK_DOWNGRADE = drop.ATTACK_FLASH = drop.ATTACK_CONFUSE = drop.ATTACK_LIGHTING = drop.ATTACK_EXHASUTION = 0;
+			drop.HELP_BIGFISH = drop.HELP_FISHES = drop.ATTACK_TOBY = drop.HELP_GUARD = 0;
+			drop.HELP_GROUNDBAIT = 100;
 		}
 		else if (strScene == SCENE_LEVEL_NAME.SHOP_MAIN)
 			// The shop's chances (which machine the robot opens) are the same in every run, however long the way there took.

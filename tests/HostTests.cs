@@ -884,18 +884,47 @@ public class HostTests
 		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
 	}
 
-	// After the start, the title's multi button and the multi menu's go-fishing button: the game
-	// server takes the player into the lobby, and the world map opens on the quick match.
+	// After the start, the title's multi menu joins the lobby; on the world map the arcade mode and
+	// the quick match, whose search is cancelled once and started again: the game server's Tom joins
+	// and the multi stage starts. Two casts: the first fish carries the ground bait, used at once, the
+	// second is landed. The round ends (the test shortens it) and the results show the player first,
+	// whose exit goes back to the lobby's quick match: the win and the multi points are the player's
+	// on the client and on the server.
 	[Fact]
-	public void MultiMenuJoinsTheLobbyAndOpensTheQuickMatch()
+	public void MultiplayQuickMatchUsesAnItemAndWinsTheRound()
 	{
+		GameServer game = null;
 		List<string> listScenes = new List<string>();
-		bool bInLobby = false;
-		string strLog = Run(1300, new List<string>(START) { "760,460@780", "765,560@900" }, () => GUIWorldMapQuickMatch.shared != null
-			&& (bInLobby = MultiplayData.shared.MultiplayActive && BFProxyServer.shared.Server.IsJoinedLobby), listScenes);
+		List<string> listInput = new List<string>(START) { "760,460@780", "765,560@900", "450,320@960", "810,580@1000", "810,580@1040", "810,580@1100" };
+		int iStage = 0;
+		bool bItemUsed = false;
+		string strLog = Run(3400, listInput, () =>
+		{
+			// The stage's touches, from the frame it is built (host/multiplay.touches has them from 1194).
+			if (iStage == 0 && StageManager.shared != null)
+			{
+				iStage = Time.frameCount;
+				foreach (string s in new[] { "450,440@330", "860,560@360", "860,560@405", "480,320@510", "480,320@515-555", "480,337@588", "480,337@598",
+					"890,240@608", "450,440@628", "860,560@658", "860,560@703", "480,320@779", "480,320@784-1099", "480,337@1160", "480,337@1170" })
+					listInput.Add(s.Substring(0, s.IndexOf('@') + 1) + string.Join("-", s.Substring(s.IndexOf('@') + 1).Split('-').Select(f => int.Parse(f) + iStage)));
+			}
+			bItemUsed |= StageMultiItem.shared != null && StageMultiItem.shared.isHasItemTime(enMULTI_ITEM.HELP_GROUNDBAIT) && !GUIStageMultiItem.shared.HasItem(enMULTI_ITEM.HELP_GROUNDBAIT);
+			if (iStage > 0 && Time.frameCount == iStage + 1180)
+				game.MultiGameSeconds = 0;
+			// On the results, the out-of-stamina notice's OK, then the exit.
+			if (GUIStageMultiResult.shared != null && GUIStageMultiResult.shared.IsShow() && Time.frameCount % 30 == 0)
+				listInput.Add((GUIGlobalDialog.bIsShowingDialog() ? "480,337@" : "740,615@") + (Time.frameCount + 1));
+			return listScenes.Contains(SCENE_LEVEL_NAME.STAGE) && GUIWorldMapQuickMatch.shared != null;
+		}, listScenes, server => game = server);
 
-		Assert.Equal(new[] { "MAIN_TITLE", "LOADING", "WORLD_MAP" }, listScenes.GetRange(listScenes.Count - 3, 3).ToArray());
-		Assert.True(bInLobby);
+		Assert.Equal(new[] { "WORLD_MAP", "LOADING", "STAGE", "LOADING", "WORLD_MAP" }, listScenes.GetRange(listScenes.Count - 5, 5).ToArray());
+		Assert.True(bItemUsed);
+		ServerAccount account = game.FindAccount("Anna");
+		Assert.Equal(new[] { account.m_sn, game.FindAccount("Tom").m_sn }, MultiplayData.shared.listMultiGameResult.Select(r => r.UserSN).ToArray());
+		Assert.Equal(1u, MultiplayData.shared.listMultiGameResult[0].RewardMultiPoint);
+		Assert.Equal((1ul, 1, 1), (UserProfileInfo.shared.multiPoint, UserProfileInfo.shared.multiWinCount, UserProfileInfo.shared.multiTotalPlayingCount));
+		Assert.Equal((1ul, 1u, 1u), (account.m_pointMulti, account.m_win, account.m_playedTotal));
+		Assert.Equal(1u, game.FindAccount("Tom").m_lose);
 		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
 	}
 }

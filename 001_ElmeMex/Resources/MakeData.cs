@@ -149,6 +149,17 @@ static class MakeData
 			(403020340, "Amateur league: for every angler."), (403020350, "Pro league"), (403020360, "Star league"), (403010130, "Quick match"),
 			(403040230, "Looking for an opponent..."), (403020270, "The biggest fish wins the game.|Items slow your opponents down."),
 			(403010260, "Cancel"), (403040240, "The opponent is here!"),
+			// The multi stage: its waiting room, the countdown, an angler's name, score and place.
+			(403040250, "Angler"), (403040260, "Rank"), (403060010, "{0}"), (403060020, "New"), (403060030, "{0}"),
+			(403020230, "Get ready!"), (403020240, "3|2|1|Fish!"), (403060040, "{0}"), (403060050, "+{0:0.0}"), (403060060, "+{0}"),
+			(403080010, "You lead!"), (403080020, "You are second."), (403080030, "You are third."), (403080040, "You are fourth."),
+			// A multi item got (the ground bait); the results: the end, the places, the columns, the rematch.
+			(403020430, "You got the {0}!"), (403020530, "Ground Bait"),
+			(403020250, "Time is up!"), (403020170, "Results"), (403020180, "Congratulations!"), (403020190, "You won!"),
+			(403020200, "Second place"), (403020210, "Third place"), (403020220, "Fourth place"), (403050040, "{0}"),
+			(403040070, "Angler"), (403040080, "Points"), (403040100, "Perfect"), (403040085, "{0} pts"),
+			(403040095, "{0}"), (403040105, "{0}"), (403010170, "Again ({0})"), (403010180, "Exit"),
+			(403020260, "{0} wants a rematch.|Ready:"), (403050050, "{0}"),
 		};
 
 		// Achievements (folder 701) a first catch completes: id, name, text, coins.

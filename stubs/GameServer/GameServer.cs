@@ -8,6 +8,7 @@
 // doesn't know can't be bought. Goods paid with real money are answered as not paid, unless a
 // test sets bAcceptReceipts. With a RankingServer it reports the users' records to it and gives
 // its address at login. What an achievement gives is given through AddMission, once to each user.
+// A quick match left alone is joined by MultiOpponent, a player it holds who plays elsewhere.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -150,6 +151,10 @@ namespace Servers
 		public uint[] CoinsByGrade = { 1 };
 		public uint MultiMapCode = 301010010;
 		public int MultiGameSeconds = 180;
+		// The player the server holds for a quick match: it joins a searcher left alone for
+		// MatchSeconds, ready, and plays elsewhere (it signals at the start and catches nothing).
+		public ServerAccount MultiOpponent;
+		public int MatchSeconds = 3;
 		// What a new account holds beside its first aquarium.
 		public Action<ServerAccount> Starting;
 
@@ -1972,7 +1977,8 @@ namespace Servers
 			}
 			room.m_members.Remove(s);
 			s.m_room = null;
-			if (room.m_members.Count == 0)
+			// A room left to the held opponent alone is closed.
+			if (!room.m_members.Exists(m => m.m_stream != Stream.Null))
 			{
 				room.m_timer?.Dispose();
 				m_rooms.Remove(room);
@@ -2036,6 +2042,10 @@ namespace Servers
 				{
 					room.m_isFrozen = true;
 					RoomNotice(room, Code.NOTIFY_ROOM_FROZEN, null, false, false);
+				}
+				else if (code == Code.FIND_ROOM && room.m_members.Count == 1 && MultiOpponent != null)
+				{
+					room.m_timer = new Timer(state => Match(room), null, MatchSeconds * 1000, Timeout.Infinite);
 				}
 				break;
 			}
@@ -2108,26 +2118,51 @@ namespace Servers
 		}
 
 		/// <summary>
-		/// The game lasts MultiGameSeconds; then the best score wins, everyone gets a play and a
-		/// win or loss, and multi points equal to a hundredth of the score.
+		/// The held opponent joins a searcher still alone in its room, ready, and the room freezes.
+		/// </summary>
+		void Match(Room room)
+		{
+			lock (m_lock)
+			{
+				if (!m_rooms.Contains(room) || room.m_isFrozen || room.m_members.Count != 1)
+				{
+					return;
+				}
+				Session opponent = new Session() { m_stream = Stream.Null, m_account = MultiOpponent, m_room = room, m_isReady = true };
+				room.m_members.Add(opponent);
+				RoomNotice(room, Code.NOTIFY_OPPO_ENTERED_ROOM, opponent, true, true);
+				room.m_isFrozen = true;
+				RoomNotice(room, Code.NOTIFY_ROOM_FROZEN, null, false, false);
+			}
+		}
+
+		/// <summary>
+		/// The game lasts MultiGameSeconds (read each second, so a shorter time ends a running
+		/// game); then the best score wins, everyone gets a play and a win or loss, and multi
+		/// points equal to a hundredth of the score. The held opponent signals at the start.
 		/// </summary>
 		void StartGame(Room room)
 		{
 			room.m_isStarted = true;
-			room.m_members.ForEach(m => { m.m_score = 0; m.m_isSignaled = false; });
+			room.m_members.ForEach(m => { m.m_score = 0; m.m_isSignaled = m.m_stream == Stream.Null; });
 			RoomNotice(room, Code.NOTIFY_GAME_STARTED, null, false, false);
+			DateTime start = DateTime.UtcNow;
+			room.m_timer?.Dispose();
 			room.m_timer = new Timer(state =>
 			{
 				lock (m_lock)
 				{
-					if (!m_rooms.Contains(room))
+					if (!m_rooms.Contains(room) || !room.m_isStarted || (DateTime.UtcNow - start).TotalSeconds < MultiGameSeconds)
 					{
 						return;
 					}
 					uint best = 0;
 					room.m_members.ForEach(m => best = Math.Max(best, m.m_score));
 					List<KeyValuePair<ServerAccount, uint>> results = new List<KeyValuePair<ServerAccount, uint>>();
-					foreach (Session m in room.m_members)
+					// The results go in rank order, the best score first.
+					List<Session> ranked = new List<Session>(room.m_members);
+					ranked.Sort((x, y) => y.m_score.CompareTo(x.m_score));
+					foreach (Session m in ranked)
 					{
 						ServerAccount a = m.m_account;
 						a.m_playedTotal++;
@@ -2153,7 +2188,7 @@ namespace Servers
 						results.ForEach(p => w.U4(p.Key.m_sn).U4(0).U4(p.Value).U4(0));
 					});
 				}
-			}, null, MultiGameSeconds * 1000, Timeout.Infinite);
+			}, null, 1000, 1000);
 		}
 	}
 }

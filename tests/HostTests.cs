@@ -927,4 +927,38 @@ public class HostTests
 		Assert.Equal(1u, game.FindAccount("Tom").m_lose);
 		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
 	}
+
+	// After the start, the title's friend list adds Tom and challenges him (run as
+	// host/multiplay-challenge.touches): first with nobody chosen, which the list refuses, then Tom,
+	// whom the game server holds: he takes the challenge, the multi stage starts with him, and the
+	// round (the test shortens it) ends with no catch, counted for both on the client and the server.
+	[Fact]
+	public void FriendChallengedFromTheFriendListPlaysAMultiRound()
+	{
+		GameServer game = null;
+		List<string> listScenes = new List<string>();
+		List<string> listTexts = new List<string>();
+		int iStage = 0;
+		List<string> listInput = new List<string>(START) { "901,70@840", "118,586@900", "type:Tom@930", "360,384@1000", "648,586@1060", "480,337@1100",
+			"300,170@1140", "648,586@1180", "364,436@1240" };
+		string strLog = Run(1800, listInput, () =>
+		{
+			if (GUIMainMenuCustum.shared != null && GUIGlobalDialog.bIsShowingDialog() && Time.frameCount % 5 == 0)
+				Texts(GUIMainMenuCustum.shared.transform, listTexts);
+			if (iStage == 0 && StageManager.shared != null)
+				iStage = Time.frameCount;
+			if (iStage > 0 && Time.frameCount == iStage + 60)
+				game.MultiGameSeconds = 0;
+			return iStage > 0 && MultiplayData.shared.listMultiGameResult != null && MultiplayData.shared.listMultiGameResult.Count == 2;
+		}, listScenes, server => game = server);
+
+		ServerAccount account = game.FindAccount("Anna"), tom = game.FindAccount("Tom");
+		Assert.Equal(new[] { "MAIN_TITLE", "LOADING", "STAGE" }, listScenes.GetRange(listScenes.Count - 3, 3).ToArray());
+		Assert.Contains("Choose a friend first.", listTexts);
+		Assert.Equal(new[] { account.m_sn, tom.m_sn }, MultiplayData.shared.listMultiGameResult.Select(r => r.UserSN).OrderBy(sn => sn != account.m_sn).ToArray());
+		Assert.Equal((0ul, 0, 1), (UserProfileInfo.shared.multiPoint, UserProfileInfo.shared.multiWinCount, UserProfileInfo.shared.multiTotalPlayingCount));
+		Assert.Equal((1u, 1u), (account.m_playedTotal, account.m_lose));
+		Assert.Equal((1u, 1u), (tom.m_playedTotal, tom.m_lose));
+		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
+	}
 }

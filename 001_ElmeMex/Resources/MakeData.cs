@@ -160,6 +160,8 @@ static class MakeData
 			(403040070, "Angler"), (403040080, "Points"), (403040100, "Perfect"), (403040085, "{0} pts"),
 			(403040095, "{0}"), (403040105, "{0}"), (403010170, "Again ({0})"), (403010180, "Exit"),
 			(403020260, "{0} wants a rematch.|Ready:"), (403050050, "{0}"),
+			// A friend's challenge: the league's choice, the wait for the friends, the wait for the start.
+			(403060180, "Choose a league and challenge your friend."), (403060190, "Waiting for {0}..."), (403060210, "The game starts soon."),
 		};
 
 		// Achievements (folder 701) a first catch completes: id, name, text, coins.

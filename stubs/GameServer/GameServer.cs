@@ -8,7 +8,8 @@
 // doesn't know can't be bought. Goods paid with real money are answered as not paid, unless a
 // test sets bAcceptReceipts. With a RankingServer it reports the users' records to it and gives
 // its address at login. What an achievement gives is given through AddMission, once to each user.
-// A quick match left alone is joined by MultiOpponent, a player it holds who plays elsewhere.
+// A quick match left alone is joined by MultiOpponent, a player it holds who plays elsewhere;
+// challenged by a friend, he joins the friend's room.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -152,7 +153,8 @@ namespace Servers
 		public uint MultiMapCode = 301010010;
 		public int MultiGameSeconds = 180;
 		// The player the server holds for a quick match: it joins a searcher left alone for
-		// MatchSeconds, ready, and plays elsewhere (it signals at the start and catches nothing).
+		// MatchSeconds (or, challenged by a friend, the friend's room), ready, and plays elsewhere
+		// (it signals at the start and catches nothing).
 		public ServerAccount MultiOpponent;
 		public int MatchSeconds = 3;
 		// What a new account holds beside its first aquarium.
@@ -1850,13 +1852,20 @@ namespace Servers
 				break;
 			case Code.REQUEST_MATCHING:
 			{
-				r.U1();
 				for (int i = r.U1(); i > 0; --i)
 				{
-					Session friend = SessionOf(r.U4());
+					uint sn = r.U4();
+					Session friend = SessionOf(sn);
 					if (friend != null && a.m_friends.Contains(friend.m_account.m_sn))
 					{
 						friend.Send(Notice(Code.NOTIFY_FRIEND_REQUESTED_MATCHING).U4(a.m_sn).Unicode(a.m_nickname));
+					}
+					else if (friend == null && MultiOpponent != null && MultiOpponent.m_sn == sn && a.m_friends.Contains(sn) && s.m_room != null)
+					{
+						// The held opponent takes a friend's challenge: he joins the challenger's room.
+						Room room = s.m_room;
+						room.m_timer?.Dispose();
+						room.m_timer = new Timer(state => Match(room), null, MatchSeconds * 1000, Timeout.Infinite);
 					}
 				}
 				s.Send(Answer(code, t, 0));

@@ -816,4 +816,46 @@ public class HostTests
 		Assert.Single(UserMessengerCommunity.shared.listMessageData, m => m.messageType == MESSENGER_MESSAGETYPE.VISITOR && m.bRead);
 		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
 	}
+
+	// host/minigames.touches: from the world map, the long cast's panel; a round of three casts (the
+	// first swung hard), its grade, and a second round, played again at once for coins, with no swing;
+	// back on the world map the casting minigame is still locked: its lock info, and back. Both
+	// rounds reached the game server (none is left queued), the better round's record is kept on
+	// both sides and the second round's coins are paid on both.
+	[Fact]
+	public void MinigamesKeepTheBestScoresAndTheCoinsOnBothSides()
+	{
+		const uint LONGCAST = 301020030, CASTING = 301020010;
+		GameServer game = null;
+		bool bLocked = false;
+		List<float> listRecords = new List<float>();
+		List<string> listScenes = new List<string>();
+		string strRoot = AppContext.BaseDirectory;
+		while (!Directory.Exists(Path.Combine(strRoot, "host")))
+			strRoot = Path.GetDirectoryName(strRoot.TrimEnd('/', '\\'));
+		List<string> listInput = new List<string>(Program.Touches(Path.Combine(strRoot, "host", "minigames.touches")));
+		string strLog = Run(4000, listInput, () =>
+		{
+			// Each round's best cast, as it ends.
+			if (ProAngler.shared?.state == enANGLER_ACTION_STATE.MINIGAME_END && listRecords.Count < listScenes.Count(s => s == "STAGE"))
+				listRecords.Add(GUIStageMinigameLongCast_CastingRecord.shared.GetBestRecord());
+			bLocked |= WorldMapSelect.shared?.tableSelectedStage?.UIID == CASTING;
+			return bLocked && WorldMapSelect.shared.tableSelectedStage == null;
+		}, listScenes, server => game = server);
+
+		Assert.Equal(new[] { "STAGE", "LOADING", "STAGE", "LOADING", "WORLD_MAP" }, listScenes.GetRange(listScenes.Count - 5, 5).ToArray());
+		Assert.False(BF2Table.shared.GetElement_STAGE(CASTING).IsCanPlay(false));
+		Assert.Equal(2, listRecords.Count);
+		Assert.True(listRecords[0] > listRecords[1]);
+		ServerAccount account = game.FindAccount("Anna");
+		Assert.Equal((uint)(listRecords[0] * 100f), account.m_miniGames[2].m_scoreMax);
+		UserStagePlayInfo info = UserStageInfo.shared.GetStageInfo(LONGCAST);
+		Assert.Equal(account.m_miniGames[2].m_scoreMax / 100f, info.minigame_bestScore);
+		Assert.Equal(2, info.clearCount);
+		Assert.Empty((IList)typeof(UserStageInfo).GetField("listMinigameResultHistory", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(UserStageInfo.shared));
+		int iCoin = 1000 - BF2Table.shared.GetElement_STAGE(LONGCAST).GetMinigameNeedCoin();
+		Assert.Equal(iCoin, UserProfileInfo.shared.GetCoin());
+		Assert.Equal((uint)iCoin, account.m_coin);
+		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
+	}
 }

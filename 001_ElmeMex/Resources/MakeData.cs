@@ -137,6 +137,15 @@ static class MakeData
 			(402060170, "The line is slack. Reel in to keep it tight."), (402060180, "The line is about to break! Stop reeling until the tension drops."),
 			(402060200, "The fish is furious. Hold on and don't reel too hard."), (402060210, "The fish is rampaging! Let it run."),
 			(402060220, "The fish is tired out. Reel it in now!"),
+			// The minigames: the world map's panel and lock info, the play info, the long cast's countdown,
+			// lengths and result, the grade's question.
+			(409040010, "Mission"), (409040021, "Free again in {0}:{1:00}"), (409040030, "World record"), (409040040, "{0} {1}"),
+			(409040050, "Your best"), (409040060, "{0}"), (409040220, "{0} {1:0.00} ft"), (409040200, "{0:0.00} ft"),
+			(402060090, "A minigame is free once an hour."), (409070040, "Play again now for {0} coins?"), (402040460, "Locked"),
+			(402020031, "Clear the first stage to open it."), (409030010, "Cast as far as you can! The longest of three casts counts."),
+			(409040231, "3"), (409040232, "2"), (409040233, "1"), (409040234, "Swing!"), (409040230, "{0:0.00} ft"),
+			(409040160, "1st {0:0.00} ft"), (409040170, "2nd {0:0.00} ft"), (409040180, "3rd {0:0.00} ft"), (409040110, "Your score"),
+			(409040150, "Reward {0}"), (409040130, "New world record!"), (409040140, "New best!"), (409070030, "Play again for {0} coins?"),
 		};
 
 		// Achievements (folder 701) a first catch completes: id, name, text, coins.
@@ -207,6 +216,9 @@ static class MakeData
 			["WORLDMAP_302"] = new[] { (0, "PRE_WORLDMAP_ISLAND.ANI", 480f, 320f) },
 			["SHOP_PREHIS"] = new[] { (0, "SHOP_PREHIS_MENU.ANI", 480f, 320f), (3, "SHOP_GACHA_ROBOT.ANI", 160f, 520f),
 				(3, "SHOP_TIMEMACHINE_DOG.ANI", 640f, 540f), (5, null, 0f, 0f) },
+			// The long cast's stage, its layers as the first stage's.
+			["MINI_301020030"] = new[] { (0, null, 0f, 0f), (1, null, 0f, 0f), (2, null, 0f, 0f), (3, (string)null, 0f, 0f), (4, null, 0f, 0f),
+				(5, null, 0f, 0f), (6, null, 0f, 0f), (7, null, 0f, 0f), (8, null, 0f, 0f) },
 		};
 		// Table ids the code finds a map's object by; the other objects get ids from 101000001.
 		var envIds = new Dictionary<string, uint> { ["SHOP_GACHA_ROBOT.ANI"] = 130420050, ["SHOP_TIMEMACHINE_DOG.ANI"] = 130420040,
@@ -265,6 +277,19 @@ static class MakeData
 			w.Write(0u); w.Write(theme); w.Write((uint)n + 1); w.Write((ushort)0); w.Write(100u);
 			w.Write((byte)0); w.Write((byte)0); w.Write(n == 0 ? 0u : id - 10); w.Write(0u);
 			foreach (string text in new[] { "", "", "Stage " + (n + 1), "", "Stage " + (n + 1) })
+				StringElement(w, 0, text);
+			Str(w, "D" + id); w.Write(0u); w.Write(0); w.Write(0u);
+			Str(w, "STAGE" + id); w.Write(id); Str(w, "LOCAL_" + id + ".ANI"); w.Write((byte)0);
+		}
+
+		// A minigame stage (folder 30102, its type the id's tens), open once the stage before it (if any)
+		// is cleared.
+		void MinigameElement(BinaryWriter w, uint id, uint prev, string name, string explain)
+		{
+			w.Write(false); w.Write(false);
+			w.Write(0u); w.Write(301u); w.Write(id % 100 / 10); w.Write((ushort)0); w.Write(100u);
+			w.Write((byte)0); w.Write((byte)0); w.Write(prev); w.Write(0u);
+			foreach (string text in new[] { "", explain, name, "", name })
 				StringElement(w, 0, text);
 			Str(w, "D" + id); w.Write(0u); w.Write(0); w.Write(0u);
 			Str(w, "STAGE" + id); w.Write(id); Str(w, "LOCAL_" + id + ".ANI"); w.Write((byte)0);
@@ -433,15 +458,23 @@ static class MakeData
 			// is given the same chances and costs).
 			() => RangeDataElement(w0, 603000110, 1, 2, 2, 4, 3, 6, 4, 8, 5, 10, 6, 12, 7, 14, 8, 16, 9, 18, 10, 20, 11, 22, 12, 24, 13, 26, 14, 28, 15, 30),
 			() => DataElement(w0, 603000130, 100, 100, 90, 80, 70, 60, 50, 40, 30, 25, 20, 15, 10, 5, 5),
-			() => RangeDataElement(w0, 603000140, 1, 1, 1, 1, 2, 2, 2, 2, 3, 3, 3, 3, 4, 4, 4, 4, 5, 5, 5, 5, 10, 10, 10, 10, 10, 10, 10, 10, 10, 10) },
+			() => RangeDataElement(w0, 603000140, 1, 1, 1, 1, 2, 2, 2, 2, 3, 3, 3, 3, 4, 4, 4, 4, 5, 5, 5, 5, 10, 10, 10, 10, 10, 10, 10, 10, 10, 10),
+			// The minigames: the coins of a play within the hours before a free one (casting, long cast,
+			// treasure, shark, versus) and those hours; the long cast's grades by feet (the third its
+			// goal) with their rewards.
+			() => DataElement(w0, 601000030, 100, 100, 100, 100, 100), () => DataElement(w0, 601000080, 1),
+			() => RangeDataElement(w0, 601000020, 50, 10, 100, 20, 150, 30, 200, 50, 250, 100) },
 			// The Google store's products (folder 60402), by coin pack: its price as the store shows it (LOCALIZE), its id (SID);
 			// the title's premium (506020010) is the second.
 			() => Folder(w0, 60402, new List<Action> { () => { Str(w0, "D604020010"); w0.Write(604020010u); w0.Write(2);
 				w0.Write(5); StringElement(w0, 0, "$0.99"); w0.Write(4); Str(w0, "coins_1000"); w0.Write(0u); },
 				() => { Str(w0, "D604020020"); w0.Write(604020020u); w0.Write(2);
 				w0.Write(5); StringElement(w0, 0, "$2.99"); w0.Write(4); Str(w0, "premium"); w0.Write(0u); } }));
+		// The present's minigames: the casting (open after the first stage) and the long cast.
+		var listMinigame = new List<Action> { () => MinigameElement(w0, 301020010, 301010010, "Casting", "Cast into the rings."),
+			() => MinigameElement(w0, 301020030, 0, "Long Cast", "Cast as far as you can.") };
 		// The past (theme 302) offers its first stage.
-		w0.Write(3); Folder(w0, 3, new List<Action>(), () => Folder(w0, 301, new List<Action>(), () => Folder(w0, 30101, listStage)),
+		w0.Write(3); Folder(w0, 3, new List<Action>(), () => Folder(w0, 301, new List<Action>(), () => Folder(w0, 30101, listStage), () => Folder(w0, 30102, listMinigame)),
 			() => Folder(w0, 302, new List<Action>(), () => Folder(w0, 30201, new List<Action> { () => StageElement(w0, 0, 302) })));
 		w0.Write(4); Folder(w0, 4, listString);
 		for (int l = 0; l < 5; l++)
@@ -510,7 +543,7 @@ static class MakeData
 					}
 				}
 				// No music, water level 0, then the bite chance of each play mode: sure on a stage.
-				bool bStage = map.Key.StartsWith("STAGE_");
+				bool bStage = map.Key.StartsWith("STAGE_") || map.Key.StartsWith("MINI_");
 				w.Write(0);
 				w.Write(0);
 				for (int i = 0; i < 3; i++)

@@ -224,6 +224,8 @@ public class GUIStageMinigameGrade : MonoBehaviour
             aniGrade.SetMaxLoopCnt(1);
             aniGrade.playEndDelegate = PlayEndDelegate;
             GUIStageCustum.shared.playObjectManager.InsertToLast(aniGrade);
+            // Leaves the root, where Awake put it, for the top of the stage's GUI.
+            aniFireworks.Detach();
             GUIStageCustum.shared.playObjectManager.InsertToLast(aniFireworks);
         }
         else

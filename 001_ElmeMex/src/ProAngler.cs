@@ -79,7 +79,9 @@ public class ProAngler : MonoBehaviour
             actions[(int)enANGLER_ACTION_STATE.FISHING_TREASURE] = new AnglerActionFishing_Treasure(this);
         }
 
-        SetState(enANGLER_ACTION_STATE.STAND);
+        // The first stand comes from no state: a notice waits for a real change, once the stage's
+        // GUI is up.
+        actions[(int)enANGLER_ACTION_STATE.STAND].StateOn(enANGLER_ACTION_STATE.NONE);
     }
 
     public void LoadResources(enANGLER angler_)

@@ -144,6 +144,11 @@ namespace Servers
 		public uint[] BaitsByGrade = new uint[0];
 		// The coins the time machine's trip from a theme (a world map) to another costs, by the theme left.
 		public Dictionary<uint, uint> ThemeChangeCoins = new Dictionary<uint, uint>();
+		// A mini-game played again within these hours (and a minute) of its last play costs its coins,
+		// by its code (1 casting, 2 long cast, 3 treasure, 5 shark): the client takes them as the play
+		// starts, and the server's count back once the result is sent.
+		public uint MiniGameRetryHours = 0;
+		public Dictionary<byte, uint> MiniGameCoins = new Dictionary<byte, uint>();
 		public uint SellPricePerItem = 0;
 		// A fish makes coins for each period of happy seconds, by its grade (1 the smallest).
 		public uint CoinHappySeconds = 3600;
@@ -1545,6 +1550,11 @@ namespace Servers
 					miniGame = new ServerAccount.MiniGame();
 					a.m_miniGames[miniGameCode] = miniGame;
 				}
+				// Times are sent as the digits of yyyyMMddHHmmss.
+				DateTime Date(ulong time) => DateTime.ParseExact(time.ToString(), "yyyyMMddHHmmss", System.Globalization.CultureInfo.InvariantCulture);
+				if (MiniGameCoins.TryGetValue(miniGameCode, out uint fee) && miniGame.m_lastPlayed != 0 && playedTime > miniGame.m_lastPlayed
+					&& Date(playedTime) < Date(miniGame.m_lastPlayed).AddHours(MiniGameRetryHours).AddMinutes(1))
+					a.m_coin -= Math.Min(fee, a.m_coin);
 				miniGame.m_scoreMax = Math.Max(miniGame.m_scoreMax, score);
 				miniGame.m_lastPlayed = Math.Max(miniGame.m_lastPlayed, playedTime);
 				a.m_coin += coin;

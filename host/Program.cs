@@ -300,9 +300,9 @@ public static class Program
 		// Two other players.
 		game.AddUser("Mira");
 		game.AddUser("Tom");
-		// The coins of a long cast played within an hour of the last, as the table has them.
+		// The coins of a long cast or a treasure round played within an hour of the last, as the table has them.
 		game.MiniGameRetryHours = 1;
-		game.MiniGameCoins[2] = 100;
+		game.MiniGameCoins[2] = game.MiniGameCoins[3] = 100;
 		started?.Invoke(game);
 		using LaunchServer launch = new LaunchServer("127.0.0.1", game.Port);
 		launch.Start(9091);

@@ -819,31 +819,37 @@ public class HostTests
 
 	// host/minigames.touches: from the world map, the long cast's panel; a round of three casts (the
 	// first swung hard), its grade, and a second round, played again at once for coins, with no swing;
-	// back on the world map the casting minigame is still locked: its lock info, and back. Both
-	// rounds reached the game server (none is left queued), the better round's record is kept on
-	// both sides and the second round's coins are paid on both.
+	// the treasure's panel: brown boxes and a gray one caught in its three minutes; back on the world
+	// map the casting minigame is still locked: its lock info, and back. Each round reached the game
+	// server (none is left queued): the better long cast is kept on both sides, the treasure's score
+	// and boxes too, and the second long cast's coins are paid on both.
 	[Fact]
 	public void MinigamesKeepTheBestScoresAndTheCoinsOnBothSides()
 	{
-		const uint LONGCAST = 301020030, CASTING = 301020010;
+		const uint LONGCAST = 301020030, TREASURE = 301020040, CASTING = 301020010, BROWN = 508010010, GRAY = 508010020;
 		GameServer game = null;
 		bool bLocked = false;
+		int iTreasure = -1;
 		List<float> listRecords = new List<float>();
 		List<string> listScenes = new List<string>();
 		string strRoot = AppContext.BaseDirectory;
 		while (!Directory.Exists(Path.Combine(strRoot, "host")))
 			strRoot = Path.GetDirectoryName(strRoot.TrimEnd('/', '\\'));
 		List<string> listInput = new List<string>(Program.Touches(Path.Combine(strRoot, "host", "minigames.touches")));
-		string strLog = Run(4000, listInput, () =>
+		string strLog = Run(10300, listInput, () =>
 		{
-			// Each round's best cast, as it ends.
-			if (ProAngler.shared?.state == enANGLER_ACTION_STATE.MINIGAME_END && listRecords.Count < listScenes.Count(s => s == "STAGE"))
+			// Each long cast's best cast, and the treasure's score, as the round ends.
+			bool bEnd = ProAngler.shared?.state == enANGLER_ACTION_STATE.MINIGAME_END;
+			if (bEnd && StageManager.shared.minigameType == enMINIGAME_TYPE.LONGCAST && listRecords.Count < listScenes.Count(s => s == "STAGE"))
 				listRecords.Add(GUIStageMinigameLongCast_CastingRecord.shared.GetBestRecord());
+			if (bEnd && StageManager.shared.minigameType == enMINIGAME_TYPE.TREASURE)
+				iTreasure = GUIStageMinigameTreasure.shared.GetPoint();
 			bLocked |= WorldMapSelect.shared?.tableSelectedStage?.UIID == CASTING;
 			return bLocked && WorldMapSelect.shared.tableSelectedStage == null;
 		}, listScenes, server => game = server);
 
-		Assert.Equal(new[] { "STAGE", "LOADING", "STAGE", "LOADING", "WORLD_MAP" }, listScenes.GetRange(listScenes.Count - 5, 5).ToArray());
+		Assert.Equal(new[] { "STAGE", "LOADING", "STAGE", "LOADING", "WORLD_MAP", "LOADING", "STAGE", "LOADING", "WORLD_MAP" },
+			listScenes.GetRange(listScenes.Count - 9, 9).ToArray());
 		Assert.False(BF2Table.shared.GetElement_STAGE(CASTING).IsCanPlay(false));
 		Assert.Equal(2, listRecords.Count);
 		Assert.True(listRecords[0] > listRecords[1]);
@@ -852,6 +858,15 @@ public class HostTests
 		UserStagePlayInfo info = UserStageInfo.shared.GetStageInfo(LONGCAST);
 		Assert.Equal(account.m_miniGames[2].m_scoreMax / 100f, info.minigame_bestScore);
 		Assert.Equal(2, info.clearCount);
+		// The treasure's boxes, held on both sides (besides the brown one a new player holds), make its score.
+		uint Boxes(uint code) => (uint)account.m_slots.Cast<ServerAccount.Slot>().Where(s => s.m_itemCode == code).Sum(s => s.m_quantity);
+		int iBrown = UserInventoryInfo.shared.HasItemCount(BROWN) - 1, iGray = UserInventoryInfo.shared.HasItemCount(GRAY);
+		Assert.True(iBrown > 0 && iGray > 0);
+		Assert.Equal(((uint)iBrown + 1, (uint)iGray), (Boxes(BROWN), Boxes(GRAY)));
+		BF2TableElementData points = BF2Table.shared.GetElement_DATA(601000140);
+		Assert.Equal(iBrown * (points.datas[0] as TableElementDataInt).iValue + iGray * (points.datas[1] as TableElementDataInt).iValue, iTreasure);
+		Assert.Equal((uint)iTreasure, account.m_miniGames[3].m_scoreMax);
+		Assert.Equal((float)iTreasure, UserStageInfo.shared.GetStageInfo(TREASURE).minigame_bestScore);
 		Assert.Empty((IList)typeof(UserStageInfo).GetField("listMinigameResultHistory", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(UserStageInfo.shared));
 		int iCoin = 1000 - BF2Table.shared.GetElement_STAGE(LONGCAST).GetMinigameNeedCoin();
 		Assert.Equal(iCoin, UserProfileInfo.shared.GetCoin());

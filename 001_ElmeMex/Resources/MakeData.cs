@@ -138,14 +138,18 @@ static class MakeData
 			(402060200, "The fish is furious. Hold on and don't reel too hard."), (402060210, "The fish is rampaging! Let it run."),
 			(402060220, "The fish is tired out. Reel it in now!"),
 			// The minigames: the world map's panel and lock info, the play info, the long cast's countdown,
-			// lengths and result, the grade's question.
+			// lengths and result, the treasure's score, time and boxes, the grade's questions.
 			(409040010, "Mission"), (409040021, "Free again in {0}:{1:00}"), (409040030, "World record"), (409040040, "{0} {1}"),
 			(409040050, "Your best"), (409040060, "{0}"), (409040220, "{0} {1:0.00} ft"), (409040200, "{0:0.00} ft"),
 			(402060090, "A minigame is free once an hour."), (409070040, "Play again now for {0} coins?"), (402040460, "Locked"),
 			(402020031, "Clear the first stage to open it."), (409030010, "Cast as far as you can! The longest of three casts counts."),
+			(409030030, "Cast at the treasure boxes and reel them in before the time runs out."),
 			(409040231, "3"), (409040232, "2"), (409040233, "1"), (409040234, "Swing!"), (409040230, "{0:0.00} ft"),
 			(409040160, "1st {0:0.00} ft"), (409040170, "2nd {0:0.00} ft"), (409040180, "3rd {0:0.00} ft"), (409040110, "Your score"),
 			(409040150, "Reward {0}"), (409040130, "New world record!"), (409040140, "New best!"), (409070030, "Play again for {0} coins?"),
+			(409070010, "You found treasure. Open your inventory?"), (409040090, "Score"), (409040100, "{0}"), (409040070, "Time"),
+			(409040080, "{0}:{1:00}"), (409040600, "White box"), (409040610, "Gray box"), (409040620, "Brown box"), (409040630, "x{0}"),
+			(409040640, "Total {0}"), (409040650, "x{0} at {1}"), (409040660, "x{0} at {1}"), (409040670, "x{0} at {1}"),
 		};
 
 		// Achievements (folder 701) a first catch completes: id, name, text, coins.
@@ -192,6 +196,9 @@ static class MakeData
 			(503040040, "Old Flower Lure", "Made of a big fish in the time machine.", 0, 0, 10, false, 0, 0),
 			(503040050, "Iceberg Lure", "Made of a giant fish in the time machine.", 0, 0, 10, false, 0, 0),
 			(503040060, "Iceberg Poster Lure", "Made of a monster fish in the time machine.", 0, 0, 10, false, 0, 0),
+			// The treasure minigame's gray and white boxes (not sold).
+			(508010020, "Gray Treasure Box", "Open it to see what it holds.", 0, 0, 0, true, 0, 0),
+			(508010030, "White Treasure Box", "Open it to see what it holds.", 0, 0, 0, true, 0, 0),
 		};
 
 		// Objects placed on a map: layer (BF2STAGE_LAYER), resource, x, y. The table gives each resource
@@ -216,8 +223,10 @@ static class MakeData
 			["WORLDMAP_302"] = new[] { (0, "PRE_WORLDMAP_ISLAND.ANI", 480f, 320f) },
 			["SHOP_PREHIS"] = new[] { (0, "SHOP_PREHIS_MENU.ANI", 480f, 320f), (3, "SHOP_GACHA_ROBOT.ANI", 160f, 520f),
 				(3, "SHOP_TIMEMACHINE_DOG.ANI", 640f, 540f), (5, null, 0f, 0f) },
-			// The long cast's stage, its layers as the first stage's.
+			// The long cast's and the treasure's stages, their layers as the first stage's.
 			["MINI_301020030"] = new[] { (0, null, 0f, 0f), (1, null, 0f, 0f), (2, null, 0f, 0f), (3, (string)null, 0f, 0f), (4, null, 0f, 0f),
+				(5, null, 0f, 0f), (6, null, 0f, 0f), (7, null, 0f, 0f), (8, null, 0f, 0f) },
+			["MINI_301020040"] = new[] { (0, null, 0f, 0f), (1, null, 0f, 0f), (2, null, 0f, 0f), (3, (string)null, 0f, 0f), (4, null, 0f, 0f),
 				(5, null, 0f, 0f), (6, null, 0f, 0f), (7, null, 0f, 0f), (8, null, 0f, 0f) },
 		};
 		// Table ids the code finds a map's object by; the other objects get ids from 101000001.
@@ -461,18 +470,23 @@ static class MakeData
 			() => RangeDataElement(w0, 603000140, 1, 1, 1, 1, 2, 2, 2, 2, 3, 3, 3, 3, 4, 4, 4, 4, 5, 5, 5, 5, 10, 10, 10, 10, 10, 10, 10, 10, 10, 10),
 			// The minigames: the coins of a play within the hours before a free one (casting, long cast,
 			// treasure, shark, versus) and those hours; the long cast's grades by feet (the third its
-			// goal) with their rewards.
+			// goal) with their rewards; the treasure's grades by score, its boxes' points (brown, gray,
+			// white), the seconds between their coming and the rewards by score.
 			() => DataElement(w0, 601000030, 100, 100, 100, 100, 100), () => DataElement(w0, 601000080, 1),
-			() => RangeDataElement(w0, 601000020, 50, 10, 100, 20, 150, 30, 200, 50, 250, 100) },
+			() => RangeDataElement(w0, 601000020, 50, 10, 100, 20, 150, 30, 200, 50, 250, 100),
+			() => RangeDataElement(w0, 601000060, 10, 0, 30, 0, 60, 0, 100, 0, 200, 0), () => DataElement(w0, 601000140, 10, 30, 100),
+			() => RangeDataElement(w0, 601000070, 4, 6, 10, 20, 30, 60),
+			() => RangeDataElement(w0, 601000150, 10, 10, 30, 20, 60, 30, 100, 50, 200, 100) },
 			// The Google store's products (folder 60402), by coin pack: its price as the store shows it (LOCALIZE), its id (SID);
 			// the title's premium (506020010) is the second.
 			() => Folder(w0, 60402, new List<Action> { () => { Str(w0, "D604020010"); w0.Write(604020010u); w0.Write(2);
 				w0.Write(5); StringElement(w0, 0, "$0.99"); w0.Write(4); Str(w0, "coins_1000"); w0.Write(0u); },
 				() => { Str(w0, "D604020020"); w0.Write(604020020u); w0.Write(2);
 				w0.Write(5); StringElement(w0, 0, "$2.99"); w0.Write(4); Str(w0, "premium"); w0.Write(0u); } }));
-		// The present's minigames: the casting (open after the first stage) and the long cast.
+		// The present's minigames: the casting (open after the first stage), the long cast and the treasure.
 		var listMinigame = new List<Action> { () => MinigameElement(w0, 301020010, 301010010, "Casting", "Cast into the rings."),
-			() => MinigameElement(w0, 301020030, 0, "Long Cast", "Cast as far as you can.") };
+			() => MinigameElement(w0, 301020030, 0, "Long Cast", "Cast as far as you can."),
+			() => MinigameElement(w0, 301020040, 0, "Treasure", "Fish up the treasure boxes.") };
 		// The past (theme 302) offers its first stage.
 		w0.Write(3); Folder(w0, 3, new List<Action>(), () => Folder(w0, 301, new List<Action>(), () => Folder(w0, 30101, listStage), () => Folder(w0, 30102, listMinigame)),
 			() => Folder(w0, 302, new List<Action>(), () => Folder(w0, 30201, new List<Action> { () => StageElement(w0, 0, 302) })));

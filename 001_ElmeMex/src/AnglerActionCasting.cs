@@ -112,6 +112,12 @@ public class AnglerActionCasting : AnglerActionBase
 		WellMadeFishingGut.shared.DoCasting(vCastingPoint);
 		FishingFloatAni.shared.SetThrow();
 
+		// The treasure's stage keeps its whole view: a box is caught where it is drawn.
+		if(StageManager.shared.minigameType == enMINIGAME_TYPE.TREASURE)
+		{
+			return;
+		}
+
 		// The view grows from the landing point to a 3:2 rect anchored at the left and bottom edges,
 		// with 120 to the right and 80 above, as the long cast does.
 		Vector2 vFocusPoint = BF2Screen.FlipY(vCastingPoint);

@@ -873,4 +873,139 @@ public class HostTests
 		Assert.Equal((uint)iCoin, account.m_coin);
 		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
 	}
+
+	// From the world map, the photo studio (run as host/photo.touches): the world map as the
+	// background, shot and saved; a stage not yet cleared can't be chosen; the special scene as the
+	// background, shot with the other camera and left unsaved. The album holds the one saved shot:
+	// a JPEG of the screen's size, in the player's data.
+	[Fact]
+	public void PhotoStudioShootsTwoBackgroundsAndSavesOne()
+	{
+		List<string> listScenes = new List<string>();
+		List<string> listInput = new List<string>(START);
+		listInput.Remove("key:Escape@720");
+		listInput.AddRange(new[] { "730,190@760", "830,590@830", "735,237@900", "800,590@930", "800,590@980", "676,366@1020", "480,337@1050",
+			"885,50@1080", "735,357@1120", "800,590@1150", "735,317@1180", "800,590@1210", "100,80@1260", "800,590@1290", "885,50@1340", "160,590@1400" });
+		string strData = Path.Combine(Path.GetTempPath(), "host-test-" + Path.GetRandomFileName());
+		string strLog = Run(1500, listInput, () => listScenes.Count(s => s == SCENE_LEVEL_NAME.PHOTO_TAKE_SHOT) == 2
+			&& Application.loadedLevelName == SCENE_LEVEL_NAME.WORLD_MAP, listScenes, null, strData);
+		string[] files = Directory.GetFiles(strData, "*.jpg", SearchOption.AllDirectories);
+		byte[] jpg = files.Length == 1 ? File.ReadAllBytes(files[0]) : new byte[0];
+		Directory.Delete(strData, true);
+
+		Assert.Equal(new[] { "WORLD_MAP", "PHOTO_STUDIO", "WORLD_MAP", "PHOTO_TAKE_SHOT", "PHOTO_STUDIO", "PHOTO_PREVIEW", "PHOTO_TAKE_SHOT", "PHOTO_STUDIO", "WORLD_MAP" },
+			listScenes.Where(s => s != BF2SceneLevel.strLoadingScene).Skip(4).ToArray());
+		Assert.Single(files);
+		// The JPEG's start, and its frame's height and width (its SOF0 segment): the host's screen.
+		int iFrame = Enumerable.Range(0, jpg.Length - 9).First(i => jpg[i] == 0xFF && jpg[i + 1] == 0xC0);
+		Assert.Equal(new byte[] { 0xFF, 0xD8 }, jpg.Take(2).ToArray());
+		Assert.Equal((640, 960), (jpg[iFrame + 5] << 8 | jpg[iFrame + 6], jpg[iFrame + 7] << 8 | jpg[iFrame + 8]));
+		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
+	}
+
+	// The photo studio's other backgrounds: a player whose first stage the game server holds as
+	// cleared chooses it in the studio; its preview loads the stage's map of the player's stars
+	// (none: level 0), the background of the camera's screen; its exit back to the studio, where the
+	// aquarium's preview shows the player's aquarium.
+	[Fact]
+	public void PhotoStudioShootsAClearedStageAndTheAquarium()
+	{
+		string strPreviewMap = null;
+		bool bAquarium = false;
+		List<string> listScenes = new List<string>();
+		List<string> listInput = new List<string>(START);
+		listInput.Remove("key:Escape@720");
+		listInput.AddRange(new[] { "730,190@760", "830,590@830", "735,357@900", "800,590@930", "160,590@1000", "735,277@1060", "800,590@1090" });
+		string strLog = Run(1300, listInput, () =>
+		{
+			if (Application.loadedLevelName == SCENE_LEVEL_NAME.STAGE_PREVIEW)
+				strPreviewMap = BF2Stage.shared.GetStageInfo().strName;
+			bAquarium |= BF2SceneLevel.shared?.CurrentScene == SCENE_LEVEL_NAME.AQUARIUM_PREVIEW && AquariumLayer.shared != null
+				&& BF2Stage.shared.GetStageInfo().strName == "AQUARIUM_140200010";
+			return bAquarium && GUIPhotoTakeShotPreview.shared != null && PhotoStudioMakeSnapshot.shared == null;
+		}, listScenes, server =>
+		{
+			Action<ServerAccount> starting = server.Starting;
+			server.Starting = a =>
+			{
+				starting(a);
+				a.m_stages[301010010] = new ServerAccount.Stage { m_mapCode = 301010010, m_cntClear = 1 };
+			};
+		});
+
+		// The aquarium's preview loads its main UI on top in the frame it is built.
+		Assert.Equal(new[] { "PHOTO_STUDIO", "STAGE_PREVIEW", "PHOTO_TAKE_SHOT", "PHOTO_STUDIO", nameof(SEUIType.AquariumMainUI), "PHOTO_TAKE_SHOT" },
+			listScenes.Where(s => s != BF2SceneLevel.strLoadingScene).Skip(5).ToArray());
+		Assert.Equal("STAGE_301010010_0", strPreviewMap);
+		Assert.True(bAquarium);
+		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
+	}
+
+	// After the start, the title's multi button and the multi menu's go-fishing button: the game
+	// server takes the player into the lobby, and the world map opens on the quick match.
+	[Fact]
+	public void MultiMenuJoinsTheLobbyAndOpensTheQuickMatch()
+	{
+		List<string> listScenes = new List<string>();
+		bool bInLobby = false;
+		string strLog = Run(1300, new List<string>(START) { "760,460@780", "765,560@900" }, () => GUIWorldMapQuickMatch.shared != null
+			&& (bInLobby = MultiplayData.shared.MultiplayActive && BFProxyServer.shared.Server.IsJoinedLobby), listScenes);
+
+		Assert.Equal(new[] { "MAIN_TITLE", "LOADING", "WORLD_MAP" }, listScenes.GetRange(listScenes.Count - 3, 3).ToArray());
+		Assert.True(bInLobby);
+		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
+	}
+
+	// host/other-aquariums.touches: the aquarium's week-top button lists the week's best aquariums (the
+	// ranking's); Mira's is visited and she is added as a friend from it; Tom's is visited from hers
+	// and left for the title; the title's friend list visits Mira again, where adding her once more is
+	// refused. Each visit shows the owner's fish and objects as the game server holds them, the
+	// player's own aquarium stays as it was, and Mira alone is a friend on both sides.
+	[Fact]
+	public void AquariumOfTheWeekVisitsMiraAndTomAndAddsMiraOnce()
+	{
+		GameServer game = null;
+		AquariumPlay visit = null;
+		List<(string, ulong[], uint[], int)> listVisits = new List<(string, ulong[], uint[], int)>();
+		List<string> listScenes = new List<string>(), listTexts = new List<string>(), listWeek = null;
+		List<string> listInput = new List<string>(START) { "760,560@800", "480,337@900", "480,337@930", "480,320@1030", "480,320@1110", "572,337@1190",
+			"880,392@1250", "145,174@1330", "814,594@1370", "880,560@1450", "388,337@1490", "880,208@1540", "145,535@1620", "814,594@1660", "880,110@1760",
+			"901,70@1850", "63,167@1920", "836,586@1960", "880,560@2060", "480,337@2100", "880,110@2160" };
+		string strLog = Run(2400, listInput, () =>
+		{
+			// Each visited aquarium once its fish swim: its owner, fish, objects and fish shown.
+			if (AquariumPlay.shared != null && AquariumPlay.shared != visit && AquariumPlay.bOtherPlayerEnterAquarium && AquariumFishObjectManager.shared.ListFishObject.Count > 0)
+			{
+				AquariumInfo shown = UserAquariumInfo.Shared().GetAquariumData().aquariumAll[0];
+				listVisits.Add((AquariumPlay.enterAquariumOtherUserName, shown.dicCatchedFishInfo.Keys.OrderBy(sn => sn).ToArray(),
+					shown.dicItemSlotInfo.Values.Select(i => i.id).ToArray(), AquariumFishObjectManager.shared.ListFishObject.Count));
+				visit = AquariumPlay.shared;
+			}
+			if (GUIAquariumOfTheWeek.IsValidShared())
+				listWeek = UserMessengerCommunity.shared.listAquariumOfTheWeekData.ConvertAll(w => w.name + " " + (w.aquariumScore + w.charmScore));
+			if (GUIGlobalDialog.bIsShowingDialog() && Time.frameCount % 5 == 0)
+				Texts(BF2Global.shared.GetCurrentGUICustum().transform, listTexts);
+			return listVisits.Count == 3 && MainMenuManager.shared != null;
+		}, listScenes, server => game = server);
+
+		ServerAccount account = game.FindAccount("Anna"), mira = game.FindAccount("Mira"), tom = game.FindAccount("Tom");
+		Assert.Equal(new[] { "Mira 320", "Tom 155", "Anna 0" }, listWeek);
+		Assert.Equal(new[] { "Mira", "Tom", "Mira" }, listVisits.ConvertAll(v => v.Item1));
+		foreach ((string strName, ulong[] fishes, uint[] objects, int iFishShown) in listVisits)
+		{
+			ServerAccount.Aquarium aquarium = game.FindAccount(strName).m_aquariums[0];
+			Assert.Equal(aquarium.m_fishes.Keys.OrderBy(sn => sn), fishes);
+			Assert.Equal(aquarium.m_objects.Values.Select(o => o.m_itemCode), objects);
+			Assert.Equal(fishes.Length, iFishShown);
+		}
+		// Back home: the player's own tanks as the game server gave them.
+		Assert.False(UserAquariumInfo.GetbVisitMode());
+		Assert.Equal(new ulong[] { 1000001, 1000002, 1000003 }, UserAquariumInfo.Shared().GetAquariumData().aquariumAll[1].dicCatchedFishInfo.Keys.OrderBy(sn => sn));
+		Assert.Contains("Add Mira as a friend?", listTexts);
+		Assert.Contains("Mira is already your friend.", listTexts);
+		Assert.Equal(new[] { mira.m_sn }, account.m_friends);
+		Assert.Equal(new[] { account.m_sn }, mira.m_friends);
+		Assert.Empty(tom.m_friends);
+		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
+	}
 }

@@ -325,6 +325,9 @@ public static class Program
 		// Tom is the one a quick match finds. A multi game lasts a minute.
 		game.MultiOpponent = tom;
 		game.MultiGameSeconds = 60;
+		// The coins of a long cast or a treasure round played within an hour of the last, as the table has them.
+		game.MiniGameRetryHours = 1;
+		game.MiniGameCoins[2] = game.MiniGameCoins[3] = 100;
 		started?.Invoke(game);
 		using LaunchServer launch = new LaunchServer("127.0.0.1", game.Port);
 		launch.Start(9091);

@@ -58,7 +58,7 @@ public static class Program
 		[SCENE_LEVEL_NAME.USERINFO] = new[] { ("PlayObjectRoot", new[] { typeof(PlayObjectRootCreate) }), ("BGM", new[] { typeof(AudioSource), typeof(BGMScript) }),
 			("UserInfoManager", new[] { typeof(UserInfoManager) }), ("GUIUserInfoCustum", new[] { typeof(GUIUserInfoCustum) }) },
 		[SCENE_LEVEL_NAME.STAGE] = new[] { ("Main Camera", new[] { typeof(Camera), typeof(StageCamera) }), ("PlayObjectRoot", new[] { typeof(PlayObjectRootCreate) }),
-			("BGM", new[] { typeof(AudioSource), typeof(BGMScript) }), ("FishInfo", new[] { typeof(FishDifficultInfo), typeof(PlaySinglePointInfo) }), ("StageManager", new[] { typeof(StageManager), typeof(StageVibrate) }),
+			("BGM", new[] { typeof(AudioSource), typeof(BGMScript) }), ("FishInfo", new[] { typeof(FishDifficultInfo), typeof(PlaySinglePointInfo), typeof(MultiItemDropInfo) }), ("StageManager", new[] { typeof(StageManager), typeof(StageVibrate) }),
 			("GUIStageCustum", new[] { typeof(GUIStageCustum) }), ("Effect", new[] { typeof(EffectStage) }) },
 		[SCENE_LEVEL_NAME.AQUARIUM] = new[] { ("PlayObjectRoot", new[] { typeof(PlayObjectRootCreate) }), ("PlayObjectRootGUI", new[] { typeof(PlayObjectRootGUI) }),
 			("FloatZoomCamera", new[] { typeof(Camera), typeof(FloatZoomCamera) }), ("BGM", new[] { typeof(AudioSource), typeof(BGMScript) }), ("Sounds", Type.EmptyTypes),
@@ -322,6 +322,12 @@ public static class Program
 		tom.m_pointMulti = 400;
 		game.AddCatch(mira, 301010010, 2400, 201010010, 4, 5200, 480);
 		game.AddCatch(tom, 301010010, 900, 201010010, 1, 2100, 105);
+		// Tom is the one a quick match finds. A multi game lasts a minute.
+		game.MultiOpponent = tom;
+		game.MultiGameSeconds = 60;
+		// The coins of a long cast or a treasure round played within an hour of the last, as the table has them.
+		game.MiniGameRetryHours = 1;
+		game.MiniGameCoins[2] = game.MiniGameCoins[3] = 100;
 		started?.Invoke(game);
 		using LaunchServer launch = new LaunchServer("127.0.0.1", game.Port);
 		launch.Start(9091);
@@ -502,6 +508,12 @@ public static class Program
 			difficult.one_touch_fury.values = new[] { 3f };
 			difficult.one_touch_shake.values = new[] { new FishRangeValue(30, 30) };
 			difficult.implicitRampageArea = CELL_SIZE.CATCH_AREA_FEET;
+			// A fish that carries a multi item carries the ground bait help: every other item's share
+			// is none.
+			MultiItemDropInfo drop = list[3].GetComponent<MultiItemDropInfo>();
+			drop.ATTACK_WAVE = drop.ATTACK_DOWNGRADE = drop.ATTACK_FLASH = drop.ATTACK_CONFUSE = drop.ATTACK_LIGHTING = drop.ATTACK_EXHASUTION = 0;
+			drop.HELP_BIGFISH = drop.HELP_FISHES = drop.ATTACK_TOBY = drop.HELP_GUARD = 0;
+			drop.HELP_GROUNDBAIT = 100;
 		}
 		else if (strScene == SCENE_LEVEL_NAME.MAIN_TITLE)
 			// The title's chances are the same each time the host builds it: its aquarium button opens

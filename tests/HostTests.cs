@@ -817,6 +817,63 @@ public class HostTests
 		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
 	}
 
+	// host/minigames.touches: from the world map, the long cast's panel; a round of three casts (the
+	// first swung hard), its grade, and a second round, played again at once for coins, with no swing;
+	// the treasure's panel: brown boxes and a gray one caught in its three minutes; back on the world
+	// map the casting minigame is still locked: its lock info, and back. Each round reached the game
+	// server (none is left queued): the better long cast is kept on both sides, the treasure's score
+	// and boxes too, and the second long cast's coins are paid on both.
+	[Fact]
+	public void MinigamesKeepTheBestScoresAndTheCoinsOnBothSides()
+	{
+		const uint LONGCAST = 301020030, TREASURE = 301020040, CASTING = 301020010, BROWN = 508010010, GRAY = 508010020;
+		GameServer game = null;
+		bool bLocked = false;
+		int iTreasure = -1;
+		List<float> listRecords = new List<float>();
+		List<string> listScenes = new List<string>();
+		string strRoot = AppContext.BaseDirectory;
+		while (!Directory.Exists(Path.Combine(strRoot, "host")))
+			strRoot = Path.GetDirectoryName(strRoot.TrimEnd('/', '\\'));
+		List<string> listInput = new List<string>(Program.Touches(Path.Combine(strRoot, "host", "minigames.touches")));
+		string strLog = Run(10300, listInput, () =>
+		{
+			// Each long cast's best cast, and the treasure's score, as the round ends.
+			bool bEnd = ProAngler.shared?.state == enANGLER_ACTION_STATE.MINIGAME_END;
+			if (bEnd && StageManager.shared.minigameType == enMINIGAME_TYPE.LONGCAST && listRecords.Count < listScenes.Count(s => s == "STAGE"))
+				listRecords.Add(GUIStageMinigameLongCast_CastingRecord.shared.GetBestRecord());
+			if (bEnd && StageManager.shared.minigameType == enMINIGAME_TYPE.TREASURE)
+				iTreasure = GUIStageMinigameTreasure.shared.GetPoint();
+			bLocked |= WorldMapSelect.shared?.tableSelectedStage?.UIID == CASTING;
+			return bLocked && WorldMapSelect.shared.tableSelectedStage == null;
+		}, listScenes, server => game = server);
+
+		Assert.Equal(new[] { "STAGE", "LOADING", "STAGE", "LOADING", "WORLD_MAP", "LOADING", "STAGE", "LOADING", "WORLD_MAP" },
+			listScenes.GetRange(listScenes.Count - 9, 9).ToArray());
+		Assert.False(BF2Table.shared.GetElement_STAGE(CASTING).IsCanPlay(false));
+		Assert.Equal(2, listRecords.Count);
+		Assert.True(listRecords[0] > listRecords[1]);
+		ServerAccount account = game.FindAccount("Anna");
+		Assert.Equal((uint)(listRecords[0] * 100f), account.m_miniGames[2].m_scoreMax);
+		UserStagePlayInfo info = UserStageInfo.shared.GetStageInfo(LONGCAST);
+		Assert.Equal(account.m_miniGames[2].m_scoreMax / 100f, info.minigame_bestScore);
+		Assert.Equal(2, info.clearCount);
+		// The treasure's boxes, held on both sides (besides the brown one a new player holds), make its score.
+		uint Boxes(uint code) => (uint)account.m_slots.Cast<ServerAccount.Slot>().Where(s => s.m_itemCode == code).Sum(s => s.m_quantity);
+		int iBrown = UserInventoryInfo.shared.HasItemCount(BROWN) - 1, iGray = UserInventoryInfo.shared.HasItemCount(GRAY);
+		Assert.True(iBrown > 0 && iGray > 0);
+		Assert.Equal(((uint)iBrown + 1, (uint)iGray), (Boxes(BROWN), Boxes(GRAY)));
+		BF2TableElementData points = BF2Table.shared.GetElement_DATA(601000140);
+		Assert.Equal(iBrown * (points.datas[0] as TableElementDataInt).iValue + iGray * (points.datas[1] as TableElementDataInt).iValue, iTreasure);
+		Assert.Equal((uint)iTreasure, account.m_miniGames[3].m_scoreMax);
+		Assert.Equal((float)iTreasure, UserStageInfo.shared.GetStageInfo(TREASURE).minigame_bestScore);
+		Assert.Empty((IList)typeof(UserStageInfo).GetField("listMinigameResultHistory", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(UserStageInfo.shared));
+		int iCoin = 1000 - BF2Table.shared.GetElement_STAGE(LONGCAST).GetMinigameNeedCoin();
+		Assert.Equal(iCoin, UserProfileInfo.shared.GetCoin());
+		Assert.Equal((uint)iCoin, account.m_coin);
+		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
+	}
+
 	// host/fishing.touches, then host/rankings.touches: the first stage's top ranker picture and its
 	// bubble open the stage's ranking, which takes the player's row in third (its share offer meets
 	// the sign-in stand-in); the single menu's ranking, the type menu's multiplay ranking and world
@@ -944,18 +1001,81 @@ public class HostTests
 		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
 	}
 
-	// After the start, the title's multi button and the multi menu's go-fishing button: the game
-	// server takes the player into the lobby, and the world map opens on the quick match.
+	// After the start, the title's multi menu joins the lobby; on the world map the arcade mode and
+	// the quick match, whose search is cancelled once and started again: the game server's Tom joins
+	// and the multi stage starts. Two casts: the first fish carries the ground bait, used at once, the
+	// second is landed. The round ends (the test shortens it) and the results show the player first,
+	// whose exit goes back to the lobby's quick match: the win and the multi points are the player's
+	// on the client and on the server.
 	[Fact]
-	public void MultiMenuJoinsTheLobbyAndOpensTheQuickMatch()
+	public void MultiplayQuickMatchUsesAnItemAndWinsTheRound()
 	{
+		GameServer game = null;
 		List<string> listScenes = new List<string>();
-		bool bInLobby = false;
-		string strLog = Run(1300, new List<string>(START) { "760,460@780", "765,560@900" }, () => GUIWorldMapQuickMatch.shared != null
-			&& (bInLobby = MultiplayData.shared.MultiplayActive && BFProxyServer.shared.Server.IsJoinedLobby), listScenes);
+		List<string> listInput = new List<string>(START) { "760,460@780", "765,560@900", "450,320@960", "810,580@1000", "810,580@1040", "810,580@1100" };
+		int iStage = 0;
+		bool bItemUsed = false;
+		string strLog = Run(3400, listInput, () =>
+		{
+			// The stage's touches, from the frame it is built (host/multiplay.touches has them from 1194).
+			if (iStage == 0 && StageManager.shared != null)
+			{
+				iStage = Time.frameCount;
+				foreach (string s in new[] { "450,440@330", "860,560@360", "860,560@405", "480,320@510", "480,320@515-555", "480,337@588", "480,337@598",
+					"890,240@608", "450,440@628", "860,560@658", "860,560@703", "480,320@779", "480,320@784-1099", "480,337@1160", "480,337@1170" })
+					listInput.Add(s.Substring(0, s.IndexOf('@') + 1) + string.Join("-", s.Substring(s.IndexOf('@') + 1).Split('-').Select(f => int.Parse(f) + iStage)));
+			}
+			bItemUsed |= StageMultiItem.shared != null && StageMultiItem.shared.isHasItemTime(enMULTI_ITEM.HELP_GROUNDBAIT) && !GUIStageMultiItem.shared.HasItem(enMULTI_ITEM.HELP_GROUNDBAIT);
+			if (iStage > 0 && Time.frameCount == iStage + 1180)
+				game.MultiGameSeconds = 0;
+			// On the results, the out-of-stamina notice's OK, then the exit.
+			if (GUIStageMultiResult.shared != null && GUIStageMultiResult.shared.IsShow() && Time.frameCount % 30 == 0)
+				listInput.Add((GUIGlobalDialog.bIsShowingDialog() ? "480,337@" : "740,615@") + (Time.frameCount + 1));
+			return listScenes.Contains(SCENE_LEVEL_NAME.STAGE) && GUIWorldMapQuickMatch.shared != null;
+		}, listScenes, server => game = server);
 
-		Assert.Equal(new[] { "MAIN_TITLE", "LOADING", "WORLD_MAP" }, listScenes.GetRange(listScenes.Count - 3, 3).ToArray());
-		Assert.True(bInLobby);
+		Assert.Equal(new[] { "WORLD_MAP", "LOADING", "STAGE", "LOADING", "WORLD_MAP" }, listScenes.GetRange(listScenes.Count - 5, 5).ToArray());
+		Assert.True(bItemUsed);
+		ServerAccount account = game.FindAccount("Anna");
+		Assert.Equal(new[] { account.m_sn, game.FindAccount("Tom").m_sn }, MultiplayData.shared.listMultiGameResult.Select(r => r.UserSN).ToArray());
+		Assert.Equal(1u, MultiplayData.shared.listMultiGameResult[0].RewardMultiPoint);
+		Assert.Equal((1ul, 1, 1), (UserProfileInfo.shared.multiPoint, UserProfileInfo.shared.multiWinCount, UserProfileInfo.shared.multiTotalPlayingCount));
+		Assert.Equal((1ul, 1u, 1u), (account.m_pointMulti, account.m_win, account.m_playedTotal));
+		Assert.Equal(1u, game.FindAccount("Tom").m_lose);
+		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
+	}
+
+	// After the start, the title's friend list adds Tom and challenges him (run as
+	// host/multiplay-challenge.touches): first with nobody chosen, which the list refuses, then Tom,
+	// whom the game server holds: he takes the challenge, the multi stage starts with him, and the
+	// round (the test shortens it) ends with no catch, counted for both on the client and the server.
+	[Fact]
+	public void FriendChallengedFromTheFriendListPlaysAMultiRound()
+	{
+		GameServer game = null;
+		List<string> listScenes = new List<string>();
+		List<string> listTexts = new List<string>();
+		int iStage = 0;
+		List<string> listInput = new List<string>(START) { "901,70@840", "118,586@900", "type:Tom@930", "360,384@1000", "648,586@1060", "480,337@1100",
+			"300,170@1140", "648,586@1180", "364,436@1240" };
+		string strLog = Run(1800, listInput, () =>
+		{
+			if (GUIMainMenuCustum.shared != null && GUIGlobalDialog.bIsShowingDialog() && Time.frameCount % 5 == 0)
+				Texts(GUIMainMenuCustum.shared.transform, listTexts);
+			if (iStage == 0 && StageManager.shared != null)
+				iStage = Time.frameCount;
+			if (iStage > 0 && Time.frameCount == iStage + 60)
+				game.MultiGameSeconds = 0;
+			return iStage > 0 && MultiplayData.shared.listMultiGameResult != null && MultiplayData.shared.listMultiGameResult.Count == 2;
+		}, listScenes, server => game = server);
+
+		ServerAccount account = game.FindAccount("Anna"), tom = game.FindAccount("Tom");
+		Assert.Equal(new[] { "MAIN_TITLE", "LOADING", "STAGE" }, listScenes.GetRange(listScenes.Count - 3, 3).ToArray());
+		Assert.Contains("Choose a friend first.", listTexts);
+		Assert.Equal(new[] { account.m_sn, tom.m_sn }, MultiplayData.shared.listMultiGameResult.Select(r => r.UserSN).OrderBy(sn => sn != account.m_sn).ToArray());
+		Assert.Equal((0ul, 0, 1), (UserProfileInfo.shared.multiPoint, UserProfileInfo.shared.multiWinCount, UserProfileInfo.shared.multiTotalPlayingCount));
+		Assert.Equal((1u, 1u), (account.m_playedTotal, account.m_lose));
+		Assert.Equal((1u, 1u), (tom.m_playedTotal, tom.m_lose));
 		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
 	}
 

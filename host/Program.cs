@@ -107,6 +107,8 @@ public static class Program
 			("StagePreviewManager", new[] { typeof(StagePreviewManager) }) },
 		[SCENE_LEVEL_NAME.PHOTO_TAKE_SHOT] = new[] { ("PlayObjectRoot", new[] { typeof(PlayObjectRootCreate) }), ("BGM", new[] { typeof(AudioSource), typeof(BGMScript) }),
 			("PhotoTakeShotManager", new[] { typeof(PhotoTakeShotManager) }), ("GUIPhotoTakeShotCustum", new[] { typeof(GUIPhotoTakeShotCustum) }) },
+		[SCENE_LEVEL_NAME.TUTORIAL] = new[] { ("PlayObjectRoot", new[] { typeof(PlayObjectRootCreate) }), ("BGM", new[] { typeof(AudioSource), typeof(BGMScript) }),
+			("GUITutorialCustum", new[] { typeof(GUITutorialCustum) }) },
 	};
 
 	// Where a scene places an object in its parent (x, y; y up, the screen's centre at 0; in front of
@@ -291,6 +293,9 @@ public static class Program
 		// The coins of the shipped table's achievements a first catch completes.
 		game.AddMission(701010030, 100);
 		game.AddMission(701010050, 100);
+		// And of Al's one-touch and simulation lessons.
+		game.AddMission(701010010, 200);
+		game.AddMission(701010020, 200);
 		// A new player's titanium; strengthening as the table has it, by an item's level: the percent
 		// chance and the titanium it costs; the gacha machine's coins a spin and its prizes (the rods).
 		game.StartMaterial = 2;
@@ -489,6 +494,10 @@ public static class Program
 			difficult.one_touch_fury.values = new[] { 3f };
 			difficult.one_touch_shake.values = new[] { new FishRangeValue(30, 30) };
 			difficult.implicitRampageArea = CELL_SIZE.CATCH_AREA_FEET;
+			// Line let out (the reel not held) slackens it by a fiftieth a second.
+			difficult.reelingMissingTension.values = new[] { -2f };
+			// A one-touch jump's timing bar: its size 1, and the needle's sweep of 2 s each way.
+			difficult.one_touch_HeadShakeTiming.values = new[] { new FishRangeValue(1, 2) };
 		}
 		else if (strScene == SCENE_LEVEL_NAME.SHOP_MAIN)
 			// The shop's chances (which machine the robot opens) are the same in every run, however long the way there took.

@@ -898,4 +898,35 @@ public class HostTests
 		Assert.True(bInLobby);
 		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
 	}
+
+	// After the start, the title's option menu opens the tutorial menu, whose one-touch tutorial
+	// runs the first stage with Al teaching (host/tutorial.touches): a cast tapped before his cue
+	// is let pass, the stage's pause menu continues the tutorial, the fish is fought and kept, the
+	// lesson's achievement is rewarded (on the game server too) and its end leads back to the
+	// tutorial menu, whose back returns to the title's option menu.
+	[Fact]
+	public void TutorialTeachesOneTouchFishingAndReturnsToTheTitle()
+	{
+		GameServer game = null;
+		List<string> listScenes = new List<string>();
+		string strRoot = AppContext.BaseDirectory;
+		while (!Directory.Exists(Path.Combine(strRoot, "host")))
+			strRoot = Path.GetDirectoryName(strRoot.TrimEnd('/', '\\'));
+		List<string> listInput = new List<string>(START);
+		listInput.AddRange(Program.Touches(Path.Combine(strRoot, "host", "tutorial.touches")));
+		bool bPaused = false;
+		string strLog = Run(5800, listInput, () =>
+		{
+			bPaused |= GUIStagePause.shared != null && GUIStagePause.shared.GetbShow() && StageManager.shared.bTutorialMode;
+			return listScenes.Contains(SCENE_LEVEL_NAME.STAGE) && MainMenuManager.shared?.mainMenuLevel == enMAINMENU_LEVEL.OPTION;
+		}, listScenes, server => game = server);
+
+		Assert.Equal(new[] { "MAIN_TITLE", "LOADING", "TUTORIAL", "LOADING", "STAGE", "LOADING", "TUTORIAL", "LOADING", "MAIN_TITLE" },
+			listScenes.GetRange(listScenes.Count - 9, 9).ToArray());
+		Assert.True(bPaused);
+		Assert.Equal(enACHIEVEMENT_STATE.COMPLETE, UserAchievement.shared.GetAchievementState(701010010));
+		Assert.True(UserProfileInfo.shared.bAracdeGreeting_Done);
+		Assert.Contains(701010010u, game.FindAccount("Anna").m_missions);
+		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
+	}
 }

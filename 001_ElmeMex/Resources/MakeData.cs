@@ -32,7 +32,7 @@ static class MakeData
 			(402020050, "Casts the farthest."), (402020055, "Ariel"),
 			(402020060, "Strong against big fish."), (402020065, "Brendan"),
 			(402020110, "Type a name of 2 to 12 letters."),
-			(401040100, "Settings"), (401040105, "Wall of Fish"), (408040350, "Lake fish"), (408040360, "Sea fish"), (408040370, "River fish"), (401040470, "Shop"), (401040480, "Inventory"), (401040490, "Ranking"),
+			(401040100, "Settings"), (401040105, "Wall of Fish"), (401040107, "Tutorial"), (408040350, "Lake fish"), (408040360, "Sea fish"), (408040370, "River fish"), (401040470, "Shop"), (401040480, "Inventory"), (401040490, "Ranking"),
 			// A fish's detail on the wall of fish: its mastery, catches, record and advice, the way to its stage.
 			(408020010, "Novice"), (408020020, "Adept"), (408020030, "Expert"), (408020031, "Master"), (408020040, "Caught {0}"),
 			(408020050, "Record {0:0.00} kg {1:0.0} cm"), (408020060, "Catch more to learn its ways."), (408020070, "You know its ways."),

@@ -3,8 +3,9 @@ using UnityEngine;
 /// <summary>
 /// Throw. The landing point comes from the aimed point and the gauge: a power off the expected
 /// mark changes the distance, a worse accuracy grade turns the throw aside. The line leaves on the
-/// animation's release event (or at its end) and, once it lands, the angler waits for a bite, or
-/// in the casting and treasure minigames scores the landing.
+/// animation's release event (or at its end) and, once it lands, the angler waits for a bite (the
+/// tutorial goes on to its casting success), or in the casting and treasure minigames scores the
+/// landing.
 /// </summary>
 public class AnglerActionCasting : AnglerActionBase
 {
@@ -171,6 +172,11 @@ public class AnglerActionCasting : AnglerActionBase
 		else
 		{
 			proAngler.SetState(enANGLER_ACTION_STATE.WAITING_BITE);
+			// The tutorial's cast has landed: its next step tells how it went.
+			if(StageManager.shared.bTutorialMode)
+			{
+				GUIStageTutorial.shared.SetActionState(new GUITutorialActionState_CastingSuccess());
+			}
 		}
 	}
 }

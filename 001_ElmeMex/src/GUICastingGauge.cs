@@ -675,7 +675,9 @@ public class GUICastingGauge : MonoBehaviour
             }
 
 
-            if (fGaugePos >= fMaxPower)
+            // A needle snapped onto a mark at the max cursor turns back on the next step, once the
+            // tutorial's step has seen it reach the mark.
+            if (fGaugePos > fMaxPower)
             {
                 fGaugePos = fMaxPower;
                 fGaugeMovingDirection = -1;

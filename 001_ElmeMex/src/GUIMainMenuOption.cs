@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// The option level of the main menu: a setting entry that opens the setting scene, a wall of fish
-/// entry that opens the wall of the player's fish, and the back button that returns to the title.
+/// entry that opens the wall of the player's fish, a tutorial entry that opens the tutorial scene
+/// (whose back returns here), and the back button that returns to the title.
 /// </summary>
 public class GUIMainMenuOption : MonoBehaviour
 {
@@ -13,6 +14,7 @@ public class GUIMainMenuOption : MonoBehaviour
 	AnimationPlay		aniTobyBack;
 	SETextMesh_Play		textSetting;
 	SETextMesh_Play		textWallOfFish;
+	SETextMesh_Play		textTutorial;
 
 	void Awake()
 	{
@@ -29,6 +31,10 @@ public class GUIMainMenuOption : MonoBehaviour
 		textWallOfFish = SETextMesh_Play.CreateTextMeshPlay(GUIMainMenuCustum.shared, 401040105u);
 		textWallOfFish.SetCenterAlignment();
 		textWallOfFish.gameObject.SetActive(false);
+
+		textTutorial = SETextMesh_Play.CreateTextMeshPlay(GUIMainMenuCustum.shared, 401040107u);
+		textTutorial.SetCenterAlignment();
+		textTutorial.gameObject.SetActive(false);
 	}
 
 	public void Show()
@@ -45,6 +51,8 @@ public class GUIMainMenuOption : MonoBehaviour
 		PlayObjectTransitionColor.CreateTransition(textSetting, new Color(1f, 1f, 1f, 1f), 1);
 		textWallOfFish.SetWorldPosition(480f, 400f);
 		textWallOfFish.gameObject.SetActive(true);
+		textTutorial.SetWorldPosition(480f, 480f);
+		textTutorial.gameObject.SetActive(true);
 
 		InputControl.shared.ADD_DelegateMethod(TouchBegin, null, null, TOUCH_ORDER);
 		InputControl.shared.ADD_DelegateMethod_BackPressed(BackPressed, TOUCH_ORDER);
@@ -55,6 +63,7 @@ public class GUIMainMenuOption : MonoBehaviour
 		PlayObjectTransitionManager.shared.Remove(textSetting);
 		PlayObjectTransitionColor.CreateTransition(textSetting, new Color(1f, 1f, 1f, 0f), 0.5f, -1000, PlayObjectTransitionEndDelegate_Hide);
 		textWallOfFish.gameObject.SetActive(false);
+		textTutorial.gameObject.SetActive(false);
 		// Clip 2 leaves, then the button goes away.
 		aniTobyBack.SetAnimation(2);
 
@@ -103,6 +112,12 @@ public class GUIMainMenuOption : MonoBehaviour
 		{
 			BF2Sound.PlayButtonPush();
 			BF2SceneAssetBundlePrepare.shared.CheckAssetBundleIfNotThenTryDownload(SCENE_LEVEL_NAME.WALL_OF_FISH);
+			return true;
+		}
+		if(textTutorial.checkBoundaryRectWithPoint(touch.GetLTScreenPositionRate()))
+		{
+			BF2Sound.PlayButtonPush();
+			BF2SceneAssetBundlePrepare.shared.CheckAssetBundleIfNotThenTryDownload(SCENE_LEVEL_NAME.TUTORIAL);
 			return true;
 		}
 		return false;

@@ -116,6 +116,7 @@ public class GUITutorialActionState_Reeling_OneTouch : ActionStepStateBase
 
 	public override bool		TouchBegin( Vector2 vLTPos, BF2Touch touch )
 	{
-		return true;
+		// Passed on to the reel, which this step has the player hold.
+		return false;
 	}
 }

@@ -107,6 +107,8 @@ public static class Program
 			("StagePreviewManager", new[] { typeof(StagePreviewManager) }) },
 		[SCENE_LEVEL_NAME.PHOTO_TAKE_SHOT] = new[] { ("PlayObjectRoot", new[] { typeof(PlayObjectRootCreate) }), ("BGM", new[] { typeof(AudioSource), typeof(BGMScript) }),
 			("PhotoTakeShotManager", new[] { typeof(PhotoTakeShotManager) }), ("GUIPhotoTakeShotCustum", new[] { typeof(GUIPhotoTakeShotCustum) }) },
+		[SCENE_LEVEL_NAME.TUTORIAL] = new[] { ("PlayObjectRoot", new[] { typeof(PlayObjectRootCreate) }), ("BGM", new[] { typeof(AudioSource), typeof(BGMScript) }),
+			("GUITutorialCustum", new[] { typeof(GUITutorialCustum) }) },
 	};
 
 	// Where a scene places an object in its parent (x, y; y up, the screen's centre at 0; in front of
@@ -291,6 +293,9 @@ public static class Program
 		// The coins of the shipped table's achievements a first catch completes.
 		game.AddMission(701010030, 100);
 		game.AddMission(701010050, 100);
+		// And of Al's one-touch and simulation lessons.
+		game.AddMission(701010010, 200);
+		game.AddMission(701010020, 200);
 		// A new player's titanium; strengthening as the table has it, by an item's level: the percent
 		// chance and the titanium it costs; the gacha machine's coins a spin and its prizes (the rods).
 		game.StartMaterial = 2;
@@ -514,6 +519,10 @@ public static class Program
 			drop.ATTACK_WAVE = drop.ATTACK_DOWNGRADE = drop.ATTACK_FLASH = drop.ATTACK_CONFUSE = drop.ATTACK_LIGHTING = drop.ATTACK_EXHASUTION = 0;
 			drop.HELP_BIGFISH = drop.HELP_FISHES = drop.ATTACK_TOBY = drop.HELP_GUARD = 0;
 			drop.HELP_GROUNDBAIT = 100;
+			// Line let out (the reel not held) slackens it by a fiftieth a second.
+			difficult.reelingMissingTension.values = new[] { -2f };
+			// A one-touch jump's timing bar: its size 1, and the needle's sweep of 2 s each way.
+			difficult.one_touch_HeadShakeTiming.values = new[] { new FishRangeValue(1, 2) };
 		}
 		else if (strScene == SCENE_LEVEL_NAME.MAIN_TITLE)
 			// The title's chances are the same each time the host builds it: its aquarium button opens

@@ -58,7 +58,7 @@ public static class Program
 		[SCENE_LEVEL_NAME.USERINFO] = new[] { ("PlayObjectRoot", new[] { typeof(PlayObjectRootCreate) }), ("BGM", new[] { typeof(AudioSource), typeof(BGMScript) }),
 			("UserInfoManager", new[] { typeof(UserInfoManager) }), ("GUIUserInfoCustum", new[] { typeof(GUIUserInfoCustum) }) },
 		[SCENE_LEVEL_NAME.STAGE] = new[] { ("Main Camera", new[] { typeof(Camera), typeof(StageCamera) }), ("PlayObjectRoot", new[] { typeof(PlayObjectRootCreate) }),
-			("BGM", new[] { typeof(AudioSource), typeof(BGMScript) }), ("FishInfo", new[] { typeof(FishDifficultInfo), typeof(PlaySinglePointInfo) }), ("StageManager", new[] { typeof(StageManager), typeof(StageVibrate) }),
+			("BGM", new[] { typeof(AudioSource), typeof(BGMScript) }), ("FishInfo", new[] { typeof(FishDifficultInfo), typeof(PlaySinglePointInfo), typeof(MultiItemDropInfo) }), ("StageManager", new[] { typeof(StageManager), typeof(StageVibrate) }),
 			("GUIStageCustum", new[] { typeof(GUIStageCustum) }), ("Effect", new[] { typeof(EffectStage) }) },
 		[SCENE_LEVEL_NAME.AQUARIUM] = new[] { ("PlayObjectRoot", new[] { typeof(PlayObjectRootCreate) }), ("PlayObjectRootGUI", new[] { typeof(PlayObjectRootGUI) }),
 			("FloatZoomCamera", new[] { typeof(Camera), typeof(FloatZoomCamera) }), ("BGM", new[] { typeof(AudioSource), typeof(BGMScript) }), ("Sounds", Type.EmptyTypes),
@@ -107,6 +107,8 @@ public static class Program
 			("StagePreviewManager", new[] { typeof(StagePreviewManager) }) },
 		[SCENE_LEVEL_NAME.PHOTO_TAKE_SHOT] = new[] { ("PlayObjectRoot", new[] { typeof(PlayObjectRootCreate) }), ("BGM", new[] { typeof(AudioSource), typeof(BGMScript) }),
 			("PhotoTakeShotManager", new[] { typeof(PhotoTakeShotManager) }), ("GUIPhotoTakeShotCustum", new[] { typeof(GUIPhotoTakeShotCustum) }) },
+		[SCENE_LEVEL_NAME.TUTORIAL] = new[] { ("PlayObjectRoot", new[] { typeof(PlayObjectRootCreate) }), ("BGM", new[] { typeof(AudioSource), typeof(BGMScript) }),
+			("GUITutorialCustum", new[] { typeof(GUITutorialCustum) }) },
 	};
 
 	// Where a scene places an object in its parent (x, y; y up, the screen's centre at 0; in front of
@@ -291,6 +293,9 @@ public static class Program
 		// The coins of the shipped table's achievements a first catch completes.
 		game.AddMission(701010030, 100);
 		game.AddMission(701010050, 100);
+		// And of Al's one-touch and simulation lessons.
+		game.AddMission(701010010, 200);
+		game.AddMission(701010020, 200);
 		// A new player's titanium; strengthening as the table has it, by an item's level: the percent
 		// chance and the titanium it costs; the gacha machine's coins a spin and its prizes (the rods).
 		game.StartMaterial = 2;
@@ -306,8 +311,6 @@ public static class Program
 		// The time machine's trips, as its lever asks: from the present (theme 301) and from the past (302).
 		game.ThemeChangeCoins[301] = 500;
 		game.ThemeChangeCoins[302] = 200;
-		// The shark attack's coins when played again within the hour, as the table has them.
-		game.MiniGameCoins[5] = 100;
 		// Two other players, whose aquariums are this week's best (aquarium points, popularity): Mira's
 		// first tank holds a small and a big bass and the rock, Tom's a giant bass and the coral, set
 		// in the middle (x with 2000 added, y, in hundredths; layer F1).
@@ -324,9 +327,13 @@ public static class Program
 		tom.m_pointMulti = 400;
 		game.AddCatch(mira, 301010010, 2400, 201010010, 4, 5200, 480);
 		game.AddCatch(tom, 301010010, 900, 201010010, 1, 2100, 105);
-		// The coins of a long cast or a treasure round played within an hour of the last, as the table has them.
+		// Tom is the one a quick match finds. A multi game lasts a minute.
+		game.MultiOpponent = tom;
+		game.MultiGameSeconds = 60;
+		// The coins of a long cast, a treasure round or a shark attack played within an hour of the last, as
+		// the table has them.
 		game.MiniGameRetryHours = 1;
-		game.MiniGameCoins[2] = game.MiniGameCoins[3] = 100;
+		game.MiniGameCoins[2] = game.MiniGameCoins[3] = game.MiniGameCoins[5] = 100;
 		started?.Invoke(game);
 		using LaunchServer launch = new LaunchServer("127.0.0.1", game.Port);
 		launch.Start(9091);
@@ -507,11 +514,22 @@ public static class Program
 			difficult.one_touch_fury.values = new[] { 3f };
 			difficult.one_touch_shake.values = new[] { new FishRangeValue(30, 30) };
 			difficult.implicitRampageArea = CELL_SIZE.CATCH_AREA_FEET;
+			// A fish that carries a multi item carries the ground bait help: every other item's share
+			// is none.
+			MultiItemDropInfo drop = list[3].GetComponent<MultiItemDropInfo>();
+			drop.ATTACK_WAVE = drop.ATTACK_DOWNGRADE = drop.ATTACK_FLASH = drop.ATTACK_CONFUSE = drop.ATTACK_LIGHTING = drop.ATTACK_EXHASUTION = 0;
+			drop.HELP_BIGFISH = drop.HELP_FISHES = drop.ATTACK_TOBY = drop.HELP_GUARD = 0;
+			drop.HELP_GROUNDBAIT = 100;
+			// Line let out (the reel not held) slackens it by a fiftieth a second.
+			difficult.reelingMissingTension.values = new[] { -2f };
+			// A one-touch jump's timing bar: its size 1, and the needle's sweep of 2 s each way.
+			difficult.one_touch_HeadShakeTiming.values = new[] { new FishRangeValue(1, 2) };
 		}
 		else if (strScene == SCENE_LEVEL_NAME.MAIN_TITLE)
 			// The title's chances are the same each time the host builds it: its aquarium button opens
-			// the player's own aquarium, not one of the week's best (a 30% chance).
-			UnityEngine.Random.seed = 2;
+			// the player's own aquarium, not one of the week's best (a 30% chance), unless the friend
+			// list has drawn its order first; then it visits Tom's.
+			UnityEngine.Random.seed = 9;
 		else if (strScene == SCENE_LEVEL_NAME.SHOP_MAIN)
 			// The shop's chances (which machine the robot opens) are the same in every run, however long the way there took.
 			UnityEngine.Random.seed = 1;
@@ -537,7 +555,8 @@ public static class Program
 		for (int i = 0; i < list.Count; i++)
 			if (list[i] == null)
 				UnityEngine.Object.Instantiate(Resources.Load(objects[i].Item1)).name = objects[i].Item1;
-			else
+			// Only the asleep ones: a child its parent's scripts turned off stays off.
+			else if (!objects[i].Item1.Contains('/'))
 				list[i].SetActive(true);
 	}
 }

@@ -1,7 +1,7 @@
 // The engine's part of the program: sets the screen and the data folders, starts the stand-in
 // servers, builds each scene the game asks for with the objects that scene itself holds, runs the
 // frames and feeds the touches it is given. Everything else the game's own code creates.
-//   dotnet run --project host -- [--data DIR] [--frames N] [--item CODE] [--gift CODE] [--notice TITLE|CONTENTS] [--gls-notice TITLE|CONTENTS] [--touches FILE] [X,Y@FRAME ...]
+//   dotnet run --project host -- [--data DIR] [--frames N] [--item CODE] [--gift CODE] [--challenge FRAME] [--notice TITLE|CONTENTS] [--gls-notice TITLE|CONTENTS] [--touches FILE] [X,Y@FRAME ...]
 // A touch file holds one "X Y FRAME" a line: a tap at (X, Y) of the game's 960x640 layout (origin
 // top left, as the game places its objects), down at that frame and up at the next ("X Y FRAME
 // UPFRAME": held down until UPFRAME; "X Y FRAME UPFRAME X2 Y2": dragged to (X2, Y2) by UPFRAME);
@@ -187,6 +187,9 @@ public static class Program
 		List<string> listGLSNotices = new List<string>();
 		// Goods Mira has sent a new player as a gift, with a visit to the player's aquarium.
 		uint uGift = 0;
+		// The frame at which Tom, whom the game server holds, challenges the player.
+		int iChallenge = -1;
+		GameServer server = null;
 		for (int i = 0; i < args.Length; i++)
 		{
 			if (args[i] == "--data")
@@ -201,13 +204,21 @@ public static class Program
 				listGLSNotices.Add(args[++i]);
 			else if (args[i] == "--gift")
 				uGift = uint.Parse(args[++i]);
+			else if (args[i] == "--challenge")
+				iChallenge = int.Parse(args[++i]);
 			else if (args[i] == "--touches")
 				listInput.AddRange(Touches(args[++i]));
 			else
 				listInput.Add(args[i]);
 		}
-		Run(strData, iFrames, listInput, 1000 / BF2Global.GAME_FRAME, null, game =>
+		Run(strData, iFrames, listInput, 1000 / BF2Global.GAME_FRAME, () =>
 		{
+			if (Time.frameCount == iChallenge)
+				server.Challenge(server.FindAccount(UserProfileInfo.shared.GetUserName()));
+			return false;
+		}, game =>
+		{
+			server = game;
 			game.StartItems = game.StartItems.Concat(listItems).ToArray();
 			for (int i = 0; i < listNotices.Count; i++)
 				game.AddNotice((ulong)i + 1, listNotices[i].Split('|')[0], listNotices[i].Substring(listNotices[i].IndexOf('|') + 1));

@@ -1074,4 +1074,37 @@ public class HostTests
 		Assert.Empty(tom.m_friends);
 		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
 	}
+
+	// On the title Tom, whom the game server holds, challenges the player (run as
+	// host/multiplay-challenged.touches): the challenge's OK joins the lobby, where the server puts
+	// the player in Tom's room, and the multi stage starts with him; the round (the test shortens it)
+	// ends with no catch, counted for both on the client and the server.
+	[Fact]
+	public void ChallengeFromTomTakenOnTheTitlePlaysAMultiRound()
+	{
+		GameServer game = null;
+		List<string> listScenes = new List<string>();
+		List<string> listTexts = new List<string>();
+		int iStage = 0;
+		string strLog = Run(1300, new List<string>(START) { "364,436@830" }, () =>
+		{
+			if (Time.frameCount == 760)
+				game.Challenge(game.FindAccount("Anna"));
+			if (GUIGlobalMultiChallenge.shared != null && Time.frameCount % 5 == 0)
+				Texts(GUIMainMenuCustum.shared.transform, listTexts);
+			if (iStage == 0 && StageManager.shared != null)
+				iStage = Time.frameCount;
+			if (iStage > 0 && Time.frameCount == iStage + 60)
+				game.MultiGameSeconds = 0;
+			return iStage > 0 && MultiplayData.shared.listMultiGameResult != null && MultiplayData.shared.listMultiGameResult.Count == 2;
+		}, listScenes, server => game = server);
+
+		ServerAccount account = game.FindAccount("Anna"), tom = game.FindAccount("Tom");
+		Assert.Equal(new[] { "MAIN_TITLE", "LOADING", "STAGE" }, listScenes.GetRange(listScenes.Count - 3, 3).ToArray());
+		Assert.Contains("Tom challenges you!", listTexts);
+		Assert.Equal(new[] { account.m_sn, tom.m_sn }, MultiplayData.shared.listMultiGameResult.Select(r => r.UserSN).OrderBy(sn => sn != account.m_sn).ToArray());
+		Assert.Equal(1, UserProfileInfo.shared.multiTotalPlayingCount);
+		Assert.Equal((1u, 1u), (account.m_playedTotal, tom.m_playedTotal));
+		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
+	}
 }

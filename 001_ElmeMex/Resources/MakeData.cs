@@ -170,7 +170,7 @@ static class MakeData
 			(403040095, "{0}"), (403040105, "{0}"), (403010170, "Again ({0})"), (403010180, "Exit"),
 			(403020260, "{0} wants a rematch.|Ready:"), (403050050, "{0}"),
 			// A friend's challenge: the league's choice, the wait for the friends, the wait for the start.
-			(403060180, "Choose a league and challenge your friend."), (403060190, "Waiting for {0}..."), (403060210, "The game starts soon."),
+			(403060180, "Choose a league and challenge your friend."), (403060190, "Waiting for {0}..."), (403060210, "The game starts soon."), (403060200, "{0} challenges you!"),
 			// The aquarium of the week: its names, notice, column heads and buttons; adding the owner of a visited aquarium.
 			(404010190, "Aquarium of the week"), (404010200, "Friends' aquariums"), (404020060, "The best aquariums of this week."),
 			(404010210, "Rank"), (404010220, "Name"), (404010230, "Aquarium"), (404010240, "Charm"), (404010250, "Total"),

@@ -9,7 +9,7 @@
 // test sets bAcceptReceipts. With a RankingServer it reports the users' records to it and gives
 // its address at login. What an achievement gives is given through AddMission, once to each user.
 // A quick match left alone is joined by MultiOpponent, a player it holds who plays elsewhere;
-// challenged by a friend, he joins the friend's room.
+// challenged by a friend, he joins the friend's room; Challenge has him challenge a player.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -122,6 +122,8 @@ namespace Servers
 		Dictionary<uint, uint[]> m_fishSellCoins = new Dictionary<uint, uint[]>();
 		Dictionary<uint, uint> m_missionCoins = new Dictionary<uint, uint>();
 		List<Room> m_rooms = new List<Room>();
+		// The rooms in which the held opponent waits for the players he challenged, by their SN.
+		Dictionary<uint, Room> m_challenges = new Dictionary<uint, Room>();
 		// The notices every user gets at login until the user has read them: title and contents by serial number.
 		SortedDictionary<ulong, string[]> m_notices = new SortedDictionary<ulong, string[]>();
 		uint m_nextSN = 1000;
@@ -260,6 +262,22 @@ namespace Servers
 			{
 				ServerAccount.Gift gift = new ServerAccount.Gift() { m_sn = m_nextItemSN++, m_type = type, m_goodsCode = goodsCode, m_sender = sender };
 				to.m_gifts[gift.m_sn] = gift;
+			}
+		}
+
+		/// <summary>
+		/// MultiOpponent challenges a player, as a friend does from the friend list: he waits, ready,
+		/// in a room for two, which the player enters on joining the lobby.
+		/// </summary>
+		public void Challenge(ServerAccount to)
+		{
+			lock (m_lock)
+			{
+				Room room = new Room() { m_mapCode = MultiMapCode, m_size = 2 };
+				room.m_members.Add(new Session() { m_stream = Stream.Null, m_account = MultiOpponent, m_room = room, m_isReady = true });
+				m_rooms.Add(room);
+				m_challenges[to.m_sn] = room;
+				SessionOf(to.m_sn)?.Send(Notice(Code.NOTIFY_FRIEND_REQUESTED_MATCHING).U4(MultiOpponent.m_sn).Unicode(MultiOpponent.m_nickname));
 			}
 		}
 
@@ -2045,6 +2063,18 @@ namespace Servers
 			case Code.JOIN_LOBBY:
 				s.m_inLobby = true;
 				s.Send(Answer(code, t, 0));
+				// A challenged player enters the challenger's room, which is then full.
+				if (m_challenges.Remove(s.m_account.m_sn, out room) && m_rooms.Contains(room) && room.m_members.Count == 1)
+				{
+					LeaveRoom(s);
+					room.m_members.Add(s);
+					s.m_room = room;
+					s.m_isReady = s.m_isSignaled = false;
+					s.m_score = 0;
+					RoomNotice(room, Code.NOTIFY_USER_ENTERED_ROOM, s, true, false);
+					room.m_isFrozen = true;
+					RoomNotice(room, Code.NOTIFY_ROOM_FROZEN, null, false, false);
+				}
 				break;
 			case Code.LEAVE_LOBBY:
 				LeaveRoom(s);

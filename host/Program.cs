@@ -321,9 +321,6 @@ public static class Program
 		// first tank holds a small and a big bass and the rock, Tom's a giant bass and the coral, set
 		// in the middle (x with 2000 added, y, in hundredths; layer F1).
 		ServerAccount mira = game.AddUser("Mira", 300, 20), tom = game.AddUser("Tom", 150, 5);
-		// Tom is the one a quick match finds. A multi game lasts a minute.
-		game.MultiOpponent = tom;
-		game.MultiGameSeconds = 60;
 		foreach ((ServerAccount a, ulong sn, byte grade) in new[] { (mira, 2000001ul, (byte)1), (mira, 2000002ul, (byte)3), (tom, 2000003ul, (byte)4) })
 			a.m_aquariums[0].m_fishes[sn] = new ServerAccount.Fish { m_sn = sn, m_fishCode = 201010010, m_grade = grade, m_length = 3000u,
 				m_weight = 200u, m_remainedLifeTime = 604800 + 432000u };
@@ -336,6 +333,12 @@ public static class Program
 		tom.m_pointMulti = 400;
 		game.AddCatch(mira, 301010010, 2400, 201010010, 4, 5200, 480);
 		game.AddCatch(tom, 301010010, 900, 201010010, 1, 2100, 105);
+		// Tom is the one a quick match finds. A multi game lasts a minute.
+		game.MultiOpponent = tom;
+		game.MultiGameSeconds = 60;
+		// The coins of a long cast or a treasure round played within an hour of the last, as the table has them.
+		game.MiniGameRetryHours = 1;
+		game.MiniGameCoins[2] = game.MiniGameCoins[3] = 100;
 		started?.Invoke(game);
 		using LaunchServer launch = new LaunchServer("127.0.0.1", game.Port);
 		launch.Start(9091);

@@ -1289,4 +1289,53 @@ public class HostTests
 		Assert.Equal((1u, 1u), (account.m_playedTotal, tom.m_playedTotal));
 		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
 	}
+
+	// host/toby-steal.touches: Toby comes in the fourth fight after three catches, as in
+	// host/toby.touches, and steals while the reel is left alone: the slack line passes its last break
+	// point, the fish gets away and his steal succeeds (he smiles over it, then is gone). The lost fish
+	// counts as the play's failure on the client, and only the three landed fish are in the player's
+	// records and the game server's stage.
+	[Fact]
+	public void TobysStealSucceedsWhenTheFishGetsAwayOnASlackLine()
+	{
+		const uint FISH = 201010010, STAGE = 301010010;
+		GameServer game = null;
+		List<string> listScenes = new List<string>();
+		List<(enTOBY_STEAL_STATE, int)> listToby = new List<(enTOBY_STEAL_STATE, int)>();
+		enANGLER_ACTION_STATE anglerAtSuccess = enANGLER_ACTION_STATE.NONE;
+		bool bShownAtSuccess = false;
+		string strRoot = AppContext.BaseDirectory;
+		while (!Directory.Exists(Path.Combine(strRoot, "host")))
+			strRoot = Path.GetDirectoryName(strRoot.TrimEnd('/', '\\'));
+		FieldInfo fieldToby = typeof(StageTobySteal).GetField("toby", BindingFlags.NonPublic | BindingFlags.Instance);
+		string strLog = Run(6200, new List<string>(Program.Touches(Path.Combine(strRoot, "host", "toby-steal.touches"))), () =>
+		{
+			// Toby's states in turn, each with the animation he plays on entering it.
+			if (StageTobySteal.shared != null && (listToby.Count == 0 || listToby[listToby.Count - 1].Item1 != StageTobySteal.shared.state))
+			{
+				AnimationPlay toby = (AnimationPlay)fieldToby.GetValue(StageTobySteal.shared);
+				listToby.Add((StageTobySteal.shared.state, toby.CurrAniIdx));
+				if (StageTobySteal.shared.state == enTOBY_STEAL_STATE.STEALING_SUCCESS)
+				{
+					anglerAtSuccess = ProAngler.shared.state;
+					bShownAtSuccess = toby.gameObject.activeSelf;
+				}
+			}
+			return listScenes.Contains("STAGE") && Application.loadedLevelName == SCENE_LEVEL_NAME.WORLD_MAP && WorldMapManager.shared != null;
+		}, listScenes, server => game = server);
+
+		Assert.Equal(new[] { "WORLD_MAP", "LOADING", "STAGE", "LOADING", "WORLD_MAP" }, listScenes.GetRange(listScenes.Count - 5, 5).ToArray());
+		Assert.Equal(new[] { (enTOBY_STEAL_STATE.IDLE, 34), (enTOBY_STEAL_STATE.COME, 34), (enTOBY_STEAL_STATE.SWIM, 36),
+			(enTOBY_STEAL_STATE.STEALING, 36), (enTOBY_STEAL_STATE.STEALING_SUCCESS, 33) }, listToby);
+		Assert.Equal(enANGLER_ACTION_STATE.MISSING, anglerAtSuccess);
+		Assert.True(bShownAtSuccess);
+		Assert.Null(StageTobySteal.shared);
+		UserStagePlayingDataByMap play = UserStagePlayingData.shared.GetPlayingData(STAGE, false);
+		Assert.Equal((3, 1), (play.listCaughtFish.Count, play.fishingFailCount));
+		Assert.Equal(1, UserProfileInfo.shared.fishingFailed);
+		Assert.Equal(1, UserStageInfo.shared.GetStageInfo(STAGE).continuesMissingCount_Arcade);
+		Assert.Equal(3, UserFishRecord.shared.FishRecord.GetFishCatchInfo(FISH).catchCount);
+		Assert.Equal(3u, game.FindAccount("Anna").m_stages[STAGE].m_repFishes[FISH].m_count);
+		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
+	}
 }

@@ -898,4 +898,38 @@ public class HostTests
 		Assert.True(bInLobby);
 		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
 	}
+
+	// Stage progression (host/progression.touches): four catches fill the first stage's good gauge
+	// and clear it; its points count toward the player's single points, and on the world map the
+	// eighth stage is open while the seventh, which needs the eighth, shows its lock info.
+	[Fact]
+	public void ClearedStageOpensTheNextAndALockedOneShowsItsLockInfo()
+	{
+		const uint FIRST = 301010010, EIGHTH = 301010080, SEVENTH = 301010070;
+		GameServer game = null;
+		bool bLockInfo = false;
+		List<string> listScenes = new List<string>();
+		string strRoot = AppContext.BaseDirectory;
+		while (!Directory.Exists(Path.Combine(strRoot, "host")))
+			strRoot = Path.GetDirectoryName(strRoot.TrimEnd('/', '\\'));
+		List<string> listInput = new List<string>(Program.Touches(Path.Combine(strRoot, "host", "progression.touches")));
+		FieldInfo panel = typeof(GUIWorldMapLockInfos).GetField("panel", BindingFlags.NonPublic | BindingFlags.Instance);
+		string strLog = Run(6400, listInput, () =>
+		{
+			bool bShown = GUIWorldMapLockInfos.shared != null && ((PlayObjectPanel)panel.GetValue(GUIWorldMapLockInfos.shared)).gameObject.activeSelf;
+			bLockInfo |= bShown && WorldMapSelect.shared.tableSelectedStage.UIID == SEVENTH;
+			return bLockInfo && !bShown;
+		}, listScenes, server => game = server);
+
+		Assert.True(bLockInfo);
+		Assert.Equal(1, UserStageInfo.shared.GetStageInfo(FIRST).clearCount);
+		Assert.True(BF2Table.shared.GetElement_STAGE(EIGHTH).IsCanPlay());
+		Assert.False(BF2Table.shared.GetElement_STAGE(SEVENTH).IsCanPlay());
+		ServerAccount account = game.FindAccount("Anna");
+		Assert.Equal(1u, account.m_stages[FIRST].m_cntClear);
+		Assert.True(account.m_pointSingle > 0);
+		Assert.Equal(account.m_pointSingle, UserProfileInfo.shared.singlePoint);
+		Assert.Equal(account.m_stages[FIRST].m_mapPoint, (uint)account.m_pointSingle);
+		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
+	}
 }

@@ -149,6 +149,21 @@ static class MakeData
 			(403020340, "Amateur league: for every angler."), (403020350, "Pro league"), (403020360, "Star league"), (403010130, "Quick match"),
 			(403040230, "Looking for an opponent..."), (403020270, "The biggest fish wins the game.|Items slow your opponents down."),
 			(403010260, "Cancel"), (403040240, "The opponent is here!"),
+			// Stage progression: the third fish's treasure box; a cleared stage's screen (its gauges,
+			// bonus and single points, record, stars, best fish), its reward and rank, the level up.
+			(402060060, "A treasure box! Touch your angler to find it in the inventory."),
+			(402040240, "Stage clear!"), (402040640, "{0}"), (402040250, "Bonus points"), (402040260, "Perfect moves"), (402040270, "{0}"),
+			(402040285, "Level bonus"), (402040295, "{0}%"), (402040590, "Single points"), (402040610, "Points"), (402040620, "{0}"),
+			(402040370, "New record!"), (402040360, "Cleared"), (402040630, "+{0}"), (402040300, "Best fish"),
+			(402040510, "Stage clear"), (402040520, "You cleared the stage."), (401040390, "Global ranking"), (401040400, "Friend ranking"),
+			(401020130, "Your place among all anglers."), (401020140, "Your place among your friends."), (408050060, "{0}"),
+			(411070050, "You are number {0} on this stage! Share it?"),
+			(402040381, "You reached level {0}!"), (402040390, "Your reward"), (402040382, "Experience +{0}%"), (402040383, "Bigger fish +{0}%"),
+			(402040384, "Better items +{0}%"), (402040386, "Golden fish +{0}%"), (402040385, "A new rank: {0} points and {1} coins."),
+			(402040387, "Simulation mode is yours to play."), (410040050, "{0} x{1}"),
+			// A locked stage's info: the way that opens it, the map that can be bought instead.
+			(402040460, "Clear the stage before it"), (402040470, "Open"), (402040480, "Buy its map"), (402040485, "Map owned"),
+			(402020020, "Clear {0} to open this stage."), (402020030, "Or buy its map in the shop."),
 		};
 
 		// Achievements (folder 701) a first catch completes: id, name, text, coins.
@@ -203,7 +218,7 @@ static class MakeData
 		{
 			["MAIN_TITLE_FREE"] = new[] { (0, "TITLE.ANI", 480f, 320f) },
 			["MAIN_TITLE"] = new[] { (0, "TITLE.ANI", 480f, 320f) },
-			["WORLDMAP_301"] = new[] { (0, "WORLDMAP_BASIC.ANI.BYTES", 480f, 320f) },
+			["WORLDMAP_301"] = new[] { (0, "WORLDMAP_BASIC.ANI.BYTES", 480f, 320f), (0, "WORLDMAP_301010090.ANI", 800f, 300f) },
 			// The aquarium's background (the server's default, 140200010), and every layer its objects go on.
 			["AQUARIUM_140200010"] = new[] { (0, "AQUARIUM_BG.ANI", 480f, 320f), (1, null, 0f, 0f), (2, null, 0f, 0f), (3, null, 0f, 0f), (4, null, 0f, 0f),
 				(5, null, 0f, 0f), (6, null, 0f, 0f), (7, null, 0f, 0f), (8, null, 0f, 0f), (9, null, 0f, 0f) },
@@ -220,6 +235,9 @@ static class MakeData
 			["SHOP_PREHIS"] = new[] { (0, "SHOP_PREHIS_MENU.ANI", 480f, 320f), (3, "SHOP_GACHA_ROBOT.ANI", 160f, 520f),
 				(3, "SHOP_TIMEMACHINE_DOG.ANI", 640f, 540f), (5, null, 0f, 0f) },
 		};
+		// The stages past the first (the eighth, the boss's cave and its sub-stage) have the first's layers.
+		foreach (uint id in new[] { 301010080u, 301010090u, 301010091u })
+			maps["STAGE_" + id + "_0"] = maps["STAGE_301010010_0"];
 		// Table ids the code finds a map's object by; the other objects get ids from 101000001.
 		var envIds = new Dictionary<string, uint> { ["SHOP_GACHA_ROBOT.ANI"] = 130420050, ["SHOP_TIMEMACHINE_DOG.ANI"] = 130420040,
 			["SHOP_PREHIS_MENU.ANI"] = 130420070 };
@@ -268,14 +286,16 @@ static class MakeData
 			}
 		}
 
-		// Stage 301010010 + 10 * n of theme 301 (or of another theme), each open once the one before is
-		// cleared, which takes 100 good (a catch adds its weight); or the stage of that id and name.
-		void StageElement(BinaryWriter w, int n, uint theme = 301, uint id = 0, string name = null)
+		// Stage 301010010 + 10 * n of theme 301 (or of another theme), or the stage of that id and name,
+		// open once the stage prev is cleared (none: open from the start). A stage of theme 301 is
+		// cleared at 3 good, which takes four catches (a catch adds its weight, at most 30% of it);
+		// another at 100.
+		void StageElement(BinaryWriter w, int n, uint theme = 301, uint id = 0, string name = null, uint prev = 0)
 		{
 			id = id != 0 ? id : theme * 1000000u + 10010u + 10u * (uint)n;
 			w.Write(false); w.Write(false);
-			w.Write(0u); w.Write(theme); w.Write((uint)n + 1); w.Write((ushort)0); w.Write(100u);
-			w.Write((byte)0); w.Write((byte)0); w.Write(n == 0 ? 0u : id - 10); w.Write(0u);
+			w.Write(0u); w.Write(theme); w.Write((uint)n + 1); w.Write((ushort)0); w.Write(theme == 301 ? 3u : 100u);
+			w.Write((byte)0); w.Write((byte)0); w.Write(prev); w.Write(0u);
 			foreach (string text in new[] { "", "", name ?? "Stage " + (n + 1), "", name ?? "Stage " + (n + 1) })
 				StringElement(w, 0, text);
 			Str(w, "D" + id); w.Write(0u); w.Write(0); w.Write(0u);
@@ -283,8 +303,9 @@ static class MakeData
 		}
 
 		// A fish: weight (kg) and length (cm) ranges of its seven size grades, texts, size and stamina,
-		// silhouette, coins, tension and bonus exp, then its name, id and animation.
-		void FishElement(BinaryWriter w, uint id, string name, int stamina)
+		// silhouette, coins, tension and bonus exp, then its name, id and animation (its own, or the art of
+		// the fish res).
+		void FishElement(BinaryWriter w, uint id, string name, int stamina, uint res = 0)
 		{
 			for (int g = 0; g < 7; g++)
 			{
@@ -299,7 +320,7 @@ static class MakeData
 			w.Write(100); w.Write(stamina); w.Write(100); w.Write(1);
 			w.Write(false); w.Write(10); w.Write(20);
 			w.Write(false); w.Write(0); w.Write(10);
-			Str(w, "FISH" + id); w.Write(id); Str(w, "FISH_" + id + ".ANI"); w.Write((byte)0);
+			Str(w, "FISH" + id); w.Write(id); Str(w, "FISH_" + (res == 0 ? id : res) + ".ANI"); w.Write((byte)0);
 		}
 
 		// An item: name, id, resource, 19 stats (the second the reel's tension, the sixth the casting
@@ -368,12 +389,11 @@ static class MakeData
 		var listString = new List<Action>();
 		foreach (var (id, text) in strings)
 			listString.Add(() => StringElement(w0, id, text));
+		// The stages of theme 301 the way to the boss takes: the first (n 0) opens the eighth (n 7), which
+		// opens the seventh and the ninth, the boss's cave, with its sub-stage (the boss fought bare-handed).
 		var listStage = new List<Action>();
-		for (int i = 0; i < 9; i++)
-		{
-			int n = i;
-			listStage.Add(() => StageElement(w0, n));
-		}
+		foreach (var (n, prev, sub) in new[] { (0, 0u, 0u), (7, 301010010u, 0u), (6, 301010080u, 0u), (8, 301010080u, 0u), (8, 301010080u, 1u) })
+			listStage.Add(() => StageElement(w0, n, 301, 301010010u + 10u * (uint)n + sub, null, prev));
 
 		w0.Write(0); w0.Write(0); w0.Write(0);
 		w0.Write(8);
@@ -392,7 +412,9 @@ static class MakeData
 		var listAchievement = new List<Action>();
 		foreach (var (id, name, text, coin) in achievements)
 			listAchievement.Add(() => AchievementElement(w0, id, name, text, coin));
-		w0.Write(7); Folder(w0, 7, new List<Action>(), () => Folder(w0, 701, listAchievement));
+		// The reward a level's rank brings (folder 703, by rank), shown when it is reached.
+		w0.Write(7); Folder(w0, 7, new List<Action>(), () => Folder(w0, 701, listAchievement),
+			() => Folder(w0, 703, new List<Action> { () => AchievementElement(w0, 703010010, "Bronze", "You are a Bronze angler.", 100) }));
 		// Equipment: the aquarium's five fish foods (504020010 + 10 * n, folder 50402), the shop's rods (a
 		// hundredth of the price adds to the casting range) and the other items.
 		var listFood = new List<Action>();
@@ -428,12 +450,18 @@ static class MakeData
 		// each mastery, the points a catch gives at each mastery, the treasure box chance and its brown
 		// and gray shares in percent.
 		w0.Write(2); Folder(w0, 2, new List<Action>(), () => Folder(w0, 20101,
-			new List<Action> { () => FishElement(w0, 201010010, "Bass", 100), () => FishElement(w0, 201010420, "Marlin", 500) }),
+			new List<Action> { () => FishElement(w0, 201010010, "Bass", 100), () => FishElement(w0, 201010420, "Marlin", 500),
+				// The quick perch of the stages past the first, and the cave's two bosses, drawn as the bass.
+				() => FishElement(w0, 201010020, "Perch", 10, 201010010), () => FishElement(w0, 201010440, "Cave Giant", 20, 201010010),
+				() => FishElement(w0, 201010430, "Cave Queen", 20, 201010010) }),
 			// The wall of fish's other two folders, a fish each.
 			() => Folder(w0, 20105, new List<Action> { () => FishElement(w0, 201050010, "Trout", 100) }),
 			() => Folder(w0, 20106, new List<Action> { () => FishElement(w0, 201060010, "Tuna", 300) }));
 		w0.Write(6); Folder(w0, 6, new List<Action> { () => DataElement(w0, 603000010, 9, 29, 59, 99), () => DataElement(w0, 602000020, 10, 20, 30, 40, 50),
 			() => DataElement(w0, 603000030, 0, 20, 30),
+			// A cleared stage's reward: coins for each stage of the world before it, then by stars (3
+			// to 6); points the same way, then by stars (1 to 6).
+			() => DataElement(w0, 602000010, 10, 30, 50, 100, 150), () => DataElement(w0, 602000015, 10, 10, 20, 30, 40, 50, 60),
 			// A monster's size bonus: catches before it grows (int), percent per catch (float), cap (int).
 			() => { Str(w0, "D603000020"); w0.Write(603000020u); w0.Write(3); w0.Write(0); w0.Write(10); w0.Write(1); w0.Write(1f); w0.Write(0); w0.Write(10); w0.Write(0u); },
 			// The aquarium: seconds of a fish's happy time before it makes coins, and the coins, by grade;
@@ -531,11 +559,11 @@ static class MakeData
 					w.Write(bStage ? 100f : 0f);
 				for (int i = 0; i < 32 * 45; i++)
 				{
-					// A stage's cells are all water, each with the fish 201010010.
+					// A stage's cells are all water, each with the bass on the first stage, the perch past it.
 					w.Write(bStage); w.Write((byte)0); w.Write(bStage ? 1 : 0);
 					if (bStage)
 					{
-						w.Write(201010010u); w.Write(100f); w.Write(100f);
+						w.Write(map.Key == "STAGE_301010010_0" ? 201010010u : 201010020u); w.Write(100f); w.Write(100f);
 					}
 				}
 				w.Write(0);

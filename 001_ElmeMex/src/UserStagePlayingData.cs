@@ -593,8 +593,10 @@ public class UserStagePlayingData : BFPacketHandler
 			return;
 		}
 		SaveToLocal();
-		actionSyncResult( bSync );
+		// Cleared before the call: the caller may start the next sync at once, and its callback stays.
+		System.Action<bool> action = actionSyncResult;
 		actionSyncResult = null;
+		action( bSync );
 	}
 	
 	int Requested_StageDetailCount = 0;

@@ -32,6 +32,8 @@ public class WorldMapManager : PlayObjectPanel
 		BF2Stage.shared.GetCurrentMap().stageTransform.Detach();
 		playObjectManager.InsertToLast(BF2Stage.shared.GetCurrentMap().stageTransform);
 
+		// The island of 301010090 on this map is that stage's button, which the stage selection takes.
+		WorldMap_Opening_AL.aniAL = theme == 301 ? BF2Stage.shared.GetCurrentMap().stageTransform.playObjectManager.FindAniPlayByContatins("WORLDMAP_301010090") : null;
 		gameObject.AddComponent<WorldMapSelect>();
 
 		if(theme == 301)
@@ -41,13 +43,10 @@ public class WorldMapManager : PlayObjectPanel
 			{
 				gameObject.AddComponent<WorldMap_Opening_BlueHole>();
 			}
-			else if(UserStageInfo.shared.GetStageInfo(301010080).clearCount > 0 && UserStageInfo.shared.theme1_CustumInfo.bAL_Opening == false)
+			else if(UserStageInfo.shared.GetStageInfo(301010080).clearCount > 0 && UserStageInfo.shared.theme1_CustumInfo.bAL_Opening == false
+				&& WorldMap_Opening_AL.aniAL != null)
 			{
-				WorldMap_Opening_AL.aniAL = BF2Stage.shared.GetCurrentMap().stageTransform.playObjectManager.FindAniPlayByContatins("WORLDMAP_301010090");
-				if(WorldMap_Opening_AL.aniAL != null)
-				{
-					gameObject.AddComponent<WorldMap_Opening_AL>();
-				}
+				gameObject.AddComponent<WorldMap_Opening_AL>();
 			}
 		}
 	}

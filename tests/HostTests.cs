@@ -901,35 +901,41 @@ public class HostTests
 
 	// Stage progression (host/progression.touches): four catches fill the first stage's good gauge
 	// and clear it; its points count toward the player's single points, and on the world map the
-	// eighth stage is open while the seventh, which needs the eighth, shows its lock info.
+	// eighth stage is open while the seventh, which needs the eighth, shows its lock info. Four
+	// catches clear the eighth: the boss's island (the ninth stage) rises on the world map once.
 	[Fact]
-	public void ClearedStageOpensTheNextAndALockedOneShowsItsLockInfo()
+	public void ClearedStagesOpenTheNextAndTheBossIsland()
 	{
-		const uint FIRST = 301010010, EIGHTH = 301010080, SEVENTH = 301010070;
+		const uint FIRST = 301010010, EIGHTH = 301010080, SEVENTH = 301010070, NINTH = 301010090;
 		GameServer game = null;
-		bool bLockInfo = false;
+		bool bLockInfo = false, bOpening = false;
 		List<string> listScenes = new List<string>();
 		string strRoot = AppContext.BaseDirectory;
 		while (!Directory.Exists(Path.Combine(strRoot, "host")))
 			strRoot = Path.GetDirectoryName(strRoot.TrimEnd('/', '\\'));
 		List<string> listInput = new List<string>(Program.Touches(Path.Combine(strRoot, "host", "progression.touches")));
 		FieldInfo panel = typeof(GUIWorldMapLockInfos).GetField("panel", BindingFlags.NonPublic | BindingFlags.Instance);
-		string strLog = Run(6400, listInput, () =>
+		string strLog = Run(10300, listInput, () =>
 		{
 			bool bShown = GUIWorldMapLockInfos.shared != null && ((PlayObjectPanel)panel.GetValue(GUIWorldMapLockInfos.shared)).gameObject.activeSelf;
-			bLockInfo |= bShown && WorldMapSelect.shared.tableSelectedStage.UIID == SEVENTH;
-			return bLockInfo && !bShown;
+			bLockInfo |= bShown && WorldMapSelect.shared.tableSelectedStage.UIID == SEVENTH && !BF2Table.shared.GetElement_STAGE(SEVENTH).IsCanPlay();
+			bOpening |= WorldMapManager.shared?.GetComponent<WorldMap_Opening_AL>() != null;
+			return bOpening && WorldMapManager.shared.GetComponent<WorldMap_Opening_AL>() == null;
 		}, listScenes, server => game = server);
 
 		Assert.True(bLockInfo);
 		Assert.Equal(1, UserStageInfo.shared.GetStageInfo(FIRST).clearCount);
-		Assert.True(BF2Table.shared.GetElement_STAGE(EIGHTH).IsCanPlay());
-		Assert.False(BF2Table.shared.GetElement_STAGE(SEVENTH).IsCanPlay());
+		Assert.Equal(1, UserStageInfo.shared.GetStageInfo(EIGHTH).clearCount);
+		Assert.True(BF2Table.shared.GetElement_STAGE(SEVENTH).IsCanPlay());
+		// The risen island is the ninth stage's button.
+		Assert.True(UserStageInfo.shared.theme1_CustumInfo.bAL_Opening);
+		Assert.Same(WorldMap_Opening_AL.aniAL, WorldMapSelect.shared.dicStageFloat[BF2Table.shared.GetElement_STAGE(NINTH)]);
 		ServerAccount account = game.FindAccount("Anna");
 		Assert.Equal(1u, account.m_stages[FIRST].m_cntClear);
-		Assert.True(account.m_pointSingle > 0);
+		Assert.Equal(1u, account.m_stages[EIGHTH].m_cntClear);
 		Assert.Equal(account.m_pointSingle, UserProfileInfo.shared.singlePoint);
-		Assert.Equal(account.m_stages[FIRST].m_mapPoint, (uint)account.m_pointSingle);
+		Assert.Equal(account.m_stages[FIRST].m_mapPoint + account.m_stages[EIGHTH].m_mapPoint, (uint)account.m_pointSingle);
+		Assert.True(account.m_stages[EIGHTH].m_mapPoint > 0);
 		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
 	}
 }

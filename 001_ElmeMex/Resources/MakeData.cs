@@ -137,6 +137,15 @@ static class MakeData
 			(402060170, "The line is slack. Reel in to keep it tight."), (402060180, "The line is about to break! Stop reeling until the tension drops."),
 			(402060200, "The fish is furious. Hold on and don't reel too hard."), (402060210, "The fish is rampaging! Let it run."),
 			(402060220, "The fish is tired out. Reel it in now!"),
+			// The rankings: the type menu (its boards' names), the world records' chart, a stage's
+			// ranking and its best on the stage's panel.
+			(408040160, "Rankings"), (408040170, "World records"), (408040180, "Single"), (408040190, "Multiplay"), (408040195, "Aquarium"),
+			(408040200, "Casting"), (408040210, "Long cast"), (408040220, "Treasure"), (408040221, "Shark attack"),
+			(408040230, "World records"), (408020390, "The heaviest fish ever landed"), (408040240, "You"), (408040250, "Record"),
+			(408040260, "Fish"), (408040270, "Holder"), (408040280, "Weight"), (408040285, "{0:0.00} kg"), (408040286, "{0:0.00} kg"),
+			(401040390, "World ranking"), (401040400, "Friends' ranking"), (401020130, "The best points on this stage"),
+			(401020140, "Your friends' points on this stage"), (402040570, "Best {0}"), (402040580, "You {0}"),
+			(411070050, "You are number {0} on this stage! Share it on Facebook?"),
 			// The photo studio: its title, backgrounds and buttons, a locked stage's note, the wait for a
 			// background, the printed shot's buttons and the saved notice.
 			(409040420, "Photo Studio"), (409040370, "Backgrounds"), (409040380, "World map"), (409040390, "Aquarium"),
@@ -155,15 +164,18 @@ static class MakeData
 			(402040240, "Stage clear!"), (402040640, "{0}"), (402040250, "Bonus points"), (402040260, "Perfect moves"), (402040270, "{0}"),
 			(402040285, "Level bonus"), (402040295, "{0}%"), (402040590, "Single points"), (402040610, "Points"), (402040620, "{0}"),
 			(402040370, "New record!"), (402040360, "Cleared"), (402040630, "+{0}"), (402040300, "Best fish"),
-			(402040510, "Stage clear"), (402040520, "You cleared the stage."), (401040390, "Global ranking"), (401040400, "Friend ranking"),
-			(401020130, "Your place among all anglers."), (401020140, "Your place among your friends."), (408050060, "{0}"),
-			(411070050, "You are number {0} on this stage! Share it?"),
+			(402040510, "Stage clear"), (402040520, "You cleared the stage."), (408050060, "{0}"),
 			(402040381, "You reached level {0}!"), (402040390, "Your reward"), (402040382, "Experience +{0}%"), (402040383, "Bigger fish +{0}%"),
 			(402040384, "Better items +{0}%"), (402040386, "Golden fish +{0}%"), (402040385, "A new rank: {0} points and {1} coins."),
 			(402040387, "Simulation mode is yours to play."), (410040050, "{0} x{1}"),
 			// A locked stage's info: the way that opens it, the map that can be bought instead.
 			(402040460, "Clear the stage before it"), (402040470, "Open"), (402040480, "Buy its map"), (402040485, "Map owned"),
 			(402020020, "Clear {0} to open this stage."), (402020030, "Or buy its map in the shop."),
+			// The aquarium of the week: its names, notice, column heads and buttons; adding the owner of a visited aquarium.
+			(404010190, "Aquarium of the week"), (404010200, "Friends' aquariums"), (404020060, "The best aquariums of this week."),
+			(404010210, "Rank"), (404010220, "Name"), (404010230, "Aquarium"), (404010240, "Charm"), (404010250, "Total"),
+			(404010020, "This week"), (404010030, "Friends"), (404010050, "Search"), (404010060, "Visit"),
+			(403070020, "Add {0} as a friend?"), (403060170, "{0} is already your friend."), (404060180, "Welcome to {0}'s aquarium!"),
 		};
 
 		// Achievements (folder 701) a first catch completes: id, name, text, coins.

@@ -962,25 +962,30 @@ public class HostTests
 	// Stage progression (host/progression.touches): four catches fill the first stage's good gauge
 	// and clear it; its points count toward the player's single points, and on the world map the
 	// eighth stage is open while the seventh, which needs the eighth, shows its lock info. Four
-	// catches clear the eighth: the boss's island (the ninth stage) rises on the world map once.
+	// catches clear the eighth: the boss's island (the ninth stage) rises on the world map. In its
+	// cave, after three catches in a row, the boss shows itself and the Cave Giant bites; it is
+	// landed and kept (the player's records and the game server hold it), and the player goes back
+	// to the world map.
 	[Fact]
-	public void ClearedStagesOpenTheNextAndTheBossIsland()
+	public void ClearedStagesOpenTheNextAndTheBossIsLanded()
 	{
-		const uint FIRST = 301010010, EIGHTH = 301010080, SEVENTH = 301010070, NINTH = 301010090;
+		const uint FIRST = 301010010, EIGHTH = 301010080, SEVENTH = 301010070, NINTH = 301010090, BOSS = 201010440;
 		GameServer game = null;
-		bool bLockInfo = false, bOpening = false;
+		bool bLockInfo = false, bOpening = false, bBoss = false;
 		List<string> listScenes = new List<string>();
 		string strRoot = AppContext.BaseDirectory;
 		while (!Directory.Exists(Path.Combine(strRoot, "host")))
 			strRoot = Path.GetDirectoryName(strRoot.TrimEnd('/', '\\'));
 		List<string> listInput = new List<string>(Program.Touches(Path.Combine(strRoot, "host", "progression.touches")));
 		FieldInfo panel = typeof(GUIWorldMapLockInfos).GetField("panel", BindingFlags.NonPublic | BindingFlags.Instance);
-		string strLog = Run(10300, listInput, () =>
+		string strLog = Run(14100, listInput, () =>
 		{
 			bool bShown = GUIWorldMapLockInfos.shared != null && ((PlayObjectPanel)panel.GetValue(GUIWorldMapLockInfos.shared)).gameObject.activeSelf;
 			bLockInfo |= bShown && WorldMapSelect.shared.tableSelectedStage.UIID == SEVENTH && !BF2Table.shared.GetElement_STAGE(SEVENTH).IsCanPlay();
 			bOpening |= WorldMapManager.shared?.GetComponent<WorldMap_Opening_AL>() != null;
-			return bOpening && WorldMapManager.shared.GetComponent<WorldMap_Opening_AL>() == null;
+			bBoss |= StageBossFishEvent.shared != null && StageBossFishEvent.shared.aniBossFish.gameObject.activeSelf;
+			return bOpening && listScenes.Count(s => s == SCENE_LEVEL_NAME.STAGE) == 3 && WorldMapManager.shared != null
+				&& WorldMapManager.shared.GetComponent<WorldMap_Opening_AL>() == null;
 		}, listScenes, server => game = server);
 
 		Assert.True(bLockInfo);
@@ -996,6 +1001,10 @@ public class HostTests
 		Assert.Equal(account.m_pointSingle, UserProfileInfo.shared.singlePoint);
 		Assert.Equal(account.m_stages[FIRST].m_mapPoint + account.m_stages[EIGHTH].m_mapPoint, (uint)account.m_pointSingle);
 		Assert.True(account.m_stages[EIGHTH].m_mapPoint > 0);
+		Assert.True(bBoss);
+		Assert.Equal(1, UserFishRecord.shared.FishRecord.GetFishCatchInfo(BOSS).catchCount);
+		Assert.Equal(1, UserStageInfo.shared.GetStageInfo(NINTH).fishRecord.GetFishCatchInfo(BOSS).catchCount);
+		Assert.Equal(1u, account.m_stages[NINTH].m_repFishes[BOSS].m_count);
 		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
 	}
 

@@ -171,6 +171,12 @@ static class MakeData
 			// A locked stage's info: the way that opens it, the map that can be bought instead.
 			(402040460, "Clear the stage before it"), (402040470, "Open"), (402040480, "Buy its map"), (402040485, "Map owned"),
 			(402020020, "Clear {0} to open this stage."), (402020030, "Or buy its map in the shop."),
+			// The boss's cave: the boss landed (on, bare-handed, or back to the map), the boss lost or gone,
+			// the wait before the cave, the credits and their way back to the map.
+			(409070060, "You landed the Cave Giant! Go on into the cave, bare-handed?"), (409060010, "The boss got away. Back to the map."),
+			(409060020, "The Cave Giant is gone. Back to the map."), (409060030, "The Cave Queen is gone. Back to the map."),
+			(409060040, "The cave opens again in {0} hours."), (409070080, "Back to the world map?"),
+			(408040150, "THE END\n\nThank you for playing!\n\nBoss fish: the Cave Giant and the Cave Queen"),
 			// The aquarium of the week: its names, notice, column heads and buttons; adding the owner of a visited aquarium.
 			(404010190, "Aquarium of the week"), (404010200, "Friends' aquariums"), (404020060, "The best aquariums of this week."),
 			(404010210, "Rank"), (404010220, "Name"), (404010230, "Aquarium"), (404010240, "Charm"), (404010250, "Total"),
@@ -474,6 +480,8 @@ static class MakeData
 			// A cleared stage's reward: coins for each stage of the world before it, then by stars (3
 			// to 6); points the same way, then by stars (1 to 6).
 			() => DataElement(w0, 602000010, 10, 30, 50, 100, 150), () => DataElement(w0, 602000015, 10, 10, 20, 30, 40, 50, 60),
+			// The hours before the boss's cave (a minigame's map) may be played again.
+			() => DataElement(w0, 601000080, 1),
 			// A monster's size bonus: catches before it grows (int), percent per catch (float), cap (int).
 			() => { Str(w0, "D603000020"); w0.Write(603000020u); w0.Write(3); w0.Write(0); w0.Write(10); w0.Write(1); w0.Write(1f); w0.Write(0); w0.Write(10); w0.Write(0u); },
 			// The aquarium: seconds of a fish's happy time before it makes coins, and the coins, by grade;

@@ -1,7 +1,7 @@
 // The engine's part of the program: sets the screen and the data folders, starts the stand-in
 // servers, builds each scene the game asks for with the objects that scene itself holds, runs the
 // frames and feeds the touches it is given. Everything else the game's own code creates.
-//   dotnet run --project host -- [--data DIR] [--frames N] [--item CODE] [--gift CODE] [--notice TITLE|CONTENTS] [--gls-notice TITLE|CONTENTS] [--touches FILE] [X,Y@FRAME ...]
+//   dotnet run --project host -- [--data DIR] [--frames N] [--item CODE] [--gift CODE] [--challenge FRAME] [--notice TITLE|CONTENTS] [--gls-notice TITLE|CONTENTS] [--touches FILE] [X,Y@FRAME ...]
 // A touch file holds one "X Y FRAME" a line: a tap at (X, Y) of the game's 960x640 layout (origin
 // top left, as the game places its objects), down at that frame and up at the next ("X Y FRAME
 // UPFRAME": held down until UPFRAME; "X Y FRAME UPFRAME X2 Y2": dragged to (X2, Y2) by UPFRAME);
@@ -58,7 +58,7 @@ public static class Program
 		[SCENE_LEVEL_NAME.USERINFO] = new[] { ("PlayObjectRoot", new[] { typeof(PlayObjectRootCreate) }), ("BGM", new[] { typeof(AudioSource), typeof(BGMScript) }),
 			("UserInfoManager", new[] { typeof(UserInfoManager) }), ("GUIUserInfoCustum", new[] { typeof(GUIUserInfoCustum) }) },
 		[SCENE_LEVEL_NAME.STAGE] = new[] { ("Main Camera", new[] { typeof(Camera), typeof(StageCamera) }), ("PlayObjectRoot", new[] { typeof(PlayObjectRootCreate) }),
-			("BGM", new[] { typeof(AudioSource), typeof(BGMScript) }), ("FishInfo", new[] { typeof(FishDifficultInfo), typeof(PlaySinglePointInfo) }), ("StageManager", new[] { typeof(StageManager), typeof(StageVibrate) }),
+			("BGM", new[] { typeof(AudioSource), typeof(BGMScript) }), ("FishInfo", new[] { typeof(FishDifficultInfo), typeof(PlaySinglePointInfo), typeof(MultiItemDropInfo) }), ("StageManager", new[] { typeof(StageManager), typeof(StageVibrate) }),
 			("GUIStageCustum", new[] { typeof(GUIStageCustum) }), ("Effect", new[] { typeof(EffectStage) }) },
 		[SCENE_LEVEL_NAME.AQUARIUM] = new[] { ("PlayObjectRoot", new[] { typeof(PlayObjectRootCreate) }), ("PlayObjectRootGUI", new[] { typeof(PlayObjectRootGUI) }),
 			("FloatZoomCamera", new[] { typeof(Camera), typeof(FloatZoomCamera) }), ("BGM", new[] { typeof(AudioSource), typeof(BGMScript) }), ("Sounds", Type.EmptyTypes),
@@ -107,6 +107,8 @@ public static class Program
 			("StagePreviewManager", new[] { typeof(StagePreviewManager) }) },
 		[SCENE_LEVEL_NAME.PHOTO_TAKE_SHOT] = new[] { ("PlayObjectRoot", new[] { typeof(PlayObjectRootCreate) }), ("BGM", new[] { typeof(AudioSource), typeof(BGMScript) }),
 			("PhotoTakeShotManager", new[] { typeof(PhotoTakeShotManager) }), ("GUIPhotoTakeShotCustum", new[] { typeof(GUIPhotoTakeShotCustum) }) },
+		[SCENE_LEVEL_NAME.TUTORIAL] = new[] { ("PlayObjectRoot", new[] { typeof(PlayObjectRootCreate) }), ("BGM", new[] { typeof(AudioSource), typeof(BGMScript) }),
+			("GUITutorialCustum", new[] { typeof(GUITutorialCustum) }) },
 	};
 
 	// Where a scene places an object in its parent (x, y; y up, the screen's centre at 0; in front of
@@ -187,6 +189,9 @@ public static class Program
 		List<string> listGLSNotices = new List<string>();
 		// Goods Mira has sent a new player as a gift, with a visit to the player's aquarium.
 		uint uGift = 0;
+		// The frame at which Tom, whom the game server holds, challenges the player.
+		int iChallenge = -1;
+		GameServer server = null;
 		for (int i = 0; i < args.Length; i++)
 		{
 			if (args[i] == "--data")
@@ -201,13 +206,21 @@ public static class Program
 				listGLSNotices.Add(args[++i]);
 			else if (args[i] == "--gift")
 				uGift = uint.Parse(args[++i]);
+			else if (args[i] == "--challenge")
+				iChallenge = int.Parse(args[++i]);
 			else if (args[i] == "--touches")
 				listInput.AddRange(Touches(args[++i]));
 			else
 				listInput.Add(args[i]);
 		}
-		Run(strData, iFrames, listInput, 1000 / BF2Global.GAME_FRAME, null, game =>
+		Run(strData, iFrames, listInput, 1000 / BF2Global.GAME_FRAME, () =>
 		{
+			if (Time.frameCount == iChallenge)
+				server.Challenge(server.FindAccount(UserProfileInfo.shared.GetUserName()));
+			return false;
+		}, game =>
+		{
+			server = game;
 			game.StartItems = game.StartItems.Concat(listItems).ToArray();
 			for (int i = 0; i < listNotices.Count; i++)
 				game.AddNotice((ulong)i + 1, listNotices[i].Split('|')[0], listNotices[i].Substring(listNotices[i].IndexOf('|') + 1));
@@ -291,6 +304,9 @@ public static class Program
 		// The coins of the shipped table's achievements a first catch completes.
 		game.AddMission(701010030, 100);
 		game.AddMission(701010050, 100);
+		// And of Al's one-touch and simulation lessons.
+		game.AddMission(701010010, 200);
+		game.AddMission(701010020, 200);
 		// A new player's titanium; strengthening as the table has it, by an item's level: the percent
 		// chance and the titanium it costs; the gacha machine's coins a spin and its prizes (the rods).
 		game.StartMaterial = 2;
@@ -322,6 +338,12 @@ public static class Program
 		tom.m_pointMulti = 400;
 		game.AddCatch(mira, 301010010, 2400, 201010010, 4, 5200, 480);
 		game.AddCatch(tom, 301010010, 900, 201010010, 1, 2100, 105);
+		// Tom is the one a quick match finds. A multi game lasts a minute.
+		game.MultiOpponent = tom;
+		game.MultiGameSeconds = 60;
+		// The coins of a long cast or a treasure round played within an hour of the last, as the table has them.
+		game.MiniGameRetryHours = 1;
+		game.MiniGameCoins[2] = game.MiniGameCoins[3] = 100;
 		started?.Invoke(game);
 		using LaunchServer launch = new LaunchServer("127.0.0.1", game.Port);
 		launch.Start(9091);
@@ -502,11 +524,22 @@ public static class Program
 			difficult.one_touch_fury.values = new[] { 3f };
 			difficult.one_touch_shake.values = new[] { new FishRangeValue(30, 30) };
 			difficult.implicitRampageArea = CELL_SIZE.CATCH_AREA_FEET;
+			// A fish that carries a multi item carries the ground bait help: every other item's share
+			// is none.
+			MultiItemDropInfo drop = list[3].GetComponent<MultiItemDropInfo>();
+			drop.ATTACK_WAVE = drop.ATTACK_DOWNGRADE = drop.ATTACK_FLASH = drop.ATTACK_CONFUSE = drop.ATTACK_LIGHTING = drop.ATTACK_EXHASUTION = 0;
+			drop.HELP_BIGFISH = drop.HELP_FISHES = drop.ATTACK_TOBY = drop.HELP_GUARD = 0;
+			drop.HELP_GROUNDBAIT = 100;
+			// Line let out (the reel not held) slackens it by a fiftieth a second.
+			difficult.reelingMissingTension.values = new[] { -2f };
+			// A one-touch jump's timing bar: its size 1, and the needle's sweep of 2 s each way.
+			difficult.one_touch_HeadShakeTiming.values = new[] { new FishRangeValue(1, 2) };
 		}
 		else if (strScene == SCENE_LEVEL_NAME.MAIN_TITLE)
 			// The title's chances are the same each time the host builds it: its aquarium button opens
-			// the player's own aquarium, not one of the week's best (a 30% chance).
-			UnityEngine.Random.seed = 2;
+			// the player's own aquarium, not one of the week's best (a 30% chance), unless the friend
+			// list has drawn its order first; then it visits Tom's.
+			UnityEngine.Random.seed = 9;
 		else if (strScene == SCENE_LEVEL_NAME.SHOP_MAIN)
 			// The shop's chances (which machine the robot opens) are the same in every run, however long the way there took.
 			UnityEngine.Random.seed = 1;
@@ -532,7 +565,8 @@ public static class Program
 		for (int i = 0; i < list.Count; i++)
 			if (list[i] == null)
 				UnityEngine.Object.Instantiate(Resources.Load(objects[i].Item1)).name = objects[i].Item1;
-			else
+			// Only the asleep ones: a child its parent's scripts turned off stays off.
+			else if (!objects[i].Item1.Contains('/'))
 				list[i].SetActive(true);
 	}
 }

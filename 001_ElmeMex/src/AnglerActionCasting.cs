@@ -3,8 +3,9 @@ using UnityEngine;
 /// <summary>
 /// Throw. The landing point comes from the aimed point and the gauge: a power off the expected
 /// mark changes the distance, a worse accuracy grade turns the throw aside. The line leaves on the
-/// animation's release event (or at its end) and, once it lands, the angler waits for a bite, or
-/// in the casting and treasure minigames scores the landing.
+/// animation's release event (or at its end) and, once it lands, the angler waits for a bite (the
+/// tutorial goes on to its casting success), or in the casting and treasure minigames scores the
+/// landing.
 /// </summary>
 public class AnglerActionCasting : AnglerActionBase
 {
@@ -112,6 +113,12 @@ public class AnglerActionCasting : AnglerActionBase
 		WellMadeFishingGut.shared.DoCasting(vCastingPoint);
 		FishingFloatAni.shared.SetThrow();
 
+		// The treasure's stage keeps its whole view: a box is caught where it is drawn.
+		if(StageManager.shared.minigameType == enMINIGAME_TYPE.TREASURE)
+		{
+			return;
+		}
+
 		// The view grows from the landing point to a 3:2 rect anchored at the left and bottom edges,
 		// with 120 to the right and 80 above, as the long cast does.
 		Vector2 vFocusPoint = BF2Screen.FlipY(vCastingPoint);
@@ -171,6 +178,11 @@ public class AnglerActionCasting : AnglerActionBase
 		else
 		{
 			proAngler.SetState(enANGLER_ACTION_STATE.WAITING_BITE);
+			// The tutorial's cast has landed: its next step tells how it went.
+			if(StageManager.shared.bTutorialMode)
+			{
+				GUIStageTutorial.shared.SetActionState(new GUITutorialActionState_CastingSuccess());
+			}
 		}
 	}
 }

@@ -150,6 +150,12 @@ static class MakeData
 			(409070010, "You found treasure. Open your inventory?"), (409040090, "Score"), (409040100, "{0}"), (409040070, "Time"),
 			(409040080, "{0}:{1:00}"), (409040600, "White box"), (409040610, "Gray box"), (409040620, "Brown box"), (409040630, "x{0}"),
 			(409040640, "Total {0}"), (409040650, "x{0} at {1}"), (409040660, "x{0} at {1}"), (409040670, "x{0} at {1}"),
+			// The shark attack: its explanation, the shark's talk, the first try's notice, the keyboard's
+			// tutorial, the points, coins and seconds, the result.
+			(409030040, "Dodge the sharks! Each shark that swims past scores."), (409030060, "This is my sea!"), (409030070, "Nobody fishes here."),
+			(409030080, "Get him, boys!"), (409060090, "Sharks cost you stamina. Stay out of their way!"),
+			(401060530, "Hold A and D to walk left and right."), (409040450, "{0}"), (409040460, "Coins {0}"), (409040470, "Time {0}"),
+			(409040480, "Score {0}"), (409040500, "Time {0} s"), (409040490, "Coins {0}"), (409040520, "Your best {0}"), (409040510, "World record {0} {1}"),
 			// The rankings: the type menu (its boards' names), the world records' chart, a stage's
 			// ranking and its best on the stage's panel.
 			(408040160, "Rankings"), (408040170, "World records"), (408040180, "Single"), (408040190, "Multiplay"), (408040195, "Aquarium"),
@@ -271,6 +277,9 @@ static class MakeData
 				(5, null, 0f, 0f), (6, null, 0f, 0f), (7, null, 0f, 0f), (8, null, 0f, 0f), (9, null, 0f, 0f) },
 			// The first stage: its layers from the background to the front (BG to F2), empty.
 			["STAGE_301010010_0"] = new[] { (0, null, 0f, 0f), (1, null, 0f, 0f), (2, null, 0f, 0f), (3, (string)null, 0f, 0f), (4, null, 0f, 0f),
+				(5, null, 0f, 0f), (6, null, 0f, 0f), (7, null, 0f, 0f), (8, null, 0f, 0f) },
+			// The shark attack's stage, its layers as the first stage's.
+			["MINI_301020070"] = new[] { (0, null, 0f, 0f), (1, null, 0f, 0f), (2, null, 0f, 0f), (3, (string)null, 0f, 0f), (4, null, 0f, 0f),
 				(5, null, 0f, 0f), (6, null, 0f, 0f), (7, null, 0f, 0f), (8, null, 0f, 0f) },
 			// The shop of a player spending little: its room, the strengthen (gacha) machine, the time
 			// machine, and the layer Kuma's speech goes on.
@@ -527,6 +536,8 @@ static class MakeData
 			// A cleared stage's reward: coins for each stage of the world before it, then by stars (3
 			// to 6); points the same way, then by stars (1 to 6).
 			() => DataElement(w0, 602000010, 10, 30, 50, 100, 150), () => DataElement(w0, 602000015, 10, 10, 20, 30, 40, 50, 60),
+			// The shark attack's grades by points (bronze from the first, silver the third, gold the fourth).
+			() => RangeDataElement(w0, 601000130, 20, 0, 50, 0, 100, 0, 150, 0, 200, 0),
 			// A monster's size bonus: catches before it grows (int), percent per catch (float), cap (int).
 			() => { Str(w0, "D603000020"); w0.Write(603000020u); w0.Write(3); w0.Write(0); w0.Write(10); w0.Write(1); w0.Write(1f); w0.Write(0); w0.Write(10); w0.Write(0u); },
 			// The aquarium: seconds of a fish's happy time before it makes coins, and the coins, by grade;
@@ -554,11 +565,12 @@ static class MakeData
 				w0.Write(5); StringElement(w0, 0, "$0.99"); w0.Write(4); Str(w0, "coins_1000"); w0.Write(0u); },
 				() => { Str(w0, "D604020020"); w0.Write(604020020u); w0.Write(2);
 				w0.Write(5); StringElement(w0, 0, "$2.99"); w0.Write(4); Str(w0, "premium"); w0.Write(0u); } }));
-		// The present's minigames: the casting (open after the first stage), the long cast and the treasure;
-		// the photo studio (its type, 100, in the id).
+		// The present's minigames: the casting (open after the first stage), the long cast, the treasure and
+		// the shark attack; the photo studio (its type, 100, in the id).
 		var listMinigame = new List<Action> { () => MinigameElement(w0, 301020010, 301010010, "Casting", "Cast into the rings."),
 			() => MinigameElement(w0, 301020030, 0, "Long Cast", "Cast as far as you can."),
 			() => MinigameElement(w0, 301020040, 0, "Treasure", "Fish up the treasure boxes."),
+			() => MinigameElement(w0, 301020070, 0, "Shark Attack", "Dodge the sharks as long as you can."),
 			() => StageElement(w0, 0, 301, 301020100, "Photo Studio") };
 		// The past (theme 302) offers its first stage.
 		w0.Write(3); Folder(w0, 3, new List<Action>(), () => Folder(w0, 301, new List<Action>(), () => Folder(w0, 30101, listStage), () => Folder(w0, 30102, listMinigame)),

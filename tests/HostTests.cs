@@ -1080,6 +1080,55 @@ public class HostTests
 		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
 	}
 
+	// Stage progression (host/progression.touches): four catches fill the first stage's good gauge
+	// and clear it; its points count toward the player's single points, and on the world map the
+	// eighth stage is open while the seventh, which needs the eighth, shows its lock info. Four
+	// catches clear the eighth: the boss's island (the ninth stage) rises on the world map. In its
+	// cave, after three catches in a row, the boss shows itself and the Cave Giant bites; it is
+	// landed and kept (the player's records and the game server hold it), and the player goes back
+	// to the world map.
+	[Fact]
+	public void ClearedStagesOpenTheNextAndTheBossIsLanded()
+	{
+		const uint FIRST = 301010010, EIGHTH = 301010080, SEVENTH = 301010070, NINTH = 301010090, BOSS = 201010440;
+		GameServer game = null;
+		bool bLockInfo = false, bOpening = false, bBoss = false;
+		List<string> listScenes = new List<string>();
+		string strRoot = AppContext.BaseDirectory;
+		while (!Directory.Exists(Path.Combine(strRoot, "host")))
+			strRoot = Path.GetDirectoryName(strRoot.TrimEnd('/', '\\'));
+		List<string> listInput = new List<string>(Program.Touches(Path.Combine(strRoot, "host", "progression.touches")));
+		FieldInfo panel = typeof(GUIWorldMapLockInfos).GetField("panel", BindingFlags.NonPublic | BindingFlags.Instance);
+		string strLog = Run(14100, listInput, () =>
+		{
+			bool bShown = GUIWorldMapLockInfos.shared != null && ((PlayObjectPanel)panel.GetValue(GUIWorldMapLockInfos.shared)).gameObject.activeSelf;
+			bLockInfo |= bShown && WorldMapSelect.shared.tableSelectedStage.UIID == SEVENTH && !BF2Table.shared.GetElement_STAGE(SEVENTH).IsCanPlay();
+			bOpening |= WorldMapManager.shared?.GetComponent<WorldMap_Opening_AL>() != null;
+			bBoss |= StageBossFishEvent.shared != null && StageBossFishEvent.shared.aniBossFish.gameObject.activeSelf;
+			return bOpening && listScenes.Count(s => s == SCENE_LEVEL_NAME.STAGE) == 3 && WorldMapManager.shared != null
+				&& WorldMapManager.shared.GetComponent<WorldMap_Opening_AL>() == null;
+		}, listScenes, server => game = server);
+
+		Assert.True(bLockInfo);
+		Assert.Equal(1, UserStageInfo.shared.GetStageInfo(FIRST).clearCount);
+		Assert.Equal(1, UserStageInfo.shared.GetStageInfo(EIGHTH).clearCount);
+		Assert.True(BF2Table.shared.GetElement_STAGE(SEVENTH).IsCanPlay());
+		// The risen island is the ninth stage's button.
+		Assert.True(UserStageInfo.shared.theme1_CustumInfo.bAL_Opening);
+		Assert.Same(WorldMap_Opening_AL.aniAL, WorldMapSelect.shared.dicStageFloat[BF2Table.shared.GetElement_STAGE(NINTH)]);
+		ServerAccount account = game.FindAccount("Anna");
+		Assert.Equal(1u, account.m_stages[FIRST].m_cntClear);
+		Assert.Equal(1u, account.m_stages[EIGHTH].m_cntClear);
+		Assert.Equal(account.m_pointSingle, UserProfileInfo.shared.singlePoint);
+		Assert.Equal(account.m_stages[FIRST].m_mapPoint + account.m_stages[EIGHTH].m_mapPoint, (uint)account.m_pointSingle);
+		Assert.True(account.m_stages[EIGHTH].m_mapPoint > 0);
+		Assert.True(bBoss);
+		Assert.Equal(1, UserFishRecord.shared.FishRecord.GetFishCatchInfo(BOSS).catchCount);
+		Assert.Equal(1, UserStageInfo.shared.GetStageInfo(NINTH).fishRecord.GetFishCatchInfo(BOSS).catchCount);
+		Assert.Equal(1u, account.m_stages[NINTH].m_repFishes[BOSS].m_count);
+		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
+	}
+
 	// host/other-aquariums.touches: the aquarium's week-top button lists the week's best aquariums (the
 	// ranking's); Mira's is visited and she is added as a friend from it; Tom's is visited from hers
 	// and left for the title; the title's friend list visits Mira again, where adding her once more is
@@ -1191,8 +1240,8 @@ public class HostTests
 
 	// host/toby.touches: three catches in a row on the first stage, then Toby comes in the fourth
 	// fight, swims to the lure while the reel rests and steals; the fish is reeled in and landed under
-	// his nose, so his steal fails and he leaves; the catch is kept and the player goes back to the
-	// world map. Every catch is in the player's records and the game server's stage.
+	// his nose, so his steal fails and he leaves; the catch is kept, which clears the stage, and the
+	// player goes back to the world map. Every catch is in the player's records and the game server's stage.
 	[Fact]
 	public void TobyComesInTheFourthFightAndHisStealFailsWhenTheFishIsLanded()
 	{
@@ -1204,7 +1253,7 @@ public class HostTests
 		string strRoot = AppContext.BaseDirectory;
 		while (!Directory.Exists(Path.Combine(strRoot, "host")))
 			strRoot = Path.GetDirectoryName(strRoot.TrimEnd('/', '\\'));
-		string strLog = Run(5900, new List<string>(Program.Touches(Path.Combine(strRoot, "host", "toby.touches"))), () =>
+		string strLog = Run(6500, new List<string>(Program.Touches(Path.Combine(strRoot, "host", "toby.touches"))), () =>
 		{
 			// Toby's states in turn, and the run of catches that brought him.
 			if (StageTobySteal.shared != null && (listToby.Count == 0 || listToby[listToby.Count - 1] != StageTobySteal.shared.state))

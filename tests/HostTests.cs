@@ -16,6 +16,15 @@ public class HostTests
 	static readonly string[] START = { "600,400@300", "388,337@350", "230,320@420", "840,580@450", "type:Anna@480",
 		"360,384@520", "480,337@680", "key:Escape@720" };
 
+	// The touches of the scripts host/NAME, one after another, as the host reads them.
+	static List<string> Touches(params string[] strNames)
+	{
+		string strRoot = AppContext.BaseDirectory;
+		while (!Directory.Exists(Path.Combine(strRoot, "host")))
+			strRoot = Path.GetDirectoryName(strRoot.TrimEnd('/', '\\'));
+		return strNames.SelectMany(strName => Program.Touches(Path.Combine(strRoot, "host", strName))).ToList();
+	}
+
 	// Runs the host in-process from a new install (or the data folder strData of an earlier run) with
 	// the game's statics reset; returns the game's log and the scenes loaded, in order.
 	static string Run(int iFrames, List<string> listInput, Func<bool> bStop, List<string> listScenes, Action<GameServer> started = null, string strData = null, Action<LaunchServer> launched = null)
@@ -422,10 +431,7 @@ public class HostTests
 		const uint FISH = 201010010, STAGE = 301010010;
 		GameServer game = null;
 		List<string> listScenes = new List<string>();
-		string strRoot = AppContext.BaseDirectory;
-		while (!Directory.Exists(Path.Combine(strRoot, "host")))
-			strRoot = Path.GetDirectoryName(strRoot.TrimEnd('/', '\\'));
-		List<string> listInput = new List<string>(Program.Touches(Path.Combine(strRoot, "host", "fishing-simulation.touches")));
+		List<string> listInput = Touches("fishing-simulation.touches");
 		string strLog = Run(3900, listInput, () => listScenes.Contains("STAGE") && MainMenuManager.shared != null && game.FindAccount("Anna").m_level == 2,
 			listScenes, server => game = server);
 
@@ -832,10 +838,7 @@ public class HostTests
 		int iTreasure = -1;
 		List<float> listRecords = new List<float>();
 		List<string> listScenes = new List<string>();
-		string strRoot = AppContext.BaseDirectory;
-		while (!Directory.Exists(Path.Combine(strRoot, "host")))
-			strRoot = Path.GetDirectoryName(strRoot.TrimEnd('/', '\\'));
-		List<string> listInput = new List<string>(Program.Touches(Path.Combine(strRoot, "host", "minigames.touches")));
+		List<string> listInput = Touches("minigames.touches");
 		string strLog = Run(10300, listInput, () =>
 		{
 			// Each long cast's best cast, and the treasure's score, as the round ends.
@@ -885,11 +888,7 @@ public class HostTests
 	{
 		const uint FISH = 201010010, STAGE = 301010010;
 		GameServer game = null;
-		string strRoot = AppContext.BaseDirectory;
-		while (!Directory.Exists(Path.Combine(strRoot, "host")))
-			strRoot = Path.GetDirectoryName(strRoot.TrimEnd('/', '\\'));
-		List<string> listInput = new List<string>(Program.Touches(Path.Combine(strRoot, "host", "fishing.touches")));
-		listInput.AddRange(Program.Touches(Path.Combine(strRoot, "host", "rankings.touches")));
+		List<string> listInput = Touches("fishing.touches", "rankings.touches");
 		// The boards shown, in order, and by rank mode each row's name and score.
 		List<RANK_MODE> listShown = new List<RANK_MODE>();
 		Dictionary<RANK_MODE, string[]> dicBoards = new Dictionary<RANK_MODE, string[]>();
@@ -1094,10 +1093,7 @@ public class HostTests
 		GameServer game = null;
 		bool bLockInfo = false, bOpening = false, bBoss = false;
 		List<string> listScenes = new List<string>();
-		string strRoot = AppContext.BaseDirectory;
-		while (!Directory.Exists(Path.Combine(strRoot, "host")))
-			strRoot = Path.GetDirectoryName(strRoot.TrimEnd('/', '\\'));
-		List<string> listInput = new List<string>(Program.Touches(Path.Combine(strRoot, "host", "progression.touches")));
+		List<string> listInput = Touches("progression.touches");
 		FieldInfo panel = typeof(GUIWorldMapLockInfos).GetField("panel", BindingFlags.NonPublic | BindingFlags.Instance);
 		string strLog = Run(14100, listInput, () =>
 		{
@@ -1207,11 +1203,8 @@ public class HostTests
 		List<string> listScenes = new List<string>();
 		List<bool> listTutorial = new List<bool>();
 		List<(int, int)> listRounds = new List<(int, int)>();
-		string strRoot = AppContext.BaseDirectory;
-		while (!Directory.Exists(Path.Combine(strRoot, "host")))
-			strRoot = Path.GetDirectoryName(strRoot.TrimEnd('/', '\\'));
 		IList listHistory() => (IList)typeof(UserStageInfo).GetField("listMinigameResultHistory", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(UserStageInfo.shared);
-		string strLog = Run(5400, new List<string>(Program.Touches(Path.Combine(strRoot, "host", "shark.touches"))), () =>
+		string strLog = Run(5400, Touches("shark.touches"), () =>
 		{
 			int iRound = listScenes.Count(s => s == "STAGE");
 			// Each round: whether the tutorial held it once the play info had gone, and its points and coins at its result.
@@ -1250,10 +1243,7 @@ public class HostTests
 		List<string> listScenes = new List<string>();
 		List<enTOBY_STEAL_STATE> listToby = new List<enTOBY_STEAL_STATE>();
 		int iCountAtToby = -1;
-		string strRoot = AppContext.BaseDirectory;
-		while (!Directory.Exists(Path.Combine(strRoot, "host")))
-			strRoot = Path.GetDirectoryName(strRoot.TrimEnd('/', '\\'));
-		string strLog = Run(6500, new List<string>(Program.Touches(Path.Combine(strRoot, "host", "toby.touches"))), () =>
+		string strLog = Run(6500, Touches("toby.touches"), () =>
 		{
 			// Toby's states in turn, and the run of catches that brought him.
 			if (StageTobySteal.shared != null && (listToby.Count == 0 || listToby[listToby.Count - 1] != StageTobySteal.shared.state))
@@ -1285,11 +1275,8 @@ public class HostTests
 	{
 		GameServer game = null;
 		List<string> listScenes = new List<string>();
-		string strRoot = AppContext.BaseDirectory;
-		while (!Directory.Exists(Path.Combine(strRoot, "host")))
-			strRoot = Path.GetDirectoryName(strRoot.TrimEnd('/', '\\'));
 		List<string> listInput = new List<string>(START);
-		listInput.AddRange(Program.Touches(Path.Combine(strRoot, "host", "tutorial.touches")));
+		listInput.AddRange(Touches("tutorial.touches"));
 		bool bPaused = false;
 		string strLog = Run(5800, listInput, () =>
 		{

@@ -1081,51 +1081,64 @@ public class HostTests
 	}
 
 	// Stage progression (host/progression.touches): four catches fill the first stage's good gauge
-	// and clear it; its points count toward the player's single points, and on the world map the
-	// eighth stage is open while the seventh, which needs the eighth, shows its lock info. Four
-	// catches clear the eighth: the boss's island (the ninth stage) rises on the world map. In its
-	// cave, after three catches in a row, the boss shows itself and the Cave Giant bites; it is
-	// landed and kept (the player's records and the game server hold it), and the player goes back
-	// to the world map.
+	// and clear it; its points and grade count toward the player's single points and the map's
+	// record, and on the world map the eighth stage is open while the seventh, which needs the
+	// eighth, shows its lock info. Four catches clear the eighth: the boss's island (the ninth stage)
+	// rises on the world map. In its cave, after three catches in a row, the boss shows itself and
+	// the Cave Giant bites; it is landed and kept (the player's records and the game server hold it).
+	// Bare-handed in the cave's sub-stage, three catches in a row bring the Cave Queen, landed and
+	// kept too, and the assistant comes back.
 	[Fact]
 	public void ClearedStagesOpenTheNextAndTheBossIsLanded()
 	{
-		const uint FIRST = 301010010, EIGHTH = 301010080, SEVENTH = 301010070, NINTH = 301010090, BOSS = 201010440;
+		const uint FIRST = 301010010, EIGHTH = 301010080, SEVENTH = 301010070, NINTH = 301010090, SUB = 301010091, BOSS = 201010440, QUEEN = 201010430;
 		GameServer game = null;
-		bool bLockInfo = false, bOpening = false, bBoss = false;
+		bool bLockInfo = false, bOpening = false, bBoss = false, bIsland = false, bGrade = false;
 		List<string> listScenes = new List<string>();
 		string strRoot = AppContext.BaseDirectory;
 		while (!Directory.Exists(Path.Combine(strRoot, "host")))
 			strRoot = Path.GetDirectoryName(strRoot.TrimEnd('/', '\\'));
 		List<string> listInput = new List<string>(Program.Touches(Path.Combine(strRoot, "host", "progression.touches")));
 		FieldInfo panel = typeof(GUIWorldMapLockInfos).GetField("panel", BindingFlags.NonPublic | BindingFlags.Instance);
-		string strLog = Run(14100, listInput, () =>
+		string strLog = Run(17100, listInput, () =>
 		{
 			bool bShown = GUIWorldMapLockInfos.shared != null && ((PlayObjectPanel)panel.GetValue(GUIWorldMapLockInfos.shared)).gameObject.activeSelf;
 			bLockInfo |= bShown && WorldMapSelect.shared.tableSelectedStage.UIID == SEVENTH && !BF2Table.shared.GetElement_STAGE(SEVENTH).IsCanPlay();
 			bOpening |= WorldMapManager.shared?.GetComponent<WorldMap_Opening_AL>() != null;
 			bBoss |= StageBossFishEvent.shared != null && StageBossFishEvent.shared.aniBossFish.gameObject.activeSelf;
-			return bOpening && listScenes.Count(s => s == SCENE_LEVEL_NAME.STAGE) == 3 && WorldMapManager.shared != null
-				&& WorldMapManager.shared.GetComponent<WorldMap_Opening_AL>() == null;
+			// The risen island is the ninth stage's button.
+			bIsland |= WorldMapSelect.shared != null && UserStageInfo.shared.theme1_CustumInfo.bAL_Opening
+				&& WorldMapSelect.shared.dicStageFloat.TryGetValue(BF2Table.shared.GetElement_STAGE(NINTH), out AnimationPlay island) && island == WorldMap_Opening_AL.aniAL;
+			bGrade |= GUIFishingGrade.shared != null && GUIFishingGrade.shared.isShow();
+			return StageManager.shared?.tableStage?.UIID == SUB && ProAssistant.shared != null
+				&& UserFishRecord.shared.FishRecord.GetFishCatchInfo(QUEEN).catchCount == 1;
 		}, listScenes, server => game = server);
 
 		Assert.True(bLockInfo);
 		Assert.Equal(1, UserStageInfo.shared.GetStageInfo(FIRST).clearCount);
 		Assert.Equal(1, UserStageInfo.shared.GetStageInfo(EIGHTH).clearCount);
 		Assert.True(BF2Table.shared.GetElement_STAGE(SEVENTH).IsCanPlay());
-		// The risen island is the ninth stage's button.
-		Assert.True(UserStageInfo.shared.theme1_CustumInfo.bAL_Opening);
-		Assert.Same(WorldMap_Opening_AL.aniAL, WorldMapSelect.shared.dicStageFloat[BF2Table.shared.GetElement_STAGE(NINTH)]);
+		Assert.True(bIsland);
 		ServerAccount account = game.FindAccount("Anna");
 		Assert.Equal(1u, account.m_stages[FIRST].m_cntClear);
 		Assert.Equal(1u, account.m_stages[EIGHTH].m_cntClear);
 		Assert.Equal(account.m_pointSingle, UserProfileInfo.shared.singlePoint);
 		Assert.Equal(account.m_stages[FIRST].m_mapPoint + account.m_stages[EIGHTH].m_mapPoint, (uint)account.m_pointSingle);
-		Assert.True(account.m_stages[EIGHTH].m_mapPoint > 0);
+		// Each cleared stage's points and grade (its stars) are the map's record on both sides.
+		Assert.True(bGrade);
+		foreach (uint id in new[] { FIRST, EIGHTH })
+		{
+			Assert.True(account.m_stages[id].m_mapPoint > 0);
+			Assert.True(account.m_stages[id].m_scoreArcade > 0);
+			Assert.Equal(account.m_stages[id].m_scoreArcade, UserStageInfo.shared.GetStageInfo(id).GetStarRecord(enSTAGE_PLAY_MODE.ARCADE));
+		}
 		Assert.True(bBoss);
 		Assert.Equal(1, UserFishRecord.shared.FishRecord.GetFishCatchInfo(BOSS).catchCount);
 		Assert.Equal(1, UserStageInfo.shared.GetStageInfo(NINTH).fishRecord.GetFishCatchInfo(BOSS).catchCount);
 		Assert.Equal(1u, account.m_stages[NINTH].m_repFishes[BOSS].m_count);
+		// The sub-stage's catches are the cave's on the game server.
+		Assert.Equal(1, UserStageInfo.shared.GetStageInfo(SUB).fishRecord.GetFishCatchInfo(QUEEN).catchCount);
+		Assert.Equal(1u, account.m_stages[NINTH].m_repFishes[QUEEN].m_count);
 		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
 	}
 

@@ -58,7 +58,7 @@ public static class Program
 		[SCENE_LEVEL_NAME.USERINFO] = new[] { ("PlayObjectRoot", new[] { typeof(PlayObjectRootCreate) }), ("BGM", new[] { typeof(AudioSource), typeof(BGMScript) }),
 			("UserInfoManager", new[] { typeof(UserInfoManager) }), ("GUIUserInfoCustum", new[] { typeof(GUIUserInfoCustum) }) },
 		[SCENE_LEVEL_NAME.STAGE] = new[] { ("Main Camera", new[] { typeof(Camera), typeof(StageCamera) }), ("PlayObjectRoot", new[] { typeof(PlayObjectRootCreate) }),
-			("BGM", new[] { typeof(AudioSource), typeof(BGMScript) }), ("FishInfo", new[] { typeof(FishDifficultInfo), typeof(PlaySinglePointInfo) }), ("StageManager", new[] { typeof(StageManager), typeof(StageVibrate) }),
+			("BGM", new[] { typeof(AudioSource), typeof(BGMScript) }), ("FishInfo", new[] { typeof(FishDifficultInfo), typeof(PlaySinglePointInfo), typeof(MultiItemDropInfo) }), ("StageManager", new[] { typeof(StageManager), typeof(StageVibrate) }),
 			("GUIStageCustum", new[] { typeof(GUIStageCustum) }), ("Effect", new[] { typeof(EffectStage) }) },
 		[SCENE_LEVEL_NAME.AQUARIUM] = new[] { ("PlayObjectRoot", new[] { typeof(PlayObjectRootCreate) }), ("PlayObjectRootGUI", new[] { typeof(PlayObjectRootGUI) }),
 			("FloatZoomCamera", new[] { typeof(Camera), typeof(FloatZoomCamera) }), ("BGM", new[] { typeof(AudioSource), typeof(BGMScript) }), ("Sounds", Type.EmptyTypes),
@@ -311,9 +311,28 @@ public static class Program
 		// The time machine's trips, as its lever asks: from the present (theme 301) and from the past (302).
 		game.ThemeChangeCoins[301] = 500;
 		game.ThemeChangeCoins[302] = 200;
-		// Two other players.
-		game.AddUser("Mira");
-		game.AddUser("Tom");
+		// Two other players, whose aquariums are this week's best (aquarium points, popularity): Mira's
+		// first tank holds a small and a big bass and the rock, Tom's a giant bass and the coral, set
+		// in the middle (x with 2000 added, y, in hundredths; layer F1).
+		ServerAccount mira = game.AddUser("Mira", 300, 20), tom = game.AddUser("Tom", 150, 5);
+		foreach ((ServerAccount a, ulong sn, byte grade) in new[] { (mira, 2000001ul, (byte)1), (mira, 2000002ul, (byte)3), (tom, 2000003ul, (byte)4) })
+			a.m_aquariums[0].m_fishes[sn] = new ServerAccount.Fish { m_sn = sn, m_fishCode = 201010010, m_grade = grade, m_length = 3000u,
+				m_weight = 200u, m_remainedLifeTime = 604800 + 432000u };
+		foreach ((ServerAccount a, ulong sn, uint item) in new[] { (mira, 2000004ul, 140110010u), (tom, 2000005ul, 140110020u) })
+			a.m_aquariums[0].m_objects[sn] = new ServerAccount.AquaObject { m_sn = sn, m_itemCode = item, m_posX = 50000, m_posY = 30000,
+				m_layerAndSeq = (int)BF2STAGE_LAYER.F1 * 10000000 + 1 };
+		// Their records in the rankings: multiplay points, and the first stage cleared with a bass
+		// landed there (Mira's bigger than a new player's first, Tom's smaller).
+		mira.m_pointMulti = 1500;
+		tom.m_pointMulti = 400;
+		game.AddCatch(mira, 301010010, 2400, 201010010, 4, 5200, 480);
+		game.AddCatch(tom, 301010010, 900, 201010010, 1, 2100, 105);
+		// Tom is the one a quick match finds. A multi game lasts a minute.
+		game.MultiOpponent = tom;
+		game.MultiGameSeconds = 60;
+		// The coins of a long cast or a treasure round played within an hour of the last, as the table has them.
+		game.MiniGameRetryHours = 1;
+		game.MiniGameCoins[2] = game.MiniGameCoins[3] = 100;
 		started?.Invoke(game);
 		using LaunchServer launch = new LaunchServer("127.0.0.1", game.Port);
 		launch.Start(9091);
@@ -498,7 +517,18 @@ public static class Program
 			difficult.reelingMissingTension.values = new[] { -2f };
 			// A one-touch jump's timing bar: its size 1, and the needle's sweep of 2 s each way.
 			difficult.one_touch_HeadShakeTiming.values = new[] { new FishRangeValue(1, 2) };
+			// A fish that carries a multi item carries the ground bait help: every other item's share
+			// is none.
+			MultiItemDropInfo drop = list[3].GetComponent<MultiItemDropInfo>();
+			drop.ATTACK_WAVE = drop.ATTACK_DOWNGRADE = drop.ATTACK_FLASH = drop.ATTACK_CONFUSE = drop.ATTACK_LIGHTING = drop.ATTACK_EXHASUTION = 0;
+			drop.HELP_BIGFISH = drop.HELP_FISHES = drop.ATTACK_TOBY = drop.HELP_GUARD = 0;
+			drop.HELP_GROUNDBAIT = 100;
 		}
+		else if (strScene == SCENE_LEVEL_NAME.MAIN_TITLE)
+			// The title's chances are the same each time the host builds it: its aquarium button opens
+			// the player's own aquarium, not one of the week's best (a 30% chance), unless the friend
+			// list has drawn its order first; then it visits Tom's.
+			UnityEngine.Random.seed = 9;
 		else if (strScene == SCENE_LEVEL_NAME.SHOP_MAIN)
 			// The shop's chances (which machine the robot opens) are the same in every run, however long the way there took.
 			UnityEngine.Random.seed = 1;
@@ -524,7 +554,8 @@ public static class Program
 		for (int i = 0; i < list.Count; i++)
 			if (list[i] == null)
 				UnityEngine.Object.Instantiate(Resources.Load(objects[i].Item1)).name = objects[i].Item1;
-			else
+			// Only the asleep ones: a child its parent's scripts turned off stays off.
+			else if (!objects[i].Item1.Contains('/'))
 				list[i].SetActive(true);
 	}
 }

@@ -7,9 +7,10 @@
 // UPFRAME": held down until UPFRAME; "X Y FRAME UPFRAME X2 Y2": dragged to (X2, Y2) by UPFRAME);
 // "type TEXT FRAME" types TEXT on the open on-screen keyboard and closes it; "key NAME FRAME" presses a key
 // (Escape is the device's back button); "shake G FRAME [UPFRAME]" shakes the device at G times
-// gravity (until UPFRAME); "circle X Y R FRAME UPFRAME" holds a finger down going round (X, Y) at
+// gravity (until UPFRAME); "tilt G FRAME [UPFRAME]" tilts it, G of gravity to the right (less than 0:
+// to the left); "circle X Y R FRAME UPFRAME" holds a finger down going round (X, Y) at
 // radius R, counter-clockwise, until UPFRAME. As arguments: X,Y[>X2,Y2]@FRAME[-UPFRAME], type:TEXT@FRAME,
-// key:NAME@FRAME, shake:G@FRAME[-UPFRAME], circle:X,Y,R@FRAME-UPFRAME.
+// key:NAME@FRAME, shake:G@FRAME[-UPFRAME], tilt:G@FRAME[-UPFRAME], circle:X,Y,R@FRAME-UPFRAME.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -245,7 +246,7 @@ public static class Program
 			if (t.Length >= 6 && t[0] == "circle")
 				yield return "circle:" + string.Join(",", t, 1, 3) + "@" + t[4] + "-" + t[5];
 			else if (t.Length >= 3 && !t[0].StartsWith("#"))
-				yield return t[0] + (t[0] == "type" || t[0] == "key" || t[0] == "shake" ? ":" : ",") + t[1] + (t.Length > 5 ? ">" + t[4] + "," + t[5] : "") + "@" + t[2] + (t.Length > 3 ? "-" + t[3] : "");
+				yield return t[0] + (t[0] == "type" || t[0] == "key" || t[0] == "shake" || t[0] == "tilt" ? ":" : ",") + t[1] + (t.Length > 5 ? ">" + t[4] + "," + t[5] : "") + "@" + t[2] + (t.Length > 3 ? "-" + t[3] : "");
 		}
 	}
 
@@ -383,6 +384,8 @@ public static class Program
 					EngineHost.QueueKey(Enum.Parse<KeyCode>(strWhat.Substring(4)));
 				else if (strWhat.StartsWith("shake:") && iAt <= iFrame && iFrame <= iUp)
 					EngineHost.QueueShake(float.Parse(strWhat.Substring(6)));
+				else if (strWhat.StartsWith("tilt:") && iAt <= iFrame && iFrame <= iUp)
+					EngineHost.QueueTilt(float.Parse(strWhat.Substring(5)));
 				else if (strWhat.StartsWith("circle:") && iAt <= iFrame && iFrame <= iUp)
 				{
 					// A finger going round the centre counter-clockwise, a sixth of a turn a frame.
@@ -499,9 +502,11 @@ public static class Program
 		}
 		if (strScene == BEGIN)
 		{
-			// The anglers' tuning, in enANGLER order, and a small fish sure at every mastery.
+			// The anglers' tuning (a cast's accuracy bands in pixels of the casting gauge), in enANGLER
+			// order, and a small fish sure at every mastery.
 			list[1].GetComponent<AnglerInfo>().anglerInfoDatas = Array.ConvertAll(new[] { "JOE", "ARIEL", "BRANDEN" },
-				s => new AnglerInfoData { ResourceFile = s, Position = new Vector2(150, 470), maxDistance = 80, GageProgressTime = 2 });
+				s => new AnglerInfoData { ResourceFile = s, Position = new Vector2(150, 470), maxDistance = 80, GageProgressTime = 2,
+					accuracy_Step1 = 20, accuracy_Step2 = 10, accuracy_NoStamina_Step1 = 20, accuracy_NoStamina_Step2 = 10 });
 			FishProbabiltyInfo probability = list[1].GetComponent<FishProbabiltyInfo>();
 			for (int i = 0; i < 3; i++)
 				probability.simulationNibble[i] = probability.arcadeNibble[i] = new FishProByGrade { small = 100 };

@@ -1230,9 +1230,11 @@ public class HostTests
 	// runs the first stage with Al teaching (host/tutorial.touches): a cast tapped before his cue
 	// is let pass, the stage's pause menu continues the tutorial, the fish is fought and kept, the
 	// lesson's achievement is rewarded (on the game server too) and its end leads back to the
-	// tutorial menu, whose back returns to the title's option menu.
+	// tutorial menu. Its simulation tutorial then teaches the same stage with the reel, the device's
+	// tilt and the rod's buttons (a wrong button waits for the right one) to its own achievement,
+	// and the tutorial menu's back returns to the title's option menu.
 	[Fact]
-	public void TutorialTeachesOneTouchFishingAndReturnsToTheTitle()
+	public void TutorialTeachesOneTouchAndSimulationFishingAndReturnsToTheTitle()
 	{
 		GameServer game = null;
 		List<string> listScenes = new List<string>();
@@ -1242,18 +1244,20 @@ public class HostTests
 		List<string> listInput = new List<string>(START);
 		listInput.AddRange(Program.Touches(Path.Combine(strRoot, "host", "tutorial.touches")));
 		bool bPaused = false;
-		string strLog = Run(5800, listInput, () =>
+		string strLog = Run(11300, listInput, () =>
 		{
 			bPaused |= GUIStagePause.shared != null && GUIStagePause.shared.GetbShow() && StageManager.shared.bTutorialMode;
-			return listScenes.Contains(SCENE_LEVEL_NAME.STAGE) && MainMenuManager.shared?.mainMenuLevel == enMAINMENU_LEVEL.OPTION;
+			return listScenes.Count(s => s == SCENE_LEVEL_NAME.STAGE) == 2 && MainMenuManager.shared?.mainMenuLevel == enMAINMENU_LEVEL.OPTION;
 		}, listScenes, server => game = server);
 
-		Assert.Equal(new[] { "MAIN_TITLE", "LOADING", "TUTORIAL", "LOADING", "STAGE", "LOADING", "TUTORIAL", "LOADING", "MAIN_TITLE" },
-			listScenes.GetRange(listScenes.Count - 9, 9).ToArray());
+		Assert.Equal(new[] { "MAIN_TITLE", "LOADING", "TUTORIAL", "LOADING", "STAGE", "LOADING", "TUTORIAL", "LOADING", "STAGE", "LOADING", "TUTORIAL", "LOADING", "MAIN_TITLE" },
+			listScenes.GetRange(listScenes.Count - 13, 13).ToArray());
 		Assert.True(bPaused);
 		Assert.Equal(enACHIEVEMENT_STATE.COMPLETE, UserAchievement.shared.GetAchievementState(701010010));
-		Assert.True(UserProfileInfo.shared.bAracdeGreeting_Done);
+		Assert.Equal(enACHIEVEMENT_STATE.COMPLETE, UserAchievement.shared.GetAchievementState(701010020));
+		Assert.True(UserProfileInfo.shared.bAracdeGreeting_Done && UserProfileInfo.shared.bSimulationGreeting_Done);
 		Assert.Contains(701010010u, game.FindAccount("Anna").m_missions);
+		Assert.Contains(701010020u, game.FindAccount("Anna").m_missions);
 		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
 	}
 

@@ -45,6 +45,10 @@ public class GUIFishingReel : MonoBehaviour
 
     bool bReelingEnable = true;
 
+    // The reel takes every touch it is offered, so it comes after the stage's other controls: the
+    // rod and stick controls (233, 234) take the touches on their buttons first.
+    const int iInputLayer = (int)enINPUT_LAYER.STAGE_ZOOM_INOUT + 1;
+
     public void SetbReelingEnable(bool bEnable)
     {
         // Disabling ends any reel in progress and silences both reel sounds.
@@ -425,7 +429,7 @@ public class GUIFishingReel : MonoBehaviour
         if (aniReel.CurrAniIdx == 0)
         {
             boundaryRect = aniReel.getCollisionBoxWithID(100).GetBoundaryRect();
-            InputControl.shared.ADD_DelegateMethod(TouchBegin, TouchMove, TouchEnd, (int)enINPUT_LAYER.REEL);
+            InputControl.shared.ADD_DelegateMethod(TouchBegin, TouchMove, TouchEnd, iInputLayer);
 
         }
         else if (aniReel.CurrAniIdx == 1 && state == enFISHING_REEL_STATE.HIDE)
@@ -955,7 +959,7 @@ public class GUIFishingReel : MonoBehaviour
     {
         // Input is removed first, so no touch reaches the reel during the hide animation.
         // PlayEndDelegate deactivates it afterwards.
-        InputControl.shared.DEL_DelegateMethod((int)enINPUT_LAYER.REEL);
+        InputControl.shared.DEL_DelegateMethod(iInputLayer);
 
         state = enFISHING_REEL_STATE.HIDE;
         aniReel.SetAnimation(1);
@@ -972,7 +976,7 @@ public class GUIFishingReel : MonoBehaviour
 
         // Cleanup is skipped during application quit.
         if (BF2Global.bOnApplicationQuit) return;
-        InputControl.shared.DEL_DelegateMethod((int)enINPUT_LAYER.REEL);
+        InputControl.shared.DEL_DelegateMethod(iInputLayer);
         SoundOff();
     }
 }

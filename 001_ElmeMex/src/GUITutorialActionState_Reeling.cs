@@ -83,6 +83,7 @@ public class GUITutorialActionState_Reeling : ActionStepStateBase
 
 	public override bool		TouchBegin( Vector2 vLTPos, BF2Touch touch )
 	{
-		return true;
+		// Passed on to the reel, which this step has the player turn.
+		return false;
 	}
 }

@@ -70,6 +70,12 @@ namespace UnityEngine
 			Input.vQueuedAcceleration = new Vector3(0f, 0f, -fForce);
 		}
 
+		// The device tilted this frame: fSide of gravity to the right (less than 0: to the left).
+		public static void QueueTilt(float fSide)
+		{
+			Input.vQueuedAcceleration = new Vector3(fSide, 0f, -1f);
+		}
+
 		// One frame: Start, FixedUpdate (as often as fixedDeltaTime fits the game time that passed),
 		// Update, Invoke calls, coroutines, LateUpdate, OnGUI, pending Destroys, then level loads.
 		public static void Step(float fDeltaTime)

@@ -1231,8 +1231,9 @@ public class HostTests
 	// is let pass, the stage's pause menu continues the tutorial, the fish is fought and kept, the
 	// lesson's achievement is rewarded (on the game server too) and its end leads back to the
 	// tutorial menu. Its simulation tutorial then teaches the same stage with the reel, the device's
-	// tilt and the rod's buttons (a wrong button waits for the right one) to its own achievement,
-	// and the tutorial menu's back returns to the title's option menu.
+	// tilt and the rod's buttons (a wrong button waits for the right one) to its own achievement.
+	// The one-touch tutorial, played again, is left through the stage's pause menu back to the
+	// tutorial menu, whose back returns to the title's option menu.
 	[Fact]
 	public void TutorialTeachesOneTouchAndSimulationFishingAndReturnsToTheTitle()
 	{
@@ -1244,14 +1245,14 @@ public class HostTests
 		List<string> listInput = new List<string>(START);
 		listInput.AddRange(Program.Touches(Path.Combine(strRoot, "host", "tutorial.touches")));
 		bool bPaused = false;
-		string strLog = Run(11300, listInput, () =>
+		string strLog = Run(11700, listInput, () =>
 		{
 			bPaused |= GUIStagePause.shared != null && GUIStagePause.shared.GetbShow() && StageManager.shared.bTutorialMode;
-			return listScenes.Count(s => s == SCENE_LEVEL_NAME.STAGE) == 2 && MainMenuManager.shared?.mainMenuLevel == enMAINMENU_LEVEL.OPTION;
+			return listScenes.Count(s => s == SCENE_LEVEL_NAME.STAGE) == 3 && MainMenuManager.shared?.mainMenuLevel == enMAINMENU_LEVEL.OPTION;
 		}, listScenes, server => game = server);
 
-		Assert.Equal(new[] { "MAIN_TITLE", "LOADING", "TUTORIAL", "LOADING", "STAGE", "LOADING", "TUTORIAL", "LOADING", "STAGE", "LOADING", "TUTORIAL", "LOADING", "MAIN_TITLE" },
-			listScenes.GetRange(listScenes.Count - 13, 13).ToArray());
+		Assert.Equal(new[] { "MAIN_TITLE", "LOADING", "TUTORIAL", "LOADING", "STAGE", "LOADING", "TUTORIAL", "LOADING", "STAGE", "LOADING", "TUTORIAL",
+			"LOADING", "STAGE", "LOADING", "TUTORIAL", "LOADING", "MAIN_TITLE" }, listScenes.GetRange(listScenes.Count - 17, 17).ToArray());
 		Assert.True(bPaused);
 		Assert.Equal(enACHIEVEMENT_STATE.COMPLETE, UserAchievement.shared.GetAchievementState(701010010));
 		Assert.Equal(enACHIEVEMENT_STATE.COMPLETE, UserAchievement.shared.GetAchievementState(701010020));

@@ -1086,17 +1086,17 @@ public class HostTests
 	// rises on the world map. In its cave, after three catches in a row, the boss shows itself and
 	// the Cave Giant bites; it is landed and kept (the player's records and the game server hold it).
 	// Bare-handed in the cave's sub-stage, three catches in a row bring the Cave Queen, landed and
-	// kept too, and the assistant comes back.
+	// kept too; the assistant comes back and the credits roll, whose tap leads back to the world map.
 	[Fact]
 	public void ClearedStagesOpenTheNextAndTheBossIsLanded()
 	{
 		const uint FIRST = 301010010, EIGHTH = 301010080, SEVENTH = 301010070, NINTH = 301010090, SUB = 301010091, BOSS = 201010440, QUEEN = 201010430;
 		GameServer game = null;
-		bool bLockInfo = false, bOpening = false, bBoss = false, bIsland = false, bGrade = false;
+		bool bLockInfo = false, bOpening = false, bBoss = false, bIsland = false, bGrade = false, bCredit = false;
 		List<string> listScenes = new List<string>();
 		List<string> listInput = Touches("progression.touches");
 		FieldInfo panel = typeof(GUIWorldMapLockInfos).GetField("panel", BindingFlags.NonPublic | BindingFlags.Instance);
-		string strLog = Run(17100, listInput, () =>
+		string strLog = Run(17300, listInput, () =>
 		{
 			bool bShown = GUIWorldMapLockInfos.shared != null && ((PlayObjectPanel)panel.GetValue(GUIWorldMapLockInfos.shared)).gameObject.activeSelf;
 			bLockInfo |= bShown && WorldMapSelect.shared.tableSelectedStage.UIID == SEVENTH && !BF2Table.shared.GetElement_STAGE(SEVENTH).IsCanPlay();
@@ -1106,8 +1106,8 @@ public class HostTests
 			bIsland |= WorldMapSelect.shared != null && UserStageInfo.shared.theme1_CustumInfo.bAL_Opening
 				&& WorldMapSelect.shared.dicStageFloat.TryGetValue(BF2Table.shared.GetElement_STAGE(NINTH), out AnimationPlay island) && island == WorldMap_Opening_AL.aniAL;
 			bGrade |= GUIFishingGrade.shared != null && GUIFishingGrade.shared.isShow();
-			return StageManager.shared?.tableStage?.UIID == SUB && ProAssistant.shared != null
-				&& UserFishRecord.shared.FishRecord.GetFishCatchInfo(QUEEN).catchCount == 1;
+			bCredit |= GUIPopupFishingCredit.shared != null && StageManager.shared?.tableStage?.UIID == SUB && ProAssistant.shared != null;
+			return bCredit && Application.loadedLevelName == SCENE_LEVEL_NAME.WORLD_MAP && WorldMapManager.shared != null;
 		}, listScenes, server => game = server);
 
 		Assert.True(bLockInfo);
@@ -1119,7 +1119,8 @@ public class HostTests
 		Assert.Equal(1u, account.m_stages[FIRST].m_cntClear);
 		Assert.Equal(1u, account.m_stages[EIGHTH].m_cntClear);
 		Assert.Equal(account.m_pointSingle, UserProfileInfo.shared.singlePoint);
-		Assert.Equal(account.m_stages[FIRST].m_mapPoint + account.m_stages[EIGHTH].m_mapPoint, (uint)account.m_pointSingle);
+		// Back on the world map after the credits, the cave's play (its sub-stage's too) counts as well.
+		Assert.Equal(account.m_stages[FIRST].m_mapPoint + account.m_stages[EIGHTH].m_mapPoint + account.m_stages[NINTH].m_mapPoint, (uint)account.m_pointSingle);
 		// Each cleared stage's points and grade (its stars) are the map's record on both sides.
 		Assert.True(bGrade);
 		foreach (uint id in new[] { FIRST, EIGHTH })
@@ -1135,6 +1136,7 @@ public class HostTests
 		// The sub-stage's catches are the cave's on the game server.
 		Assert.Equal(1, UserStageInfo.shared.GetStageInfo(SUB).fishRecord.GetFishCatchInfo(QUEEN).catchCount);
 		Assert.Equal(1u, account.m_stages[NINTH].m_repFishes[QUEEN].m_count);
+		Assert.True(bCredit);
 		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
 	}
 

@@ -344,6 +344,9 @@ public class GUIPopupFishingResult : BFPacketHandler
 
 			UserStagePlayingData.shared.SaveToLocal();
 			UserStageInfo.shared.SaveToLocal();
+
+			// The last boss is landed: the credits, whose tap leads back to the world map.
+			GUIStageCustum.shared.gameObject.AddComponent<GUIPopupFishingCredit>();
 		}
 		else if (UserStagePlayingData.shared.GetPlayingData().good < StageManager.shared.GetClearExp() || MultiplayData.shared.MultiplayActive)
 		{

@@ -1045,6 +1045,17 @@ public class HostTests
 		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
 	}
 
+	// A challenged multi round: from the frame its stage is built (iStage), the round is cut short two
+	// seconds in; true once both players' results have come.
+	static bool MultiRoundEnded(GameServer game, ref int iStage)
+	{
+		if (iStage == 0 && StageManager.shared != null)
+			iStage = Time.frameCount;
+		if (iStage > 0 && Time.frameCount == iStage + 60)
+			game.MultiGameSeconds = 0;
+		return iStage > 0 && MultiplayData.shared.listMultiGameResult != null && MultiplayData.shared.listMultiGameResult.Count == 2;
+	}
+
 	// After the start, the title's friend list adds Tom and challenges him (run as
 	// host/multiplay-challenge.touches): first with nobody chosen, which the list refuses, then Tom,
 	// whom the game server holds: he takes the challenge, the multi stage starts with him, and the
@@ -1062,11 +1073,7 @@ public class HostTests
 		{
 			if (GUIMainMenuCustum.shared != null && GUIGlobalDialog.bIsShowingDialog() && Time.frameCount % 5 == 0)
 				Texts(GUIMainMenuCustum.shared.transform, listTexts);
-			if (iStage == 0 && StageManager.shared != null)
-				iStage = Time.frameCount;
-			if (iStage > 0 && Time.frameCount == iStage + 60)
-				game.MultiGameSeconds = 0;
-			return iStage > 0 && MultiplayData.shared.listMultiGameResult != null && MultiplayData.shared.listMultiGameResult.Count == 2;
+			return MultiRoundEnded(game, ref iStage);
 		}, listScenes, server => game = server);
 
 		ServerAccount account = game.FindAccount("Anna"), tom = game.FindAccount("Tom");
@@ -1330,11 +1337,7 @@ public class HostTests
 				game.Challenge(game.FindAccount("Anna"));
 			if (GUIGlobalMultiChallenge.shared != null && Time.frameCount % 5 == 0)
 				Texts(GUIMainMenuCustum.shared.transform, listTexts);
-			if (iStage == 0 && StageManager.shared != null)
-				iStage = Time.frameCount;
-			if (iStage > 0 && Time.frameCount == iStage + 60)
-				game.MultiGameSeconds = 0;
-			return iStage > 0 && MultiplayData.shared.listMultiGameResult != null && MultiplayData.shared.listMultiGameResult.Count == 2;
+			return MultiRoundEnded(game, ref iStage);
 		}, listScenes, server => game = server);
 
 		ServerAccount account = game.FindAccount("Anna"), tom = game.FindAccount("Tom");

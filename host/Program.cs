@@ -1,7 +1,7 @@
 // The engine's part of the program: sets the screen and the data folders, starts the stand-in
 // servers, builds each scene the game asks for with the objects that scene itself holds, runs the
 // frames and feeds the touches it is given. Everything else the game's own code creates.
-//   dotnet run --project host -- [--data DIR] [--frames N] [--item CODE] [--gift CODE] [--challenge FRAME] [--notice TITLE|CONTENTS] [--gls-notice TITLE|CONTENTS] [--touches FILE] [X,Y@FRAME ...]
+//   dotnet run --project host -- [--data DIR] [--server DIR] [--frames N] [--item CODE] [--gift CODE] [--challenge FRAME] [--notice TITLE|CONTENTS] [--gls-notice TITLE|CONTENTS] [--touches FILE] [X,Y@FRAME ...]
 // A touch file holds one "X Y FRAME" a line: a tap at (X, Y) of the game's 960x640 layout (origin
 // top left, as the game places its objects), down at that frame and up at the next ("X Y FRAME
 // UPFRAME": held down until UPFRAME; "X Y FRAME UPFRAME X2 Y2": dragged to (X2, Y2) by UPFRAME);
@@ -192,11 +192,15 @@ public static class Program
 		uint uGift = 0;
 		// The frame at which Tom, whom the game server holds, challenges the player.
 		int iChallenge = -1;
+		// The folder where the game and ranking server stand-ins keep what they hold between starts.
+		string strServer = null;
 		GameServer server = null;
 		for (int i = 0; i < args.Length; i++)
 		{
 			if (args[i] == "--data")
 				strData = args[++i];
+			else if (args[i] == "--server")
+				strServer = args[++i];
 			else if (args[i] == "--frames")
 				iFrames = int.Parse(args[++i]);
 			else if (args[i] == "--item")
@@ -231,7 +235,7 @@ public static class Program
 		{
 			for (int i = 0; i < listGLSNotices.Count; i++)
 				launch.AddNotice(0, (uint)i + 1, listGLSNotices[i].Split('|')[0], listGLSNotices[i].Substring(listGLSNotices[i].IndexOf('|') + 1));
-		});
+		}, strServer);
 		return 0;
 	}
 
@@ -255,13 +259,20 @@ public static class Program
 	/// game time and lasts at least iFrameMs of real time, which the servers' answers arrive in.
 	/// Input as the arguments give it: X,Y[>X2,Y2]@FRAME[-UPFRAME], type:TEXT@FRAME, key:NAME@FRAME, shake:G@FRAME[-UPFRAME],
 	/// circle:X,Y,R@FRAME-UPFRAME. started gets the game server once it runs, launched the launch server.
+	/// With strServerPath the game and ranking servers read what they held at the last start from
+	/// that folder and write what they hold there at the end; without it they start empty.
 	/// </summary>
-	public static void Run(string strDataPath, int iFrames, List<string> listInput, int iFrameMs, Func<bool> bStop, Action<GameServer> started = null, Action<LaunchServer> launched = null)
+	public static void Run(string strDataPath, int iFrames, List<string> listInput, int iFrameMs, Func<bool> bStop, Action<GameServer> started = null, Action<LaunchServer> launched = null, string strServerPath = null)
 	{
 		using RankingServer ranking = new RankingServer();
 		ranking.Start();
 		using GameServer game = new GameServer(ranking);
 		game.Start();
+		if (strServerPath != null)
+		{
+			ranking.Load(Path.Combine(strServerPath, "ranking.json"));
+			game.Load(Path.Combine(strServerPath, "game.json"));
+		}
 		// A new player's coins, and the goods the shipped table's shop sells for them (its rods).
 		game.StartCoin = 1000;
 		// What the shipped table's small fish sells for in the aquarium, and its items in the inventory.
@@ -325,20 +336,26 @@ public static class Program
 		game.ThemeChangeCoins[302] = 200;
 		// Two other players, whose aquariums are this week's best (aquarium points, popularity): Mira's
 		// first tank holds a small and a big bass and the rock, Tom's a giant bass and the coral, set
-		// in the middle (x with 2000 added, y, in hundredths; layer F1).
-		ServerAccount mira = game.AddUser("Mira", 300, 20), tom = game.AddUser("Tom", 150, 5);
-		foreach ((ServerAccount a, ulong sn, byte grade) in new[] { (mira, 2000001ul, (byte)1), (mira, 2000002ul, (byte)3), (tom, 2000003ul, (byte)4) })
-			a.m_aquariums[0].m_fishes[sn] = new ServerAccount.Fish { m_sn = sn, m_fishCode = 201010010, m_grade = grade, m_length = 3000u,
-				m_weight = 200u, m_remainedLifeTime = 604800 + 432000u };
-		foreach ((ServerAccount a, ulong sn, uint item) in new[] { (mira, 2000004ul, 140110010u), (tom, 2000005ul, 140110020u) })
-			a.m_aquariums[0].m_objects[sn] = new ServerAccount.AquaObject { m_sn = sn, m_itemCode = item, m_posX = 50000, m_posY = 30000,
-				m_layerAndSeq = (int)BF2STAGE_LAYER.F1 * 10000000 + 1 };
-		// Their records in the rankings: multiplay points, and the first stage cleared with a bass
-		// landed there (Mira's bigger than a new player's first, Tom's smaller).
-		mira.m_pointMulti = 1500;
-		tom.m_pointMulti = 400;
-		game.AddCatch(mira, 301010010, 2400, 201010010, 4, 5200, 480);
-		game.AddCatch(tom, 301010010, 900, 201010010, 1, 2100, 105);
+		// in the middle (x with 2000 added, y, in hundredths; layer F1). A server that kept its
+		// accounts holds them already.
+		ServerAccount mira = game.FindAccount("Mira"), tom = game.FindAccount("Tom");
+		if (mira == null)
+		{
+			mira = game.AddUser("Mira", 300, 20);
+			tom = game.AddUser("Tom", 150, 5);
+			foreach ((ServerAccount a, ulong sn, byte grade) in new[] { (mira, 2000001ul, (byte)1), (mira, 2000002ul, (byte)3), (tom, 2000003ul, (byte)4) })
+				a.m_aquariums[0].m_fishes[sn] = new ServerAccount.Fish { m_sn = sn, m_fishCode = 201010010, m_grade = grade, m_length = 3000u,
+					m_weight = 200u, m_remainedLifeTime = 604800 + 432000u };
+			foreach ((ServerAccount a, ulong sn, uint item) in new[] { (mira, 2000004ul, 140110010u), (tom, 2000005ul, 140110020u) })
+				a.m_aquariums[0].m_objects[sn] = new ServerAccount.AquaObject { m_sn = sn, m_itemCode = item, m_posX = 50000, m_posY = 30000,
+					m_layerAndSeq = (int)BF2STAGE_LAYER.F1 * 10000000 + 1 };
+			// Their records in the rankings: multiplay points, and the first stage cleared with a bass
+			// landed there (Mira's bigger than a new player's first, Tom's smaller).
+			mira.m_pointMulti = 1500;
+			tom.m_pointMulti = 400;
+			game.AddCatch(mira, 301010010, 2400, 201010010, 4, 5200, 480);
+			game.AddCatch(tom, 301010010, 900, 201010010, 1, 2100, 105);
+		}
 		// Tom is the one a quick match finds. A multi game lasts a minute.
 		game.MultiOpponent = tom;
 		game.MultiGameSeconds = 60;
@@ -416,6 +433,12 @@ public static class Program
 			Application.Quit();
 		EngineHost.Reset();
 		BF2Global.bOnApplicationQuit = false;
+		if (strServerPath != null)
+		{
+			Directory.CreateDirectory(strServerPath);
+			game.Save(Path.Combine(strServerPath, "game.json"));
+			ranking.Save(Path.Combine(strServerPath, "ranking.json"));
+		}
 	}
 
 	static GameObject NewObject(string strName, Type[] types)

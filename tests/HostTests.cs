@@ -25,9 +25,10 @@ public class HostTests
 		return strNames.SelectMany(strName => Program.Touches(Path.Combine(strRoot, "host", strName))).ToList();
 	}
 
-	// Runs the host in-process from a new install (or the data folder strData of an earlier run) with
-	// the game's statics reset; returns the game's log and the scenes loaded, in order.
-	static string Run(int iFrames, List<string> listInput, Func<bool> bStop, List<string> listScenes, Action<GameServer> started = null, string strData = null, Action<LaunchServer> launched = null)
+	// Runs the host in-process from a new install (or the data folder strData of an earlier run; with
+	// strServer, servers that keep what they hold in that folder) with the game's statics reset;
+	// returns the game's log and the scenes loaded, in order.
+	static string Run(int iFrames, List<string> listInput, Func<bool> bStop, List<string> listScenes, Action<GameServer> started = null, string strData = null, Action<LaunchServer> launched = null, string strServer = null)
 	{
 		foreach (string strField in new[] { "dicSprite", "dicAni" })
 			((IDictionary)typeof(SprMotManager).GetField(strField, BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
@@ -55,7 +56,7 @@ public class HostTests
 			if (Application.loadedLevelName.Length > 0 && (listScenes.Count == 0 || listScenes[listScenes.Count - 1] != Application.loadedLevelName))
 				listScenes.Add(Application.loadedLevelName);
 			return bStop();
-		}, started, launched);
+		}, started, launched, strServer);
 		System.Console.SetOut(console);
 		ProxyServer.Instance.Uninitialize(out _);
 		if (strData == null)
@@ -524,26 +525,27 @@ public class HostTests
 		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
 	}
 
-	// A start, a catch recorded on the title, then a second start from the same data folder, whose
-	// game server holds the account the first one kept (its coins changed meanwhile): the saved
+	// A start that buys a rod in the shop and records a catch, then a second start from the same
+	// data and server folders, whose game server reads back the accounts the first one kept: the saved
 	// player is logged in on the title without the account popup or character select, with the
-	// saved name and records and the coins the server holds.
+	// saved name and records, and the coins and the rod the server holds.
 	[Fact]
 	public void SecondStartContinuesTheSavedPlayerLoggedIn()
 	{
+		const uint ROD = 503010020;
 		string strData = Path.Combine(Path.GetTempPath(), "host-test-" + Path.GetRandomFileName());
+		string strServer = Path.Combine(Path.GetTempPath(), "host-test-server-" + Path.GetRandomFileName());
 		GameServer game = null;
 		List<string> listScenes = new List<string>();
-		string strLog = Run(1000, new List<string>(START), () =>
+		string strLog = Run(1100, new List<string>(START) { "200,560@780", "710,70@840", "850,84@870", "686,316@900", "388,337@940" }, () =>
 		{
-			if (listScenes.Count < 10 || MainMenuManager.shared == null)
+			if (UserInventoryInfo.shared == null || !UserInventoryInfo.shared.isHasItem(ROD))
 				return false;
 			UserFishRecord.shared.FishRecord.AddCatchInfo(new stUserFishInfo { fishID = 201010010, grade = enFISH_GRADE.SMALL, fLength = 25, fWeight = 1.5f });
 			UserFishRecord.shared.SaveToLocal();
 			return true;
-		}, listScenes, server => game = server, strData);
-		ServerAccount account = game.FindAccount("Anna");
-		account.m_coin += 234;
+		}, listScenes, null, strData, null, strServer);
+		int iCoin = 1000 - BF2Table.shared.GetElement(ROD).ItemInfo.BuyPrice;
 
 		bool bPopup = false;
 		string strLoggedIn = null;
@@ -557,15 +559,20 @@ public class HostTests
 			// Who the game server logged in.
 			strLoggedIn = BFProxyServer.shared.Server.IsLogin ? BFProxyServer.shared.Server.Me.UserID : null;
 			return true;
-		}, listScenes, server => server.AddAccount(account), strData);
+		}, listScenes, server => game = server, strData, null, strServer);
 		Directory.Delete(strData, true);
+		Directory.Delete(strServer, true);
 
 		Assert.Equal(new[] { "BEGIN", "INTRO_PLAY", "LOADING", "MAIN_TITLE" }, listScenes.ToArray());
 		Assert.False(bPopup);
+		ServerAccount account = game.FindAccount("Anna");
 		Assert.Equal(account.m_userID, strLoggedIn);
 		Assert.Equal(account.m_userID, AccountInfo.shared.GetAccountID());
 		Assert.Equal("Anna", UserProfileInfo.shared.GetUserName());
-		Assert.Equal(1234, UserProfileInfo.shared.GetCoin());
+		Assert.Equal(iCoin, UserProfileInfo.shared.GetCoin());
+		Assert.Equal((uint)iCoin, account.m_coin);
+		Assert.True(UserInventoryInfo.shared.isHasItem(ROD));
+		Assert.Contains(ROD, Held(account));
 		Assert.Equal(1, UserFishRecord.shared.FishRecord.GetFishCatchInfo(201010010).catchCount);
 		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
 	}

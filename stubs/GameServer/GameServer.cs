@@ -2,7 +2,8 @@
 // speaking the client's packet format (see WireWriter). It keeps every account in memory (the
 // users who registered, their inventory, aquariums, stages, mini-games, friends, gifts and the
 // notices they read) and answers each request from that state, sending the notices the client
-// expects after a change.
+// expects after a change. Save writes the accounts to a file when the program ends and Load reads
+// them back at the next start, as a server that runs on still holds them.
 // What goods give and cost, what a box or the gacha machine gives and what sold fish and bait
 // pay is the game's data, which the server is given through AddGoods and its settings; goods it
 // doesn't know can't be bought. Goods paid with real money are answered as not paid, unless a
@@ -15,6 +16,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Text.Json;
 using System.Threading;
 
 namespace Servers
@@ -110,6 +112,16 @@ namespace Servers
 			public List<Session> m_members = new List<Session>();
 			public Timer m_timer;
 		}
+
+		// What the server keeps between starts (Save, Load).
+		class State
+		{
+			public Dictionary<uint, ServerAccount> m_accounts;
+			public uint m_nextSN;
+			public ulong m_nextItemSN;
+		}
+
+		static readonly JsonSerializerOptions JSON = new JsonSerializerOptions() { IncludeFields = true };
 
 		RankingServer m_ranking;
 		object m_lock = new object();
@@ -306,14 +318,33 @@ namespace Servers
 		}
 
 		/// <summary>
-		/// An account an earlier server kept, as a server that ran on would still hold it.
+		/// Writes the accounts the server holds, and the serial numbers it gives next, to the file (as
+		/// JSON), for the server of a later start (Load).
 		/// </summary>
-		public void AddAccount(ServerAccount account)
+		public void Save(string path)
 		{
 			lock (m_lock)
 			{
-				m_accounts[account.m_sn] = account;
-				m_nextSN = Math.Max(m_nextSN, account.m_sn);
+				File.WriteAllText(path, JsonSerializer.Serialize(new State() { m_accounts = m_accounts, m_nextSN = m_nextSN, m_nextItemSN = m_nextItemSN }, JSON));
+			}
+		}
+
+		/// <summary>
+		/// Holds the accounts an earlier server saved to the file (Save), as a server that ran on would;
+		/// without the file it starts empty. Called before any account is added.
+		/// </summary>
+		public void Load(string path)
+		{
+			if (!File.Exists(path))
+			{
+				return;
+			}
+			State state = JsonSerializer.Deserialize<State>(File.ReadAllText(path), JSON);
+			lock (m_lock)
+			{
+				m_accounts = state.m_accounts;
+				m_nextSN = state.m_nextSN;
+				m_nextItemSN = state.m_nextItemSN;
 			}
 		}
 

@@ -1,6 +1,8 @@
-// Part of the game server stand-in: what it keeps of one user account, in memory.
+// Part of the game server stand-in: what it keeps of one user account, in memory
+// and, saved, between starts.
 using System;
 using System.Collections.Generic;
+using System.Text.Json.Serialization;
 
 namespace Servers
 {
@@ -110,6 +112,7 @@ namespace Servers
 		public uint m_lineBreak;
 		public uint[] m_perfectMovs = new uint[5];
 		public List<uint> m_characters = new List<uint>();
+		[JsonIgnore]
 		public Slot[,] m_slots = new Slot[TAB_COUNT, SLOT_COUNT];
 		public bool[] m_tabUnlocked = new bool[] { true, false, false, false };
 		public Dictionary<ulong, Gift> m_gifts = new Dictionary<ulong, Gift>();
@@ -122,6 +125,35 @@ namespace Servers
 		public Dictionary<uint, DateTime> m_liked = new Dictionary<uint, DateTime>();
 		public List<uint> m_missions = new List<uint>();
 		public List<ulong> m_readNotices = new List<ulong>();
+
+		// The slots as the saved server holds them (GameServer.Save): a row a tab, null where empty.
+		[JsonInclude]
+		Slot[][] Slots
+		{
+			get
+			{
+				Slot[][] rows = new Slot[TAB_COUNT][];
+				for (int tab = 0; tab < TAB_COUNT; ++tab)
+				{
+					rows[tab] = new Slot[SLOT_COUNT];
+					for (int slot = 0; slot < SLOT_COUNT; ++slot)
+					{
+						rows[tab][slot] = m_slots[tab, slot].m_itemCode != 0 ? m_slots[tab, slot] : null;
+					}
+				}
+				return rows;
+			}
+			set
+			{
+				for (int tab = 0; tab < TAB_COUNT; ++tab)
+				{
+					for (int slot = 0; slot < SLOT_COUNT; ++slot)
+					{
+						m_slots[tab, slot] = value[tab][slot] ?? new Slot();
+					}
+				}
+			}
+		}
 
 		public ServerAccount()
 		{

@@ -2,12 +2,13 @@
 // listener on 127.0.0.1 speaking the client's packet format. It keeps in memory the records it is
 // given (by the game server stand-in, through SetRecord) and answers the ranking requests from
 // them: the best rows of rank modes, given users' rows, and the weekly ranking (rank mode RESET,
-// which keeps only this week's records).
+// which keeps only this week's records). Save and Load keep the records between starts.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Text.Json;
 using System.Threading;
 
 namespace Servers
@@ -40,6 +41,31 @@ namespace Servers
 			{
 				m_entries.RemoveAll(e => e.m_mode == rankMode && e.m_mapCode == mapCode && e.m_userSN == userSN);
 				m_entries.Add(new Entry() { m_mode = rankMode, m_mapCode = mapCode, m_userSN = userSN, m_nickname = nickname, m_userID = userID, m_score = score, m_scoreParam = scoreParam, m_time = DateTime.UtcNow });
+			}
+		}
+
+		/// <summary>
+		/// Writes the records to the file (as JSON), for the server of a later start (Load).
+		/// </summary>
+		public void Save(string path)
+		{
+			lock (m_lock)
+			{
+				File.WriteAllText(path, JsonSerializer.Serialize(m_entries, new JsonSerializerOptions() { IncludeFields = true }));
+			}
+		}
+
+		/// <summary>
+		/// Holds the records an earlier server saved to the file (Save); without the file it starts empty.
+		/// </summary>
+		public void Load(string path)
+		{
+			if (File.Exists(path))
+			{
+				lock (m_lock)
+				{
+					m_entries = JsonSerializer.Deserialize<List<Entry>>(File.ReadAllText(path), new JsonSerializerOptions() { IncludeFields = true });
+				}
 			}
 		}
 

@@ -9,8 +9,9 @@
 // (Escape is the device's back button); "shake G FRAME [UPFRAME]" shakes the device at G times
 // gravity (until UPFRAME); "tilt G FRAME [UPFRAME]" tilts it, G of gravity to the right (less than 0:
 // to the left); "circle X Y R FRAME UPFRAME" holds a finger down going round (X, Y) at
-// radius R, counter-clockwise, until UPFRAME. As arguments: X,Y[>X2,Y2]@FRAME[-UPFRAME], type:TEXT@FRAME,
-// key:NAME@FRAME, shake:G@FRAME[-UPFRAME], tilt:G@FRAME[-UPFRAME], circle:X,Y,R@FRAME-UPFRAME.
+// radius R, counter-clockwise, until UPFRAME; "pause FRAME UPFRAME" sends the app to the background
+// at FRAME and brings it back at UPFRAME. As arguments: X,Y[>X2,Y2]@FRAME[-UPFRAME], type:TEXT@FRAME,
+// key:NAME@FRAME, shake:G@FRAME[-UPFRAME], tilt:G@FRAME[-UPFRAME], circle:X,Y,R@FRAME-UPFRAME, pause:@FRAME-UPFRAME.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -245,6 +246,8 @@ public static class Program
 			string[] t = strLine.Split(' ', StringSplitOptions.RemoveEmptyEntries);
 			if (t.Length >= 6 && t[0] == "circle")
 				yield return "circle:" + string.Join(",", t, 1, 3) + "@" + t[4] + "-" + t[5];
+			else if (t.Length >= 3 && t[0] == "pause")
+				yield return "pause:@" + t[1] + "-" + t[2];
 			else if (t.Length >= 3 && !t[0].StartsWith("#"))
 				yield return t[0] + (t[0] == "type" || t[0] == "key" || t[0] == "shake" || t[0] == "tilt" ? ":" : ",") + t[1] + (t.Length > 5 ? ">" + t[4] + "," + t[5] : "") + "@" + t[2] + (t.Length > 3 ? "-" + t[3] : "");
 		}
@@ -254,7 +257,7 @@ public static class Program
 	/// Runs the program for at most iFrames frames, or until bStop says so. Each frame is 1/30 s of
 	/// game time and lasts at least iFrameMs of real time, which the servers' answers arrive in.
 	/// Input as the arguments give it: X,Y[>X2,Y2]@FRAME[-UPFRAME], type:TEXT@FRAME, key:NAME@FRAME, shake:G@FRAME[-UPFRAME],
-	/// circle:X,Y,R@FRAME-UPFRAME. started gets the game server once it runs, launched the launch server.
+	/// circle:X,Y,R@FRAME-UPFRAME, pause:@FRAME-UPFRAME. started gets the game server once it runs, launched the launch server.
 	/// </summary>
 	public static void Run(string strDataPath, int iFrames, List<string> listInput, int iFrameMs, Func<bool> bStop, Action<GameServer> started = null, Action<LaunchServer> launched = null)
 	{
@@ -386,6 +389,8 @@ public static class Program
 					EngineHost.QueueShake(float.Parse(strWhat.Substring(6)));
 				else if (strWhat.StartsWith("tilt:") && iAt <= iFrame && iFrame <= iUp)
 					EngineHost.QueueTilt(float.Parse(strWhat.Substring(5)));
+				else if (strWhat == "pause:" && (iAt == iFrame || iUp == iFrame))
+					EngineHost.ApplicationPause(iAt == iFrame);
 				else if (strWhat.StartsWith("circle:") && iAt <= iFrame && iFrame <= iUp)
 				{
 					// A finger going round the centre counter-clockwise, a sixth of a turn a frame.

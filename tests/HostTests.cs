@@ -1394,4 +1394,39 @@ public class HostTests
 		Assert.Equal(3u, game.FindAccount("Anna").m_stages[STAGE].m_repFishes[FISH].m_count);
 		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
 	}
+
+	// host/pause.touches: the app sent to the background while the fish is on saves the play data
+	// and comes back on the stage's pause menu, whose continue goes on to the catch; sent to the
+	// background over the catch's result popup, it comes back with no pause menu. The catch is kept
+	// and the player goes back to the world map and the title.
+	[Fact]
+	public void AppSentToTheBackgroundSavesThePlayAndComesBackOnThePauseMenu()
+	{
+		List<string> listScenes = new List<string>();
+		byte[] before = null, saved = null;
+		bool bPauseMenu = false, bResultShown = false, bPauseOverResult = true;
+		string strLog = Run(3000, Touches("pause.touches"), () =>
+		{
+			// The play data's file as the app goes to the background at 1345, and after.
+			if (Time.frameCount == 1345 || Time.frameCount == 1346)
+			{
+				byte[] file = File.ReadAllBytes(BF2FilePath.GetUserStagePlayingDataPath(AccountInfo.shared.GetAccountFileID()));
+				(before, saved) = Time.frameCount == 1345 ? (file, null) : (before, file);
+			}
+			// Back at 1400 on the pause menu; back at 2300 over the result popup, with none.
+			if (Time.frameCount == 1401)
+				bPauseMenu = GUIStagePause.shared.GetbShow();
+			if (Time.frameCount == 2301)
+				(bResultShown, bPauseOverResult) = (GUIPopupFishingResult.shared.IsShow(), GUIStagePause.shared.GetbShow());
+			return listScenes.Contains(SCENE_LEVEL_NAME.STAGE) && MainMenuManager.shared != null && Time.frameCount > 2960;
+		}, listScenes);
+
+		Assert.NotEqual(before, saved);
+		Assert.True(bPauseMenu);
+		Assert.True(bResultShown);
+		Assert.False(bPauseOverResult);
+		Assert.Equal(1, UserFishRecord.shared.FishRecord.GetFishCatchInfo(201010010).catchCount);
+		Assert.Equal(new[] { "STAGE", "LOADING", "WORLD_MAP", "LOADING", "MAIN_TITLE" }, listScenes.GetRange(listScenes.Count - 5, 5).ToArray());
+		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
+	}
 }

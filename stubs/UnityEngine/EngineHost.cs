@@ -473,11 +473,22 @@ namespace UnityEngine
 			}
 		}
 
-		internal static void SendToAll(string strMethod)
+		// The device sends the app to the background (true) or brings it back (false).
+		public static void ApplicationPause(bool bPause)
+		{
+			SendToAll("OnApplicationPause", bPause);
+		}
+
+		// The engine's message to every script on an active object, with its arguments.
+		internal static void SendToAll(string strMethod, params object[] args)
 		{
 			foreach (MonoBehaviour mb in listBehaviours.ToArray())
 				if (!mb.bDestroyed && mb.bAwoken && mb.go.activeInHierarchy)
-					Call(mb, strMethod);
+				{
+					MethodInfo m = FindMethod(mb.GetType(), strMethod, args.Length);
+					if (m != null)
+						Invoke(m, mb, args.Length == 0 ? null : args);
+				}
 		}
 	}
 }

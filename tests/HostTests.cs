@@ -828,7 +828,7 @@ public class HostTests
 	// the treasure's panel: brown boxes and a gray one caught in its three minutes; back on the world
 	// map the casting minigame is still locked: its lock info, and back. Each round reached the game
 	// server (none is left queued): the better long cast is kept on both sides, the treasure's score
-	// and boxes too, and the second long cast's coins are paid on both.
+	// and boxes too, and on both the reward each result showed is given, less the second long cast's price.
 	[Fact]
 	public void MinigamesKeepTheBestScoresAndTheCoinsOnBothSides()
 	{
@@ -837,6 +837,7 @@ public class HostTests
 		bool bLocked = false;
 		int iTreasure = -1;
 		List<float> listRecords = new List<float>();
+		List<int> listRewards = new List<int>();
 		List<string> listScenes = new List<string>();
 		List<string> listInput = Touches("minigames.touches");
 		string strLog = Run(10300, listInput, () =>
@@ -847,6 +848,10 @@ public class HostTests
 				listRecords.Add(GUIStageMinigameLongCast_CastingRecord.shared.GetBestRecord());
 			if (bEnd && StageManager.shared.minigameType == enMINIGAME_TYPE.TREASURE)
 				iTreasure = GUIStageMinigameTreasure.shared.GetPoint();
+			// The reward each round's result shows ("Reward 100").
+			SETextMesh_Play textReward = GUIStageMinigameLongCastResult.shared?.textReward ?? GUIStageMinigameTreasureResult.shared?.textReward;
+			if (textReward != null && listRewards.Count < listScenes.Count(s => s == "STAGE"))
+				listRewards.Add(int.Parse(textReward.textMesh.GetText().Split(' ').Last()));
 			bLocked |= WorldMapSelect.shared?.tableSelectedStage?.UIID == CASTING;
 			return bLocked && WorldMapSelect.shared.tableSelectedStage == null;
 		}, listScenes, server => game = server);
@@ -871,7 +876,8 @@ public class HostTests
 		Assert.Equal((uint)iTreasure, account.m_miniGames[3].m_scoreMax);
 		Assert.Equal((float)iTreasure, UserStageInfo.shared.GetStageInfo(TREASURE).minigame_bestScore);
 		Assert.Empty((IList)typeof(UserStageInfo).GetField("listMinigameResultHistory", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(UserStageInfo.shared));
-		int iCoin = 1000 - BF2Table.shared.GetElement_STAGE(LONGCAST).GetMinigameNeedCoin();
+		Assert.Equal(new[] { 100, 20, 50 }, listRewards);
+		int iCoin = 1000 - BF2Table.shared.GetElement_STAGE(LONGCAST).GetMinigameNeedCoin() + listRewards.Sum();
 		Assert.Equal(iCoin, UserProfileInfo.shared.GetCoin());
 		Assert.Equal((uint)iCoin, account.m_coin);
 		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);

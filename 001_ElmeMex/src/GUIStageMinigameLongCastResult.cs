@@ -127,6 +127,7 @@ public class GUIStageMinigameLongCastResult : MonoBehaviour
         MinigameResultHistroy history = new MinigameResultHistroy();
         history.minigameID = playInfo.stageID;
         history.score = (uint)(GUIStageMinigameLongCast_CastingRecord.shared.GetBestRecord() * 100f);
+        history.coin = (uint)rewardSandWorm;
         history.playedTimeTicksUTC = Converter.GetUlong(playInfo.timeLastPlay);
         UserStageInfo.shared.AddMinigameResultHistory(history);
 

@@ -178,6 +178,7 @@ public class GUIStageMinigameTreasureResult : MonoBehaviour
         MinigameResultHistroy history = new MinigameResultHistroy();
         history.minigameID = stageInfo.stageID;
         history.score = (uint)nTotalScore;
+        history.coin = (uint)nGetGold;
         history.playedTimeTicksUTC = Converter.GetUlong(stageInfo.timeLastPlay);
         for (int i = 0; i < history.treasureBox.Length; ++i)
         {

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using ElmeMex.Game.BigFish2;
 using Servers;
 using UnityEngine;
@@ -60,7 +61,12 @@ public class HostTests
 		ProxyServer.Instance.Uninitialize(out _);
 		if (strData == null)
 			Directory.Delete(strDir, true);
-		return log.ToString();
+		// What the engine stand-in logged as an exception or an error during the run fails the test,
+		// named with its first lines.
+		string strLog = log.ToString();
+		string[] arrLogged = Regex.Matches(strLog, "(?m)^(Exception|Error): .*(\n +at .*){0,3}").Select(m => m.Value).ToArray();
+		Assert.True(arrLogged.Length == 0, arrLogged.Length + " logged:\n" + string.Join("\n", arrLogged.Distinct().Take(5)));
+		return strLog;
 	}
 
 	// The host's own start, in-process: BF2BeginScript, the intro, the title's account popup (a
@@ -71,14 +77,12 @@ public class HostTests
 	{
 		List<string> listScenes = new List<string>();
 		bool bGuestOnTitle = false;
-		string strLog = Run(1200, new List<string>(START), () => bGuestOnTitle = Application.loadedLevelName == SCENE_LEVEL_NAME.MAIN_TITLE && MainMenuManager.shared != null
+		Run(1200, new List<string>(START), () => bGuestOnTitle = Application.loadedLevelName == SCENE_LEVEL_NAME.MAIN_TITLE && MainMenuManager.shared != null
 			&& AccountInfo.shared.AccountType == enACCOUNT_TYPE.GUEST && BFProxyServer.shared.Server.IsLogin, listScenes);
 
 		Assert.True(bGuestOnTitle, string.Join(" ", listScenes));
 		Assert.Equal(new[] { "BEGIN", "INTRO_PLAY", "LOADING", "MAIN_TITLE", "LOADING", "CHARACTER_SELECT", "LOADING", "WORLD_MAP", "LOADING", "MAIN_TITLE" }, listScenes.ToArray());
 		Assert.Equal("Anna", UserProfileInfo.shared.GetUserName());
-		// The game's log: no step of the start may throw or report an error.
-		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
 	}
 
 	// After the start, the title's aquarium button: the aquarium scene shows the player's aquarium
@@ -90,7 +94,7 @@ public class HostTests
 		ServerAccount account = null;
 		bool bFishShown = false;
 		List<string> listScenes = new List<string>();
-		string strLog = Run(1300, new List<string>(START) { "760,560@800" }, () =>
+		Run(1300, new List<string>(START) { "760,560@800" }, () =>
 		{
 			if (account == null && (account = game.FindAccount("Anna")) != null)
 				account.m_aquariums[0].m_fishes[77] = new ServerAccount.Fish { m_sn = 77, m_fishCode = 201010010, m_grade = 1, m_length = 3000, m_weight = 900, m_remainedLifeTime = 3600 };
@@ -102,7 +106,6 @@ public class HostTests
 		// The aquarium loads its main UI's scene on top in the frame it is built.
 		Assert.Equal(new[] { "MAIN_TITLE", "LOADING", nameof(SEUIType.AquariumMainUI) }, listScenes.GetRange(listScenes.Count - 3, 3).ToArray());
 		Assert.Equal(SCENE_LEVEL_NAME.AQUARIUM, BF2SceneLevel.shared.CurrentScene);
-		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
 	}
 
 	// After the start, the title's single menu, its shop button, the item tab, the first rod's buy
@@ -115,7 +118,7 @@ public class HostTests
 		MainShopCategoryUI.shared = null;
 		int iCoin = -1;
 		List<string> listScenes = new List<string>();
-		string strLog = Run(1100, new List<string>(START) { "200,560@780", "710,70@840", "850,84@870", "686,316@900", "388,337@940" }, () =>
+		Run(1100, new List<string>(START) { "200,560@780", "710,70@840", "850,84@870", "686,316@900", "388,337@940" }, () =>
 		{
 			if (iCoin < 0 && MainShopCategoryUI.shared != null)
 				iCoin = UserProfileInfo.shared.GetCoin();
@@ -124,7 +127,6 @@ public class HostTests
 
 		Assert.True(UserInventoryInfo.shared.isHasItem(ROD), string.Join(" ", listScenes));
 		Assert.Equal(iCoin - BF2Table.shared.GetElement(ROD).ItemInfo.BuyPrice, UserProfileInfo.shared.GetCoin());
-		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
 	}
 
 	// From the world map (the start without the way back): the first stage, one-touch mode, go
@@ -142,7 +144,7 @@ public class HostTests
 		listInput.Remove("key:Escape@720");
 		listInput.AddRange(new[] { "280,420@760", "110,148@820", "790,590@850", "450,440@1110", "860,560@1140", "480,340@1160", "860,560@1182",
 			"480,320@1310", "480,320@1330", "480,320@1345-2150", "583,490@2170", "480,337@2500", "50,50@2540", "480,360@2600" });
-		string strLog = Run(2700, listInput, () => listScenes.Contains("STAGE") && Application.loadedLevelName == SCENE_LEVEL_NAME.WORLD_MAP
+		Run(2700, listInput, () => listScenes.Contains("STAGE") && Application.loadedLevelName == SCENE_LEVEL_NAME.WORLD_MAP
 			&& WorldMapManager.shared != null, listScenes, server => game = server);
 
 		Assert.Equal(new[] { "WORLD_MAP", "LOADING", "STAGE", "LOADING", "WORLD_MAP" }, listScenes.GetRange(listScenes.Count - 5, 5).ToArray());
@@ -151,7 +153,6 @@ public class HostTests
 		ServerAccount account = game.FindAccount("Anna");
 		Assert.Equal(1u, account.m_stages[STAGE].m_repFishes[FISH].m_count);
 		Assert.Contains(account.m_aquariums[0].m_fishes.Values, f => f.m_fishCode == FISH);
-		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
 	}
 
 	// After the start, the title's option button, its settings entry, the music volume's row twice
@@ -178,7 +179,6 @@ public class HostTests
 		strLog += Run(10, new List<string>(), () => Application.loadedLevelName == SCENE_LEVEL_NAME.INTRO, new List<string>(), null, strData);
 		Directory.Delete(strData, true);
 		Assert.Equal((0.2f, false), (SettingInfo.shared.fBGMVolume, SettingInfo.shared.bRightHand));
-		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
 	}
 
 	// A left-handed player (set on the world map) goes fishing: the stage reads the hand from the
@@ -192,7 +192,7 @@ public class HostTests
 		listInput.Remove("key:Escape@720");
 		listInput.AddRange(new[] { "280,420@760", "110,148@820", "790,590@850", "910,50@1110", "480,290@1150" });
 		bool bLeftHandStage = false;
-		string strLog = Run(1300, listInput, () =>
+		Run(1300, listInput, () =>
 		{
 			if (WorldMapManager.shared != null)
 				SettingInfo.shared.bRightHand = false;
@@ -203,7 +203,6 @@ public class HostTests
 		Assert.True(bLeftHandStage);
 		Assert.Equal(new[] { "STAGE", "LOADING", "SETTING" }, listScenes.GetRange(listScenes.Count - 3, 3).ToArray());
 		Assert.Equal(enSTAGE_PAUSE_MENU.OPTION, GUIStagePause.selectedMenu);
-		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
 	}
 
 	// After the fishing path (the catch kept; leaving the stage, the game server gives the rewards
@@ -225,7 +224,7 @@ public class HostTests
 			"480,320@1310", "480,320@1330", "480,320@1345-2150", "583,490@2170", "480,337@2500", "50,50@2540", "480,360@2600",
 			"key:Escape@2650", "60,60@2730", "760,90@2820", "480,345@2850", "296,195@2880", "905,45@2940", "480,560@3020", "480,400@3120" });
 		AnimationPlay aniBass = null;
-		string strLog = Run(3500, listInput, () =>
+		Run(3500, listInput, () =>
 		{
 			if (listTexts.Count == 0 && GUIUserInfo_Scroll.shared != null)
 				Texts(GUIUserInfoCustum.shared.transform, listTexts);
@@ -255,7 +254,6 @@ public class HostTests
 		// A caught fish plays its clip 0, one not caught yet its clip 4.
 		Assert.Equal(0, aniBass.CurrAniIdx);
 		Assert.Contains("Caught 1", listDetail);
-		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
 	}
 
 	// From the world map (the start without the way back), its shop, with a discount coupon the
@@ -301,7 +299,6 @@ public class HostTests
 		Assert.Contains(ROD1, Held(account));
 		Assert.Contains(ROD2, Held(account));
 		Assert.DoesNotContain(COUPON, Held(account));
-		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
 	}
 
 	// The item codes in a server account's inventory slots.
@@ -329,7 +326,7 @@ public class HostTests
 		List<string> listScenes = new List<string>();
 		List<string> listBefore = new List<string>(), listAfter = new List<string>();
 		bool bAriel = false;
-		string strLog = Run(1900, new List<string>(START) { "200,560@780", "710,70@840", "850,84@870", "686,316@900", "388,337@940", "key:Escape@1000",
+		Run(1900, new List<string>(START) { "200,560@780", "710,70@840", "850,84@870", "686,316@900", "388,337@940", "key:Escape@1000",
 			"800,70@1040", "793,182>350,300@1080-1095", "577,182>350,300@1110-1125", "649,182@1150", "919,514@1180", "355,387@1220",
 			"235,147>919,514@1300-1315", "721,182@1350", "585,522@1380", "480,320@1500", "645,118@1540", "388,337@1580", "480,337@1640", "118,223@1680", "388,337@1720", "480,337@1780", "118,148@1820" }, () =>
 		{
@@ -365,7 +362,6 @@ public class HostTests
 				listSlots.Add(slot);
 		// The line took the float's slot.
 		Assert.Equal(new[] { (REEL, true), (LINE, false), (ROD, true) }, listSlots.ConvertAll(slot => (slot.m_itemCode, slot.m_isEquipped)).ToArray());
-		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
 	}
 
 	// After the start, the title's aquarium button, past the coins the happy fish made, the hungry
@@ -379,7 +375,7 @@ public class HostTests
 		GameServer game = null;
 		SortedSet<ulong> setShown = new SortedSet<ulong>();
 		List<string> listScenes = new List<string>();
-		string strLog = Run(2200, new List<string>(START) { "760,560@800", "480,337@900", "480,337@930", "480,320@1030", "480,320@1110",
+		Run(2200, new List<string>(START) { "760,560@800", "480,337@900", "480,337@930", "480,320@1030", "480,320@1110",
 			"572,337@1190", "880,572@1230", "722,562@1250", "184,95@1300", "480,600@1340", "641,435@1380", "780,250@1420", "388,337@1460",
 			"480,600@1500", "880,202@1530", "431,190@1550", "500,300@1580", "520,300@1620", "540,300@1700", "572,337@1740", "401,142@1780", "670,250@1820", "756,240@1850", "480,337@1890", "key:Escape@1940" }, () =>
 		{
@@ -408,7 +404,6 @@ public class HostTests
 		// The start's 1000 coins, the fish's coins and the sale's 10.
 		Assert.True(account.m_coin > 1010, account.m_coin.ToString());
 		Assert.Equal((int)account.m_coin, UserProfileInfo.shared.GetCoin());
-		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
 	}
 
 	// The texts shown under a play object.
@@ -432,7 +427,7 @@ public class HostTests
 		GameServer game = null;
 		List<string> listScenes = new List<string>();
 		List<string> listInput = Touches("fishing-simulation.touches");
-		string strLog = Run(3900, listInput, () => listScenes.Contains("STAGE") && MainMenuManager.shared != null && game.FindAccount("Anna").m_level == 2,
+		Run(3900, listInput, () => listScenes.Contains("STAGE") && MainMenuManager.shared != null && game.FindAccount("Anna").m_level == 2,
 			listScenes, server => game = server);
 
 		Assert.Equal(new[] { "STAGE", "LOADING", "WORLD_MAP", "LOADING", "MAIN_TITLE" }, listScenes.GetRange(listScenes.Count - 5, 5).ToArray());
@@ -448,41 +443,34 @@ public class HostTests
 		Assert.Equal((uint)iCoin, account.m_coin);
 		Assert.Equal(2u, account.m_stages[STAGE].m_repFishes[FISH].m_count);
 		Assert.Single(account.m_aquariums[0].m_fishes.Values, f => f.m_fishCode == FISH);
-		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
 	}
 
-	// From the world map to the first strengthening's yes, as host/strengthen-gacha.touches goes.
-	static readonly string[] TO_STRENGTHEN = { "780,120@760", "160,520@820", "480,320@860", "480,320@900", "480,320@940", "640,480@990",
-		"640,480@1100", "110,100@1200", "480,320@1230", "480,320@1270", "480,320@1310", "480,320@1350", "550,202>300,300@1380-1384",
-		"480,320@1420", "752,550@1450", "388,337@1480" };
-
-	// From the world map, the shop scene's robot (run as host/strengthen-gacha.touches): the gacha
-	// machine with its tutorial and two spins for coins; its switch to strengthening with its tutorial,
-	// the rod held from the start dragged to the strengthen slot and strengthened twice, then once more
-	// with no titanium left; the back button and the shop's exit. The rod is +2, the titanium spent, the
-	// two prizes held and their coins paid, on the client and on the game server; both tutorials are done.
+	// The shop scene's robot, run as host/strengthen-gacha.touches with --item 503010010 (the rod after the
+	// host's start items, in the fourth slot): the gacha machine with its tutorial and two spins for
+	// coins; its switch to strengthening with its tutorial, the rod strengthened once, the reel once,
+	// then once more with no titanium left; the back button and the shop's exit. The rod and the reel
+	// are +1, the titanium spent, the two prizes held and their coins paid, on the client and on the
+	// game server; both tutorials are done.
 	[Fact]
 	public void ShopSceneStrengthensARodAndPlaysTheGacha()
 	{
-		const uint ROD = 503010010;
+		const uint ROD = 503010010, REEL = 503030010;
 		GameServer game = null;
 		List<string> listScenes = new List<string>();
-		List<string> listInput = new List<string>(START);
-		listInput.Remove("key:Escape@720");
-		listInput.AddRange(TO_STRENGTHEN);
-		listInput.AddRange(new[] { "480,320@1560", "480,480@1600", "752,550@1640", "388,337@1680", "480,480@1800", "752,550@1840",
-			"480,337@1880", "844,86@1920", "388,337@1960", "870,570@2000" });
-		string strLog = Run(2200, listInput, () => listScenes.Contains(SCENE_LEVEL_NAME.SHOP_MAIN) && WorldMapManager.shared != null, listScenes, server =>
+		Run(2200, Touches("strengthen-gacha.touches"), () => listScenes.Contains(SCENE_LEVEL_NAME.SHOP_MAIN) && WorldMapManager.shared != null, listScenes, server =>
 		{
 			game = server;
-			game.StartItems = new[] { ROD, 1u };
+			game.StartItems = game.StartItems.Concat(new[] { ROD, 1u }).ToArray();
 		});
 
 		Assert.Equal(new[] { "WORLD_MAP", "LOADING", "SHOP_MAIN", "LOADING", "WORLD_MAP" }, listScenes.GetRange(listScenes.Count - 5, 5).ToArray());
 		ServerAccount account = game.FindAccount("Anna");
-		Assert.Equal(ROD, UserInventoryInfo.shared.GetInvenInfoItem(0, 0).id);
-		Assert.Equal(2, UserInventoryInfo.shared.GetInvenInfoItem(0, 0).enchantCount);
-		Assert.Equal(2, account.m_slots[0, 0].m_upgradeLevel);
+		foreach ((int iSlot, uint uItem) in new[] { (0, REEL), (3, ROD) })
+		{
+			Assert.Equal(uItem, UserInventoryInfo.shared.GetInvenInfoItem(0, iSlot).id);
+			Assert.Equal(1, UserInventoryInfo.shared.GetInvenInfoItem(0, iSlot).enchantCount);
+			Assert.Equal(1, account.m_slots[0, iSlot].m_upgradeLevel);
+		}
 		Assert.Equal(0, UserProfileInfo.shared.GetTitanium());
 		Assert.Equal(0u, account.m_material);
 		// The gacha's two prizes beside the rod held from the start.
@@ -492,7 +480,6 @@ public class HostTests
 		Assert.Equal(1000u - 2 * 300, account.m_coin);
 		Assert.True(UserProfileInfo.shared.bIsTutorialComplete_GACHA);
 		Assert.True(UserProfileInfo.shared.bIsTutorialComplete_STRENGTHEN);
-		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
 	}
 
 	// As above to the first strengthening, where the game server's chance at level 0 is none: the
@@ -504,24 +491,21 @@ public class HostTests
 		GameServer game = null;
 		bool bFailedShown = false;
 		List<string> listScenes = new List<string>();
-		List<string> listInput = new List<string>(START);
-		listInput.Remove("key:Escape@720");
-		listInput.AddRange(TO_STRENGTHEN);
-		string strLog = Run(1700, listInput, () => (bFailedShown |= GUIFailedStrengthen.shared != null) && UserProfileInfo.shared.GetTitanium() == 1,
+		Run(1700, Touches("strengthen-gacha.touches"), () => (bFailedShown |= GUIFailedStrengthen.shared != null) && UserProfileInfo.shared.GetTitanium() == 1,
 			listScenes, server =>
 			{
 				game = server;
-				game.StartItems = new[] { ROD, 1u };
+				game.StartItems = game.StartItems.Concat(new[] { ROD, 1u }).ToArray();
 				game.UpgradeChances = new uint[] { 0 };
 			});
 
 		Assert.True(bFailedShown, string.Join(" ", listScenes));
 		ServerAccount account = game.FindAccount("Anna");
-		Assert.Equal(0, UserInventoryInfo.shared.GetInvenInfoItem(0, 0).enchantCount);
-		Assert.Equal(0, account.m_slots[0, 0].m_upgradeLevel);
+		Assert.Equal(ROD, UserInventoryInfo.shared.GetInvenInfoItem(0, 3).id);
+		Assert.Equal(0, UserInventoryInfo.shared.GetInvenInfoItem(0, 3).enchantCount);
+		Assert.Equal(0, account.m_slots[0, 3].m_upgradeLevel);
 		Assert.Equal(1, UserProfileInfo.shared.GetTitanium());
 		Assert.Equal(1u, account.m_material);
-		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
 	}
 
 	// A start, a catch recorded on the title, then a second start from the same data folder, whose
@@ -567,7 +551,6 @@ public class HostTests
 		Assert.Equal("Anna", UserProfileInfo.shared.GetUserName());
 		Assert.Equal(1234, UserProfileInfo.shared.GetCoin());
 		Assert.Equal(1, UserFishRecord.shared.FishRecord.GetFishCatchInfo(201010010).catchCount);
-		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
 	}
 
 	// After the start, the title's premium badge and its offer's yes: the purchase goes to the store
@@ -594,7 +577,6 @@ public class HostTests
 		Assert.False(account.m_isPaidByProduct || account.m_isPaidByGoods);
 		// The game ended at the yes, not at the no nor at the last frame.
 		Assert.InRange(iFrame, 1040, 1045);
-		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
 	}
 
 	// After the start, the title's aquarium button: a new player's first visit starts the aquarium's
@@ -611,7 +593,7 @@ public class HostTests
 		GameServer game = null;
 		int iCoin = -1;
 		List<string> listScenes = new List<string>();
-		string strLog = Run(3400, new List<string>(START) { "760,560@800", "480,337@900", "480,337@930", "480,320@1030", "480,320@1110", "388,337@1190",
+		Run(3400, new List<string>(START) { "760,560@800", "480,337@900", "480,337@930", "480,320@1030", "480,320@1110", "388,337@1190",
 			"480,320@1300", "875,288@1400", "384,384@1500", "384,384@1540", "862,600@1600", "300,300@1700", "300,300@1800", "300,300@2150", "875,288@2200",
 			"448,48@2260", "312,48@2300", "384,384>250,450@2340-2370", "306,418@2400", "770,48@2440", "448,48@2480", "770,48@2520", "584,48@2560",
 			"770,48@2600", "572,337@2640", "820,600@2680", "246,454@2720", "908,29@2780", "384,384>560,300@2840-2870", "862,600@2920", "key:Escape@2980" }, () =>
@@ -648,7 +630,6 @@ public class HostTests
 		Assert.Equal((uint)(iCoin - iPrice), account.m_coin);
 		Assert.Empty(UserInventoryInfo.shared.GetHaveCouponList());
 		Assert.DoesNotContain(COUPON, Held(account));
-		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
 	}
 
 	// The server list and the game server hold two notices each; the start's login brings the
@@ -663,7 +644,7 @@ public class HostTests
 		GameServer game = null;
 		bool bGLSPaper = false, bPaper = false, bBalloon = false;
 		(ulong, bool)[] notices = null;
-		string strLog = Run(1300, new List<string>(START) { "400,400@840", "250,236@870", "818,88@920", "400,400@1020", "250,236@1050", "818,88@1100" }, () =>
+		Run(1300, new List<string>(START) { "400,400@840", "250,236@870", "818,88@920", "400,400@1020", "250,236@1050", "818,88@1100" }, () =>
 		{
 			bGLSPaper |= GameObject.Find("GLSGameObject") != null;
 			// The balloon's clip for new notices, as the world map is left.
@@ -688,7 +669,6 @@ public class HostTests
 		Assert.Equal(new[] { (2ul, true), (1ul, true) }, notices);
 		Assert.Equal(2, UserMessengerCommunity.shared.listMessageData.FindAll(m => m.sn <= 2 && m.bRead).Count);
 		Assert.Equal(new[] { 1ul, 2ul }, game.FindAccount("Anna").m_readNotices.ToArray());
-		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
 	}
 
 	// From the world map, the shop scene's time machine (run as host/timemachine.touches): its
@@ -711,7 +691,7 @@ public class HostTests
 			"480,320@1140", "480,320@1180", "298,256@1240", "298,332@1270", "858,237@1300", "480,400@1380", "150,560@1420", "858,237@1470",
 			"388,337@1500", "780,120@1620", "640,540@1680", "858,237@1740", "388,337@1770", "36,37@1900", "858,237@1960", "388,337@1990",
 			"572,337@2030", "880,570@2070" });
-		string strLog = Run(2150, listInput, () =>
+		Run(2150, listInput, () =>
 		{
 			// The past shop's map holds its menu; the coin message is the dialog shown.
 			bPastShop |= ShopMainManager.shared != null && BF2Stage.shared.GetCurrentMap().FindWithTableID(130420070) != null;
@@ -737,7 +717,6 @@ public class HostTests
 		Assert.Empty(account.m_aquariums[2].m_fishes);
 		Assert.True(UserProfileInfo.shared.bIsTutorialComplete_TIMEMACHINE);
 		Assert.True(UserProfileInfo.shared.bIsTutorialComplete_ANCIENT_MAKEBAIT);
-		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
 	}
 
 	// A new install: the account popup's Facebook button (an ID account) meets the sign-in
@@ -764,7 +743,6 @@ public class HostTests
 		ServerAccount account = game.FindAccount("Anna");
 		Assert.Equal((byte)USER_TYPE_CODE.GUEST, account.m_typeCode);
 		Assert.Equal(AccountInfo.shared.GetAccountID(), account.m_userID);
-		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
 	}
 
 	// A new player to whom Mira, one of the game server's two other players, has sent a gift (a
@@ -787,7 +765,7 @@ public class HostTests
 		listInput.AddRange(new[] { "480,337@720", "key:Escape@760", "901,70@840", "118,586@900", "type:Mira@930", "360,384@1000",
 			"118,586@1060", "type:Tom@1090", "360,384@1160", "183,128@1190", "118,586@1220", "type:Nobody@1250", "360,384@1320", "480,337@1380", "858,56@1420",
 			"806,70@1480", "594,169@1560", "480,600@1600", "594,238@1640", "852,262@1680", "480,337@1740", "862,58@1780" });
-		string strLog = Run(1900, listInput, () =>
+		Run(1900, listInput, () =>
 		{
 			// The title's dialogs.
 			if (GUIMainMenuCustum.shared != null && GUIGlobalDialog.bIsShowingDialog() && Time.frameCount % 5 == 0)
@@ -820,7 +798,6 @@ public class HostTests
 		Assert.Equal(4, Assert.Single(account.m_gifts.Values).m_type);
 		Assert.Equal(0, UserMessengerCommunity.shared.GetNonReadMessageCount());
 		Assert.Single(UserMessengerCommunity.shared.listMessageData, m => m.messageType == MESSENGER_MESSAGETYPE.VISITOR && m.bRead);
-		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
 	}
 
 	// host/minigames.touches: from the world map, the long cast's panel; a round of three casts (the
@@ -839,7 +816,7 @@ public class HostTests
 		List<float> listRecords = new List<float>();
 		List<string> listScenes = new List<string>();
 		List<string> listInput = Touches("minigames.touches");
-		string strLog = Run(10300, listInput, () =>
+		Run(10300, listInput, () =>
 		{
 			// Each long cast's best cast, and the treasure's score, as the round ends.
 			bool bEnd = ProAngler.shared?.state == enANGLER_ACTION_STATE.MINIGAME_END;
@@ -874,7 +851,6 @@ public class HostTests
 		int iCoin = 1000 - BF2Table.shared.GetElement_STAGE(LONGCAST).GetMinigameNeedCoin();
 		Assert.Equal(iCoin, UserProfileInfo.shared.GetCoin());
 		Assert.Equal((uint)iCoin, account.m_coin);
-		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
 	}
 
 	// host/fishing.touches, then host/rankings.touches: the first stage's top ranker picture and its
@@ -894,7 +870,7 @@ public class HostTests
 		Dictionary<RANK_MODE, string[]> dicBoards = new Dictionary<RANK_MODE, string[]>();
 		List<string> listRecords = new List<string>();
 		enMAINMENU_LEVEL? level = null;
-		string strLog = Run(4300, listInput, () =>
+		Run(4300, listInput, () =>
 		{
 			GUIRankingDetailPage page = GUIRankingMain.shared?.guiDetailPage;
 			if (page != null && page.bShow)
@@ -930,7 +906,6 @@ public class HostTests
 		Assert.Equal(new[] { "Mira 480", "Anna " + uWeight, "Tom 105" }, dicBoards[RANK_MODE.FISH_010]);
 		Assert.Contains("Mira", listRecords);
 		Assert.Contains(fWeight.ToString("0.00") + " kg", listRecords);
-		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
 	}
 
 	// From the world map, the photo studio (run as host/photo.touches): the world map as the
@@ -946,7 +921,7 @@ public class HostTests
 		listInput.AddRange(new[] { "730,190@760", "830,590@830", "735,237@900", "800,590@930", "800,590@980", "676,366@1020", "480,337@1050",
 			"885,50@1080", "735,357@1120", "800,590@1150", "735,317@1180", "800,590@1210", "100,80@1260", "800,590@1290", "885,50@1340", "160,590@1400" });
 		string strData = Path.Combine(Path.GetTempPath(), "host-test-" + Path.GetRandomFileName());
-		string strLog = Run(1500, listInput, () => listScenes.Count(s => s == SCENE_LEVEL_NAME.PHOTO_TAKE_SHOT) == 2
+		Run(1500, listInput, () => listScenes.Count(s => s == SCENE_LEVEL_NAME.PHOTO_TAKE_SHOT) == 2
 			&& Application.loadedLevelName == SCENE_LEVEL_NAME.WORLD_MAP, listScenes, null, strData);
 		string[] files = Directory.GetFiles(strData, "*.jpg", SearchOption.AllDirectories);
 		byte[] jpg = files.Length == 1 ? File.ReadAllBytes(files[0]) : new byte[0];
@@ -959,7 +934,6 @@ public class HostTests
 		int iFrame = Enumerable.Range(0, jpg.Length - 9).First(i => jpg[i] == 0xFF && jpg[i + 1] == 0xC0);
 		Assert.Equal(new byte[] { 0xFF, 0xD8 }, jpg.Take(2).ToArray());
 		Assert.Equal((640, 960), (jpg[iFrame + 5] << 8 | jpg[iFrame + 6], jpg[iFrame + 7] << 8 | jpg[iFrame + 8]));
-		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
 	}
 
 	// The photo studio's other backgrounds: a player whose first stage the game server holds as
@@ -975,7 +949,7 @@ public class HostTests
 		List<string> listInput = new List<string>(START);
 		listInput.Remove("key:Escape@720");
 		listInput.AddRange(new[] { "730,190@760", "830,590@830", "735,357@900", "800,590@930", "160,590@1000", "735,277@1060", "800,590@1090" });
-		string strLog = Run(1300, listInput, () =>
+		Run(1300, listInput, () =>
 		{
 			if (Application.loadedLevelName == SCENE_LEVEL_NAME.STAGE_PREVIEW)
 				strPreviewMap = BF2Stage.shared.GetStageInfo().strName;
@@ -997,7 +971,6 @@ public class HostTests
 			listScenes.Where(s => s != BF2SceneLevel.strLoadingScene).Skip(5).ToArray());
 		Assert.Equal("STAGE_301010010_0", strPreviewMap);
 		Assert.True(bAquarium);
-		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
 	}
 
 	// After the start, the title's multi menu joins the lobby; on the world map the arcade mode and
@@ -1014,7 +987,7 @@ public class HostTests
 		List<string> listInput = new List<string>(START) { "760,460@780", "765,560@900", "450,320@960", "810,580@1000", "810,580@1040", "810,580@1100" };
 		int iStage = 0;
 		bool bItemUsed = false;
-		string strLog = Run(3400, listInput, () =>
+		Run(3400, listInput, () =>
 		{
 			// The stage's touches, from the frame it is built (host/multiplay.touches has them from 1194).
 			if (iStage == 0 && StageManager.shared != null)
@@ -1042,7 +1015,6 @@ public class HostTests
 		Assert.Equal((uPoints, 1, 1), (UserProfileInfo.shared.multiPoint, UserProfileInfo.shared.multiWinCount, UserProfileInfo.shared.multiTotalPlayingCount));
 		Assert.Equal((uPoints, 1u, 1u), (account.m_pointMulti, account.m_win, account.m_playedTotal));
 		Assert.Equal(1u, game.FindAccount("Tom").m_lose);
-		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
 	}
 
 	// A challenged multi round: from the frame its stage is built (iStage), the round is cut short two
@@ -1069,7 +1041,7 @@ public class HostTests
 		int iStage = 0;
 		List<string> listInput = new List<string>(START) { "901,70@840", "118,586@900", "type:Tom@930", "360,384@1000", "648,586@1060", "480,337@1100",
 			"300,170@1140", "648,586@1180", "364,436@1240" };
-		string strLog = Run(1800, listInput, () =>
+		Run(1800, listInput, () =>
 		{
 			if (GUIMainMenuCustum.shared != null && GUIGlobalDialog.bIsShowingDialog() && Time.frameCount % 5 == 0)
 				Texts(GUIMainMenuCustum.shared.transform, listTexts);
@@ -1083,7 +1055,6 @@ public class HostTests
 		Assert.Equal((0ul, 0, 1), (UserProfileInfo.shared.multiPoint, UserProfileInfo.shared.multiWinCount, UserProfileInfo.shared.multiTotalPlayingCount));
 		Assert.Equal((1u, 1u), (account.m_playedTotal, account.m_lose));
 		Assert.Equal((1u, 1u), (tom.m_playedTotal, tom.m_lose));
-		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
 	}
 
 	// Stage progression (host/progression.touches): four catches fill the first stage's good gauge
@@ -1103,7 +1074,7 @@ public class HostTests
 		List<string> listScenes = new List<string>();
 		List<string> listInput = Touches("progression.touches");
 		FieldInfo panel = typeof(GUIWorldMapLockInfos).GetField("panel", BindingFlags.NonPublic | BindingFlags.Instance);
-		string strLog = Run(17300, listInput, () =>
+		Run(17300, listInput, () =>
 		{
 			bool bShown = GUIWorldMapLockInfos.shared != null && ((PlayObjectPanel)panel.GetValue(GUIWorldMapLockInfos.shared)).gameObject.activeSelf;
 			bLockInfo |= bShown && WorldMapSelect.shared.tableSelectedStage.UIID == SEVENTH && !BF2Table.shared.GetElement_STAGE(SEVENTH).IsCanPlay();
@@ -1144,7 +1115,6 @@ public class HostTests
 		Assert.Equal(1, UserStageInfo.shared.GetStageInfo(SUB).fishRecord.GetFishCatchInfo(QUEEN).catchCount);
 		Assert.Equal(1u, account.m_stages[NINTH].m_repFishes[QUEEN].m_count);
 		Assert.True(bCredit);
-		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
 	}
 
 	// host/other-aquariums.touches: the aquarium's week-top button lists the week's best aquariums (the
@@ -1166,7 +1136,7 @@ public class HostTests
 			"880,392@1250", "145,174@1330", "814,594@1370", "880,560@1450", "388,337@1490", "880,208@1540", "145,535@1620", "814,594@1660", "880,110@1760",
 			"901,70@1850", "63,167@1920", "836,586@1960", "880,560@2060", "480,337@2100", "880,306@2130", "431,292@2150", "500,300@2180",
 			"520,300@2220", "880,110@2400", "880,110@2430", "901,70@2500", "858,56@2580", "760,560@2660", "480,337@2760", "880,110@2820" };
-		string strLog = Run(3100, listInput, () =>
+		Run(3100, listInput, () =>
 		{
 			// Each visited aquarium once its fish swim: its owner, fish, objects and fish shown.
 			if (AquariumPlay.shared != null && AquariumPlay.shared != visit && AquariumPlay.bOtherPlayerEnterAquarium && AquariumFishObjectManager.shared.ListFishObject.Count > 0)
@@ -1209,7 +1179,6 @@ public class HostTests
 		Assert.Equal(new[] { mira.m_sn }, account.m_friends);
 		Assert.Equal(new[] { account.m_sn }, mira.m_friends);
 		Assert.Empty(tom.m_friends);
-		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
 	}
 
 	// host/shark.touches: from the world map, the shark attack's panel; the first round with the
@@ -1226,7 +1195,7 @@ public class HostTests
 		List<bool> listTutorial = new List<bool>();
 		List<(int, int)> listRounds = new List<(int, int)>();
 		IList listHistory() => (IList)typeof(UserStageInfo).GetField("listMinigameResultHistory", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(UserStageInfo.shared);
-		string strLog = Run(5400, Touches("shark.touches"), () =>
+		Run(5400, Touches("shark.touches"), () =>
 		{
 			int iRound = listScenes.Count(s => s == "STAGE");
 			// Each round: whether the tutorial held it once the play info had gone, and its points and coins at its result.
@@ -1250,7 +1219,6 @@ public class HostTests
 		int iCoin = 1000 - BF2Table.shared.GetElement_STAGE(SHARK).GetMinigameNeedCoin() + listRounds[0].Item2 + listRounds[1].Item2;
 		Assert.Equal(iCoin, UserProfileInfo.shared.GetCoin());
 		Assert.Equal((uint)iCoin, account.m_coin);
-		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
 	}
 
 	// host/toby.touches: three catches in a row on the first stage, then Toby comes in the fourth
@@ -1265,7 +1233,7 @@ public class HostTests
 		List<string> listScenes = new List<string>();
 		List<enTOBY_STEAL_STATE> listToby = new List<enTOBY_STEAL_STATE>();
 		int iCountAtToby = -1;
-		string strLog = Run(6500, Touches("toby.touches"), () =>
+		Run(6500, Touches("toby.touches"), () =>
 		{
 			// Toby's states in turn, and the run of catches that brought him.
 			if (StageTobySteal.shared != null && (listToby.Count == 0 || listToby[listToby.Count - 1] != StageTobySteal.shared.state))
@@ -1284,7 +1252,6 @@ public class HostTests
 		Assert.Null(StageTobySteal.shared);
 		Assert.Equal(4, UserFishRecord.shared.FishRecord.GetFishCatchInfo(FISH).catchCount);
 		Assert.Equal(4u, game.FindAccount("Anna").m_stages[STAGE].m_repFishes[FISH].m_count);
-		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
 	}
 
 	// After the start, the title's option menu opens the tutorial menu, whose one-touch tutorial
@@ -1303,7 +1270,7 @@ public class HostTests
 		List<string> listInput = new List<string>(START);
 		listInput.AddRange(Touches("tutorial.touches"));
 		bool bPaused = false;
-		string strLog = Run(11700, listInput, () =>
+		Run(11700, listInput, () =>
 		{
 			bPaused |= GUIStagePause.shared != null && GUIStagePause.shared.GetbShow() && StageManager.shared.bTutorialMode;
 			return listScenes.Count(s => s == SCENE_LEVEL_NAME.STAGE) == 3 && MainMenuManager.shared?.mainMenuLevel == enMAINMENU_LEVEL.OPTION;
@@ -1317,7 +1284,6 @@ public class HostTests
 		Assert.True(UserProfileInfo.shared.bAracdeGreeting_Done && UserProfileInfo.shared.bSimulationGreeting_Done);
 		Assert.Contains(701010010u, game.FindAccount("Anna").m_missions);
 		Assert.Contains(701010020u, game.FindAccount("Anna").m_missions);
-		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
 	}
 
 	// On the title Tom, whom the game server holds, challenges the player (run as
@@ -1331,7 +1297,7 @@ public class HostTests
 		List<string> listScenes = new List<string>();
 		List<string> listTexts = new List<string>();
 		int iStage = 0;
-		string strLog = Run(1300, new List<string>(START) { "364,436@830" }, () =>
+		Run(1300, new List<string>(START) { "364,436@830" }, () =>
 		{
 			if (Time.frameCount == 760)
 				game.Challenge(game.FindAccount("Anna"));
@@ -1346,7 +1312,6 @@ public class HostTests
 		Assert.Equal(new[] { account.m_sn, tom.m_sn }, MultiplayData.shared.listMultiGameResult.Select(r => r.UserSN).OrderBy(sn => sn != account.m_sn).ToArray());
 		Assert.Equal(1, UserProfileInfo.shared.multiTotalPlayingCount);
 		Assert.Equal((1u, 1u), (account.m_playedTotal, tom.m_playedTotal));
-		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
 	}
 
 	// host/toby-steal.touches: Toby comes in the fourth fight after three catches, as in
@@ -1364,7 +1329,7 @@ public class HostTests
 		enANGLER_ACTION_STATE anglerAtSuccess = enANGLER_ACTION_STATE.NONE;
 		bool bShownAtSuccess = false;
 		FieldInfo fieldToby = typeof(StageTobySteal).GetField("toby", BindingFlags.NonPublic | BindingFlags.Instance);
-		string strLog = Run(6200, Touches("toby-steal.touches"), () =>
+		Run(6200, Touches("toby-steal.touches"), () =>
 		{
 			// Toby's states in turn, each with the animation he plays on entering it.
 			if (StageTobySteal.shared != null && (listToby.Count == 0 || listToby[listToby.Count - 1].Item1 != StageTobySteal.shared.state))
@@ -1392,6 +1357,5 @@ public class HostTests
 		Assert.Equal(1, UserStageInfo.shared.GetStageInfo(STAGE).continuesMissingCount_Arcade);
 		Assert.Equal(3, UserFishRecord.shared.FishRecord.GetFishCatchInfo(FISH).catchCount);
 		Assert.Equal(3u, game.FindAccount("Anna").m_stages[STAGE].m_repFishes[FISH].m_count);
-		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
 	}
 }

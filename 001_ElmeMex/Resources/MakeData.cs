@@ -89,6 +89,13 @@ static class MakeData
 			(405060160, "Strengthening needs titanium."), (405060230, "You need more coins."),
 			(405020100, "Spin for a prize!|Every spin wins an item."), (405040115, "Gacha machine"), (405040116, "300 coins"), (405040117, "Pearl"),
 			(405040230, "Strengthen"), (405050030, "{0}"), (405020110, "You won the {0}!"),
+			// A reel's gain; the top level, the feathers' levels, a spendable item, a failure's lost level,
+			// titanium short, and the empty slots' way to the shop.
+			(405020065, "Fish stamina +{1} to +{0}"), (405060130, "This item is at its top level."),
+			(405060170, "This feather helps items below +10 only."), (405060180, "This feather helps items from +10 only."),
+			(405060210, "This item can't be strengthened."), (405070090, "A failure takes a level off. Strengthen it?"),
+			(405070110, "From +{0} a try needs {1} titanium. Get titanium in the shop?"), (405070120, "You have no titanium. Get some in the shop?"),
+			(405070125, "Put a rod or a reel here. See the shop's rods?"), (405070130, "You have no feather here. See the shop's feathers?"),
 			(406030090, "Beep! I am the shop's robot."), (406030100, "I make rods and reels stronger with titanium."),
 			(406030120, "You have an item I can strengthen."), (406030140, "Let's try it."),
 			(406030150, "Drag a rod from your inventory to the first slot."), (406030160, "Now touch Strengthen."),
@@ -548,6 +555,8 @@ static class MakeData
 			// next level, the percent chance, the titanium it costs (the host's game server stand-in
 			// is given the same chances and costs).
 			() => RangeDataElement(w0, 603000110, 1, 2, 2, 4, 3, 6, 4, 8, 5, 10, 6, 12, 7, 14, 8, 16, 9, 18, 10, 20, 11, 22, 12, 24, 13, 26, 14, 28, 15, 30),
+			// A reel's fish stamina added at the next level (theme 301 takes the larger).
+			() => RangeDataElement(w0, 603000120, 1, 2, 2, 4, 3, 6, 4, 8, 5, 10, 6, 12, 7, 14, 8, 16, 9, 18, 10, 20, 11, 22, 12, 24, 13, 26, 14, 28, 15, 30),
 			() => DataElement(w0, 603000130, 100, 100, 90, 80, 70, 60, 50, 40, 30, 25, 20, 15, 10, 5, 5),
 			() => RangeDataElement(w0, 603000140, 1, 1, 1, 1, 2, 2, 2, 2, 3, 3, 3, 3, 4, 4, 4, 4, 5, 5, 5, 5, 10, 10, 10, 10, 10, 10, 10, 10, 10, 10),
 			// The minigames: the coins of a play within the hours before a free one (casting, long cast,

@@ -445,12 +445,12 @@ public class HostTests
 		Assert.Single(account.m_aquariums[0].m_fishes.Values, f => f.m_fishCode == FISH);
 	}
 
-	// The shop scene's robot, run as host/strengthen-gacha.touches with --item 503010010 (the rod after the
-	// host's start items, in the fourth slot): the gacha machine with its tutorial and two spins for
-	// coins; its switch to strengthening with its tutorial, the rod strengthened once, the reel once,
-	// then once more with no titanium left; the back button and the shop's exit. The rod and the reel
-	// are +1, the titanium spent, the two prizes held and their coins paid, on the client and on the
-	// game server; both tutorials are done.
+	// The shop scene's robot, run as host/strengthen-gacha.touches with --item 503010010 (the rod
+	// after the host's start items, in the fourth slot): the gacha machine with its tutorial and two
+	// spins for coins; its switch to strengthening with its tutorial, the rod strengthened once, the
+	// reel once, then once more with no titanium left; the back button and the shop's exit. The rod
+	// and the reel are +1, the titanium spent, the two prizes held and their coins paid, on the client
+	// and on the game server; both tutorials are done.
 	[Fact]
 	public void ShopSceneStrengthensARodAndPlaysTheGacha()
 	{

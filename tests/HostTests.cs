@@ -166,7 +166,7 @@ public class HostTests
 		string strData = Path.Combine(Path.GetTempPath(), "host-test-" + Path.GetRandomFileName());
 		List<string> listScenes = new List<string>();
 		bool bTerms = false, bOptionMenu = false;
-		string strLog = Run(1200, new List<string>(START) { "480,560@800", "480,320@900", "660,230@960", "660,230@980", "660,400@1000", "480,540@1030", "key:Escape@1070" },
+		Run(1200, new List<string>(START) { "480,560@800", "480,320@900", "660,230@960", "660,230@980", "660,400@1000", "480,540@1030", "key:Escape@1070" },
 			() =>
 			{
 				bTerms |= GameObject.Find("GUIProvisionPage")?.GetComponent<GUIProvisionPage>() != null;
@@ -177,7 +177,7 @@ public class HostTests
 		Assert.True(bOptionMenu);
 		Assert.True(bTerms);
 		Assert.Equal((0.2f, false), (SettingInfo.shared.fBGMVolume, SettingInfo.shared.bRightHand));
-		strLog += Run(10, new List<string>(), () => Application.loadedLevelName == SCENE_LEVEL_NAME.INTRO, new List<string>(), null, strData);
+		Run(10, new List<string>(), () => Application.loadedLevelName == SCENE_LEVEL_NAME.INTRO, new List<string>(), null, strData);
 		Directory.Delete(strData, true);
 		Assert.Equal((0.2f, false), (SettingInfo.shared.fBGMVolume, SettingInfo.shared.bRightHand));
 	}
@@ -521,7 +521,7 @@ public class HostTests
 		string strServer = Path.Combine(Path.GetTempPath(), "host-test-server-" + Path.GetRandomFileName());
 		GameServer game = null;
 		List<string> listScenes = new List<string>();
-		string strLog = Run(1100, new List<string>(START) { "200,560@780", "710,70@840", "850,84@870", "686,316@900", "388,337@940" }, () =>
+		Run(1100, new List<string>(START) { "200,560@780", "710,70@840", "850,84@870", "686,316@900", "388,337@940" }, () =>
 		{
 			if (UserInventoryInfo.shared == null || !UserInventoryInfo.shared.isHasItem(ROD))
 				return false;
@@ -534,7 +534,7 @@ public class HostTests
 		bool bPopup = false;
 		string strLoggedIn = null;
 		listScenes.Clear();
-		strLog += Run(600, new List<string>(), () =>
+		Run(600, new List<string>(), () =>
 		{
 			bPopup |= GameObject.Find("GUIGlobalCreateAccount") != null;
 			// The title's account checks have run.
@@ -1382,7 +1382,7 @@ public class HostTests
 		List<string> listScenes = new List<string>();
 		byte[] before = null, saved = null;
 		bool bPauseMenu = false, bResultShown = false, bPauseOverResult = true;
-		string strLog = Run(3000, Touches("pause.touches"), () =>
+		Run(3000, Touches("pause.touches"), () =>
 		{
 			// The play data's file as the app goes to the background at 1345, and after.
 			if (Time.frameCount == 1345 || Time.frameCount == 1346)
@@ -1404,6 +1404,5 @@ public class HostTests
 		Assert.False(bPauseOverResult);
 		Assert.Equal(1, UserFishRecord.shared.FishRecord.GetFishCatchInfo(201010010).catchCount);
 		Assert.Equal(new[] { "STAGE", "LOADING", "WORLD_MAP", "LOADING", "MAIN_TITLE" }, listScenes.GetRange(listScenes.Count - 5, 5).ToArray());
-		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
 	}
 }

@@ -1295,6 +1295,7 @@ public class HostTests
 	// tilt and the rod's buttons (a wrong button waits for the right one) to its own achievement.
 	// The one-touch tutorial, played again, is left through the stage's pause menu back to the
 	// tutorial menu, whose back returns to the title's option menu.
+	// Al's first line of the lesson shows on screen.
 	[Fact]
 	public void TutorialTeachesOneTouchAndSimulationFishingAndReturnsToTheTitle()
 	{
@@ -1303,15 +1304,20 @@ public class HostTests
 		List<string> listInput = new List<string>(START);
 		listInput.AddRange(Touches("tutorial.touches"));
 		bool bPaused = false;
+		string strLesson = null;
 		string strLog = Run(11700, listInput, () =>
 		{
 			bPaused |= GUIStagePause.shared != null && GUIStagePause.shared.GetbShow() && StageManager.shared.bTutorialMode;
+			// Al's first line of the one-touch lesson, as his speech bubble shows it.
+			if (strLesson == null && ProAssistant.shared != null && ProAssistant.shared.speech.TextMeshPlay.GetTable()?.UIID == 407130010)
+				strLesson = ProAssistant.shared.speech.TextMeshPlay.GetText();
 			return listScenes.Count(s => s == SCENE_LEVEL_NAME.STAGE) == 3 && MainMenuManager.shared?.mainMenuLevel == enMAINMENU_LEVEL.OPTION;
 		}, listScenes, server => game = server);
 
 		Assert.Equal(new[] { "MAIN_TITLE", "LOADING", "TUTORIAL", "LOADING", "STAGE", "LOADING", "TUTORIAL", "LOADING", "STAGE", "LOADING", "TUTORIAL",
 			"LOADING", "STAGE", "LOADING", "TUTORIAL", "LOADING", "MAIN_TITLE" }, listScenes.GetRange(listScenes.Count - 17, 17).ToArray());
 		Assert.True(bPaused);
+		Assert.False(string.IsNullOrEmpty(strLesson));
 		Assert.Equal(enACHIEVEMENT_STATE.COMPLETE, UserAchievement.shared.GetAchievementState(701010010));
 		Assert.Equal(enACHIEVEMENT_STATE.COMPLETE, UserAchievement.shared.GetAchievementState(701010020));
 		Assert.True(UserProfileInfo.shared.bAracdeGreeting_Done && UserProfileInfo.shared.bSimulationGreeting_Done);

@@ -262,7 +262,7 @@ static class MakeData
 			// The tutorial menu, its easy guides' pages (Toby's line for each page, arcade then simulation) and
 			// the simulation guide's lock.
 			(408040090, "Tutorial"), (408040100, "Easy guide"), (408040110, "Lesson"), (408040120, "Arcade"), (408040130, "Simulation"),
-			(408040140, "{0}/{1}"), (402060050, "Fish the first stage in arcade mode first."),
+			(408040140, "{0}/{1}"), (402060050, "Earn a star in arcade mode first."),
 			(408030030, "Touch the water where the fish gather."), (408030040, "Touch the button when the cursor reaches the mark."),
 			(408030050, "Wait for the float to go under."), (408030060, "Tap to strike when a fish bites."),
 			(408030070, "Hold the screen to reel in, let go to ease the line."), (408030080, "Watch the tension so the line doesn't break."),
@@ -296,7 +296,7 @@ static class MakeData
 			(401040420, "MAX"), (402040150, "Fever {0}:{1:00}"),
 			// The stage's play info, its single points; the player's levels.
 			(402040200, "Arcade"), (402040210, "Simulation"), (402040220, "Your best"), (402040225, "No stars yet"),
-			(402040550, "Best points {0}"), (402040230, "Your advantage"), (402040540, "Single points"), (402050050, "{0}"), (402050040, "{0}"),
+			(402040550, "Best points {0}"), (402040230, "Your advantage"), (402050040, "{0}"),
 			(402040450, "Novice"), (402040400, "Bronze"), (402040410, "Silver"), (402040420, "Gold"), (402040430, "Platinum"), (402040440, "Crown"),
 			(402040445, "Champion"), (401050070, "{0}"),
 			// Keeping a catch when the aquarium is full; the fish list's sale.

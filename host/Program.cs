@@ -1,7 +1,7 @@
 // The engine's part of the program: sets the screen and the data folders, starts the stand-in
 // servers, builds each scene the game asks for with the objects that scene itself holds, runs the
 // frames and feeds the touches it is given. Everything else the game's own code creates.
-//   dotnet run --project host -- [--data DIR] [--frames N] [--item CODE] [--gift CODE] [--challenge FRAME] [--notice TITLE|CONTENTS] [--gls-notice TITLE|CONTENTS] [--touches FILE] [X,Y@FRAME ...]
+//   dotnet run --project host -- [--data DIR] [--frames N] [--item CODE] [--gift CODE] [--challenge FRAME] [--notice TITLE|CONTENTS] [--gls-notice TITLE|CONTENTS] [--facebook ID:NAME ...] [--touches FILE] [X,Y@FRAME ...]
 // A touch file holds one "X Y FRAME" a line: a tap at (X, Y) of the game's 960x640 layout (origin
 // top left, as the game places its objects), down at that frame and up at the next ("X Y FRAME
 // UPFRAME": held down until UPFRAME; "X Y FRAME UPFRAME X2 Y2": dragged to (X2, Y2) by UPFRAME);
@@ -192,6 +192,8 @@ public static class Program
 		uint uGift = 0;
 		// The frame at which Tom, whom the game server holds, challenges the player.
 		int iChallenge = -1;
+		// The Facebook user the sign-in stand-in signs in, then that user's friends: "ID:NAME" each.
+		List<string> listFacebook = new List<string>();
 		GameServer server = null;
 		for (int i = 0; i < args.Length; i++)
 		{
@@ -209,6 +211,8 @@ public static class Program
 				uGift = uint.Parse(args[++i]);
 			else if (args[i] == "--challenge")
 				iChallenge = int.Parse(args[++i]);
+			else if (args[i] == "--facebook")
+				listFacebook.Add(args[++i]);
 			else if (args[i] == "--touches")
 				listInput.AddRange(Touches(args[++i]));
 			else
@@ -227,12 +231,32 @@ public static class Program
 				game.AddNotice((ulong)i + 1, listNotices[i].Split('|')[0], listNotices[i].Substring(listNotices[i].IndexOf('|') + 1));
 			if (uGift != 0)
 				game.Starting += a => { game.SendGift(a, "Mira", 1, uGift); game.SendGift(a, "Mira", 4, 0); };
+			SignInFacebook(game, listFacebook);
 		}, launch =>
 		{
 			for (int i = 0; i < listGLSNotices.Count; i++)
 				launch.AddNotice(0, (uint)i + 1, listGLSNotices[i].Split('|')[0], listGLSNotices[i].Substring(listGLSNotices[i].IndexOf('|') + 1));
 		});
 		return 0;
+	}
+
+	/// <summary>
+	/// The sign-in stand-in signs in the first "ID:NAME" as the Facebook user, whose friends are the
+	/// others; a friend named as a player the game server holds (Mira, Tom) has that ID as a Facebook
+	/// account there.
+	/// </summary>
+	public static void SignInFacebook(GameServer game, List<string> listFacebook)
+	{
+		if (listFacebook.Count == 0)
+			return;
+		List<string[]> listUsers = listFacebook.ConvertAll(s => s.Split(':', 2));
+		FB.SignIn(listUsers[0], listUsers.Skip(1));
+		foreach (string[] friend in listUsers.Skip(1))
+		{
+			ServerAccount a = game.FindAccount(friend[1]);
+			if (a != null)
+				(a.m_typeCode, a.m_userID) = ((byte)ElmeMex.Game.BigFish2.USER_TYPE_CODE.FACEBOOK, friend[0]);
+		}
 	}
 
 	/// <summary>
@@ -346,6 +370,8 @@ public static class Program
 		// the table has them.
 		game.MiniGameRetryHours = 1;
 		game.MiniGameCoins[2] = game.MiniGameCoins[3] = game.MiniGameCoins[5] = 100;
+		// Nobody is signed in to Facebook unless started names the user.
+		FB.SignIn(null, null);
 		started?.Invoke(game);
 		using LaunchServer launch = new LaunchServer("127.0.0.1", game.Port);
 		launch.Start(9091);

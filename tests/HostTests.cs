@@ -1394,4 +1394,32 @@ public class HostTests
 		Assert.Equal(3u, game.FindAccount("Anna").m_stages[STAGE].m_repFishes[FISH].m_count);
 		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
 	}
+
+	// host/facebook.touches with the README's --facebook user and friends: the title's Facebook
+	// button makes Anna's Facebook account (her Facebook id on the game server); after its login her
+	// Facebook friends the server knows, Mira and Tom, are game friends on both sides (Zoe, who doesn't
+	// play, stays asked); the free-coins invitation and the rank's story reach the game server.
+	[Fact]
+	public void FacebookAccountBringsItsFriendsInvitesAndShares()
+	{
+		GameServer game = null;
+		List<string> listScenes = new List<string>();
+		UserMessengerCommunity.bQueryAddFriends = false;
+		string strLog = Run(4100, Touches("facebook.touches"), () => false, listScenes, server =>
+		{
+			game = server;
+			Program.SignInFacebook(game, new List<string> { "1001:Anna", "2001:Mira", "2002:Tom", "2003:Zoe" });
+		});
+
+		ServerAccount account = game.FindAccount("Anna"), mira = game.FindAccount("Mira"), tom = game.FindAccount("Tom");
+		Assert.Equal(((byte)USER_TYPE_CODE.FACEBOOK, "1001"), (account.m_typeCode, account.m_userID));
+		Assert.Equal((enACCOUNT_TYPE.FACEBOOK, "1001"), (AccountInfo.shared.AccountType, AccountInfo.shared.GetAccountID()));
+		Assert.Equal(new[] { mira.m_sn, tom.m_sn }, account.m_friends.OrderBy(sn => sn).ToArray());
+		Assert.Equal(new[] { "2003" }, account.m_friendRequests.ToArray());
+		Assert.Equal(new[] { "Mira", "Tom" }, UserMessengerCommunity.shared.listFriendListData.ConvertAll(f => f.name).OrderBy(n => n).ToArray());
+		// The invitation (ACTION_ID 2) and the story (3).
+		Assert.Equal(new[] { 1u, 1u }, account.m_counts.Take(2).ToArray());
+		Assert.Contains("publishStory_Success", strLog);
+		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
+	}
 }

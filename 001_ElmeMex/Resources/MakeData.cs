@@ -214,6 +214,14 @@ static class MakeData
 			(403020260, "{0} wants a rematch.|Ready:"), (403050050, "{0}"),
 			// A friend's challenge: the league's choice, the wait for the friends, the wait for the start.
 			(403060180, "Choose a league and challenge your friend."), (403060190, "Waiting for {0}..."), (403060210, "The game starts soon."), (403060200, "{0} challenges you!"),
+			// A Facebook player: the title's account line and the levels' names.
+			(401040170, "{0} ({1})"), (402040450, "Novice"), (402040400, "Bronze"), (402040410, "Silver"), (402040420, "Gold"), (402040430, "Platinum"),
+			(402040440, "Crown"), (402040445, "Champion"),
+			// Facebook: the rank's story, the free coins' invitation, the aquarium's picture, a picture's post and its result.
+			(411020110, "{0} ranks {1} on a stage!"), (411070040, "Invite your Facebook friends for free coins?"),
+			(404070110, "Share {0}'s aquarium on Facebook?"), (404070100, "Save the picture in the album?"),
+			(409020070, "My catch in the fishing game"), (409020080, "Posting to Facebook..."), (409060060, "Posted on Facebook."),
+			(409060070, "The picture could not be posted."),
 		};
 
 		// Achievements (folder 701) a first catch completes: id, name, text, coins.

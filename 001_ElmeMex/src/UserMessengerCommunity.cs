@@ -280,6 +280,10 @@ public class UserMessengerCommunity : BFPacketHandler
                 // count starts over.
                 this.requested_AddFriendsCount = 0;
                 this.UpdateNotices();
+                // A Facebook player's Facebook friends, now that the login has brought the game's
+                // friends, to make the ones the server knows game friends.
+                if (retCode == 0 && AccountInfo.shared.AccountType == enACCOUNT_TYPE.FACEBOOK)
+                    BF2FacebookHandler.shared.requestFriendList(null);
                 break;
             case NOTIFY_EVENT_CODE.ADD_FRIEND_WITH_NICKNAME:
                 {

@@ -31,7 +31,8 @@ public class UserMessengerCommunity : BFPacketHandler
     string addFriend_NickName = null;
     /// <summary>
     /// Static, so it is shared by every instance. Once set, later friend-list events from the
-    /// social network are ignored and no further AddFriends batches are sent.
+    /// social network are ignored and no further AddFriends batches are sent, until a login of a
+    /// player signed in to Facebook clears it.
     /// </summary>
     static public bool bQueryAddFriends = false;
     /// <summary>
@@ -280,10 +281,14 @@ public class UserMessengerCommunity : BFPacketHandler
                 // count starts over.
                 this.requested_AddFriendsCount = 0;
                 this.UpdateNotices();
-                // A Facebook player's Facebook friends, now that the login has brought the game's
-                // friends, to make the ones the server knows game friends.
-                if (retCode == 0 && AccountInfo.shared.AccountType == enACCOUNT_TYPE.FACEBOOK)
+                // The Facebook friends of a player signed in to Facebook, now that the login has
+                // brought the game's friends, to make the ones the server knows game friends (once
+                // a login).
+                if (retCode == 0 && SEFacebook.shared.isValidSession())
+                {
+                    bQueryAddFriends = false;
                     BF2FacebookHandler.shared.requestFriendList(null);
+                }
                 break;
             case NOTIFY_EVENT_CODE.ADD_FRIEND_WITH_NICKNAME:
                 {

@@ -1405,7 +1405,8 @@ public class HostTests
 	// host/facebook.touches with the README's --facebook user and friends: the title's Facebook
 	// button makes Anna's Facebook account (her Facebook id on the game server); after its login her
 	// Facebook friends the server knows, Mira and Tom, are game friends on both sides (Zoe, who doesn't
-	// play, stays asked); the free-coins invitation and the rank's story reach the game server. Then
+	// play, stays asked); the free-coins invitation and the rank's story reach the game server, the
+	// photo print's picture is posted. Then
 	// host/facebook-login.touches, a new install on the server that kept the account: the Facebook
 	// button finds her account and logs it in, with no character select.
 	[Fact]
@@ -1415,7 +1416,7 @@ public class HostTests
 		List<string> listScenes = new List<string>();
 		List<string> listFacebook = new List<string> { "1001:Anna", "2001:Mira", "2002:Tom", "2003:Zoe" };
 		string strServer = Path.Combine(Path.GetTempPath(), "host-test-server-" + Path.GetRandomFileName());
-		string strLog = Run(4100, Touches("facebook.touches"), () => false, listScenes, server =>
+		string strLog = Run(4550, Touches("facebook.touches"), () => false, listScenes, server =>
 		{
 			game = server;
 			Program.SignInFacebook(game, listFacebook);
@@ -1429,6 +1430,8 @@ public class HostTests
 		// The invitation (ACTION_ID 2) and the story (3).
 		Assert.Equal(new[] { 1u, 1u }, account.m_counts.Take(2).ToArray());
 		Assert.Contains("publishStory_Success", strLog);
+		// The photo print's picture posted: its achievement.
+		Assert.Equal(enACHIEVEMENT_STATE.COMPLETE, UserAchievement.shared.GetAchievementState(701010100));
 		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
 
 		List<string> listScenes2 = new List<string>();

@@ -281,9 +281,9 @@ public class UserMessengerCommunity : BFPacketHandler
                 // count starts over.
                 this.requested_AddFriendsCount = 0;
                 this.UpdateNotices();
-                // The Facebook friends of a player signed in to Facebook, now that the login has
-                // brought the game's friends, to make the ones the server knows game friends (once
-                // a login).
+                // The Facebook friends of a player signed in to Facebook, asked again now that the
+                // player is logged in (before it their list finds no player), so the ones the server
+                // knows become game friends, once a login.
                 if (retCode == 0 && SEFacebook.shared.isValidSession())
                 {
                     bQueryAddFriends = false;

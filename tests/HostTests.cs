@@ -1411,4 +1411,46 @@ public class HostTests
 		Assert.Equal(1, UserFishRecord.shared.FishRecord.GetFishCatchInfo(201010010).catchCount);
 		Assert.Equal(new[] { "STAGE", "LOADING", "WORLD_MAP", "LOADING", "MAIN_TITLE" }, listScenes.GetRange(listScenes.Count - 5, 5).ToArray());
 	}
+
+	// host/facebook.touches with the README's --facebook user and friends: the title's Facebook
+	// button makes Anna's Facebook account (her Facebook id on the game server); after its login her
+	// Facebook friends the server knows, Mira and Tom, are game friends on both sides (Zoe, who doesn't
+	// play, stays asked); the free-coins invitation and the rank's story reach the game server, the
+	// photo print's picture is posted. Then
+	// host/facebook-login.touches, a new install on the server that kept the account: the Facebook
+	// button finds her account and logs it in, with no character select.
+	[Fact]
+	public void FacebookAccountBringsItsFriendsInvitesSharesAndLogsInOnANewInstall()
+	{
+		GameServer game = null;
+		List<string> listScenes = new List<string>();
+		List<string> listFacebook = new List<string> { "1001:Anna", "2001:Mira", "2002:Tom", "2003:Zoe" };
+		string strServer = Path.Combine(Path.GetTempPath(), "host-test-server-" + Path.GetRandomFileName());
+		string strLog = Run(4550, Touches("facebook.touches"), () => false, listScenes, server =>
+		{
+			game = server;
+			Program.SignInFacebook(game, listFacebook);
+		}, strServer: strServer);
+		ServerAccount account = game.FindAccount("Anna"), mira = game.FindAccount("Mira"), tom = game.FindAccount("Tom");
+		Assert.Equal(((byte)USER_TYPE_CODE.FACEBOOK, "1001"), (account.m_typeCode, account.m_userID));
+		Assert.Equal((enACCOUNT_TYPE.FACEBOOK, "1001"), (AccountInfo.shared.AccountType, AccountInfo.shared.GetAccountID()));
+		Assert.Equal(new[] { mira.m_sn, tom.m_sn }, account.m_friends.OrderBy(sn => sn).ToArray());
+		Assert.Equal(new[] { "2003" }, account.m_friendRequests.ToArray());
+		Assert.Equal(new[] { "Mira", "Tom" }, UserMessengerCommunity.shared.listFriendListData.ConvertAll(f => f.name).OrderBy(n => n).ToArray());
+		// The invitation (ACTION_ID 2) and the story (3).
+		Assert.Equal(new[] { 1u, 1u }, account.m_counts.Take(2).ToArray());
+		Assert.Contains("publishStory_Success", strLog);
+		// The photo print's picture posted: its achievement.
+		Assert.Equal(enACHIEVEMENT_STATE.COMPLETE, UserAchievement.shared.GetAchievementState(701010100));
+		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
+
+		List<string> listScenes2 = new List<string>();
+		strLog = Run(700, Touches("facebook-login.touches"), () => false, listScenes2, server => Program.SignInFacebook(server, listFacebook), strServer: strServer);
+		Directory.Delete(strServer, true);
+
+		Assert.DoesNotContain(SCENE_LEVEL_NAME.CHARACTER_SELECT, listScenes2);
+		Assert.Equal((enACCOUNT_TYPE.FACEBOOK, "1001", "Anna"), (AccountInfo.shared.AccountType, AccountInfo.shared.GetAccountID(), UserProfileInfo.shared.GetUserName()));
+		Assert.Equal(new[] { "Mira", "Tom" }, UserMessengerCommunity.shared.listFriendListData.ConvertAll(f => f.name).OrderBy(n => n).ToArray());
+		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
+	}
 }

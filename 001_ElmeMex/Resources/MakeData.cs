@@ -373,6 +373,8 @@ static class MakeData
 			(403020410, "The guard works by itself when you are attacked."), (403020420, "{0} used the {1} on you!"),
 			(403020440, "Big Wave"), (403020450, "Downgrade"), (403020460, "Flash"), (403020470, "Confusion"), (403020480, "Lightning"),
 			(403020490, "Exhaustion"), (403020500, "Toby"), (403020510, "School of Fish"), (403020520, "Big Fish"), (403020540, "Guard"),
+			// Facebook: the rank's story, the free coins' invitation.
+			(411020110, "{0} ranks {1} on a stage!"), (411070040, "Invite your Facebook friends for free coins?"),
 		};
 
 		// Achievements (folder 701) a first catch completes: id, name, text, coins.

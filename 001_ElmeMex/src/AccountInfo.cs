@@ -56,7 +56,7 @@ public class AccountInfo : MonoBehaviour
 	/// <summary>
 	/// When the account changes, the user data in memory moves with it: it is saved under the new
 	/// account's files and the old account's files are deleted (BF2FilePath.RenameAllSaveFile). A
-	/// change to NONE only deletes them.
+	/// change to NONE only deletes them; a change from NONE moves only what a login has brought.
 	/// </summary>
 	public void SetAccount(enACCOUNT_TYPE accountType_, string strAccountID_)
 	{
@@ -67,7 +67,7 @@ public class AccountInfo : MonoBehaviour
 		SaveToLocal();
 
 		string strToFileID = GetAccountFileID();
-		if (strFromFileID.Length > 0 && strFromFileID != strToFileID && UserInventoryInfo.shared != null)
+		if ((strFromFileID.Length > 0 || BFProxyServer.shared.Server.IsLogin) && strFromFileID != strToFileID && UserInventoryInfo.shared != null)
 		{
 			BF2FilePath.RenameAllSaveFile(strFromFileID, strToFileID);
 		}

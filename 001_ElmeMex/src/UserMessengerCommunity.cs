@@ -31,7 +31,8 @@ public class UserMessengerCommunity : BFPacketHandler
     string addFriend_NickName = null;
     /// <summary>
     /// Static, so it is shared by every instance. Once set, later friend-list events from the
-    /// social network are ignored and no further AddFriends batches are sent.
+    /// social network are ignored and no further AddFriends batches are sent, until a login of a
+    /// player signed in to Facebook clears it.
     /// </summary>
     static public bool bQueryAddFriends = false;
     /// <summary>
@@ -280,6 +281,14 @@ public class UserMessengerCommunity : BFPacketHandler
                 // count starts over.
                 this.requested_AddFriendsCount = 0;
                 this.UpdateNotices();
+                // The Facebook friends of a player signed in to Facebook, asked again now that the
+                // player is logged in (before it their list finds no player), so the ones the server
+                // knows become game friends, once a login.
+                if (retCode == 0 && SEFacebook.shared.isValidSession())
+                {
+                    bQueryAddFriends = false;
+                    BF2FacebookHandler.shared.requestFriendList(null);
+                }
                 break;
             case NOTIFY_EVENT_CODE.ADD_FRIEND_WITH_NICKNAME:
                 {

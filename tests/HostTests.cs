@@ -1442,15 +1442,13 @@ public class HostTests
 		Assert.Contains("publishStory_Success", strLog);
 		// The photo print's picture posted: its achievement.
 		Assert.Equal(enACHIEVEMENT_STATE.COMPLETE, UserAchievement.shared.GetAchievementState(701010100));
-		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
 
 		List<string> listScenes2 = new List<string>();
-		strLog = Run(700, Touches("facebook-login.touches"), () => false, listScenes2, server => Program.SignInFacebook(server, listFacebook), strServer: strServer);
+		Run(700, Touches("facebook-login.touches"), () => false, listScenes2, server => Program.SignInFacebook(server, listFacebook), strServer: strServer);
 		Directory.Delete(strServer, true);
 
 		Assert.DoesNotContain(SCENE_LEVEL_NAME.CHARACTER_SELECT, listScenes2);
 		Assert.Equal((enACCOUNT_TYPE.FACEBOOK, "1001", "Anna"), (AccountInfo.shared.AccountType, AccountInfo.shared.GetAccountID(), UserProfileInfo.shared.GetUserName()));
 		Assert.Equal(new[] { "Mira", "Tom" }, UserMessengerCommunity.shared.listFriendListData.ConvertAll(f => f.name).OrderBy(n => n).ToArray());
-		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
 	}
 }

@@ -339,9 +339,10 @@ public static class Program
 		tom.m_pointMulti = 400;
 		game.AddCatch(mira, 301010010, 2400, 201010010, 4, 5200, 480);
 		game.AddCatch(tom, 301010010, 900, 201010010, 1, 2100, 105);
-		// Tom is the one a quick match finds. A multi game lasts a minute.
+		// Tom is the one a quick match finds. A multi game lasts a minute; 40 s in, Tom uses the wave on the player.
 		game.MultiOpponent = tom;
 		game.MultiGameSeconds = 60;
+		game.OpponentItemSeconds = 40;
 		// The coins of a long cast, a treasure round or a shark attack played within an hour of the last, as
 		// the table has them.
 		game.MiniGameRetryHours = 1;
@@ -530,12 +531,6 @@ public static class Program
 			difficult.one_touch_fury.values = new[] { 3f };
 			difficult.one_touch_shake.values = new[] { new FishRangeValue(30, 30) };
 			difficult.implicitRampageArea = CELL_SIZE.CATCH_AREA_FEET;
-			// A fish that carries a multi item carries the ground bait help: every other item's share
-			// is none.
-			MultiItemDropInfo drop = list[3].GetComponent<MultiItemDropInfo>();
-			drop.ATTACK_WAVE = drop.ATTACK_DOWNGRADE = drop.ATTACK_FLASH = drop.ATTACK_CONFUSE = drop.ATTACK_LIGHTING = drop.ATTACK_EXHASUTION = 0;
-			drop.HELP_BIGFISH = drop.HELP_FISHES = drop.ATTACK_TOBY = drop.HELP_GUARD = 0;
-			drop.HELP_GROUNDBAIT = 100;
 			// Line let out (the reel not held) slackens it by a fiftieth a second.
 			difficult.reelingMissingTension.values = new[] { -2f };
 			// A one-touch jump's timing bar: its size 1, and the needle's sweep of 2 s each way.

@@ -9,7 +9,8 @@
 // test sets bAcceptReceipts. With a RankingServer it reports the users' records to it and gives
 // its address at login. What an achievement gives is given through AddMission, once to each user.
 // A quick match left alone is joined by MultiOpponent, a player it holds who plays elsewhere;
-// challenged by a friend, he joins the friend's room; Challenge has him challenge a player.
+// challenged by a friend, he joins the friend's room; Challenge has him challenge a player. He
+// uses an attack item once in a round and is ready for a rematch after his wait.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -64,6 +65,10 @@ namespace Servers
 		// A kept fish's life: 5 days, on the client's scale, which counts from 7 days before death.
 		const uint FISH_LIFE_TIME = 604800 + 432000;
 		const byte RANK_MULTI = 1, RANK_SINGLE = 2, RANK_RESET = 87;
+		// The multi items the client's enMULTI_ITEM numbers: the guard, and the help items one uses on oneself.
+		const byte ITEM_GUARD = 2, ITEM_GROUNDBAIT = 7, ITEM_FISHES = 9;
+		// A challenge not taken within this many seconds is given up, as a challenger's own dialog does.
+		const int CHALLENGE_SECONDS = 35;
 
 		class Goods
 		{
@@ -82,6 +87,7 @@ namespace Servers
 			public bool m_isReady;
 			public bool m_isSignaled;
 			public uint m_score;
+			public bool m_hasGuard;
 
 			public void Send(WireWriter w)
 			{
@@ -164,6 +170,9 @@ namespace Servers
 		// (it signals at the start and catches nothing).
 		public ServerAccount MultiOpponent;
 		public int MatchSeconds = 3;
+		// Once in a round, this many seconds in, the held opponent uses this attack item on the others.
+		public int OpponentItemSeconds = 20;
+		public byte OpponentItem = 0;
 		// What a new account holds beside its first aquarium.
 		public Action<ServerAccount> Starting;
 
@@ -282,6 +291,18 @@ namespace Servers
 				room.m_members.Add(new Session() { m_stream = Stream.Null, m_account = MultiOpponent, m_room = room, m_isReady = true });
 				m_rooms.Add(room);
 				m_challenges[to.m_sn] = room;
+				// Declined (the client's no sends nothing) or left unanswered, the challenge is given up.
+				room.m_timer = new Timer(state =>
+				{
+					lock (m_lock)
+					{
+						if (!room.m_isFrozen && m_challenges.TryGetValue(to.m_sn, out Room held) && held == room)
+						{
+							m_challenges.Remove(to.m_sn);
+							m_rooms.Remove(room);
+						}
+					}
+				}, null, CHALLENGE_SECONDS * 1000, Timeout.Infinite);
 				SessionOf(to.m_sn)?.Send(Notice(Code.NOTIFY_FRIEND_REQUESTED_MATCHING).U4(MultiOpponent.m_sn).Unicode(MultiOpponent.m_nickname));
 			}
 		}
@@ -2076,6 +2097,7 @@ namespace Servers
 				// A challenged player enters the challenger's room, which is then full.
 				if (m_challenges.Remove(s.m_account.m_sn, out room) && m_rooms.Contains(room) && room.m_members.Count == 1)
 				{
+					room.m_timer?.Dispose();
 					LeaveRoom(s);
 					room.m_members.Add(s);
 					s.m_room = room;
@@ -2151,6 +2173,12 @@ namespace Servers
 					{
 						StartGame(room);
 					}
+					else if (s.m_isReady && room.m_isFrozen && !room.m_isStarted)
+					{
+						// A rematch: the held opponent answers it as a match, ready after his wait.
+						room.m_timer?.Dispose();
+						room.m_timer = new Timer(state => ReadyHeld(room), null, MatchSeconds * 1000, Timeout.Infinite);
+					}
 				}
 				break;
 			case Code.SIGNAL_OTHERS:
@@ -2191,17 +2219,60 @@ namespace Servers
 				s.Send(Answer(code, t, room != null ? 0 : ERR_INVALID_PARAMETER));
 				if (room != null)
 				{
-					uint user = s.m_account.m_sn;
-					RoomNotice(room, Code.NOTIFY_OPPO_PLAYED_ITEM, s, false, true, w => w.U1(0).U4(0).U4(0).U4(0).U1(item).U4(user).U4(0));
+					PlayItem(room, s, item);
 				}
 				break;
 			}
 			case Code.ACQUIRE_MULTI_ITEM:
+				// The guard is held from its drop until it is pushed out or takes an attack.
+				if (r.U1() == ITEM_GUARD)
+				{
+					s.m_hasGuard = r.Bool();
+				}
 				s.Send(Answer(code, t, room != null ? 0 : ERR_INVALID_PARAMETER));
 				break;
 			default:
 				s.Send(Answer(code, t, ERR_INVALID_PARAMETER));
 				break;
+			}
+		}
+
+		/// <summary>
+		/// An item used goes to every member, the user too (whose client skips its own help item); an
+		/// attack item on a member holding the guard is taken by the guard, which goes with it.
+		/// </summary>
+		void PlayItem(Room room, Session s, byte item)
+		{
+			Session guarded = item == ITEM_GUARD || (item >= ITEM_GROUNDBAIT && item <= ITEM_FISHES) ? null : room.m_members.Find(m => m != s && m.m_hasGuard);
+			uint user = s.m_account.m_sn, guard = guarded != null ? guarded.m_account.m_sn : 0;
+			if (guarded != null)
+			{
+				guarded.m_hasGuard = false;
+			}
+			RoomNotice(room, Code.NOTIFY_OPPO_PLAYED_ITEM, s, false, false,
+				w => w.U1(guarded != null ? ITEM_GUARD : (byte)0).U4(guard).U4(guarded != null ? user : 0).U4(0).U1(item).U4(user).U4(0));
+		}
+
+		/// <summary>
+		/// The held opponent gets ready for a rematch, which starts once everyone is.
+		/// </summary>
+		void ReadyHeld(Room room)
+		{
+			lock (m_lock)
+			{
+				if (!m_rooms.Contains(room) || room.m_isStarted)
+				{
+					return;
+				}
+				foreach (Session m in room.m_members.FindAll(m => m.m_stream == Stream.Null && !m.m_isReady))
+				{
+					m.m_isReady = true;
+					RoomNotice(room, Code.NOTIFY_OPPO_SET_READY, m, true, true);
+				}
+				if (room.m_members.Count >= 2 && room.m_members.TrueForAll(m => m.m_isReady))
+				{
+					StartGame(room);
+				}
 			}
 		}
 
@@ -2227,20 +2298,31 @@ namespace Servers
 		/// <summary>
 		/// The game lasts MultiGameSeconds (read each second, so a shorter time ends a running
 		/// game); then the best score wins, everyone gets a play and a win or loss, and multi
-		/// points equal to a tenth of the score (a catch's weight in hundredths and its bonus). The held opponent signals at the start.
+		/// points equal to a tenth of the score (a catch's weight in hundredths and its bonus). The held opponent signals at the start
+		/// and uses OpponentItem OpponentItemSeconds in.
 		/// </summary>
 		void StartGame(Room room)
 		{
 			room.m_isStarted = true;
-			room.m_members.ForEach(m => { m.m_score = 0; m.m_isSignaled = m.m_stream == Stream.Null; });
+			room.m_members.ForEach(m => { m.m_score = 0; m.m_hasGuard = false; m.m_isSignaled = m.m_stream == Stream.Null; });
 			RoomNotice(room, Code.NOTIFY_GAME_STARTED, null, false, false);
 			DateTime start = DateTime.UtcNow;
+			bool itemUsed = false;
 			room.m_timer?.Dispose();
 			room.m_timer = new Timer(state =>
 			{
 				lock (m_lock)
 				{
-					if (!m_rooms.Contains(room) || !room.m_isStarted || (DateTime.UtcNow - start).TotalSeconds < MultiGameSeconds)
+					if (!m_rooms.Contains(room) || !room.m_isStarted)
+					{
+						return;
+					}
+					if (!itemUsed && (DateTime.UtcNow - start).TotalSeconds >= OpponentItemSeconds)
+					{
+						itemUsed = true;
+						room.m_members.FindAll(m => m.m_stream == Stream.Null).ForEach(m => PlayItem(room, m, OpponentItem));
+					}
+					if ((DateTime.UtcNow - start).TotalSeconds < MultiGameSeconds)
 					{
 						return;
 					}

@@ -339,10 +339,10 @@ public static class Program
 		tom.m_pointMulti = 400;
 		game.AddCatch(mira, 301010010, 2400, 201010010, 4, 5200, 480);
 		game.AddCatch(tom, 301010010, 900, 201010010, 1, 2100, 105);
-		// Tom is the one a quick match finds. A multi game lasts a minute; 40 s in, Tom uses the wave on the player.
+		// Tom is the one a quick match finds. A multi game lasts a minute; 50 s in, Tom uses the wave on the player.
 		game.MultiOpponent = tom;
 		game.MultiGameSeconds = 60;
-		game.OpponentItemSeconds = 40;
+		game.OpponentItemSeconds = 50;
 		// The coins of a long cast, a treasure round or a shark attack played within an hour of the last, as
 		// the table has them.
 		game.MiniGameRetryHours = 1;

@@ -1002,8 +1002,8 @@ public class HostTests
 
 	// After the start, the title's multi menu joins the lobby; on the world map the arcade mode and
 	// the quick match, whose search is cancelled once and started again: the game server's Tom joins
-	// and the multi stage starts. Two casts: the first fish carries the ground bait, used at once, the
-	// second is landed. The round ends (the test shortens it) and the results show the player first,
+	// and the multi stage starts. Two casts: the first fish is landed, the second carries the ground
+	// bait, used at once. The round ends (the test shortens it) and the results show the player first,
 	// whose exit goes back to the lobby's quick match: the win and the multi points are the player's
 	// on the client and on the server.
 	[Fact]
@@ -1014,18 +1014,18 @@ public class HostTests
 		List<string> listInput = new List<string>(START) { "760,460@780", "765,560@900", "450,320@960", "810,580@1000", "810,580@1040", "810,580@1100" };
 		int iStage = 0;
 		bool bItemUsed = false;
-		string strLog = Run(3400, listInput, () =>
+		string strLog = Run(4000, listInput, () =>
 		{
 			// The stage's touches, from the frame it is built (host/multiplay.touches has them from 1194).
 			if (iStage == 0 && StageManager.shared != null)
 			{
 				iStage = Time.frameCount;
-				foreach (string s in new[] { "450,440@330", "860,560@360", "860,560@405", "480,320@510", "480,320@515-555", "480,337@588", "480,337@598",
-					"890,240@608", "450,440@628", "860,560@658", "860,560@703", "480,320@779", "480,320@784-1099", "480,337@1160", "480,337@1170" })
+				foreach (string s in new[] { "450,440@330", "860,560@360", "860,560@420", "480,320@512", "480,320@517-677", "480,320@860-1100", "480,337@1200",
+					"480,337@1210", "450,440@1250", "860,560@1280", "860,560@1325", "480,320@1432", "480,320@1437-1480", "480,337@1520", "480,337@1530", "890,240@1540" })
 					listInput.Add(s.Substring(0, s.IndexOf('@') + 1) + string.Join("-", s.Substring(s.IndexOf('@') + 1).Split('-').Select(f => int.Parse(f) + iStage)));
 			}
 			bItemUsed |= StageMultiItem.shared != null && StageMultiItem.shared.isHasItemTime(enMULTI_ITEM.HELP_GROUNDBAIT) && !GUIStageMultiItem.shared.HasItem(enMULTI_ITEM.HELP_GROUNDBAIT);
-			if (iStage > 0 && Time.frameCount == iStage + 1180)
+			if (iStage > 0 && Time.frameCount == iStage + 1560)
 				game.MultiGameSeconds = 0;
 			// On the results, the out-of-stamina notice's OK, then the exit.
 			if (GUIStageMultiResult.shared != null && GUIStageMultiResult.shared.IsShow() && Time.frameCount % 30 == 0)
@@ -1392,6 +1392,84 @@ public class HostTests
 		Assert.Equal(1, UserStageInfo.shared.GetStageInfo(STAGE).continuesMissingCount_Arcade);
 		Assert.Equal(3, UserFishRecord.shared.FishRecord.GetFishCatchInfo(FISH).catchCount);
 		Assert.Equal(3u, game.FindAccount("Anna").m_stages[STAGE].m_repFishes[FISH].m_count);
+		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
+	}
+
+	// host/multiplay-items.touches: in the quick match's round with Tom the first fish's attack item
+	// (the confusion) is used on him, the second fish landed, the third's help item (the big fish)
+	// used, and Tom's attack (the wave) taken; the results' rematch, which Tom answers ready after his
+	// wait, plays a second round, where the second fish's guard takes Tom's attack. Both rounds count
+	// on the server. The test starts Tom's attacks and shortens the rounds.
+	[Fact]
+	public void MultiplayItemsAndARematchPlayASecondRound()
+	{
+		GameServer game = null;
+		List<string> listScenes = new List<string>();
+		List<string> listInput = new List<string>(START) { "760,460@780", "765,560@900", "450,320@960", "810,580@1000", "810,580@1040", "810,580@1100" };
+		// Each round's touches from the frame its stage is built (host/multiplay-items.touches has them from 1194 and 3438).
+		string[][] arrRounds =
+		{
+			new[] { "450,440@330", "860,560@360", "860,560@405", "480,320@510", "480,320@515-555", "480,337@588", "480,337@598", "890,240@608",
+				"450,440@628", "860,560@658", "860,560@703", "480,320@810", "480,320@815-1130", "480,337@1190", "480,337@1200", "450,440@1230",
+				"860,560@1260", "860,560@1305", "480,320@1410", "480,320@1415-1460", "480,337@1500", "480,337@1510", "890,240@1520" },
+			new[] { "450,440@330", "860,560@360", "860,560@405", "480,320@510", "480,320@515-549", "480,337@588", "480,337@598", "890,240@608",
+				"450,440@628", "860,560@658", "860,560@703", "480,320@810", "480,320@815-860", "480,337@900", "480,337@910" },
+		};
+		// Tom's attack and the round's end, by round, from its stage's frame.
+		int[] arrAttack = { 1480, 950 }, arrEnd = { 1560, 1100 };
+		FieldInfo fieldTimes = typeof(StageMultiItem).GetField("dicListItemTime", BindingFlags.NonPublic | BindingFlags.Instance);
+		StageManager stage = null;
+		int iRound = 0, iStage = 0;
+		bool bAttackOnTom = false, bHelpUsed = false, bWaveTaken = false, bGuardHeld = false, bGuardTook = false, bWaveInSecond = false;
+		string strLog = Run(6500, listInput, () =>
+		{
+			if (StageManager.shared != null && StageManager.shared != stage)
+			{
+				stage = StageManager.shared;
+				iStage = Time.frameCount;
+				foreach (string s in arrRounds[iRound++])
+					listInput.Add(s.Substring(0, s.IndexOf('@') + 1) + string.Join("-", s.Substring(s.IndexOf('@') + 1).Split('-').Select(f => int.Parse(f) + iStage)));
+			}
+			if (iStage > 0 && Time.frameCount == iStage + arrAttack[iRound - 1])
+				game.OpponentItemSeconds = 0;
+			if (iStage > 0 && Time.frameCount == iStage + arrEnd[iRound - 1])
+			{
+				game.OpponentItemSeconds = 1000;
+				game.MultiGameSeconds = 0;
+			}
+			if (StageMultiItem.shared != null && GUIStageMultiItem.shared != null)
+			{
+				bool bWave = StageMultiItem.shared.isHasItemTime(enMULTI_ITEM.ATTACK_WAVE), bGuard = GUIStageMultiItem.shared.HasItem(enMULTI_ITEM.HELP_GUARD);
+				if (iRound == 1)
+				{
+					bAttackOnTom |= ((IDictionary)fieldTimes.GetValue(StageMultiItem.shared)).Contains("Tom");
+					bHelpUsed |= StageMultiItem.shared.isHasItemTime(enMULTI_ITEM.HELP_BIGFISH) && !GUIStageMultiItem.shared.HasItem(enMULTI_ITEM.HELP_BIGFISH);
+					bWaveTaken |= bWave;
+				}
+				else
+				{
+					bGuardTook |= bGuardHeld && !bGuard;
+					bGuardHeld |= bGuard;
+					bWaveInSecond |= bWave;
+				}
+			}
+			// On the results, the notices' OK, then the rematch in the first round and in the second the exit.
+			if (GUIStageMultiResult.shared != null && GUIStageMultiResult.shared.IsShow() && Time.frameCount % 30 == 0)
+			{
+				game.MultiGameSeconds = 60;
+				listInput.Add((GUIGlobalDialog.bIsShowingDialog() ? "480,337@" : iRound == 1 ? "220,615@" : "740,615@") + (Time.frameCount + 1));
+			}
+			return iRound == 2 && GUIWorldMapQuickMatch.shared != null;
+		}, listScenes, server => game = server);
+
+		ServerAccount account = game.FindAccount("Anna"), tom = game.FindAccount("Tom");
+		Assert.Equal(new[] { "STAGE", "LOADING", "STAGE", "LOADING", "WORLD_MAP" }, listScenes.GetRange(listScenes.Count - 5, 5).ToArray());
+		Assert.True(bAttackOnTom && bHelpUsed && bWaveTaken, (bAttackOnTom, bHelpUsed, bWaveTaken).ToString());
+		Assert.True(bGuardTook && !bWaveInSecond, (bGuardHeld, bGuardTook, bWaveInSecond).ToString());
+		// The first round is the player's (a fish landed), the second no one's.
+		Assert.Equal((2u, 1u, 1u), (account.m_playedTotal, account.m_win, account.m_lose));
+		Assert.Equal((2u, 2u), (tom.m_playedTotal, tom.m_lose));
+		Assert.Equal((2, 1), (UserProfileInfo.shared.multiTotalPlayingCount, UserProfileInfo.shared.multiWinCount));
 		Assert.DoesNotMatch("(?m)^(Exception|Error): ", strLog);
 	}
 }

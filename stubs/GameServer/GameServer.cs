@@ -170,7 +170,8 @@ namespace Servers
 		// (it signals at the start and catches nothing).
 		public ServerAccount MultiOpponent;
 		public int MatchSeconds = 3;
-		// Once in a round, this many seconds in, the held opponent uses this attack item on the others.
+		// Once in a round, this many seconds in, the held opponent uses this attack item (the client's
+		// enMULTI_ITEM; 0 the wave) on the others.
 		public int OpponentItemSeconds = 20;
 		public byte OpponentItem = 0;
 		// What a new account holds beside its first aquarium.

@@ -284,7 +284,7 @@ public class UserMessengerCommunity : BFPacketHandler
                 // The Facebook friends of a player signed in to Facebook, asked again now that the
                 // player is logged in (before it their list finds no player), so the ones the server
                 // knows become game friends, once a login.
-                if (retCode == 0 && SEFacebook.shared.isValidSession())
+                if (retCode == 0 && SEFacebook.shared != null && SEFacebook.shared.isValidSession())
                 {
                     bQueryAddFriends = false;
                     BF2FacebookHandler.shared.requestFriendList(null);

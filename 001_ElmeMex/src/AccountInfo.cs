@@ -67,7 +67,7 @@ public class AccountInfo : MonoBehaviour
 		SaveToLocal();
 
 		string strToFileID = GetAccountFileID();
-		if ((strFromFileID.Length > 0 || BFProxyServer.shared.Server.IsLogin) && strFromFileID != strToFileID && UserInventoryInfo.shared != null)
+		if (strFromFileID != strToFileID && UserInventoryInfo.shared != null && (strFromFileID.Length > 0 || BFProxyServer.shared.Server.IsLogin))
 		{
 			BF2FilePath.RenameAllSaveFile(strFromFileID, strToFileID);
 		}

@@ -303,7 +303,7 @@ static class MakeData
 			(401040420, "MAX"), (402040150, "Fever {0}:{1:00}"),
 			// The stage's play info, its single points; the player's levels.
 			(402040200, "Arcade"), (402040210, "Simulation"), (402040220, "Your best"), (402040225, "No stars yet"),
-			(402040550, "Best points {0}"), (402040230, "Your advantage"), (402050040, "{0}"),
+			(402040550, "Best points {0}"), (402040230, "Your advantage"), (402050040, "{0}"), (402040540, "Points"), (402050050, "{0}"),
 			(402040450, "Novice"), (402040400, "Bronze"), (402040410, "Silver"), (402040420, "Gold"), (402040430, "Platinum"), (402040440, "Crown"),
 			(402040445, "Champion"), (401050070, "{0}"),
 			// Keeping a catch when the aquarium is full; the fish list's sale.

@@ -149,11 +149,11 @@ namespace UnityEngine
 		}
 
 		// Calls a lifecycle method the script declares without parameters; exceptions are logged.
-		internal static void Call(MonoBehaviour mb, string strMethod)
+		internal static void Call(MonoBehaviour mb, string strMethod, params object[] args)
 		{
-			MethodInfo m = FindMethod(mb.GetType(), strMethod, 0);
+			MethodInfo m = FindMethod(mb.GetType(), strMethod, args.Length);
 			if (m != null)
-				Invoke(m, mb, null);
+				Invoke(m, mb, args.Length == 0 ? null : args);
 		}
 
 		static void Invoke(MethodInfo m, object target, object[] args)
@@ -484,11 +484,7 @@ namespace UnityEngine
 		{
 			foreach (MonoBehaviour mb in listBehaviours.ToArray())
 				if (!mb.bDestroyed && mb.bAwoken && mb.go.activeInHierarchy)
-				{
-					MethodInfo m = FindMethod(mb.GetType(), strMethod, args.Length);
-					if (m != null)
-						Invoke(m, mb, args.Length == 0 ? null : args);
-				}
+					Call(mb, strMethod, args);
 		}
 	}
 }

@@ -31,6 +31,7 @@ namespace Servers
 
 		List<Entry> m_entries = new List<Entry>();
 		object m_lock = new object();
+		static readonly JsonSerializerOptions JSON = new JsonSerializerOptions() { IncludeFields = true };
 
 		/// <summary>
 		/// Sets a user's record in a rank mode (on a map for stage rankings, else map code 0).
@@ -51,7 +52,7 @@ namespace Servers
 		{
 			lock (m_lock)
 			{
-				File.WriteAllText(path, JsonSerializer.Serialize(m_entries, new JsonSerializerOptions() { IncludeFields = true }));
+				File.WriteAllText(path, JsonSerializer.Serialize(m_entries, JSON));
 			}
 		}
 
@@ -64,7 +65,7 @@ namespace Servers
 			{
 				lock (m_lock)
 				{
-					m_entries = JsonSerializer.Deserialize<List<Entry>>(File.ReadAllText(path), new JsonSerializerOptions() { IncludeFields = true });
+					m_entries = JsonSerializer.Deserialize<List<Entry>>(File.ReadAllText(path), JSON);
 				}
 			}
 		}

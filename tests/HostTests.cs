@@ -1472,8 +1472,9 @@ public class HostTests
 			new[] { "450,440@330", "860,560@360", "860,560@405", "480,320@510", "480,320@515-549", "480,337@588", "480,337@598", "890,240@608",
 				"450,440@628", "860,560@658", "860,560@703", "480,320@810", "480,320@815-860", "480,337@900", "480,337@910" },
 		};
-		// Tom's attack and the round's end, by round, from its stage's frame.
-		int[] arrAttack = { 1480, 950 }, arrEnd = { 1560, 1100 };
+		// Tom's attack and the round's end, by round, from its stage's frame: the end leaves the game
+		// server's once-a-second check time to send the attack first.
+		int[] arrAttack = { 1480, 950 }, arrEnd = { 1640, 1100 };
 		FieldInfo fieldTimes = typeof(StageMultiItem).GetField("dicListItemTime", BindingFlags.NonPublic | BindingFlags.Instance);
 		StageManager stage = null;
 		int iRound = 0, iStage = 0;

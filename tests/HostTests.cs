@@ -458,7 +458,14 @@ public class HostTests
 		const uint ROD = 503010010, REEL = 503030010;
 		GameServer game = null;
 		List<string> listScenes = new List<string>();
-		Run(2200, Touches("strengthen-gacha.touches"), () => listScenes.Contains(SCENE_LEVEL_NAME.SHOP_MAIN) && WorldMapManager.shared != null, listScenes, server =>
+		List<string> listTexts = new List<string>();
+		Run(2200, Touches("strengthen-gacha.touches"), () =>
+		{
+			// The texts of the gacha tutorial's panel, to see its second speech.
+			if (GACHATutorial.shared != null)
+				Texts(GACHATutorial.shared.playObjectRootPanel.transform, listTexts);
+			return listScenes.Contains(SCENE_LEVEL_NAME.SHOP_MAIN) && WorldMapManager.shared != null;
+		}, listScenes, server =>
 		{
 			game = server;
 			game.StartItems = game.StartItems.Concat(new[] { ROD, 1u }).ToArray();
@@ -481,6 +488,7 @@ public class HostTests
 		Assert.Equal(1000u - 2 * 300, account.m_coin);
 		Assert.True(UserProfileInfo.shared.bIsTutorialComplete_GACHA);
 		Assert.True(UserProfileInfo.shared.bIsTutorialComplete_STRENGTHEN);
+		Assert.Contains(BF2Table.shared.GetElement_STRING(406030190).GetString(), listTexts);
 	}
 
 	// As above to the first strengthening, where the game server's chance at level 0 is none: the

@@ -40,14 +40,11 @@ public class GUIInventory_Tab
                 // The count label sits at +28, -18 from the icon, and the upgrade label at +28,
                 // +22.
                 invenSlots[i].txtCount.SetPosition(new Vector2(86f + ((float)(i % 4) * 72f), -156f + ((float)(i / 4) * 72f)));
-                // Items that cannot be spent show no count.
+                // Items that cannot be spent start with their count hidden; Show brings it back.
+                invenSlots[i].txtCount.textMesh.SetText(invenSlots[i].GetCount().ToString());
                 if (tableElement.ItemInfo.IsSpendAble == false)
                 {
                     invenSlots[i].txtCount.InActive();
-                }
-                else
-                {
-                    invenSlots[i].txtCount.textMesh.SetText(invenSlots[i].GetCount().ToString());
                 }
 
                 // 업그레이드 수치 표시

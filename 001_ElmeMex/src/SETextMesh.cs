@@ -106,7 +106,8 @@ public class SETextMesh : MonoBehaviour
 	public void SetTable(BF2TableElementString ele, int nIndex)
 	{
 		SetTable_PropertyOnly(ele);
-		SetText((ele != null) ? ele.GetString(nIndex) : "");
+		// A negative index asks for the entry's text rather than one of its lines.
+		SetText((ele == null) ? "" : (nIndex < 0) ? ele.GetString() : ele.GetString(nIndex));
 	}
 
 	public void SetTable(uint uTableID)

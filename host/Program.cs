@@ -340,12 +340,8 @@ public static class Program
 		game.AddGoods(239, 100, 0, false, 509000020, 1);
 		for (uint i = 0; i < 3; i++)
 			game.AddGoods(1011 + i, 100, 0, false, 501010010 + 10 * i, 1);
-		// The coins of the shipped table's achievements a first catch completes.
-		game.AddMission(701010030, 100);
-		game.AddMission(701010050, 100);
-		// And of Al's one-touch and simulation lessons.
-		game.AddMission(701010010, 200);
-		game.AddMission(701010020, 200);
+		// The coins of an achievement, from the game's table.
+		game.MissionCoins = uMission => BF2Table.shared?.GetElement_ACHIEVEMENT(uMission) is BF2TableElementAchievement e ? (uint)e.coin : null;
 		// A new player's titanium; strengthening as the table has it, by an item's level: the percent
 		// chance and the titanium it costs; the gacha machine's coins a spin and its prizes (the rods).
 		game.StartMaterial = 2;

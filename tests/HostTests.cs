@@ -1095,7 +1095,7 @@ public class HostTests
 		List<string> listScenes = new List<string>();
 		List<string> listInput = Touches("progression.touches");
 		FieldInfo panel = typeof(GUIWorldMapLockInfos).GetField("panel", BindingFlags.NonPublic | BindingFlags.Instance);
-		Run(17300, listInput, () =>
+		Run(17600, listInput, () =>
 		{
 			bool bShown = GUIWorldMapLockInfos.shared != null && ((PlayObjectPanel)panel.GetValue(GUIWorldMapLockInfos.shared)).gameObject.activeSelf;
 			bLockInfo |= bShown && WorldMapSelect.shared.tableSelectedStage.UIID == SEVENTH && !BF2Table.shared.GetElement_STAGE(SEVENTH).IsCanPlay();
@@ -1254,7 +1254,7 @@ public class HostTests
 		List<string> listScenes = new List<string>();
 		List<enTOBY_STEAL_STATE> listToby = new List<enTOBY_STEAL_STATE>();
 		int iCountAtToby = -1;
-		Run(6500, Touches("toby.touches"), () =>
+		Run(6700, Touches("toby.touches"), () =>
 		{
 			// Toby's states in turn, and the run of catches that brought him.
 			if (StageTobySteal.shared != null && (listToby.Count == 0 || listToby[listToby.Count - 1] != StageTobySteal.shared.state))
@@ -1311,6 +1311,33 @@ public class HostTests
 		Assert.True(UserProfileInfo.shared.bAracdeGreeting_Done && UserProfileInfo.shared.bSimulationGreeting_Done);
 		Assert.Contains(701010010u, game.FindAccount("Anna").m_missions);
 		Assert.Contains(701010020u, game.FindAccount("Anna").m_missions);
+	}
+
+	// host/easy-guide.touches: the tutorial menu's simulation guide, refused with no star yet; the
+	// one-touch guide's pages turned right twice and left once; its back pays the guide's reward, on
+	// the game server too, and the tutorial menu's back returns to the title's option menu.
+	[Fact]
+	public void EasyGuideTurnsItsPagesAndPaysItsReward()
+	{
+		GameServer game = null;
+		List<string> listScenes = new List<string>();
+		List<string> listPages = new List<string>();
+		List<string> listInput = new List<string>(START);
+		listInput.AddRange(Touches("easy-guide.touches"));
+		FieldInfo fieldPage = typeof(GUITutorialGuide).GetField("textPage", BindingFlags.NonPublic | BindingFlags.Instance);
+		Run(1500, listInput, () =>
+		{
+			// The page counter, each time it changes.
+			string strPage = GUITutorialGuide.shared != null ? ((SETextMesh_Play)fieldPage.GetValue(GUITutorialGuide.shared)).textMesh.GetText() : null;
+			if (strPage != null && strPage.EndsWith("/8") && (listPages.Count == 0 || listPages.Last() != strPage))
+				listPages.Add(strPage);
+			return listScenes.Contains(SCENE_LEVEL_NAME.TUTORIAL) && MainMenuManager.shared?.mainMenuLevel == enMAINMENU_LEVEL.OPTION;
+		}, listScenes, server => game = server);
+
+		Assert.Equal(new[] { "1/8", "2/8", "3/8", "2/8" }, listPages.ToArray());
+		Assert.Equal(enACHIEVEMENT_STATE.COMPLETE, UserAchievement.shared.GetAchievementState(701010021));
+		Assert.Contains(701010021u, game.FindAccount("Anna").m_missions);
+		Assert.Equal(1100u, game.FindAccount("Anna").m_coin);
 	}
 
 	// On the title Tom, whom the game server holds, challenges the player (run as
@@ -1434,7 +1461,7 @@ public class HostTests
 		List<string> listScenes = new List<string>();
 		List<string> listFacebook = new List<string> { "1001:Anna", "2001:Mira", "2002:Tom", "2003:Zoe" };
 		string strServer = Path.Combine(Path.GetTempPath(), "host-test-server-" + Path.GetRandomFileName());
-		string strLog = Run(4550, Touches("facebook.touches"), () => false, listScenes, server =>
+		string strLog = Run(4800, Touches("facebook.touches"), () => false, listScenes, server =>
 		{
 			game = server;
 			Program.SignInFacebook(game, listFacebook);
@@ -1448,11 +1475,12 @@ public class HostTests
 		// The invitation (ACTION_ID 2) and the story (3).
 		Assert.Equal(new[] { 1u, 1u }, account.m_counts.Take(2).ToArray());
 		Assert.Contains("publishStory_Success", strLog);
-		// The photo print's picture posted: its achievement.
+		// The photo print's picture posted: its achievement, whose coins the game server gave.
 		Assert.Equal(enACHIEVEMENT_STATE.COMPLETE, UserAchievement.shared.GetAchievementState(701010100));
+		Assert.Contains(701010100u, account.m_missions);
 
 		List<string> listScenes2 = new List<string>();
-		Run(700, Touches("facebook-login.touches"), () => false, listScenes2, server => Program.SignInFacebook(server, listFacebook), strServer: strServer);
+		Run(800, Touches("facebook-login.touches"), () => false, listScenes2, server => Program.SignInFacebook(server, listFacebook), strServer: strServer);
 		Directory.Delete(strServer, true);
 
 		Assert.DoesNotContain(SCENE_LEVEL_NAME.CHARACTER_SELECT, listScenes2);

@@ -66,7 +66,8 @@ static class MakeData
 			// The catch's result popup, the achievement shown after it, the out-of-stamina notice, the pause menu.
 			(401040040, "{0:0.00} kg  {1:0.0} cm"), (401040030, "{0} points"), (401050010, "{0}"), (401020010, "Sell it for coins or keep it in your aquarium."),
 			(402060010, "You are out of stamina."), (401040090, "Shop"), (401040095, "Aquarium"), (401040110, "Exit to the map"), (401040120, "Back to fishing"),
-			(404010170, "Sell {0}"), (404010180, "Keep"), (410050080, "Achievement"), (410050090, "{0}"), (410040010, "+{0} coins  +{1} points"),
+			(404010170, "Sell {0}"), (404010180, "Keep"), (410050080, "Achievement"), (410050090, "{0}"),
+			(410050100, "Achievement"), (410050110, "{0}"), (410050120, "Achievement"), (410050130, "{0}"), (410050140, "Achievement"), (410050150, "{0}"), (410040010, "+{0} coins  +{1} points"),
 			// The shop scene: Kuma's speech; the discount coupon's question, its price and buttons.
 			(405030020, "Welcome! Touch a sign to shop."),
 			(405080010, "Use a discount coupon?"), (405020020, "{0} coins ({1:0} off)"), (405010010, "No coupon"),
@@ -377,7 +378,7 @@ static class MakeData
 			(411020110, "{0} ranks {1} on a stage!"), (411070040, "Invite your Facebook friends for free coins?"),
 		};
 
-		// Achievements (folder 701) a first catch completes: id, name, text, coins.
+		// Achievements (folder 701): id, name, text, coins.
 		var achievements = new (uint, string, string, int)[]
 		{
 			(701010030, "First Catch", "You landed your first fish.", 100), (701010050, "Clean Catch", "You landed a small fish without a mistake.", 100),
@@ -385,6 +386,25 @@ static class MakeData
 			// The lessons and easy guides the stage offers (one-touch, simulation).
 			(701010010, "Lesson", "You finished Al's lesson.", 200), (701010020, "Simulation Lesson", "You finished Al's simulation lesson.", 200),
 			(701010021, "Easy Guide", "You finished the easy guide.", 100), (701010022, "Simulation Guide", "You finished the simulation easy guide.", 100),
+			// The others the code completes; the id's class digit (basic, bronze, silver, gold) sets the coins.
+			(701010040, "Reviewer", "You reviewed the game.", 100), (701010060, "Clean Medium", "You landed a medium fish without a mistake.", 100),
+			(701010090, "Ten Fish", "You caught 10 fish on a stage.", 100), (701010100, "Photographer", "You printed a photo.", 100),
+			(701010140, "Fan", "You like the game's Facebook page.", 100),
+			(701020010, "Clean Big", "You landed a big fish without a mistake.", 200), (701020020, "Clean Giant", "You landed a giant fish without a mistake.", 200),
+			(701020030, "Stage 1 Star", "You got five stars on stage 1.", 200), (701020040, "Stage 2 Star", "You got five stars on stage 2.", 200),
+			(701020050, "Stage 3 Star", "You got five stars on stage 3.", 200), (701020060, "Stage 4 Star", "You got five stars on stage 4.", 200),
+			(701020070, "Stage 5 Star", "You got five stars on stage 5.", 200), (701020080, "Regular", "You played 20 stages.", 200),
+			(701020090, "Veteran", "You played 50 stages.", 200), (701020100, "Caster", "You scored 600 in the casting game.", 200),
+			(701020110, "Long Caster", "You cast 260 m in the long cast.", 200), (701020140, "Hundred Fish", "You caught 100 fish on a stage.", 200),
+			(701020170, "Cool", "You gave an aquarium a cool.", 200), (701020180, "Full Tank", "You filled an aquarium.", 200),
+			(701020270, "Rich", "You have a million points.", 200),
+			(701030010, "Clean Monster", "You landed a monster fish without a mistake.", 300), (701030020, "Stage 6 Star", "You got five stars on stage 6.", 300),
+			(701030030, "Stage 7 Star", "You got five stars on stage 7.", 300), (701030050, "Shopper", "You visited Kuma's shop.", 300),
+			(701030060, "500 Fish", "You caught 500 fish on a stage.", 300), (701030090, "Third Tank", "You bought a third aquarium.", 300),
+			(701040010, "Stage 8 Star", "You got five stars on stage 8.", 500), (701040020, "Every Fish", "You caught every kind of fish on a stage.", 500),
+			(701040030, "1000 Fish", "You caught 1000 fish on a stage.", 500), (701040040, "Every Stage", "You played every stage.", 500),
+			(701040050, "Key Fish Expert", "You mastered a stage's key fish.", 500), (701040060, "Fish Expert", "You mastered every fish on a stage.", 500),
+			(701040090, "Big Tank", "You enlarged an aquarium.", 500), (701040100, "Decorator", "You placed 20 objects in your aquariums.", 500),
 		};
 
 		// The aquarium editor's objects (OBJ_ENV, folder by the id's first five digits): id, name, price,

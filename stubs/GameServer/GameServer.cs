@@ -8,7 +8,8 @@
 // pay is the game's data, which the server is given through AddGoods and its settings; goods it
 // doesn't know can't be bought. Goods paid with real money are answered as not paid, unless a
 // test sets bAcceptReceipts. With a RankingServer it reports the users' records to it and gives
-// its address at login. What an achievement gives is given through AddMission, once to each user.
+// its address at login. What an achievement gives is the game's data too, looked up through
+// MissionCoins; each user is given it once.
 // A quick match left alone is joined by MultiOpponent, a player it holds who plays elsewhere;
 // challenged by a friend, he joins the friend's room; Challenge has him challenge a player. He
 // uses an attack item once in a round and is ready for a rematch after his wait.
@@ -138,7 +139,6 @@ namespace Servers
 		Dictionary<uint, uint> m_coupons = new Dictionary<uint, uint>();
 		Dictionary<uint, uint[]> m_boxRewards = new Dictionary<uint, uint[]>();
 		Dictionary<uint, uint[]> m_fishSellCoins = new Dictionary<uint, uint[]>();
-		Dictionary<uint, uint> m_missionCoins = new Dictionary<uint, uint>();
 		List<Room> m_rooms = new List<Room>();
 		// The rooms in which the held opponent waits for the players he challenged, by their SN.
 		Dictionary<uint, Room> m_challenges = new Dictionary<uint, Room>();
@@ -254,15 +254,9 @@ namespace Servers
 		}
 
 		/// <summary>
-		/// The coins an achievement gives, once to each user who reports it.
+		/// The coins an achievement gives, once to each user who reports it; null for one it doesn't know.
 		/// </summary>
-		public void AddMission(uint missionCode, uint coin)
-		{
-			lock (m_lock)
-			{
-				m_missionCoins[missionCode] = coin;
-			}
-		}
+		public Func<uint, uint?> MissionCoins = missionCode => null;
 
 		/// <summary>
 		/// Another player the server holds, who plays elsewhere: a nickname and an aquarium, with its
@@ -585,13 +579,13 @@ namespace Servers
 			{
 				// An achievement the server doesn't know, or one already rewarded, gives nothing.
 				uint missionCode = r.U4();
-				uint coin;
+				uint? coin = MissionCoins(missionCode);
 				Changes changes = new Changes();
-				uint result = m_missionCoins.TryGetValue(missionCode, out coin) && !a.m_missions.Contains(missionCode) ? 0 : ERR_INVALID_PARAMETER;
+				uint result = coin != null && !a.m_missions.Contains(missionCode) ? 0 : ERR_INVALID_PARAMETER;
 				if (result == 0)
 				{
 					a.m_missions.Add(missionCode);
-					a.m_coin += coin;
+					a.m_coin += coin.Value;
 					changes.m_points.Add(5);
 				}
 				s.Send(Answer(code, t, result).U4(missionCode));

@@ -342,6 +342,8 @@ public static class Program
 			game.AddGoods(1011 + i, 100, 0, false, 501010010 + 10 * i, 1);
 		// The coins of an achievement, from the game's table.
 		game.MissionCoins = uMission => BF2Table.shared?.GetElement_ACHIEVEMENT(uMission) is BF2TableElementAchievement e ? (uint)e.coin : null;
+		// A cleared stage's bonus coins, from the game's data.
+		game.ClearCoins = () => BF2Table.shared?.GetElement_DATA(602000010u)?.datas.Select(d => (d as TableElementDataInt).iValue).ToArray();
 		// A new player's titanium; strengthening as the table has it, by an item's level: the percent
 		// chance and the titanium it costs; the gacha machine's coins a spin and its prizes (the rods).
 		game.StartMaterial = 2;

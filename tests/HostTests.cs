@@ -156,6 +156,44 @@ public class HostTests
 		Assert.Contains(account.m_aquariums[0].m_fishes.Values, f => f.m_fishCode == FISH);
 	}
 
+	// The fishing path of a player levelled to 9 by the game's own level-up, the catch's experience
+	// short of the tenth by one: the catch opens the Silver rank, whose popup names its reward, and
+	// the game server gives its coins (and the Bronze rank's, at level 1), once each.
+	[Fact]
+	public void TheTenthLevelOpensTheSilverRankAndItsReward()
+	{
+		GameServer game = null;
+		List<string> listTexts = new List<string>();
+		List<string> listInput = new List<string>(START);
+		listInput.Remove("key:Escape@720");
+		listInput.AddRange(new[] { "280,420@760", "110,148@820", "790,590@850", "450,440@1110", "860,560@1140", "480,340@1160", "860,560@1182",
+			"480,320@1310", "480,320@1330", "480,320@1345-2150", "583,490@2170", "480,337@2500" });
+		Run(2800, listInput, () =>
+		{
+			UserProfileInfo profile = UserProfileInfo.shared;
+			if (StageManager.shared != null && profile.Level == 0)
+			{
+				while (profile.Level < 9)
+				{
+					profile.currentLevelExp = UserProfileInfo.GetLevelUpNeedExpByLevelType(profile.LevelType);
+					profile.checkLevelAchievementComplete();
+				}
+				profile.currentLevelExp = UserProfileInfo.GetLevelUpNeedExpByLevelType(profile.LevelType) - 1;
+			}
+			if (listTexts.Count == 0 && GUIPopupFishingLevelUp.shared != null && GUIPopupFishingLevelUp.shared.enabled)
+				Texts(GUIStageCustum.shared.transform, listTexts);
+			ServerAccount a = game.FindAccount("Anna");
+			return listTexts.Count > 0 && a != null && a.m_coin == profile.GetCoin() && a.m_missions.Contains(703020010);
+		}, new List<string>(), server => game = server);
+
+		Assert.Equal(10, UserProfileInfo.shared.Level);
+		Assert.Contains("A new rank: 0 points and 200 coins.", listTexts);
+		ServerAccount account = game.FindAccount("Anna");
+		Assert.Equal(11, account.m_level);
+		Assert.Equal(new[] { 703010010u, 703020010u }, account.m_missions.Where(m => m / 1000000 == 703).ToArray());
+		Assert.Equal(game.StartCoin + (uint)account.m_missions.Sum(m => game.MissionCoins(m)), account.m_coin);
+	}
+
 	// After the start, the title's option button, its settings entry, the music volume's row twice
 	// (over full to none, then a fifth), the hand's row, the terms' row and the back key: the
 	// terms page opened, the settings are changed and the title is back at its option menu; the
@@ -207,8 +245,9 @@ public class HostTests
 	}
 
 	// After the fishing path (the catch kept; leaving the stage, the game server gives the rewards
-	// of the two achievements the catch completed, once) and back to the title: the guest's mark
-	// opens the player's info, which counts the catch and the coins; its flag opens the country
+	// of the two achievements the catch completed and of the rank its level opened, once) and back
+	// to the title: the guest's mark opens the player's info, which counts the catch, the share of
+	// achievements and the coins; its flag opens the country
 	// dialog, a tap between the flags does nothing, the second flag chooses Korea; back to the
 	// title, where the game server takes the country. The option menu's wall of fish, turned to
 	// the lake fish's page: the bass's frame shows it caught, and a tap on it opens its detail.
@@ -243,8 +282,11 @@ public class HostTests
 
 		Assert.Contains("Fish caught 1", listTexts);
 		ServerAccount account = game.FindAccount("Anna");
-		Assert.Equal(new[] { 701010030u, 701010050u }, account.m_missions.ToArray());
-		Assert.Equal(game.StartCoin + 200, account.m_coin);
+		// The catch's level (1) opens the Bronze rank, whose reward the server gives too.
+		Assert.Equal(new[] { 701010030u, 701010050u, 703010010u }, account.m_missions.ToArray());
+		Assert.Equal(game.StartCoin + 300, account.m_coin);
+		// 2 of the 41 achievements, the ranks' rewards not counted.
+		Assert.Contains("Achievements 5%", listTexts);
 		Assert.Contains("Coins " + account.m_coin.ToString("n0"), listTexts);
 		Assert.Equal((int)account.m_coin, UserProfileInfo.shared.coin);
 		Assert.Equal(enNATIONAL_FLAG.KOREA, UserProfileInfo.shared.nationalflag);
@@ -428,7 +470,8 @@ public class HostTests
 		GameServer game = null;
 		List<string> listScenes = new List<string>();
 		List<string> listInput = Touches("fishing-simulation.touches");
-		Run(3900, listInput, () => listScenes.Contains("STAGE") && MainMenuManager.shared != null && game.FindAccount("Anna").m_level == 2,
+		Run(3900, listInput, () => listScenes.Contains("STAGE") && MainMenuManager.shared != null && game.FindAccount("Anna").m_level == 2
+			&& game.FindAccount("Anna").m_coin == UserProfileInfo.shared.GetCoin(),
 			listScenes, server => game = server);
 
 		Assert.Equal(new[] { "STAGE", "LOADING", "WORLD_MAP", "LOADING", "MAIN_TITLE" }, listScenes.GetRange(listScenes.Count - 5, 5).ToArray());
@@ -436,8 +479,8 @@ public class HostTests
 		Assert.Equal(2, UserFishRecord.shared.FishRecord.GetFishCatchInfo(FISH).catchCount);
 		Assert.Equal(2, UserStageInfo.shared.GetStageInfo(STAGE).fishRecord.GetCatchTotalCount());
 		Assert.Equal(1, UserProfileInfo.shared.fishingFailed);
-		// The sold fish's coins and the coins of the two achievements the first catch completes.
-		int iCoin = 1000 + BF2Table.shared.GetElement_FISH(FISH).GetSellCoin(enFISH_GRADE.SMALL) + 2 * 100;
+		// The sold fish's coins, the coins of the two achievements the first catch completes and the Bronze rank's.
+		int iCoin = 1000 + BF2Table.shared.GetElement_FISH(FISH).GetSellCoin(enFISH_GRADE.SMALL) + 2 * 100 + 100;
 		Assert.Equal(iCoin, UserProfileInfo.shared.GetCoin());
 		Assert.Equal(1, UserProfileInfo.shared.Level);
 		ServerAccount account = game.FindAccount("Anna");
@@ -600,7 +643,8 @@ public class HostTests
 	// the rock (dragged and made bigger) and the coral go in, the castle costs too much (the bank is
 	// declined), the cart is bought with the discount coupon the game server gives the new player;
 	// the inventory's coral is dragged and set; back to the title. The client and the game server
-	// hold the two objects where they were put, their price less 20% is paid and the coupon is used up.
+	// hold the two objects where they were put, their price less 20% is paid, the tutorial's
+	// 100 coins are given and the coupon is used up.
 	[Fact]
 	public void AquariumEditorPlacesBoughtObjectsAfterTheFirstVisitsTutorial()
 	{
@@ -619,7 +663,8 @@ public class HostTests
 			// Back on the title once the game server has the coral where the inventory set it.
 			ServerAccount a = iCoin >= 0 && MainMenuManager.shared != null ? game.FindAccount("Anna") : null;
 			ItemSlotInfo coral = a == null ? null : UserAquariumInfo.Shared().GetAquariumData().aquariumAll[0].dicItemSlotInfo.Values.FirstOrDefault(i => i.id == CORAL);
-			return coral != null && a.m_aquariums[0].m_objects.TryGetValue(coral.sn, out ServerAccount.AquaObject o) && o.m_posX == coral.ServerPosXAndFlip && o.m_posY == coral.ServerPosY;
+			return coral != null && a.m_aquariums[0].m_objects.TryGetValue(coral.sn, out ServerAccount.AquaObject o) && o.m_posX == coral.ServerPosXAndFlip && o.m_posY == coral.ServerPosY
+				&& a.m_missions.Contains(TUTORIAL) && a.m_coin == UserProfileInfo.shared.GetCoin();
 		}, listScenes, server =>
 		{
 			game = server;
@@ -641,8 +686,9 @@ public class HostTests
 		Assert.All(listSlots, i => Assert.NotEqual((480f, 320f), (i.posX, i.posY)));
 		Assert.Equal((4, 3), (listSlots[0].rateIndex, listSlots[1].rateIndex));
 		int iPrice = (BF2Table.shared.GetElement(ROCK).ItemInfo.BuyPrice + BF2Table.shared.GetElement(CORAL).ItemInfo.BuyPrice) * 80 / 100;
-		Assert.Equal(iCoin - iPrice, UserProfileInfo.shared.GetCoin());
-		Assert.Equal((uint)(iCoin - iPrice), account.m_coin);
+		// The tutorial's reward is given on the way back to the title.
+		Assert.Equal(iCoin - iPrice + 100, UserProfileInfo.shared.GetCoin());
+		Assert.Equal((uint)(iCoin - iPrice + 100), account.m_coin);
 		Assert.Empty(UserInventoryInfo.shared.GetHaveCouponList());
 		Assert.DoesNotContain(COUPON, Held(account));
 	}
@@ -1273,6 +1319,11 @@ public class HostTests
 		Assert.Null(StageTobySteal.shared);
 		Assert.Equal(4, UserFishRecord.shared.FishRecord.GetFishCatchInfo(FISH).catchCount);
 		Assert.Equal(4u, game.FindAccount("Anna").m_stages[STAGE].m_repFishes[FISH].m_count);
+		// The clear's bonus by its star score (the first stage's: 150 coins for 6), the achievements' and the rank's coins, on both sides.
+		ServerAccount account = game.FindAccount("Anna");
+		Assert.Equal(6, account.m_stages[STAGE].m_scoreArcade);
+		Assert.Equal(game.StartCoin + 150 + (uint)account.m_missions.Sum(m => game.MissionCoins(m)), account.m_coin);
+		Assert.Equal((int)account.m_coin, UserProfileInfo.shared.GetCoin());
 	}
 
 	// After the start, the title's option menu opens the tutorial menu, whose one-touch tutorial

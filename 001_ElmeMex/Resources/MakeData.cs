@@ -40,7 +40,7 @@ static class MakeData
 			// The player's info: name, level, details and account kind.
 			(412010031, "{0}"), (412010110, "Level {0}"), (412020140, "Level achievements"), (412020180, "Coins {0}"), (412020230, "Inventory"),
 			(412020240, "Details"), (412020250, "Points {0}"), (412020260, "Rank {0}/{1}"), (412020270, "Multiplay points {0}"), (412020280, "Multiplay rank {0}/{1}"),
-			(412020290, "Achievements {0}%"), (412020300, "Fish caught {0}"), (412020310, "Best fish {0} {1:0.00} kg {2:0.0} cm"),
+			(412020290, "Achievements {0:0}%"), (412020300, "Fish caught {0}"), (412020310, "Best fish {0} {1:0.00} kg {2:0.0} cm"),
 			(412020320, "Perfect moves {0} {1} {2} {3} {4}"), (412020330, "Fish lost {0}"), (412020340, "{0}"), (412020350, "{0}"), (412020360, "{0}"), (412020370, "{0}"),
 			(412030010, "Facebook account"), (412030020, "Guest account"), (412030030, "Account"),
 			(401040500, "Messages"), (401040510, "Friends"), (411050040, "{0}"),
@@ -382,7 +382,7 @@ static class MakeData
 		var achievements = new (uint, string, string, int)[]
 		{
 			(701010030, "First Catch", "You landed your first fish.", 100), (701010050, "Clean Catch", "You landed a small fish without a mistake.", 100),
-			(701010130, "Aquarium Guide", "You finished the aquarium's tutorial.", 0),
+			(701010130, "Aquarium Guide", "You finished the aquarium's tutorial.", 100),
 			// The lessons and easy guides the stage offers (one-touch, simulation).
 			(701010010, "Lesson", "You finished Al's lesson.", 200), (701010020, "Simulation Lesson", "You finished Al's simulation lesson.", 200),
 			(701010021, "Easy Guide", "You finished the easy guide.", 100), (701010022, "Simulation Guide", "You finished the simulation easy guide.", 100),
@@ -669,7 +669,8 @@ static class MakeData
 			listAchievement.Add(() => AchievementElement(w0, id, name, text, coin));
 		// The reward a level's rank brings (folder 703, by rank), shown when it is reached.
 		w0.Write(7); Folder(w0, 7, new List<Action>(), () => Folder(w0, 701, listAchievement),
-			() => Folder(w0, 703, new List<Action> { () => AchievementElement(w0, 703010010, "Bronze", "You are a Bronze angler.", 100) }));
+			() => Folder(w0, 703, new[] { "Bronze", "Silver", "Gold", "Platinum", "Crown", "Champion" }.Select((strRank, i) => (Action)(() =>
+				AchievementElement(w0, 703010010u + 10000u * (uint)i, strRank, "You are a " + strRank + " angler.", 100 * (i + 1)))).ToList()));
 		// Equipment: the aquarium's five fish foods (504020010 + 10 * n, folder 50402), the shop's rods (a
 		// hundredth of the price adds to the casting range) and the other items.
 		var listFood = new List<Action>();

@@ -64,7 +64,7 @@ public class UserAchievement : BFPacketHandler
 	}
 
 	/// <summary>
-	/// Percent (0 to 100) of the achievement table that is complete.
+	/// Percent (0 to 100) of the table's achievements (folder 701, not the ranks' rewards) that is complete.
 	/// </summary>
 	public float GetfProgressComplete()
 	{
@@ -72,16 +72,25 @@ public class UserAchievement : BFPacketHandler
 		if (BF2Table.hashTableElement != null)
 			hashAchievement = BF2Table.hashTableElement[(int)TABLE_ELEMENT_TYPE.ACHIEVEMENT];
 
-		if (hashAchievement == null || hashAchievement.Count == 0)
+		int nCount = 0;
+		if (hashAchievement != null)
+		{
+			foreach (uint achievementID in hashAchievement.Keys)
+			{
+				if (achievementID / 1000000 == 701)
+					nCount++;
+			}
+		}
+		if (nCount == 0)
 			return 0f;
 
 		int nComplete = 0;
 		foreach (uint achievementID in listComplete)
 		{
-			if (hashAchievement.ContainsKey(achievementID))
+			if (achievementID / 1000000 == 701 && hashAchievement.ContainsKey(achievementID))
 				nComplete++;
 		}
-		return nComplete * 100f / hashAchievement.Count;
+		return nComplete * 100f / nCount;
 	}
 
 	/// <summary>

@@ -9,7 +9,8 @@
 // doesn't know can't be bought. Goods paid with real money are answered as not paid, unless a
 // test sets bAcceptReceipts. With a RankingServer it reports the users' records to it and gives
 // its address at login. What an achievement gives is the game's data too, looked up through
-// MissionCoins; each user is given it once.
+// MissionCoins; each user is given it once (a rank's too, when the level that opens it is reported).
+// A cleared stage gives its bonus by the game's figures, ClearCoins.
 // A quick match left alone is joined by MultiOpponent, a player it holds who plays elsewhere;
 // challenged by a friend, he joins the friend's room; Challenge has him challenge a player. He
 // uses an attack item once in a round and is ready for a rematch after his wait.
@@ -257,6 +258,12 @@ namespace Servers
 		/// The coins an achievement gives, once to each user who reports it; null for one it doesn't know.
 		/// </summary>
 		public Func<uint, uint?> MissionCoins = missionCode => null;
+
+		/// <summary>
+		/// The coins of a cleared stage's bonus, as the game's data has them: the first for each step of
+		/// the stage past the first, then one for each star score from 3 to 6; null gives nothing.
+		/// </summary>
+		public Func<int[]> ClearCoins = () => null;
 
 		/// <summary>
 		/// Another player the server holds, who plays elsewhere: a nickname and an aquarium, with its
@@ -535,10 +542,25 @@ namespace Servers
 				s.Send(Answer(code, t, 0).U2(a.m_countryCode));
 				break;
 			case Code.UPDATE_LEVEL:
+			{
 				a.m_level = r.U1();
 				a.m_star = r.U4();
+				// The level that opens a rank (the client's 1, then every tenth; the server's is one
+				// more) gives the rank's reward, under its achievement's code, once.
+				int iLevel = a.m_level - 1;
+				uint rankCode = (70300u + (uint)(iLevel < 10 ? 1 : iLevel / 10 + 1)) * 10000 + 10;
+				uint? coin = iLevel == 1 || iLevel >= 10 && iLevel % 10 == 0 ? MissionCoins(rankCode) : null;
+				Changes changes = new Changes();
+				if (coin != null && !a.m_missions.Contains(rankCode))
+				{
+					a.m_missions.Add(rankCode);
+					a.m_coin += coin.Value;
+					changes.m_points.Add(5);
+				}
 				s.Send(Answer(code, t, 0).U1(a.m_level).U4(a.m_star));
+				SendChanges(s, changes);
 				break;
+			}
 			case Code.SET_USER_DATA:
 			{
 				byte type = r.U1();
@@ -1709,6 +1731,14 @@ namespace Servers
 				stage.m_failStSimulation = failStreak;
 			}
 			stage.m_mapPoint = Math.Max(stage.m_mapPoint, singlePoint);
+			// A clear's bonus: by the stage's step (the tens and hundreds digits of its code) and its
+			// star score, up to 6; less than 3 stars gives none.
+			int[] clearCoins = isClear && score >= 3 ? ClearCoins() : null;
+			if (clearCoins != null && clearCoins.Length >= 5)
+			{
+				a.m_coin += (uint)(clearCoins[0] * ((int)(mapCode % 1000 / 10) - 1) + clearCoins[Math.Min((int)score, 6) - 2]);
+				changes.m_points.Add(5);
+			}
 			List<KeyValuePair<byte, ServerAccount.Fish>> kept = new List<KeyValuePair<byte, ServerAccount.Fish>>();
 			for (int i = r.U1(); i > 0; --i)
 			{

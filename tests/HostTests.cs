@@ -157,7 +157,8 @@ public class HostTests
 	}
 
 	// After the start, the title's option button, its settings entry, the music volume's row twice
-	// (over full to none, then a fifth), the hand's row, the terms' row and the back key: the
+	// (over full to none, then a fifth), the hand's row, the vibration's and the two-hand play's
+	// switches (off; the latter's notice closed), the terms' row and the back key: the
 	// terms page opened, the settings are changed and the title is back at its option menu; the
 	// next start from the same data folder reads them back.
 	[Fact]
@@ -166,7 +167,7 @@ public class HostTests
 		string strData = Path.Combine(Path.GetTempPath(), "host-test-" + Path.GetRandomFileName());
 		List<string> listScenes = new List<string>();
 		bool bTerms = false, bOptionMenu = false;
-		Run(1200, new List<string>(START) { "480,560@800", "480,320@900", "660,230@960", "660,230@980", "660,400@1000", "480,540@1030", "key:Escape@1070" },
+		Run(1200, new List<string>(START) { "480,560@800", "480,320@900", "660,230@960", "660,230@980", "660,400@1000", "300,90@1010", "660,90@1020", "480,337@1040", "480,540@1070", "key:Escape@1110" },
 			() =>
 			{
 				bTerms |= GameObject.Find("GUIProvisionPage")?.GetComponent<GUIProvisionPage>() != null;
@@ -176,10 +177,10 @@ public class HostTests
 		Assert.Equal(new[] { "MAIN_TITLE", "LOADING", "SETTING", "LOADING", "MAIN_TITLE" }, listScenes.GetRange(listScenes.Count - 5, 5).ToArray());
 		Assert.True(bOptionMenu);
 		Assert.True(bTerms);
-		Assert.Equal((0.2f, false), (SettingInfo.shared.fBGMVolume, SettingInfo.shared.bRightHand));
+		Assert.Equal((0.2f, false, false, false), (SettingInfo.shared.fBGMVolume, SettingInfo.shared.bRightHand, SettingInfo.shared.bVibration, SettingInfo.shared.bTwoHandPlay));
 		Run(10, new List<string>(), () => Application.loadedLevelName == SCENE_LEVEL_NAME.INTRO, new List<string>(), null, strData);
 		Directory.Delete(strData, true);
-		Assert.Equal((0.2f, false), (SettingInfo.shared.fBGMVolume, SettingInfo.shared.bRightHand));
+		Assert.Equal((0.2f, false, false, false), (SettingInfo.shared.fBGMVolume, SettingInfo.shared.bRightHand, SettingInfo.shared.bVibration, SettingInfo.shared.bTwoHandPlay));
 	}
 
 	// A left-handed player (set on the world map) goes fishing: the stage reads the hand from the

@@ -111,23 +111,28 @@ public class HostTests
 
 	// After the start, the title's single menu, its shop button, the item tab, the first rod's buy
 	// button and the question's yes: the game server sells the rod for coins, its price comes off
-	// the player's coins and the rod is in the inventory.
+	// the player's coins and the rod is in the inventory. Then the item tab's reel tab: its list
+	// shows the table's reel.
 	[Fact]
 	public void ShopBuysARodWithCoins()
 	{
-		const uint ROD = 503010020;
+		const uint ROD = 503010020, REEL = 503030010;
 		MainShopCategoryUI.shared = null;
 		int iCoin = -1;
 		List<string> listScenes = new List<string>();
-		Run(1100, new List<string>(START) { "200,560@780", "710,70@840", "850,84@870", "686,316@900", "388,337@940" }, () =>
+		FieldInfo fieldList = typeof(MainShopCategoryUI).GetField("listEleItems", BindingFlags.NonPublic | BindingFlags.Instance);
+		List<BF2TableElement> listShown = null;
+		Run(1100, new List<string>(START) { "200,560@780", "710,70@840", "850,84@870", "686,316@900", "388,337@940", "370,80@975" }, () =>
 		{
 			if (iCoin < 0 && MainShopCategoryUI.shared != null)
 				iCoin = UserProfileInfo.shared.GetCoin();
-			return iCoin >= 0 && UserInventoryInfo.shared.isHasItem(ROD) && UserProfileInfo.shared.GetCoin() != iCoin;
+			listShown = MainShopCategoryUI.shared != null ? (List<BF2TableElement>)fieldList.GetValue(MainShopCategoryUI.shared) : listShown;
+			return iCoin >= 0 && UserInventoryInfo.shared.isHasItem(ROD) && UserProfileInfo.shared.GetCoin() != iCoin && listShown.Any(e => e.UIID == REEL);
 		}, listScenes);
 
 		Assert.True(UserInventoryInfo.shared.isHasItem(ROD), string.Join(" ", listScenes));
 		Assert.Equal(iCoin - BF2Table.shared.GetElement(ROD).ItemInfo.BuyPrice, UserProfileInfo.shared.GetCoin());
+		Assert.Equal(new[] { REEL }, listShown.Select(e => e.UIID).ToArray());
 	}
 
 	// From the world map (the start without the way back): the first stage, one-touch mode, go
@@ -328,7 +333,7 @@ public class HostTests
 		List<string> listScenes = new List<string>();
 		List<string> listBefore = new List<string>(), listAfter = new List<string>();
 		bool bAriel = false;
-		Run(1900, new List<string>(START) { "200,560@780", "710,70@840", "850,84@870", "686,316@900", "388,337@940", "key:Escape@1000",
+		Run(1900, new List<string>(START) { "200,560@780", "710,70@840", "850,84@870", "686,316@900", "388,337@940", "370,80@975", "key:Escape@1000",
 			"800,70@1040", "793,182>350,300@1080-1095", "577,182>350,300@1110-1125", "649,182@1150", "919,514@1180", "355,387@1220",
 			"235,147>919,514@1300-1315", "721,182@1350", "585,522@1380", "480,320@1500", "645,118@1540", "388,337@1580", "480,337@1640", "118,223@1680", "388,337@1720", "480,337@1780", "118,148@1820" }, () =>
 		{

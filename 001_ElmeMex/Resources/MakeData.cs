@@ -765,10 +765,18 @@ static class MakeData
 		// (the root, the theme, the event one, and its other lists, empty).
 		var aquaCategories = new (int, uint[])[] { (1400, new[] { 140000010u }), (14011, new[] { 140110010u, 140110020u, 140110030u }),
 			(14019, new[] { 140190090u }), (1402, new uint[0]), (1403, new uint[0]), (1405, new uint[0]), (1406, new uint[0]) };
-		w0.Write(2 + aquaCategories.Length);
+		// The item tab's other kinds (its sub-category tabs): the items sold for coins of each.
+		var itemCategories = new[] { 50302, 50303, 50304, 50305, 50501 };
+		w0.Write(2 + itemCategories.Length + aquaCategories.Length);
 		w0.Write(50301); w0.Write(rods.Length);
 		foreach (var rod in rods)
 			w0.Write(rod.Item1);
+		foreach (int category in itemCategories)
+		{
+			uint[] ids = items.Where(i => i.Item1 / 10000 == category && i.Item4 > 0).Select(i => i.Item1).ToArray();
+			w0.Write(category); w0.Write(ids.Length);
+			Array.ForEach(ids, w0.Write);
+		}
 		w0.Write(50602); w0.Write(1); w0.Write(506010010);
 		foreach (var (category, ids) in aquaCategories)
 		{

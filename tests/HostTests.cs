@@ -1160,10 +1160,10 @@ public class HostTests
 		List<(string, ulong[], uint[], int)> listVisits = new List<(string, ulong[], uint[], int)>();
 		List<string> listScenes = new List<string>(), listTexts = new List<string>(), listWeek = null;
 		List<string> listInput = new List<string>(START) { "760,560@800", "480,337@900", "480,337@930", "480,320@1030", "480,320@1110", "572,337@1190",
-			"880,392@1250", "145,174@1330", "814,594@1370", "880,560@1450", "388,337@1490", "880,208@1540", "145,535@1620", "814,594@1660", "880,110@1760",
+			"880,392@1250", "145,174@1330", "814,594@1370", "880,560@1450", "388,337@1490", "880,208@1540", "145,535@1620", "814,594@1660", "100,540@1720", "880,110@1760",
 			"901,70@1850", "63,167@1920", "836,586@1960", "880,560@2060", "480,337@2100", "880,306@2130", "431,292@2150", "500,300@2180",
-			"520,300@2220", "880,110@2400", "880,110@2430", "901,70@2500", "858,56@2580", "760,560@2660", "480,337@2760", "880,110@2820" };
-		Run(3100, listInput, () =>
+			"520,300@2220", "880,110@2400", "880,110@2430", "901,70@2500", "858,56@2580", "760,560@2660", "480,337@2760", "100,540@2790", "480,337@2830", "480,337@2910", "480,337@2940", "880,110@2990" };
+		Run(3200, listInput, () =>
 		{
 			// Each visited aquarium once its fish swim: its owner, fish, objects and fish shown.
 			if (AquariumPlay.shared != null && AquariumPlay.shared != visit && AquariumPlay.bOtherPlayerEnterAquarium && AquariumFishObjectManager.shared.ListFishObject.Count > 0)
@@ -1180,7 +1180,9 @@ public class HostTests
 				listWeek = UserMessengerCommunity.shared.listAquariumOfTheWeekData.ConvertAll(w => w.name + " " + (w.aquariumScore + w.charmScore));
 			if (GUIGlobalDialog.bIsShowingDialog() && Time.frameCount % 5 == 0)
 				Texts(BF2Global.shared.GetCurrentGUICustum().transform, listTexts);
-			return listVisits.Count == 4 && MainMenuManager.shared != null && !game.FindAccount("Anna").m_aquaItems.ContainsKey(504020010);
+			if (GUIAchievementReward.shared != null && GUIAchievementReward.shared.IsShow() && Time.frameCount % 5 == 0)
+				Texts(GUIAchievementReward.shared.GetPanel().transform, listTexts);
+			return listVisits.Count == 4 && MainMenuManager.shared != null && Time.frameCount > 2990 && !game.FindAccount("Anna").m_aquaItems.ContainsKey(504020010);
 		}, listScenes, server => game = server);
 
 		ServerAccount account = game.FindAccount("Anna"), mira = game.FindAccount("Mira"), tom = game.FindAccount("Tom");
@@ -1206,6 +1208,15 @@ public class HostTests
 		Assert.Equal(new[] { mira.m_sn }, account.m_friends);
 		Assert.Equal(new[] { account.m_sn }, mira.m_friends);
 		Assert.Empty(tom.m_friends);
+		// Tom's aquarium liked once: his popularity and a visit gift from the player on the game
+		// server, the Cool achievement and its coins; the second like refused.
+		Assert.Equal(new[] { (uint)tom.m_sn }, account.m_liked.Keys);
+		Assert.Equal(6ul, tom.m_popularity);
+		Assert.Contains(tom.m_gifts.Values, g => g.m_type == 4 && g.m_sender == "Anna");
+		Assert.Contains(701020170u, account.m_missions);
+		Assert.Equal(enACHIEVEMENT_STATE.COMPLETE, UserAchievement.shared.GetAchievementState(701020170));
+		Assert.Contains("Cool", listTexts);
+		Assert.Contains("You already rated this aquarium.", listTexts);
 	}
 
 	// host/shark.touches: from the world map, the shark attack's panel; the first round with the

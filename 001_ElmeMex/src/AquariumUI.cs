@@ -1457,6 +1457,9 @@ public class AquariumUI : SEUIBase
 	}
 	private void deleEndGiveButtons( PlayObjectBase obj )
 	{
+		// An end queued before the buttons faded out and were destroyed.
+		if( aniGiveCoolButton == null || aniGiveBadButton == null )
+			return;
 		// The end callback acts only after a push animation (1 or 3), not after an idle loop. The
 		// like request is sent when the push finishes.
 		if( obj == aniGiveCoolButton && aniGiveCoolButton.CurrAniIdx == 1 )

@@ -1382,6 +1382,9 @@ public class UserAquariumInfo : BFPacketHandler
 				}
 				else
 				{
+					// The like is taken: the Cool achievement and its popup.
+					if (AquariumPlay.shared != null)
+						AquariumPlay.shared.AquariumUIShared.GiveCoolSuccess();
 					if (ok != null)
 						ok();
 				}

@@ -1011,11 +1011,16 @@ public class HostTests
 	{
 		GameServer game = null;
 		List<string> listScenes = new List<string>();
-		List<string> listInput = new List<string>(START) { "760,460@780", "765,560@900", "450,320@960", "810,580@1000", "810,580@1040", "810,580@1100" };
+		List<string> listInput = new List<string>(START) { "760,460@780", "765,560@900", "450,320@960", "566,203@970", "480,337@980", "457,203@990",
+			"810,580@1000", "810,580@1040", "810,580@1100" };
+		List<string> listTexts = new List<string>();
 		int iStage = 0;
 		bool bItemUsed = false;
 		Run(4000, listInput, () =>
 		{
+			// The quick match's notices: the Pro league refused.
+			if (GUIWorldMapQuickMatch.shared != null && GUIGlobalDialog.bIsShowingDialog() && Time.frameCount % 5 == 0)
+				Texts(BF2Global.shared.GetCurrentGUICustum().transform, listTexts);
 			// The stage's touches, from the frame it is built (host/multiplay.touches has them from 1194).
 			if (iStage == 0 && StageManager.shared != null)
 			{
@@ -1035,6 +1040,8 @@ public class HostTests
 
 		Assert.Equal(new[] { "WORLD_MAP", "LOADING", "STAGE", "LOADING", "WORLD_MAP" }, listScenes.GetRange(listScenes.Count - 5, 5).ToArray());
 		Assert.True(bItemUsed);
+		Assert.Contains("Clear the fourth stage to play in the Pro league.", listTexts);
+		Assert.Equal(enMULTI_LEAGUE.AMA, UserProfileInfo.shared.lastPlayedLeague);
 		ServerAccount account = game.FindAccount("Anna");
 		Assert.Equal(new[] { account.m_sn, game.FindAccount("Tom").m_sn }, MultiplayData.shared.listMultiGameResult.Select(r => r.UserSN).ToArray());
 		ulong uPoints = MultiplayData.shared.listMultiGameResult[0].RewardMultiPoint;
@@ -1067,7 +1074,7 @@ public class HostTests
 		List<string> listTexts = new List<string>();
 		int iStage = 0;
 		List<string> listInput = new List<string>(START) { "901,70@840", "118,586@900", "type:Tom@930", "360,384@1000", "648,586@1060", "480,337@1100",
-			"300,170@1140", "648,586@1180", "364,436@1240" };
+			"300,170@1140", "648,586@1180", "480,340@1200", "480,337@1215", "380,340@1225", "364,436@1240" };
 		Run(1800, listInput, () =>
 		{
 			if (GUIMainMenuCustum.shared != null && GUIGlobalDialog.bIsShowingDialog() && Time.frameCount % 5 == 0)
@@ -1078,6 +1085,7 @@ public class HostTests
 		ServerAccount account = game.FindAccount("Anna"), tom = game.FindAccount("Tom");
 		Assert.Equal(new[] { "MAIN_TITLE", "LOADING", "STAGE" }, listScenes.GetRange(listScenes.Count - 3, 3).ToArray());
 		Assert.Contains("Choose a friend first.", listTexts);
+		Assert.Contains("Clear the fourth stage to play in the Pro league.", listTexts);
 		Assert.Equal(new[] { account.m_sn, tom.m_sn }, MultiplayData.shared.listMultiGameResult.Select(r => r.UserSN).OrderBy(sn => sn != account.m_sn).ToArray());
 		Assert.Equal((0ul, 0, 1), (UserProfileInfo.shared.multiPoint, UserProfileInfo.shared.multiWinCount, UserProfileInfo.shared.multiTotalPlayingCount));
 		Assert.Equal((1u, 1u), (account.m_playedTotal, account.m_lose));

@@ -111,23 +111,28 @@ public class HostTests
 
 	// After the start, the title's single menu, its shop button, the item tab, the first rod's buy
 	// button and the question's yes: the game server sells the rod for coins, its price comes off
-	// the player's coins and the rod is in the inventory.
+	// the player's coins and the rod is in the inventory. Then the item tab's reel tab: its list
+	// shows the table's reel.
 	[Fact]
 	public void ShopBuysARodWithCoins()
 	{
-		const uint ROD = 503010020;
+		const uint ROD = 503010020, REEL = 503030010;
 		MainShopCategoryUI.shared = null;
 		int iCoin = -1;
 		List<string> listScenes = new List<string>();
-		Run(1100, new List<string>(START) { "200,560@780", "710,70@840", "850,84@870", "686,316@900", "388,337@940" }, () =>
+		FieldInfo fieldList = typeof(MainShopCategoryUI).GetField("listEleItems", BindingFlags.NonPublic | BindingFlags.Instance);
+		List<BF2TableElement> listShown = null;
+		Run(1100, new List<string>(START) { "200,560@780", "710,70@840", "850,84@870", "686,316@900", "388,337@940", "370,80@975" }, () =>
 		{
 			if (iCoin < 0 && MainShopCategoryUI.shared != null)
 				iCoin = UserProfileInfo.shared.GetCoin();
-			return iCoin >= 0 && UserInventoryInfo.shared.isHasItem(ROD) && UserProfileInfo.shared.GetCoin() != iCoin;
+			listShown = MainShopCategoryUI.shared != null ? (List<BF2TableElement>)fieldList.GetValue(MainShopCategoryUI.shared) : listShown;
+			return iCoin >= 0 && UserInventoryInfo.shared.isHasItem(ROD) && UserProfileInfo.shared.GetCoin() != iCoin && listShown.Any(e => e.UIID == REEL);
 		}, listScenes);
 
 		Assert.True(UserInventoryInfo.shared.isHasItem(ROD), string.Join(" ", listScenes));
 		Assert.Equal(iCoin - BF2Table.shared.GetElement(ROD).ItemInfo.BuyPrice, UserProfileInfo.shared.GetCoin());
+		Assert.Equal(new[] { REEL }, listShown.Select(e => e.UIID).ToArray());
 	}
 
 	// From the world map (the start without the way back): the first stage, one-touch mode, go
@@ -195,7 +200,8 @@ public class HostTests
 	}
 
 	// After the start, the title's option button, its settings entry, the music volume's row twice
-	// (over full to none, then a fifth), the hand's row, the terms' row and the back key: the
+	// (over full to none, then a fifth), the hand's row, the vibration's and the two-hand play's
+	// switches (off; the latter's notice closed), the terms' row and the back key: the
 	// terms page opened, the settings are changed and the title is back at its option menu; the
 	// next start from the same data folder reads them back.
 	[Fact]
@@ -204,7 +210,7 @@ public class HostTests
 		string strData = Path.Combine(Path.GetTempPath(), "host-test-" + Path.GetRandomFileName());
 		List<string> listScenes = new List<string>();
 		bool bTerms = false, bOptionMenu = false;
-		Run(1200, new List<string>(START) { "480,560@800", "480,320@900", "660,230@960", "660,230@980", "660,400@1000", "480,540@1030", "key:Escape@1070" },
+		Run(1200, new List<string>(START) { "480,560@800", "480,320@900", "660,230@960", "660,230@980", "660,400@1000", "300,90@1010", "660,90@1020", "480,337@1040", "480,540@1070", "key:Escape@1110" },
 			() =>
 			{
 				bTerms |= GameObject.Find("GUIProvisionPage")?.GetComponent<GUIProvisionPage>() != null;
@@ -214,10 +220,10 @@ public class HostTests
 		Assert.Equal(new[] { "MAIN_TITLE", "LOADING", "SETTING", "LOADING", "MAIN_TITLE" }, listScenes.GetRange(listScenes.Count - 5, 5).ToArray());
 		Assert.True(bOptionMenu);
 		Assert.True(bTerms);
-		Assert.Equal((0.2f, false), (SettingInfo.shared.fBGMVolume, SettingInfo.shared.bRightHand));
+		Assert.Equal((0.2f, false, false, false), (SettingInfo.shared.fBGMVolume, SettingInfo.shared.bRightHand, SettingInfo.shared.bVibration, SettingInfo.shared.bTwoHandPlay));
 		Run(10, new List<string>(), () => Application.loadedLevelName == SCENE_LEVEL_NAME.INTRO, new List<string>(), null, strData);
 		Directory.Delete(strData, true);
-		Assert.Equal((0.2f, false), (SettingInfo.shared.fBGMVolume, SettingInfo.shared.bRightHand));
+		Assert.Equal((0.2f, false, false, false), (SettingInfo.shared.fBGMVolume, SettingInfo.shared.bRightHand, SettingInfo.shared.bVibration, SettingInfo.shared.bTwoHandPlay));
 	}
 
 	// A left-handed player (set on the world map) goes fishing: the stage reads the hand from the
@@ -369,7 +375,7 @@ public class HostTests
 		List<string> listScenes = new List<string>();
 		List<string> listBefore = new List<string>(), listAfter = new List<string>();
 		bool bAriel = false;
-		Run(1900, new List<string>(START) { "200,560@780", "710,70@840", "850,84@870", "686,316@900", "388,337@940", "key:Escape@1000",
+		Run(1900, new List<string>(START) { "200,560@780", "710,70@840", "850,84@870", "686,316@900", "388,337@940", "370,80@975", "key:Escape@1000",
 			"800,70@1040", "793,182>350,300@1080-1095", "577,182>350,300@1110-1125", "649,182@1150", "919,514@1180", "355,387@1220",
 			"235,147>919,514@1300-1315", "721,182@1350", "585,522@1380", "480,320@1500", "645,118@1540", "388,337@1580", "480,337@1640", "118,223@1680", "388,337@1720", "480,337@1780", "118,148@1820" }, () =>
 		{
@@ -1051,11 +1057,16 @@ public class HostTests
 	{
 		GameServer game = null;
 		List<string> listScenes = new List<string>();
-		List<string> listInput = new List<string>(START) { "760,460@780", "765,560@900", "450,320@960", "810,580@1000", "810,580@1040", "810,580@1100" };
+		List<string> listInput = new List<string>(START) { "760,460@780", "765,560@900", "450,320@960", "566,203@970", "480,337@980", "457,203@990",
+			"810,580@1000", "810,580@1040", "810,580@1100" };
+		List<string> listTexts = new List<string>();
 		int iStage = 0;
 		bool bItemUsed = false;
 		Run(4000, listInput, () =>
 		{
+			// The quick match's notices: the Pro league refused.
+			if (GUIWorldMapQuickMatch.shared != null && GUIGlobalDialog.bIsShowingDialog() && Time.frameCount % 5 == 0)
+				Texts(BF2Global.shared.GetCurrentGUICustum().transform, listTexts);
 			// The stage's touches, from the frame it is built (host/multiplay.touches has them from 1194).
 			if (iStage == 0 && StageManager.shared != null)
 			{
@@ -1075,6 +1086,8 @@ public class HostTests
 
 		Assert.Equal(new[] { "WORLD_MAP", "LOADING", "STAGE", "LOADING", "WORLD_MAP" }, listScenes.GetRange(listScenes.Count - 5, 5).ToArray());
 		Assert.True(bItemUsed);
+		Assert.Contains("Clear the fourth stage to play in the Pro league.", listTexts);
+		Assert.Equal(enMULTI_LEAGUE.AMA, UserProfileInfo.shared.lastPlayedLeague);
 		ServerAccount account = game.FindAccount("Anna");
 		Assert.Equal(new[] { account.m_sn, game.FindAccount("Tom").m_sn }, MultiplayData.shared.listMultiGameResult.Select(r => r.UserSN).ToArray());
 		ulong uPoints = MultiplayData.shared.listMultiGameResult[0].RewardMultiPoint;
@@ -1107,7 +1120,7 @@ public class HostTests
 		List<string> listTexts = new List<string>();
 		int iStage = 0;
 		List<string> listInput = new List<string>(START) { "901,70@840", "118,586@900", "type:Tom@930", "360,384@1000", "648,586@1060", "480,337@1100",
-			"300,170@1140", "648,586@1180", "364,436@1240" };
+			"300,170@1140", "648,586@1180", "480,340@1200", "480,337@1215", "380,340@1225", "364,436@1240" };
 		Run(1800, listInput, () =>
 		{
 			if (GUIMainMenuCustum.shared != null && GUIGlobalDialog.bIsShowingDialog() && Time.frameCount % 5 == 0)
@@ -1118,6 +1131,7 @@ public class HostTests
 		ServerAccount account = game.FindAccount("Anna"), tom = game.FindAccount("Tom");
 		Assert.Equal(new[] { "MAIN_TITLE", "LOADING", "STAGE" }, listScenes.GetRange(listScenes.Count - 3, 3).ToArray());
 		Assert.Contains("Choose a friend first.", listTexts);
+		Assert.Contains("Clear the fourth stage to play in the Pro league.", listTexts);
 		Assert.Equal(new[] { account.m_sn, tom.m_sn }, MultiplayData.shared.listMultiGameResult.Select(r => r.UserSN).OrderBy(sn => sn != account.m_sn).ToArray());
 		Assert.Equal((0ul, 0, 1), (UserProfileInfo.shared.multiPoint, UserProfileInfo.shared.multiWinCount, UserProfileInfo.shared.multiTotalPlayingCount));
 		Assert.Equal((1u, 1u), (account.m_playedTotal, account.m_lose));
@@ -1200,10 +1214,10 @@ public class HostTests
 		List<(string, ulong[], uint[], int)> listVisits = new List<(string, ulong[], uint[], int)>();
 		List<string> listScenes = new List<string>(), listTexts = new List<string>(), listWeek = null;
 		List<string> listInput = new List<string>(START) { "760,560@800", "480,337@900", "480,337@930", "480,320@1030", "480,320@1110", "572,337@1190",
-			"880,392@1250", "145,174@1330", "814,594@1370", "880,560@1450", "388,337@1490", "880,208@1540", "145,535@1620", "814,594@1660", "880,110@1760",
+			"880,392@1250", "145,174@1330", "814,594@1370", "880,560@1450", "388,337@1490", "880,208@1540", "145,535@1620", "814,594@1660", "100,540@1720", "880,110@1760",
 			"901,70@1850", "63,167@1920", "836,586@1960", "880,560@2060", "480,337@2100", "880,306@2130", "431,292@2150", "500,300@2180",
-			"520,300@2220", "880,110@2400", "880,110@2430", "901,70@2500", "858,56@2580", "760,560@2660", "480,337@2760", "880,110@2820" };
-		Run(3100, listInput, () =>
+			"520,300@2220", "880,110@2400", "880,110@2430", "901,70@2500", "858,56@2580", "760,560@2660", "480,337@2760", "100,540@2790", "480,337@2830", "480,337@2910", "480,337@2940", "880,110@2990" };
+		Run(3200, listInput, () =>
 		{
 			// Each visited aquarium once its fish swim: its owner, fish, objects and fish shown.
 			if (AquariumPlay.shared != null && AquariumPlay.shared != visit && AquariumPlay.bOtherPlayerEnterAquarium && AquariumFishObjectManager.shared.ListFishObject.Count > 0)
@@ -1220,7 +1234,9 @@ public class HostTests
 				listWeek = UserMessengerCommunity.shared.listAquariumOfTheWeekData.ConvertAll(w => w.name + " " + (w.aquariumScore + w.charmScore));
 			if (GUIGlobalDialog.bIsShowingDialog() && Time.frameCount % 5 == 0)
 				Texts(BF2Global.shared.GetCurrentGUICustum().transform, listTexts);
-			return listVisits.Count == 4 && MainMenuManager.shared != null && !game.FindAccount("Anna").m_aquaItems.ContainsKey(504020010);
+			if (GUIAchievementReward.shared != null && GUIAchievementReward.shared.IsShow() && Time.frameCount % 5 == 0)
+				Texts(GUIAchievementReward.shared.GetPanel().transform, listTexts);
+			return listVisits.Count == 4 && MainMenuManager.shared != null && Time.frameCount > 2990 && !game.FindAccount("Anna").m_aquaItems.ContainsKey(504020010);
 		}, listScenes, server => game = server);
 
 		ServerAccount account = game.FindAccount("Anna"), mira = game.FindAccount("Mira"), tom = game.FindAccount("Tom");
@@ -1246,6 +1262,15 @@ public class HostTests
 		Assert.Equal(new[] { mira.m_sn }, account.m_friends);
 		Assert.Equal(new[] { account.m_sn }, mira.m_friends);
 		Assert.Empty(tom.m_friends);
+		// Tom's aquarium liked once: his popularity and a visit gift from the player on the game
+		// server, the Cool achievement and its coins; the second like refused.
+		Assert.Equal(new[] { (uint)tom.m_sn }, account.m_liked.Keys);
+		Assert.Equal(6ul, tom.m_popularity);
+		Assert.Contains(tom.m_gifts.Values, g => g.m_type == 4 && g.m_sender == "Anna");
+		Assert.Contains(701020170u, account.m_missions);
+		Assert.Equal(enACHIEVEMENT_STATE.COMPLETE, UserAchievement.shared.GetAchievementState(701020170));
+		Assert.Contains("Cool", listTexts);
+		Assert.Contains("You already rated this aquarium.", listTexts);
 	}
 
 	// host/shark.touches: from the world map, the shark attack's panel; the first round with the

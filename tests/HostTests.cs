@@ -734,6 +734,27 @@ public class HostTests
 		Assert.True(UserProfileInfo.shared.bIsTutorialComplete_ANCIENT_MAKEBAIT);
 	}
 
+	// A new player's trip to the past by the shop's time machine (its tutorial, the time tab's lever
+	// and yes), then the past's world map: its first stage, one-touch mode, go fishing; a cast, the
+	// strike, the perch reeled in and landed, kept; the pause menu's exit. The catch is in the past
+	// stage's records and on the game server, and the player is back on the past's world map.
+	[Fact]
+	public void PastStageIsFishedAfterTheTimeMachinesTrip()
+	{
+		const uint FISH = 201010020, STAGE = 302010010;
+		GameServer game = null;
+		List<string> listScenes = new List<string>();
+		Run(2800, Touches("past-stage.touches"), () => listScenes.Contains("STAGE") && Application.loadedLevelName == SCENE_LEVEL_NAME.WORLD_MAP
+			&& WorldMapManager.shared != null, listScenes, server => game = server);
+
+		Assert.Equal(new[] { "SHOP_MAIN", "LOADING", "WORLD_MAP", "LOADING", "STAGE", "LOADING", "WORLD_MAP" }, listScenes.GetRange(listScenes.Count - 7, 7).ToArray());
+		Assert.Equal(302u, WorldMapManager.shared.theme);
+		Assert.Equal(1, UserStageInfo.shared.GetStageInfo(STAGE).fishRecord.GetCatchTotalCount());
+		ServerAccount account = game.FindAccount("Anna");
+		Assert.Equal(302u, account.m_worldMap);
+		Assert.Equal(1u, account.m_stages[STAGE].m_repFishes[FISH].m_count);
+	}
+
 	// A new install: the account popup's Facebook button (an ID account) meets the sign-in
 	// stand-in, which answers not signed in: the account could not be made (OK) and the popup
 	// stays, so the player starts as a guest. On the single menu the Facebook icon's offer to

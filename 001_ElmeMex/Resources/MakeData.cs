@@ -477,8 +477,8 @@ static class MakeData
 			["MINI_301020040"] = new[] { (0, null, 0f, 0f), (1, null, 0f, 0f), (2, null, 0f, 0f), (3, (string)null, 0f, 0f), (4, null, 0f, 0f),
 				(5, null, 0f, 0f), (6, null, 0f, 0f), (7, null, 0f, 0f), (8, null, 0f, 0f) },
 		};
-		// The stages past the first (the eighth, the boss's cave and its sub-stage) have the first's layers.
-		foreach (uint id in new[] { 301010080u, 301010090u, 301010091u })
+		// The stages past the first (the eighth, the boss's cave and its sub-stage) and the past's first have the first's layers.
+		foreach (uint id in new[] { 301010080u, 301010090u, 301010091u, 302010010u })
 			maps["STAGE_" + id + "_0"] = maps["STAGE_301010010_0"];
 		// Table ids the code finds a map's object by; the other objects get ids from 101000001.
 		var envIds = new Dictionary<string, uint> { ["SHOP_GACHA_ROBOT.ANI"] = 130420050, ["SHOP_TIMEMACHINE_DOG.ANI"] = 130420040,

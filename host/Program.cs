@@ -340,6 +340,8 @@ public static class Program
 		game.AddGoods(239, 100, 0, false, 509000020, 1);
 		for (uint i = 0; i < 3; i++)
 			game.AddGoods(1011 + i, 100, 0, false, 501010010 + 10 * i, 1);
+		// The first stage's guide book, under the table's goods code and price.
+		game.AddGoods(1007, 400, 0, false, 502010010, 1);
 		// The coins of an achievement, from the game's table.
 		game.MissionCoins = uMission => BF2Table.shared?.GetElement_ACHIEVEMENT(uMission) is BF2TableElementAchievement e ? (uint)e.coin : null;
 		// A new player's titanium; strengthening as the table has it, by an item's level: the percent

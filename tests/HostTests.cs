@@ -755,6 +755,41 @@ public class HostTests
 		Assert.Equal(1u, account.m_stages[STAGE].m_repFishes[FISH].m_count);
 	}
 
+	// A new player's first stage detail: its guide book button buys two guide books (400 coins
+	// each); a third is refused for too few coins (the coin message, no). On the stage the play
+	// info's question uses one (its notice, OK), then a fish is landed and kept and the pause menu's
+	// exit returns to the world map. One guide book is left, on the client and the game server.
+	[Fact]
+	public void GuideBookBoughtOnTheStageDetailAndUsedOnTheStage()
+	{
+		const uint GUIDE_BOOK = 502010010;
+		GameServer game = null;
+		bool bCoinMessage = false, bUsed = false;
+		int iCoinOnStage = -1;
+		List<string> listScenes = new List<string>();
+		Run(3150, Touches("guidebook.touches"), () =>
+		{
+			GameObject goDialog = GameObject.Find("GUIGlobalDialog");
+			bCoinMessage |= goDialog != null && goDialog.GetComponent<GUIGlobalDialog>().text.textMesh.GetText() == BF2Table.shared.GetElement_STRING(401070310).GetString();
+			if (StageManager.shared != null)
+			{
+				if (iCoinOnStage < 0)
+					iCoinOnStage = UserProfileInfo.shared.GetCoin();
+				bUsed |= UserStagePlayingData.shared.GetPlayingData().bGuideBook && UserInventoryInfo.shared.HasItemCount(GUIDE_BOOK) == 1;
+			}
+			return listScenes.Contains("STAGE") && Application.loadedLevelName == SCENE_LEVEL_NAME.WORLD_MAP && WorldMapManager.shared != null;
+		}, listScenes, server => game = server);
+
+		Assert.Equal(new[] { "WORLD_MAP", "LOADING", "STAGE", "LOADING", "WORLD_MAP" }, listScenes.GetRange(listScenes.Count - 5, 5).ToArray());
+		Assert.True(bCoinMessage);
+		Assert.Equal(1000 - 2 * 400, iCoinOnStage);
+		Assert.True(bUsed);
+		Assert.Equal(1, UserInventoryInfo.shared.HasItemCount(GUIDE_BOOK));
+		ServerAccount account = game.FindAccount("Anna");
+		Assert.Equal(1u, (uint)account.m_slots.Cast<ServerAccount.Slot>().Where(s => s.m_itemCode == GUIDE_BOOK).Sum(s => s.m_quantity));
+		Assert.Equal((uint)UserProfileInfo.shared.GetCoin(), account.m_coin);
+	}
+
 	// A new install: the account popup's Facebook button (an ID account) meets the sign-in
 	// stand-in, which answers not signed in: the account could not be made (OK) and the popup
 	// stays, so the player starts as a guest. On the single menu the Facebook icon's offer to

@@ -441,6 +441,8 @@ static class MakeData
 			(503040040, "Old Flower Lure", "Made of a big fish in the time machine.", 0, 0, 10, false, 0, 0),
 			(503040050, "Iceberg Lure", "Made of a giant fish in the time machine.", 0, 0, 10, false, 0, 0),
 			(503040060, "Iceberg Poster Lure", "Made of a monster fish in the time machine.", 0, 0, 10, false, 0, 0),
+			// The first stage's guide book, bought on its detail and used on the stage.
+			(502010010, "Guide Book", "Shows where the fish gather on the first stage.", 400, 1007, 0, true, 0, 0),
 			// The treasure minigame's gray and white boxes (not sold).
 			(508010020, "Gray Treasure Box", "Open it to see what it holds.", 0, 0, 0, true, 0, 0),
 			(508010030, "White Treasure Box", "Open it to see what it holds.", 0, 0, 0, true, 0, 0),

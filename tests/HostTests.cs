@@ -130,24 +130,28 @@ public class HostTests
 		Assert.Equal(iCoin - BF2Table.shared.GetElement(ROD).ItemInfo.BuyPrice, UserProfileInfo.shared.GetCoin());
 	}
 
-	// From the world map (the start without the way back): the first stage, one-touch mode, go
-	// fishing; a cast at the mark, the strike when the float goes under, the fight's first help
-	// closed, reeling in until the fish is landed; on the result popup the fish is kept, then the
-	// out-of-stamina notice's OK, the pause button and its exit: the catch is in the player's
+	// host/fishing.touches, from the world map (the start without the way back): the first stage,
+	// one-touch mode, go fishing; a cast at the mark, the strike when the float goes under, the
+	// fight's first help closed, reeling in; a tap on the stamina bar opens its help while the fish
+	// is on, its OK, reeling on until the fish is landed; on the result popup the fish is kept, then
+	// the out-of-stamina notice's OK, the pause button and its exit: the catch is in the player's
 	// records and on the game server (its stage and aquarium), and the player is on the world map.
 	[Fact]
 	public void FishingKeepsTheCatchInTheRecordsAndReturnsToTheWorldMap()
 	{
 		const uint FISH = 201010010, STAGE = 301010010;
 		GameServer game = null;
+		bool bStaminaHelp = false;
 		List<string> listScenes = new List<string>();
-		List<string> listInput = new List<string>(START);
-		listInput.Remove("key:Escape@720");
-		listInput.AddRange(new[] { "280,420@760", "110,148@820", "790,590@850", "450,440@1110", "860,560@1140", "480,340@1160", "860,560@1182",
-			"480,320@1310", "480,320@1330", "480,320@1345-2150", "583,490@2170", "480,337@2500", "50,50@2540", "480,360@2600" });
-		Run(2700, listInput, () => listScenes.Contains("STAGE") && Application.loadedLevelName == SCENE_LEVEL_NAME.WORLD_MAP
-			&& WorldMapManager.shared != null, listScenes, server => game = server);
+		Run(2700, Touches("fishing.touches"), () =>
+		{
+			GameObject goDialog = GameObject.Find("GUIGlobalDialog");
+			bStaminaHelp |= goDialog != null && ProAngler.shared?.state == enANGLER_ACTION_STATE.FISHING
+				&& goDialog.GetComponent<GUIGlobalDialog>().text.textMesh.GetText() == BF2Table.shared.GetElement_STRING(402060120).GetString();
+			return listScenes.Contains("STAGE") && Application.loadedLevelName == SCENE_LEVEL_NAME.WORLD_MAP && WorldMapManager.shared != null;
+		}, listScenes, server => game = server);
 
+		Assert.True(bStaminaHelp);
 		Assert.Equal(new[] { "WORLD_MAP", "LOADING", "STAGE", "LOADING", "WORLD_MAP" }, listScenes.GetRange(listScenes.Count - 5, 5).ToArray());
 		Assert.Equal(1, UserFishRecord.shared.FishRecord.GetFishCatchInfo(FISH).catchCount);
 		Assert.Equal(1, UserStageInfo.shared.GetStageInfo(STAGE).fishRecord.GetCatchTotalCount());

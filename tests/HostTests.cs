@@ -421,19 +421,26 @@ public class HostTests
 	}
 
 	// host/fishing-simulation.touches: from the world map, the first stage in simulation mode (its
-	// lesson declined); a catch reeled in and sold, a fish lost for want of a strike, a catch kept;
+	// lesson declined); a catch reeled in and sold, a fish lost for want of a strike, the cork float
+	// equipped from the angler's inventory, a catch kept after its result's treasure box is opened;
 	// the exit to the map and back to the main title. Both catches are in the player's records and
 	// on the game server, the kept one in its aquarium, the sold one's coins with the player on both
-	// sides, and the catches' experience has raised the player's level.
+	// sides, and the catches' experience has raised the player's level. The box's line is held on
+	// both sides, and of the two brown boxes (a new player's and the catch's) one is left.
 	[Fact]
 	public void SimulationFishingSellsOneLosesOneKeepsOneAndLevelsUp()
 	{
-		const uint FISH = 201010010, STAGE = 301010010;
+		const uint FISH = 201010010, STAGE = 301010010, FLOAT = 503020010, BOX = 508010010, LINE = 503050010;
 		GameServer game = null;
+		bool bBoxShown = false;
 		List<string> listScenes = new List<string>();
 		List<string> listInput = Touches("fishing-simulation.touches");
-		Run(3900, listInput, () => listScenes.Contains("STAGE") && MainMenuManager.shared != null && game.FindAccount("Anna").m_level == 2,
-			listScenes, server => game = server);
+		Run(4300, listInput, () =>
+		{
+			bBoxShown |= GUIPopupFishingResult.shared != null && typeof(GUIPopupFishingResult).GetField("aniTreasure", BindingFlags.NonPublic | BindingFlags.Instance)
+				.GetValue(GUIPopupFishingResult.shared) != null;
+			return listScenes.Contains("STAGE") && MainMenuManager.shared != null && game.FindAccount("Anna").m_level == 2;
+		}, listScenes, server => game = server);
 
 		Assert.Equal(new[] { "STAGE", "LOADING", "WORLD_MAP", "LOADING", "MAIN_TITLE" }, listScenes.GetRange(listScenes.Count - 5, 5).ToArray());
 		Assert.Equal(enSTAGE_PLAY_MODE.SIMULATION, UserProfileInfo.shared.lastPlayedMode);
@@ -448,6 +455,11 @@ public class HostTests
 		Assert.Equal((uint)iCoin, account.m_coin);
 		Assert.Equal(2u, account.m_stages[STAGE].m_repFishes[FISH].m_count);
 		Assert.Single(account.m_aquariums[0].m_fishes.Values, f => f.m_fishCode == FISH);
+		Assert.True(bBoxShown);
+		Assert.Equal(FLOAT, UserInventoryInfo.shared.GetEquipInvenItem(enTABLE_EQUIP_SUB.EQUIP_FLOAT)?.id);
+		uint Held(uint code) => (uint)account.m_slots.Cast<ServerAccount.Slot>().Where(s => s.m_itemCode == code).Sum(s => s.m_quantity);
+		Assert.Equal((1, 1), (UserInventoryInfo.shared.HasItemCount(LINE), UserInventoryInfo.shared.HasItemCount(BOX)));
+		Assert.Equal((1u, 1u), (Held(LINE), Held(BOX)));
 	}
 
 	// The shop scene's robot, run as host/strengthen-gacha.touches with --item 503010010 (the rod

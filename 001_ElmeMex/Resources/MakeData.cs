@@ -579,12 +579,12 @@ static class MakeData
 		}
 
 		// An item: name, id, resource, 19 stats (the second the reel's tension, the sixth the casting
-		// range), its shop info if it has any, 6 more stats.
-		void EquipElement(BinaryWriter w, uint id, string res, Action itemInfo = null, float tension = 0, float range = 0)
+		// range, the seventeenth the treasure box chance in percent), its shop info if it has any, 6 more stats.
+		void EquipElement(BinaryWriter w, uint id, string res, Action itemInfo = null, float tension = 0, float range = 0, float treasure = 0)
 		{
 			Str(w, "E" + id); w.Write(id); Str(w, res); w.Write((byte)0);
 			for (int i = 0; i < 19; i++)
-				w.Write(i == 1 ? tension : i == 5 ? range : 0f);
+				w.Write(i == 1 ? tension : i == 5 ? range : i == 16 ? treasure : 0f);
 			w.Write(itemInfo != null);
 			itemInfo?.Invoke();
 			for (int i = 0; i < 6; i++)
@@ -692,7 +692,9 @@ static class MakeData
 				var list = kinds[id / 10000];
 				listKinds.Add(() => Folder(w0, id / 10000, list));
 			}
-			kinds[id / 10000].Add(() => EquipElement(w0, id, "ITEM_" + id, () => ItemInfo(w0, id, name, text, price, goods, sell, spend), tension, range));
+			// The cork float, once equipped, brings a treasure box up with every fish.
+			kinds[id / 10000].Add(() => EquipElement(w0, id, "ITEM_" + id, () => ItemInfo(w0, id, name, text, price, goods, sell, spend), tension, range,
+				id == 503020010 ? 100 : 0));
 		}
 		// A coin pack for real money (folder 50601), the store's product in DATA 604020010. A discount
 		// coupon (folder 50802): the digits of its name are its percent off.

@@ -135,24 +135,28 @@ public class HostTests
 		Assert.Equal(new[] { REEL }, listShown.Select(e => e.UIID).ToArray());
 	}
 
-	// From the world map (the start without the way back): the first stage, one-touch mode, go
-	// fishing; a cast at the mark, the strike when the float goes under, the fight's first help
-	// closed, reeling in until the fish is landed; on the result popup the fish is kept, then the
-	// out-of-stamina notice's OK, the pause button and its exit: the catch is in the player's
+	// host/fishing.touches, from the world map (the start without the way back): the first stage,
+	// one-touch mode, go fishing; a cast at the mark, the strike when the float goes under, the
+	// fight's first help closed, reeling in; a tap on the stamina bar opens its help while the fish
+	// is on, its OK, reeling on until the fish is landed; on the result popup the fish is kept, then
+	// the out-of-stamina notice's OK, the pause button and its exit: the catch is in the player's
 	// records and on the game server (its stage and aquarium), and the player is on the world map.
 	[Fact]
 	public void FishingKeepsTheCatchInTheRecordsAndReturnsToTheWorldMap()
 	{
 		const uint FISH = 201010010, STAGE = 301010010;
 		GameServer game = null;
+		bool bStaminaHelp = false;
 		List<string> listScenes = new List<string>();
-		List<string> listInput = new List<string>(START);
-		listInput.Remove("key:Escape@720");
-		listInput.AddRange(new[] { "280,420@760", "110,148@820", "790,590@850", "450,440@1110", "860,560@1140", "480,340@1160", "860,560@1182",
-			"480,320@1310", "480,320@1330", "480,320@1345-2150", "583,490@2170", "480,337@2500", "50,50@2540", "480,360@2600" });
-		Run(2700, listInput, () => listScenes.Contains("STAGE") && Application.loadedLevelName == SCENE_LEVEL_NAME.WORLD_MAP
-			&& WorldMapManager.shared != null, listScenes, server => game = server);
+		Run(2700, Touches("fishing.touches"), () =>
+		{
+			GameObject goDialog = GameObject.Find("GUIGlobalDialog");
+			bStaminaHelp |= goDialog != null && ProAngler.shared?.state == enANGLER_ACTION_STATE.FISHING
+				&& goDialog.GetComponent<GUIGlobalDialog>().text.textMesh.GetText() == BF2Table.shared.GetElement_STRING(402060120).GetString();
+			return listScenes.Contains("STAGE") && Application.loadedLevelName == SCENE_LEVEL_NAME.WORLD_MAP && WorldMapManager.shared != null;
+		}, listScenes, server => game = server);
 
+		Assert.True(bStaminaHelp);
 		Assert.Equal(new[] { "WORLD_MAP", "LOADING", "STAGE", "LOADING", "WORLD_MAP" }, listScenes.GetRange(listScenes.Count - 5, 5).ToArray());
 		Assert.Equal(1, UserFishRecord.shared.FishRecord.GetFishCatchInfo(FISH).catchCount);
 		Assert.Equal(1, UserStageInfo.shared.GetStageInfo(STAGE).fishRecord.GetCatchTotalCount());
@@ -465,20 +469,27 @@ public class HostTests
 	}
 
 	// host/fishing-simulation.touches: from the world map, the first stage in simulation mode (its
-	// lesson declined); a catch reeled in and sold, a fish lost for want of a strike, a catch kept;
+	// lesson declined); a catch reeled in and sold, a fish lost for want of a strike, the cork float
+	// equipped from the angler's inventory, a catch kept after its result's treasure box is opened;
 	// the exit to the map and back to the main title. Both catches are in the player's records and
 	// on the game server, the kept one in its aquarium, the sold one's coins with the player on both
-	// sides, and the catches' experience has raised the player's level.
+	// sides, and the catches' experience has raised the player's level. The box's line is held on
+	// both sides, and of the two brown boxes (a new player's and the catch's) one is left.
 	[Fact]
 	public void SimulationFishingSellsOneLosesOneKeepsOneAndLevelsUp()
 	{
-		const uint FISH = 201010010, STAGE = 301010010;
+		const uint FISH = 201010010, STAGE = 301010010, FLOAT = 503020010, BOX = 508010010, LINE = 503050010;
 		GameServer game = null;
+		bool bBoxShown = false;
 		List<string> listScenes = new List<string>();
 		List<string> listInput = Touches("fishing-simulation.touches");
-		Run(3900, listInput, () => listScenes.Contains("STAGE") && MainMenuManager.shared != null && game.FindAccount("Anna").m_level == 2
-			&& game.FindAccount("Anna").m_coin == UserProfileInfo.shared.GetCoin(),
-			listScenes, server => game = server);
+		Run(4300, listInput, () =>
+		{
+			bBoxShown |= GUIPopupFishingResult.shared != null && typeof(GUIPopupFishingResult).GetField("aniTreasure", BindingFlags.NonPublic | BindingFlags.Instance)
+				.GetValue(GUIPopupFishingResult.shared) != null;
+			return listScenes.Contains("STAGE") && MainMenuManager.shared != null && game.FindAccount("Anna").m_level == 2
+				&& game.FindAccount("Anna").m_coin == UserProfileInfo.shared.GetCoin();
+		}, listScenes, server => game = server);
 
 		Assert.Equal(new[] { "STAGE", "LOADING", "WORLD_MAP", "LOADING", "MAIN_TITLE" }, listScenes.GetRange(listScenes.Count - 5, 5).ToArray());
 		Assert.Equal(enSTAGE_PLAY_MODE.SIMULATION, UserProfileInfo.shared.lastPlayedMode);
@@ -493,6 +504,11 @@ public class HostTests
 		Assert.Equal((uint)iCoin, account.m_coin);
 		Assert.Equal(2u, account.m_stages[STAGE].m_repFishes[FISH].m_count);
 		Assert.Single(account.m_aquariums[0].m_fishes.Values, f => f.m_fishCode == FISH);
+		Assert.True(bBoxShown);
+		Assert.Equal(FLOAT, UserInventoryInfo.shared.GetEquipInvenItem(enTABLE_EQUIP_SUB.EQUIP_FLOAT)?.id);
+		uint Held(uint code) => (uint)account.m_slots.Cast<ServerAccount.Slot>().Where(s => s.m_itemCode == code).Sum(s => s.m_quantity);
+		Assert.Equal((1, 1), (UserInventoryInfo.shared.HasItemCount(LINE), UserInventoryInfo.shared.HasItemCount(BOX)));
+		Assert.Equal((1u, 1u), (Held(LINE), Held(BOX)));
 	}
 
 	// The shop scene's robot, run as host/strengthen-gacha.touches with --item 503010010 (the rod

@@ -165,7 +165,7 @@ public class HostTests
 		Assert.Contains(account.m_aquariums[0].m_fishes.Values, f => f.m_fishCode == FISH);
 	}
 
-	// The fishing path of a player levelled to 9 by the game's own level-up, the catch's experience
+	// host/fishing.touches for a player levelled to 9 by the game's own level-up, the catch's experience
 	// short of the tenth by one: the catch opens the Silver rank, whose popup names its reward, and
 	// the game server gives its coins (and the Bronze rank's, at level 1), once each.
 	[Fact]
@@ -173,11 +173,7 @@ public class HostTests
 	{
 		GameServer game = null;
 		List<string> listTexts = new List<string>();
-		List<string> listInput = new List<string>(START);
-		listInput.Remove("key:Escape@720");
-		listInput.AddRange(new[] { "280,420@760", "110,148@820", "790,590@850", "450,440@1110", "860,560@1140", "480,340@1160", "860,560@1182",
-			"480,320@1310", "480,320@1330", "480,320@1345-2150", "583,490@2170", "480,337@2500" });
-		Run(2800, listInput, () =>
+		Run(2800, Touches("fishing.touches"), () =>
 		{
 			UserProfileInfo profile = UserProfileInfo.shared;
 			if (StageManager.shared != null && profile.Level == 0)
@@ -363,6 +359,9 @@ public class HostTests
 		return list;
 	}
 
+	// How many of an item a server account's inventory slots hold.
+	static uint HeldCount(ServerAccount account, uint itemCode) => (uint)account.m_slots.Cast<ServerAccount.Slot>().Where(s => s.m_itemCode == itemCode).Sum(s => s.m_quantity);
+
 	// After the start and the shop's rod, the back key closes the shop and the single menu's
 	// inventory button opens the inventory. The rod (its fourth slot) and the reel (the first) are
 	// dragged onto the angler; the float (the second) is chosen and thrown away on the sell button;
@@ -506,9 +505,8 @@ public class HostTests
 		Assert.Single(account.m_aquariums[0].m_fishes.Values, f => f.m_fishCode == FISH);
 		Assert.True(bBoxShown);
 		Assert.Equal(FLOAT, UserInventoryInfo.shared.GetEquipInvenItem(enTABLE_EQUIP_SUB.EQUIP_FLOAT)?.id);
-		uint Held(uint code) => (uint)account.m_slots.Cast<ServerAccount.Slot>().Where(s => s.m_itemCode == code).Sum(s => s.m_quantity);
 		Assert.Equal((1, 1), (UserInventoryInfo.shared.HasItemCount(LINE), UserInventoryInfo.shared.HasItemCount(BOX)));
-		Assert.Equal((1u, 1u), (Held(LINE), Held(BOX)));
+		Assert.Equal((1u, 1u), (HeldCount(account, LINE), HeldCount(account, BOX)));
 	}
 
 	// The shop scene's robot, run as host/strengthen-gacha.touches with --item 503010010 (the rod
@@ -854,7 +852,7 @@ public class HostTests
 		Assert.True(bUsed);
 		Assert.Equal(1, UserInventoryInfo.shared.HasItemCount(GUIDE_BOOK));
 		ServerAccount account = game.FindAccount("Anna");
-		Assert.Equal(1u, (uint)account.m_slots.Cast<ServerAccount.Slot>().Where(s => s.m_itemCode == GUIDE_BOOK).Sum(s => s.m_quantity));
+		Assert.Equal(1u, HeldCount(account, GUIDE_BOOK));
 		Assert.Equal((uint)UserProfileInfo.shared.GetCoin(), account.m_coin);
 	}
 
@@ -983,10 +981,9 @@ public class HostTests
 		Assert.Equal(account.m_miniGames[2].m_scoreMax / 100f, info.minigame_bestScore);
 		Assert.Equal(2, info.clearCount);
 		// The treasure's boxes, held on both sides (besides the brown one a new player holds), make its score.
-		uint Boxes(uint code) => (uint)account.m_slots.Cast<ServerAccount.Slot>().Where(s => s.m_itemCode == code).Sum(s => s.m_quantity);
 		int iBrown = UserInventoryInfo.shared.HasItemCount(BROWN) - 1, iGray = UserInventoryInfo.shared.HasItemCount(GRAY);
 		Assert.True(iBrown > 0 && iGray > 0);
-		Assert.Equal(((uint)iBrown + 1, (uint)iGray), (Boxes(BROWN), Boxes(GRAY)));
+		Assert.Equal(((uint)iBrown + 1, (uint)iGray), (HeldCount(account, BROWN), HeldCount(account, GRAY)));
 		BF2TableElementData points = BF2Table.shared.GetElement_DATA(601000140);
 		Assert.Equal(iBrown * (points.datas[0] as TableElementDataInt).iValue + iGray * (points.datas[1] as TableElementDataInt).iValue, iTreasure);
 		Assert.Equal((uint)iTreasure, account.m_miniGames[3].m_scoreMax);

@@ -548,14 +548,10 @@ namespace Servers
 				// The level that opens a rank (the client's 1, then every tenth; the server's is one
 				// more) gives the rank's reward, under its achievement's code, once.
 				int iLevel = a.m_level - 1;
-				uint rankCode = (70300u + (uint)(iLevel < 10 ? 1 : iLevel / 10 + 1)) * 10000 + 10;
-				uint? coin = iLevel == 1 || iLevel >= 10 && iLevel % 10 == 0 ? MissionCoins(rankCode) : null;
 				Changes changes = new Changes();
-				if (coin != null && !a.m_missions.Contains(rankCode))
+				if (iLevel == 1 || iLevel >= 10 && iLevel % 10 == 0)
 				{
-					a.m_missions.Add(rankCode);
-					a.m_coin += coin.Value;
-					changes.m_points.Add(5);
+					GiveMission(a, (70300u + (uint)(iLevel < 10 ? 1 : iLevel / 10 + 1)) * 10000 + 10, changes);
 				}
 				s.Send(Answer(code, t, 0).U1(a.m_level).U4(a.m_star));
 				SendChanges(s, changes);
@@ -601,15 +597,8 @@ namespace Servers
 			{
 				// An achievement the server doesn't know, or one already rewarded, gives nothing.
 				uint missionCode = r.U4();
-				uint? coin = MissionCoins(missionCode);
 				Changes changes = new Changes();
-				uint result = coin != null && !a.m_missions.Contains(missionCode) ? 0 : ERR_INVALID_PARAMETER;
-				if (result == 0)
-				{
-					a.m_missions.Add(missionCode);
-					a.m_coin += coin.Value;
-					changes.m_points.Add(5);
-				}
+				uint result = GiveMission(a, missionCode, changes) ? 0 : ERR_INVALID_PARAMETER;
 				s.Send(Answer(code, t, result).U4(missionCode));
 				SendChanges(s, changes);
 				break;
@@ -673,6 +662,22 @@ namespace Servers
 				}
 				break;
 			}
+		}
+
+		/// <summary>
+		/// Gives an achievement's coins (MissionCoins) once; false for one the server doesn't know or has given.
+		/// </summary>
+		bool GiveMission(ServerAccount a, uint missionCode, Changes changes)
+		{
+			uint? coin = MissionCoins(missionCode);
+			if (coin == null || a.m_missions.Contains(missionCode))
+			{
+				return false;
+			}
+			a.m_missions.Add(missionCode);
+			a.m_coin += coin.Value;
+			changes.m_points.Add(5);
+			return true;
 		}
 
 		/// <summary>

@@ -332,10 +332,12 @@ public static class Program
 		game.AddCoupon(508020010, 20);
 		// The bank's coin pack, for real money: the store stand-in leaves it unpaid.
 		game.AddGoods(1010, 0, 0, true, 1000000, 1000);
-		// A new player's reel, float and treasure box; the box holds a line.
+		// A new player's reel, float and treasure box; the box holds a line, and so do the gray and
+		// white boxes a catch may bring.
 		game.StartItems = new uint[] { 503030010, 1, 503020010, 1, 508010010, 1 };
 		game.AddGoods(1005, 100, 0, false, 503050010, 1);
-		game.SetBoxRewards(508010010, 1005);
+		for (uint i = 0; i < 3; i++)
+			game.SetBoxRewards(508010010 + 10 * i, 1005);
 		// A new inventory tab, under the goods code the inventory buys it with, and the three anglers.
 		game.AddGoods(239, 100, 0, false, 509000020, 1);
 		for (uint i = 0; i < 3; i++)

@@ -470,22 +470,28 @@ public class HostTests
 	// host/fishing-simulation.touches: from the world map, the first stage in simulation mode (its
 	// lesson declined); a catch reeled in and sold, a fish lost for want of a strike, the cork float
 	// equipped from the angler's inventory, a catch kept after its result's treasure box is opened;
-	// the exit to the map and back to the main title. Both catches are in the player's records and
-	// on the game server, the kept one in its aquarium, the sold one's coins with the player on both
-	// sides, and the catches' experience has raised the player's level. The box's line is held on
-	// both sides, and of the two brown boxes (a new player's and the catch's) one is left.
+	// Al tapped ten times in a row; the exit to the map and back to the main title. Both catches are
+	// in the player's records and on the game server, the kept one in its aquarium, the sold one's
+	// coins with the player on both sides, and the catches' experience has raised the player's level.
+	// The box's line is held on both sides, and the new player's brown box is left. Al reacted to the
+	// taps, the tenth angered him with the input locked, and the tap after it reached him again.
 	[Fact]
 	public void SimulationFishingSellsOneLosesOneKeepsOneAndLevelsUp()
 	{
 		const uint FISH = 201010010, STAGE = 301010010, FLOAT = 503020010, BOX = 508010010, LINE = 503050010;
 		GameServer game = null;
 		bool bBoxShown = false;
+		// Al's clips in turn from his first reaction to a tap, each with whether the input was locked.
+		List<(int, bool)> listAl = new List<(int, bool)>();
 		List<string> listScenes = new List<string>();
 		List<string> listInput = Touches("fishing-simulation.touches");
-		Run(4300, listInput, () =>
+		Run(4500, listInput, () =>
 		{
 			bBoxShown |= GUIPopupFishingResult.shared != null && typeof(GUIPopupFishingResult).GetField("aniTreasure", BindingFlags.NonPublic | BindingFlags.Instance)
 				.GetValue(GUIPopupFishingResult.shared) != null;
+			if (ProAssistant.shared != null && (ProAssistant.shared.animationPlay.CurrAniIdx == 19 || listAl.Count > 0)
+				&& (listAl.Count == 0 || listAl[listAl.Count - 1].Item1 != ProAssistant.shared.animationPlay.CurrAniIdx))
+				listAl.Add((ProAssistant.shared.animationPlay.CurrAniIdx, InputControl.shared.GetInputDisableCount() > 0));
 			return listScenes.Contains("STAGE") && MainMenuManager.shared != null && game.FindAccount("Anna").m_level == 2
 				&& game.FindAccount("Anna").m_coin == UserProfileInfo.shared.GetCoin();
 		}, listScenes, server => game = server);
@@ -504,6 +510,7 @@ public class HostTests
 		Assert.Equal(2u, account.m_stages[STAGE].m_repFishes[FISH].m_count);
 		Assert.Single(account.m_aquariums[0].m_fishes.Values, f => f.m_fishCode == FISH);
 		Assert.True(bBoxShown);
+		Assert.Equal(new[] { (19, false), (21, true), (5, true), (0, false), (19, false) }, listAl);
 		Assert.Equal(FLOAT, UserInventoryInfo.shared.GetEquipInvenItem(enTABLE_EQUIP_SUB.EQUIP_FLOAT)?.id);
 		Assert.Equal((1, 1), (UserInventoryInfo.shared.HasItemCount(LINE), UserInventoryInfo.shared.HasItemCount(BOX)));
 		Assert.Equal((1u, 1u), (HeldCount(account, LINE), HeldCount(account, BOX)));

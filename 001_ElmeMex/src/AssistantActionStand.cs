@@ -253,6 +253,7 @@ public class AssistantActionStand : AssistantActionBase
 				if( proAssistant.animationPlay.CurrAniIdx == 21 )
 				{
 					proAssistant.animationPlay.SetAnimation(5);
+					proAssistant.animationPlay.bEndAnimation = false;
 					ProAngler.shared.animationPlay.SetAnimation(2);
 				}
 				else

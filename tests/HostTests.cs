@@ -226,6 +226,28 @@ public class HostTests
 		Assert.Equal((0.2f, false, false, false), (SettingInfo.shared.fBGMVolume, SettingInfo.shared.bRightHand, SettingInfo.shared.bVibration, SettingInfo.shared.bTwoHandPlay));
 	}
 
+	// host/language.touches: the settings' language row switches to Korean; in Korean the title's
+	// single button opens the single menu, its go-fishing the world map, a stage's go-fishing the
+	// stage; the stage's settings step the row round to English, which the next loading applies.
+	[Fact]
+	public void TitleAndGoFishingButtonsWorkAfterALanguageChange()
+	{
+		List<string> listScenes = new List<string>();
+		bool bKoreanSingle = false, bKoreanStage = false;
+		Run(2100, Touches("start.touches", "language.touches"), () =>
+		{
+			bool bKorean = BF2TableElementString.CurrentLanguage == STRING_LANGUAGE.HANGUL;
+			bKoreanSingle |= bKorean && MainMenuManager.shared?.mainMenuLevel == enMAINMENU_LEVEL.SINGLE;
+			bKoreanStage |= bKorean && StageManager.shared != null;
+			return listScenes.Count(s => s == SCENE_LEVEL_NAME.STAGE) == 2 && StageManager.shared != null;
+		}, listScenes);
+
+		Assert.True(bKoreanSingle);
+		Assert.True(bKoreanStage);
+		Assert.Equal(new[] { "MAIN_TITLE", "LOADING", "WORLD_MAP", "LOADING", "STAGE", "LOADING", "SETTING", "LOADING", "STAGE" }, listScenes.GetRange(listScenes.Count - 9, 9).ToArray());
+		Assert.Equal((STRING_LANGUAGE.ENGLISH, STRING_LANGUAGE.ENGLISH), (SettingInfo.shared.nLanguage, BF2TableElementString.CurrentLanguage));
+	}
+
 	// A left-handed player (set on the world map) goes fishing: the stage reads the hand from the
 	// settings and is drawn mirrored, so its pause button is at the top right; the pause menu's
 	// settings open the settings page.

@@ -326,8 +326,8 @@ public static class Program
 		};
 		game.AddGoods(1001, 300, 0, false, 503010010, 1);
 		game.AddGoods(1002, 800, 0, false, 503010020, 1);
-		// What the stage's fish sells for from the catch's result, by grade: the table's small coins, its big coins from giant up.
-		game.SetFishSellCoins(201010010, 10, 10, 10, 20, 20);
+		// What a table fish sells for from the catch's result, by grade (one above the client's), as the result popup computes it.
+		game.FishSellCoins = (uFish, grade) => grade >= 1 && BF2Table.shared?.GetElement_FISH(uFish) is BF2TableElementFish e ? (uint)e.GetSellCoin((enFISH_GRADE)(grade - 1)) : null;
 		// The table's discount coupon: the digits of its name, percent off.
 		game.AddCoupon(508020010, 20);
 		// The bank's coin pack, for real money: the store stand-in leaves it unpaid.

@@ -376,6 +376,12 @@ static class MakeData
 			(403020490, "Exhaustion"), (403020500, "Toby"), (403020510, "School of Fish"), (403020520, "Big Fish"), (403020540, "Guard"),
 			// Facebook: the rank's story, the free coins' invitation.
 			(411020110, "{0} ranks {1} on a stage!"), (411070040, "Invite your Facebook friends for free coins?"),
+			// Facebook: the multiplay win's and the monster fish's questions and posts, the game's page, an action's coins.
+			(411070090, "You won! Share your win on Facebook?"), (411020120, "{0} won a multiplay game!"),
+			(411070070, "A {1} of {0:0.00} kg! Share your monster fish on Facebook?"), (411020100, "{0} landed a monster {2} of {1:0.00} kg!"),
+			(411070100, "Visit the game's Facebook page?"), (411060070, "You got {0} coins."),
+			// The reward popup's item line: an item with its count, an angler.
+			(410040040, "{0} x{1}"), (410040045, "{0}"),
 		};
 
 		// Achievements (folder 701): id, name, text, coins.

@@ -139,7 +139,6 @@ namespace Servers
 		Dictionary<uint, Goods> m_goods = new Dictionary<uint, Goods>();
 		Dictionary<uint, uint> m_coupons = new Dictionary<uint, uint>();
 		Dictionary<uint, uint[]> m_boxRewards = new Dictionary<uint, uint[]>();
-		Dictionary<uint, uint[]> m_fishSellCoins = new Dictionary<uint, uint[]>();
 		List<Room> m_rooms = new List<Room>();
 		// The rooms in which the held opponent waits for the players he challenged, by their SN.
 		Dictionary<uint, Room> m_challenges = new Dictionary<uint, Room>();
@@ -244,15 +243,9 @@ namespace Servers
 		}
 
 		/// <summary>
-		/// The coins a fish sold from a stage's result pays, by its grade (1 to 5, as sent).
+		/// The coins a fish sold from a stage's result pays, by its code and grade (1 to 5, as sent); null for one it doesn't know.
 		/// </summary>
-		public void SetFishSellCoins(uint fishCode, params uint[] coinsByGrade)
-		{
-			lock (m_lock)
-			{
-				m_fishSellCoins[fishCode] = coinsByGrade;
-			}
-		}
+		public Func<uint, byte, uint?> FishSellCoins = (fishCode, grade) => null;
 
 		/// <summary>
 		/// The coins an achievement gives, once to each user who reports it; null for one it doesn't know.
@@ -1760,10 +1753,10 @@ namespace Servers
 				rep.m_lengthMax = Math.Max(rep.m_lengthMax, fish.m_length);
 				rep.m_weightMax = Math.Max(rep.m_weightMax, fish.m_weight);
 				ReportFish(a, fish.m_fishCode);
-				uint[] coins;
-				if (forSelling && m_fishSellCoins.TryGetValue(fish.m_fishCode, out coins) && fish.m_grade >= 1 && fish.m_grade <= coins.Length)
+				uint? coins = forSelling ? FishSellCoins(fish.m_fishCode, fish.m_grade) : null;
+				if (coins != null)
 				{
-					a.m_coin += coins[fish.m_grade - 1];
+					a.m_coin += coins.Value;
 					changes.m_points.Add(5);
 				}
 				if (!forSelling && a.m_aquariums.Count > 0)

@@ -828,6 +828,28 @@ public class HostTests
 		Assert.Equal(1u, account.m_stages[STAGE].m_repFishes[FISH].m_count);
 	}
 
+	// host/past-stage-sell.touches: the past's first stage as above, but the result popup's sell: the
+	// perch's sell coins, as the popup computes them, are the player's on the client and the server.
+	[Fact]
+	public void PastStagePerchIsSoldForItsCoins()
+	{
+		GameServer game = null;
+		int iSell = 0;
+		List<string> listScenes = new List<string>();
+		Run(2800, Touches("past-stage-sell.touches"), () =>
+		{
+			if (GUIPopupFishingResult.shared != null && SmartFish.shared != null && SmartFish.table != null)
+				iSell = SmartFish.table.GetSellCoin(SmartFish.shared.grade);
+			return listScenes.Contains("STAGE") && Application.loadedLevelName == SCENE_LEVEL_NAME.WORLD_MAP && WorldMapManager.shared != null;
+		}, listScenes, server => game = server);
+
+		// The start's 1000, less the time machine's 500, the perch's and the first catch's two achievements' 100 each.
+		int iCoin = 1000 - 500 + iSell + 2 * 100;
+		Assert.True(iSell > 0);
+		Assert.Equal(iCoin, UserProfileInfo.shared.GetCoin());
+		Assert.Equal((uint)iCoin, game.FindAccount("Anna").m_coin);
+	}
+
 	// A new player's first stage detail: its guide book button buys two guide books (400 coins
 	// each); a third is refused for too few coins (the coin message, no). On the stage the play
 	// info's question uses one (its notice, OK), then a fish is landed and kept and the pause menu's

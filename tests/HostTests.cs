@@ -1160,6 +1160,7 @@ public class HostTests
 		List<string> listTexts = new List<string>();
 		int iStage = 0;
 		bool bItemUsed = false;
+		string strQuestion = null;
 		Run(4000, listInput, () =>
 		{
 			// The quick match's notices: the Pro league refused.
@@ -1179,7 +1180,13 @@ public class HostTests
 			// On the results, the out-of-stamina notice's OK, then the exit.
 			if (GUIStageMultiResult.shared != null && GUIStageMultiResult.shared.IsShow() && Time.frameCount % 30 == 0)
 				listInput.Add((GUIGlobalDialog.bIsShowingDialog() ? "480,337@" : "740,615@") + (Time.frameCount + 1));
-			return listScenes.Contains(SCENE_LEVEL_NAME.STAGE) && GUIWorldMapQuickMatch.shared != null;
+			// Back on the quick match, the win's question: its text, and no.
+			if (strQuestion == null && listScenes.Contains(SCENE_LEVEL_NAME.STAGE) && GUIWorldMapQuickMatch.shared != null && GUIGlobalDialog.bIsShowingDialog())
+			{
+				strQuestion = GameObject.Find("GUIGlobalDialog").GetComponent<GUIGlobalDialog>().text.textMesh.GetText();
+				listInput.Add("572,337@" + (Time.frameCount + 30));
+			}
+			return strQuestion != null && !GUIGlobalDialog.bIsShowingDialog();
 		}, listScenes, server => game = server);
 
 		Assert.Equal(new[] { "WORLD_MAP", "LOADING", "STAGE", "LOADING", "WORLD_MAP" }, listScenes.GetRange(listScenes.Count - 5, 5).ToArray());
@@ -1193,6 +1200,8 @@ public class HostTests
 		Assert.Equal((uPoints, 1, 1), (UserProfileInfo.shared.multiPoint, UserProfileInfo.shared.multiWinCount, UserProfileInfo.shared.multiTotalPlayingCount));
 		Assert.Equal((uPoints, 1u, 1u), (account.m_pointMulti, account.m_win, account.m_playedTotal));
 		Assert.Equal(1u, game.FindAccount("Tom").m_lose);
+		Assert.Equal(BF2Table.shared.GetElement_STRING(411070090).GetString(), strQuestion);
+		Assert.False(GUIGlobalDialog.bIsShowingDialog());
 	}
 
 	// A challenged multi round: from the frame its stage is built (iStage), the round is cut short two

@@ -850,6 +850,28 @@ public class HostTests
 		Assert.Equal(1u, account.m_stages[STAGE].m_repFishes[FISH].m_count);
 	}
 
+	// host/past-stage-sell.touches: the past's first stage as above, but the result popup's sell: the
+	// perch's sell coins, as the popup computes them, are the player's on the client and the server.
+	[Fact]
+	public void PastStagePerchIsSoldForItsCoins()
+	{
+		GameServer game = null;
+		int iSell = 0;
+		List<string> listScenes = new List<string>();
+		Run(2800, Touches("past-stage-sell.touches"), () =>
+		{
+			if (GUIPopupFishingResult.shared != null && SmartFish.shared != null && SmartFish.table != null)
+				iSell = SmartFish.table.GetSellCoin(SmartFish.shared.grade);
+			return listScenes.Contains("STAGE") && Application.loadedLevelName == SCENE_LEVEL_NAME.WORLD_MAP && WorldMapManager.shared != null;
+		}, listScenes, server => game = server);
+
+		// The start's 1000, less the time machine's 500, the perch's and the first catch's two achievements' 100 each.
+		int iCoin = 1000 - 500 + iSell + 2 * 100;
+		Assert.True(iSell > 0);
+		Assert.Equal(iCoin, UserProfileInfo.shared.GetCoin());
+		Assert.Equal((uint)iCoin, game.FindAccount("Anna").m_coin);
+	}
+
 	// A new player's first stage detail: its guide book button buys two guide books (400 coins
 	// each); a third is refused for too few coins (the coin message, no). On the stage the play
 	// info's question uses one (its notice, OK), then a fish is landed and kept and the pause menu's
@@ -1160,6 +1182,7 @@ public class HostTests
 		List<string> listTexts = new List<string>();
 		int iStage = 0;
 		bool bItemUsed = false;
+		string strQuestion = null;
 		Run(4000, listInput, () =>
 		{
 			// The quick match's notices: the Pro league refused.
@@ -1179,7 +1202,13 @@ public class HostTests
 			// On the results, the out-of-stamina notice's OK, then the exit.
 			if (GUIStageMultiResult.shared != null && GUIStageMultiResult.shared.IsShow() && Time.frameCount % 30 == 0)
 				listInput.Add((GUIGlobalDialog.bIsShowingDialog() ? "480,337@" : "740,615@") + (Time.frameCount + 1));
-			return listScenes.Contains(SCENE_LEVEL_NAME.STAGE) && GUIWorldMapQuickMatch.shared != null;
+			// Back on the quick match, the win's question: its text, and no.
+			if (strQuestion == null && listScenes.Contains(SCENE_LEVEL_NAME.STAGE) && GUIWorldMapQuickMatch.shared != null && GUIGlobalDialog.bIsShowingDialog())
+			{
+				strQuestion = GameObject.Find("GUIGlobalDialog").GetComponent<GUIGlobalDialog>().text.textMesh.GetText();
+				listInput.Add("572,337@" + (Time.frameCount + 30));
+			}
+			return strQuestion != null && !GUIGlobalDialog.bIsShowingDialog();
 		}, listScenes, server => game = server);
 
 		Assert.Equal(new[] { "WORLD_MAP", "LOADING", "STAGE", "LOADING", "WORLD_MAP" }, listScenes.GetRange(listScenes.Count - 5, 5).ToArray());
@@ -1193,6 +1222,8 @@ public class HostTests
 		Assert.Equal((uPoints, 1, 1), (UserProfileInfo.shared.multiPoint, UserProfileInfo.shared.multiWinCount, UserProfileInfo.shared.multiTotalPlayingCount));
 		Assert.Equal((uPoints, 1u, 1u), (account.m_pointMulti, account.m_win, account.m_playedTotal));
 		Assert.Equal(1u, game.FindAccount("Tom").m_lose);
+		Assert.Equal(BF2Table.shared.GetElement_STRING(411070090).GetString(), strQuestion);
+		Assert.False(GUIGlobalDialog.bIsShowingDialog());
 	}
 
 	// A challenged multi round: from the frame its stage is built (iStage), the round is cut short two

@@ -1351,9 +1351,10 @@ public class HostTests
 
 	// host/shark.touches: from the world map, the shark attack's panel; the first round with the
 	// keyboard's tutorial (a tap doesn't end it, the keys do), a second for coins with none, the
-	// angler steered on the bottom band; each ends when the sharks have taken his stamina, in its
-	// result and grade, then the world map. Both results reached the game server, which keeps the
-	// better score and takes the second round's coins as the client did.
+	// angler steered on the bottom band, under Al's help item, which it collects and uses from its
+	// icon; each ends when the sharks have taken his stamina, in its result and grade, then the world
+	// map. Both results reached the game server, which keeps the first round's better score and takes
+	// the second round's coins as the client did.
 	[Fact]
 	public void SharkAttackRoundsKeepTheBestScoreAndTheCoinsOnBothSides()
 	{
@@ -1362,6 +1363,7 @@ public class HostTests
 		List<string> listScenes = new List<string>();
 		List<bool> listTutorial = new List<bool>();
 		List<(int, int)> listRounds = new List<(int, int)>();
+		bool bHeld = false, bUsed = false;
 		IList listHistory() => (IList)typeof(UserStageInfo).GetField("listMinigameResultHistory", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(UserStageInfo.shared);
 		Run(5400, Touches("shark.touches"), () =>
 		{
@@ -1371,17 +1373,25 @@ public class HostTests
 				listTutorial.Add(!GUIStageMinigameSharkKeyboardTutorial.shared.TutorialEnd());
 			if (listRounds.Count < iRound && GUIStageMinigameSharkResult.shared?.enabled == true)
 				listRounds.Add((GUIStageMinigameSharkAttack.shared.GetPoint(), GUIStageMinigameSharkAttack.shared.coin.GetValue()));
+			// The help item's icon held after its gain (clip 1), then Al's help played from it.
+			if (GUIStageMinigameSharkAttack.shared != null)
+			{
+				AnimationPlay aniItem = (AnimationPlay)typeof(GUIStageMinigameSharkAttack).GetField("aniItem", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(GUIStageMinigameSharkAttack.shared);
+				bHeld |= aniItem.gameObject.activeSelf && aniItem.CurrAniIdx == 1;
+				bUsed |= bHeld && GUIStageMinigameSharkAttack.shared.aniALEffect.gameObject.activeSelf;
+			}
 			return iRound == 2 && Application.loadedLevelName == SCENE_LEVEL_NAME.WORLD_MAP && listHistory().Count == 0;
 		}, listScenes, server => game = server);
 
 		Assert.Equal(new[] { "STAGE", "LOADING", "STAGE", "LOADING", "WORLD_MAP" }, listScenes.GetRange(listScenes.Count - 5, 5).ToArray());
 		Assert.Equal(new[] { true, false }, listTutorial);
 		Assert.Equal(2, listRounds.Count);
-		Assert.True(listRounds[1].Item1 > listRounds[0].Item1);
+		Assert.True(bHeld && bUsed);
+		Assert.True(listRounds[0].Item1 > listRounds[1].Item1);
 		ServerAccount account = game.FindAccount("Anna");
-		Assert.Equal((uint)listRounds[1].Item1, account.m_miniGames[5].m_scoreMax);
+		Assert.Equal((uint)listRounds[0].Item1, account.m_miniGames[5].m_scoreMax);
 		UserStagePlayInfo info = UserStageInfo.shared.GetStageInfo(SHARK);
-		Assert.Equal(listRounds[1].Item1, info.minigame_bestScore);
+		Assert.Equal(listRounds[0].Item1, info.minigame_bestScore);
 		Assert.Equal(2, info.clearCount);
 		Assert.Empty(listHistory());
 		int iCoin = 1000 - BF2Table.shared.GetElement_STAGE(SHARK).GetMinigameNeedCoin() + listRounds[0].Item2 + listRounds[1].Item2;

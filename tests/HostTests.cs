@@ -1717,4 +1717,38 @@ public class HostTests
 		Assert.Equal((2u, 2u), (tom.m_playedTotal, tom.m_lose));
 		Assert.Equal((2, 1), (UserProfileInfo.shared.multiTotalPlayingCount, UserProfileInfo.shared.multiWinCount));
 	}
+
+	// host/fishing.touches, then host/stage-again.touches: the first stage opened again after its catch
+	// shows the bass's mastery gauge; Electra asks for the review (yes: she is the assistant), Brendan,
+	// not owned, is offered for 100 coins (no); the stage fished again with Electra beside the angler:
+	// the second catch on the client and the game server.
+	[Fact]
+	public void StagePlayedAgainWithElectraChosenOnItsDetail()
+	{
+		const uint FISH = 201010010, STAGE = 301010010;
+		GameServer game = null;
+		bool bGauge = false;
+		List<string> listTexts = new List<string>(), listScenes = new List<string>();
+		List<enASSISTANT> listAssistants = new List<enASSISTANT>();
+		FieldInfo fieldGauges = typeof(GUIWorldMapSelectDetail).GetField("sprMasteryGauge", BindingFlags.NonPublic | BindingFlags.Instance);
+		Run(4200, Touches("fishing.touches", "stage-again.touches"), () =>
+		{
+			if (Time.frameCount < 2700)
+				return false;
+			bGauge |= GUIWorldMapSelectDetail.shared != null && ((GUIWorldMapFishMasteryGaugeSpr[])fieldGauges.GetValue(GUIWorldMapSelectDetail.shared))[0] != null;
+			GameObject goDialog = GameObject.Find("GUIGlobalDialog");
+			if (goDialog != null && !listTexts.Contains(goDialog.GetComponent<GUIGlobalDialog>().text.textMesh.GetText()))
+				listTexts.Add(goDialog.GetComponent<GUIGlobalDialog>().text.textMesh.GetText());
+			if (StageManager.shared != null && !listAssistants.Contains(StageManager.shared.assistant))
+				listAssistants.Add(StageManager.shared.assistant);
+			return listScenes.Count(s => s == "STAGE") == 2 && Application.loadedLevelName == SCENE_LEVEL_NAME.WORLD_MAP && WorldMapManager.shared != null;
+		}, listScenes, server => game = server);
+
+		Assert.True(bGauge);
+		Assert.Equal(new[] { "Review the game to get Electra as your assistant?", "Buy this angler for 100 coins?" }, listTexts.Take(2).ToArray());
+		Assert.Equal(new[] { enASSISTANT.ELECTRA }, listAssistants.ToArray());
+		Assert.False(UserInventoryInfo.shared.isHasCharacter(UserInventoryItemID.GetCharacterTableIDByAnglerType(enANGLER.BRANDEN)));
+		Assert.Equal(2, UserFishRecord.shared.FishRecord.GetFishCatchInfo(FISH).catchCount);
+		Assert.Equal(2u, game.FindAccount("Anna").m_stages[STAGE].m_repFishes[FISH].m_count);
+	}
 }

@@ -1133,7 +1133,7 @@ public class HostTests
 	{
 		GameServer game = null;
 		List<string> listScenes = new List<string>();
-		List<string> listInput = new List<string>(START) { "760,460@780", "765,560@900", "450,320@960", "566,203@970", "480,337@980", "457,203@990",
+		List<string> listInput = new List<string>(START) { "760,460@780", "765,560@900", "450,320@960", "566,203@970", "480,337@980", "457,203@990", "675,420@995",
 			"810,580@1000", "810,580@1040", "810,580@1100" };
 		List<string> listTexts = new List<string>();
 		int iStage = 0;

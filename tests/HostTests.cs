@@ -1417,6 +1417,7 @@ public class HostTests
 		List<bool> listTutorial = new List<bool>();
 		List<(int, int)> listRounds = new List<(int, int)>();
 		bool bHeld = false, bUsed = false;
+		FieldInfo fieldItem = typeof(GUIStageMinigameSharkAttack).GetField("aniItem", BindingFlags.NonPublic | BindingFlags.Instance);
 		IList listHistory() => (IList)typeof(UserStageInfo).GetField("listMinigameResultHistory", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(UserStageInfo.shared);
 		Run(5400, Touches("shark.touches"), () =>
 		{
@@ -1429,7 +1430,7 @@ public class HostTests
 			// The help item's icon held after its gain (clip 1), then Al's help played from it.
 			if (GUIStageMinigameSharkAttack.shared != null)
 			{
-				AnimationPlay aniItem = (AnimationPlay)typeof(GUIStageMinigameSharkAttack).GetField("aniItem", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(GUIStageMinigameSharkAttack.shared);
+				AnimationPlay aniItem = (AnimationPlay)fieldItem.GetValue(GUIStageMinigameSharkAttack.shared);
 				bHeld |= aniItem.gameObject.activeSelf && aniItem.CurrAniIdx == 1;
 				bUsed |= bHeld && GUIStageMinigameSharkAttack.shared.aniALEffect.gameObject.activeSelf;
 			}
@@ -1800,8 +1801,9 @@ public class HostTests
 				return false;
 			bGauge |= GUIWorldMapSelectDetail.shared != null && ((GUIWorldMapFishMasteryGaugeSpr[])fieldGauges.GetValue(GUIWorldMapSelectDetail.shared))[0] != null;
 			GameObject goDialog = GameObject.Find("GUIGlobalDialog");
-			if (goDialog != null && !listTexts.Contains(goDialog.GetComponent<GUIGlobalDialog>().text.textMesh.GetText()))
-				listTexts.Add(goDialog.GetComponent<GUIGlobalDialog>().text.textMesh.GetText());
+			string strText = goDialog?.GetComponent<GUIGlobalDialog>().text.textMesh.GetText();
+			if (strText != null && !listTexts.Contains(strText))
+				listTexts.Add(strText);
 			if (StageManager.shared != null && !listAssistants.Contains(StageManager.shared.assistant))
 				listAssistants.Add(StageManager.shared.assistant);
 			return listScenes.Count(s => s == "STAGE") == 2 && Application.loadedLevelName == SCENE_LEVEL_NAME.WORLD_MAP && WorldMapManager.shared != null;

@@ -234,16 +234,20 @@ public class HostTests
 	{
 		List<string> listScenes = new List<string>();
 		bool bKoreanSingle = false, bKoreanStage = false;
+		string strKoreanOK = null;
 		Run(2100, Touches("start.touches", "language.touches"), () =>
 		{
 			bool bKorean = BF2TableElementString.CurrentLanguage == STRING_LANGUAGE.HANGUL;
 			bKoreanSingle |= bKorean && MainMenuManager.shared?.mainMenuLevel == enMAINMENU_LEVEL.SINGLE;
 			bKoreanStage |= bKorean && StageManager.shared != null;
+			if (bKorean && StageManager.shared != null)
+				strKoreanOK = BF2Table.shared.GetElement_STRING(401010010).GetString();
 			return listScenes.Count(s => s == SCENE_LEVEL_NAME.STAGE) == 2 && StageManager.shared != null;
 		}, listScenes);
 
 		Assert.True(bKoreanSingle);
 		Assert.True(bKoreanStage);
+		Assert.Equal("OK", strKoreanOK);
 		Assert.Equal(new[] { "MAIN_TITLE", "LOADING", "WORLD_MAP", "LOADING", "STAGE", "LOADING", "SETTING", "LOADING", "STAGE" }, listScenes.GetRange(listScenes.Count - 9, 9).ToArray());
 		Assert.Equal((STRING_LANGUAGE.ENGLISH, STRING_LANGUAGE.ENGLISH), (SettingInfo.shared.nLanguage, BF2TableElementString.CurrentLanguage));
 	}

@@ -522,7 +522,7 @@ static class MakeData
 		{
 			Str(w, "S" + id);
 			w.Write(id);
-			w.Write(false);
+			w.Write(true); // English only: every language takes the English block
 			w.Write(0xFFFFFFFFu); w.Write(0xFF000000u);
 			w.Write(0u); w.Write(0u); w.Write(false); w.Write(0u); w.Write(0u);
 			string[] texts = text.Split('|');

@@ -1,7 +1,7 @@
 // The engine's part of the program: sets the screen and the data folders, starts the stand-in
 // servers, builds each scene the game asks for with the objects that scene itself holds, runs the
 // frames and feeds the touches it is given. Everything else the game's own code creates.
-//   dotnet run --project host -- [--data DIR] [--server DIR] [--frames N] [--item CODE] [--gift CODE] [--challenge FRAME] [--notice TITLE|CONTENTS] [--gls-notice TITLE|CONTENTS] [--facebook ID:NAME ...] [--touches FILE] [X,Y@FRAME ...]
+//   dotnet run --project host -- [--data DIR] [--server DIR] [--frames N] [--item CODE] [--gift CODE] [--challenge FRAME] [--notice TITLE|CONTENTS] [--gls-notice TITLE|CONTENTS] [--gls-update VERSION|URL] [--facebook ID:NAME ...] [--touches FILE] [X,Y@FRAME ...]
 // A touch file holds one "X Y FRAME" a line: a tap at (X, Y) of the game's 960x640 layout (origin
 // top left, as the game places its objects), down at that frame and up at the next ("X Y FRAME
 // UPFRAME": held down until UPFRAME; "X Y FRAME UPFRAME X2 Y2": dragged to (X2, Y2) by UPFRAME);
@@ -189,6 +189,8 @@ public static class Program
 		List<string> listNotices = new List<string>();
 		// And those the server list (the launch server stand-in) holds.
 		List<string> listGLSNotices = new List<string>();
+		// The client version and update address the server list names: "VERSION|URL".
+		string strGLSUpdate = null;
 		// Goods Mira has sent a new player as a gift, with a visit to the player's aquarium.
 		uint uGift = 0;
 		// The frame at which Tom, whom the game server holds, challenges the player.
@@ -212,6 +214,8 @@ public static class Program
 				listNotices.Add(args[++i]);
 			else if (args[i] == "--gls-notice")
 				listGLSNotices.Add(args[++i]);
+			else if (args[i] == "--gls-update")
+				strGLSUpdate = args[++i];
 			else if (args[i] == "--gift")
 				uGift = uint.Parse(args[++i]);
 			else if (args[i] == "--challenge")
@@ -241,6 +245,8 @@ public static class Program
 		{
 			for (int i = 0; i < listGLSNotices.Count; i++)
 				launch.AddNotice(0, (uint)i + 1, listGLSNotices[i].Split('|')[0], listGLSNotices[i].Substring(listGLSNotices[i].IndexOf('|') + 1));
+			if (strGLSUpdate != null)
+				(launch.UpdateVersion, launch.UpdateURL) = (strGLSUpdate.Split('|')[0], strGLSUpdate.Substring(strGLSUpdate.IndexOf('|') + 1));
 		}, strServer);
 		return 0;
 	}

@@ -781,6 +781,27 @@ public class HostTests
 		Assert.Equal(new[] { 1ul, 2ul }, game.FindAccount("Anna").m_readNotices.ToArray());
 	}
 
+	// The server list names a newer client of the same first number and an update address: back on
+	// the title after the start, the optional update's question; yes opens the address and the
+	// title's chain goes on (it asks for the aquarium of the week).
+	[Fact]
+	public void TitleAsksForTheOptionalUpdateAndYesOpensItsAddress()
+	{
+		const string URL = "http://updates.example/fishing";
+		List<string> listTexts = new List<string>();
+		string strLog = Run(900, new List<string>(START) { "388,337@800" }, () =>
+		{
+			string strText = Time.frameCount > 722 ? GameObject.Find("GUIGlobalDialog")?.GetComponent<GUIGlobalDialog>().text.textMesh.GetText() : null;
+			if (strText != null && !listTexts.Contains(strText))
+				listTexts.Add(strText);
+			return false;
+		}, new List<string>(), null, null, launch => (launch.UpdateVersion, launch.UpdateURL) = ("4.1.0.0", URL));
+
+		Assert.Equal(new[] { "A new version is out. Update now?" }, listTexts.ToArray());
+		int iOpened = strLog.IndexOf("Application.OpenURL: " + URL);
+		Assert.True(iOpened >= 0 && strLog.IndexOf("PopResponse GET_AQUA_RANKING", iOpened) > iOpened);
+	}
+
 	// From the world map, the shop scene's time machine (run as host/timemachine.touches): its
 	// tutorial; the bait tab with its tutorial, the third tank's big and giant bass checked and made
 	// into ancient lures; the time tab's lever to the past (500 coins), its world map's hut to the

@@ -180,11 +180,11 @@ public class BF2Global : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Updates come from the market, so this opens the game's page there.
+	/// Opens the update address the server list names.
 	/// </summary>
 	public void OpenAppUpdate()
 	{
-		Application.OpenURL(GetReviewURL());
+		Application.OpenURL(GLSLoader.shared.GetUpdateURL());
 	}
 
 	/// <summary>

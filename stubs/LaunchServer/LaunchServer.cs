@@ -1,7 +1,8 @@
 // Stands in for the server-list (launch) server GLSLoader asks over HTTP: a plain HTTP/1.1 server
 // on 127.0.0.1 that answers every GET, in origin form or in absolute form (as a proxy is asked),
 // with the XML the game reads: result 0, the game server's address under "server2", the client
-// version the request named (so no update is asked for) and the notices it keeps.
+// version and update address it is given (by default the version the request named and none, so
+// no update is asked for) and the notices it keeps.
 // The client reaches it through a setting of the machine, not of the code: the hosts file maps the
 // host of the code's URL (gls.example) to 127.0.0.1 and this server listens on the URL's port
 // (Start(9091)). A proxy setting (http_proxy=http://127.0.0.1:<Port>) reaches it as well.
@@ -29,6 +30,10 @@ namespace Servers
 		string m_gameHost;
 		int m_gamePort;
 		List<NoticeEntry> m_notices = new List<NoticeEntry>();
+
+		// The client version named instead of the request's, and the update address named with it.
+		public string UpdateVersion = null;
+		public string UpdateURL = string.Empty;
 
 		public LaunchServer(string gameHost, int gamePort)
 		{
@@ -83,7 +88,7 @@ namespace Servers
 			StringBuilder xml = new StringBuilder();
 			xml.Append("<gls result=\"0\">");
 			xml.Append("<server2 ip=\"" + SecurityElement.Escape(m_gameHost) + "\" port=\"" + m_gamePort + "\"/>");
-			xml.Append("<client version=\"" + SecurityElement.Escape(clientVersion) + "\"><mod_update_url></mod_update_url></client>");
+			xml.Append("<client version=\"" + SecurityElement.Escape(UpdateVersion ?? clientVersion) + "\"><mod_update_url>" + SecurityElement.Escape(UpdateURL) + "</mod_update_url></client>");
 			xml.Append("<notices>");
 			lock (m_notices)
 			{

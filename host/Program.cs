@@ -561,7 +561,7 @@ public static class Program
 		{
 			// The anglers' tuning (a cast's accuracy bands in pixels of the casting gauge), in enANGLER
 			// order, and a small fish sure at every mastery.
-			list[1].GetComponent<AnglerInfo>().anglerInfoDatas = Array.ConvertAll(new[] { "JOE", "ARIEL", "BRANDEN" },
+			list[1].GetComponent<AnglerInfo>().anglerInfoDatas = Array.ConvertAll(new[] { "JOE", "BRANDEN", "ARIEL" },
 				s => new AnglerInfoData { ResourceFile = s, Position = new Vector2(150, 470), maxDistance = 80, GageProgressTime = 2,
 					accuracy_Step1 = 20, accuracy_Step2 = 10, accuracy_NoStamina_Step1 = 20, accuracy_NoStamina_Step2 = 10 });
 			FishProbabiltyInfo probability = list[1].GetComponent<FishProbabiltyInfo>();

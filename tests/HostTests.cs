@@ -1166,8 +1166,8 @@ public class HostTests
 		Assert.True(bAquarium);
 	}
 
-	// After the start, the title's multi menu joins the lobby; on the world map the arcade mode and
-	// the quick match, whose search is cancelled once and started again: the game server's Tom joins
+	// After the start, the title's multi menu joins the lobby; on the world map Ariel's picture offers
+	// Ariel (no), the arcade mode and the quick match, whose search is cancelled once and started again: the game server's Tom joins
 	// and the multi stage starts. Two casts: the first fish is landed, the second carries the ground
 	// bait, used at once. The round ends (the test shortens it) and the results show the player first,
 	// whose exit goes back to the lobby's quick match: the win and the multi points are the player's
@@ -1177,17 +1177,20 @@ public class HostTests
 	{
 		GameServer game = null;
 		List<string> listScenes = new List<string>();
-		List<string> listInput = new List<string>(START) { "760,460@780", "765,560@900", "450,320@960", "566,203@970", "480,337@980", "457,203@990", "675,420@995",
+		List<string> listInput = new List<string>(START) { "760,460@780", "765,560@900", "457,420@940", "572,337@950", "450,320@960", "566,203@970", "480,337@980", "457,203@990", "675,420@995",
 			"810,580@1000", "810,580@1040", "810,580@1100" };
 		List<string> listTexts = new List<string>();
 		int iStage = 0;
 		bool bItemUsed = false;
 		string strQuestion = null;
+		enANGLER eOffered = enANGLER.NONE;
 		Run(4000, listInput, () =>
 		{
-			// The quick match's notices: the Pro league refused.
+			// The quick match's notices: the Pro league refused; the angler its purchase offer asks for.
 			if (GUIWorldMapQuickMatch.shared != null && GUIGlobalDialog.bIsShowingDialog() && Time.frameCount % 5 == 0)
 				Texts(BF2Global.shared.GetCurrentGUICustum().transform, listTexts);
+			if (eOffered == enANGLER.NONE && listTexts.Contains("Buy this angler for 100 coins?"))
+				eOffered = (enANGLER)typeof(GUIWorldMapQuickMatch).GetField("trySelectAngler", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(GUIWorldMapQuickMatch.shared);
 			// The stage's touches, from the frame it is built (host/multiplay.touches has them from 1194).
 			if (iStage == 0 && StageManager.shared != null)
 			{
@@ -1214,6 +1217,7 @@ public class HostTests
 		Assert.Equal(new[] { "WORLD_MAP", "LOADING", "STAGE", "LOADING", "WORLD_MAP" }, listScenes.GetRange(listScenes.Count - 5, 5).ToArray());
 		Assert.True(bItemUsed);
 		Assert.Contains("Clear the fourth stage to play in the Pro league.", listTexts);
+		Assert.Equal(enANGLER.ARIEL, eOffered);
 		Assert.Equal(enMULTI_LEAGUE.AMA, UserProfileInfo.shared.lastPlayedLeague);
 		ServerAccount account = game.FindAccount("Anna");
 		Assert.Equal(new[] { account.m_sn, game.FindAccount("Tom").m_sn }, MultiplayData.shared.listMultiGameResult.Select(r => r.UserSN).ToArray());
@@ -1784,8 +1788,8 @@ public class HostTests
 
 	// host/fishing.touches, then host/stage-again.touches: the first stage opened again after its catch
 	// shows the bass's mastery gauge; Electra asks for the review (yes: she is the assistant), Brendan,
-	// not owned, is offered for 100 coins (no); the stage fished again with Electra beside the angler:
-	// the second catch on the client and the game server.
+	// not owned, is offered for 100 coins (yes: bought and chosen); the stage fished again by Brendan
+	// with Electra: the second catch on the client and the game server.
 	[Fact]
 	public void StagePlayedAgainWithElectraChosenOnItsDetail()
 	{
@@ -1793,7 +1797,7 @@ public class HostTests
 		GameServer game = null;
 		bool bGauge = false;
 		List<string> listTexts = new List<string>(), listScenes = new List<string>();
-		List<enASSISTANT> listAssistants = new List<enASSISTANT>();
+		List<(enASSISTANT, enANGLER)> listChosen = new List<(enASSISTANT, enANGLER)>();
 		FieldInfo fieldGauges = typeof(GUIWorldMapSelectDetail).GetField("sprMasteryGauge", BindingFlags.NonPublic | BindingFlags.Instance);
 		Run(4200, Touches("fishing.touches", "stage-again.touches"), () =>
 		{
@@ -1804,15 +1808,14 @@ public class HostTests
 			string strText = goDialog?.GetComponent<GUIGlobalDialog>().text.textMesh.GetText();
 			if (strText != null && !listTexts.Contains(strText))
 				listTexts.Add(strText);
-			if (StageManager.shared != null && !listAssistants.Contains(StageManager.shared.assistant))
-				listAssistants.Add(StageManager.shared.assistant);
+			if (StageManager.shared != null && !listChosen.Contains((StageManager.shared.assistant, StageManager.shared.angler)))
+				listChosen.Add((StageManager.shared.assistant, StageManager.shared.angler));
 			return listScenes.Count(s => s == "STAGE") == 2 && Application.loadedLevelName == SCENE_LEVEL_NAME.WORLD_MAP && WorldMapManager.shared != null;
 		}, listScenes, server => game = server);
 
 		Assert.True(bGauge);
 		Assert.Equal(new[] { "Review the game to get Electra as your assistant?", "Buy this angler for 100 coins?" }, listTexts.Take(2).ToArray());
-		Assert.Equal(new[] { enASSISTANT.ELECTRA }, listAssistants.ToArray());
-		Assert.False(UserInventoryInfo.shared.isHasCharacter(UserInventoryItemID.GetCharacterTableIDByAnglerType(enANGLER.BRANDEN)));
+		Assert.Equal(new[] { (enASSISTANT.ELECTRA, enANGLER.BRANDEN) }, listChosen.ToArray());
 		Assert.Equal(2, UserFishRecord.shared.FishRecord.GetFishCatchInfo(FISH).catchCount);
 		Assert.Equal(2u, game.FindAccount("Anna").m_stages[STAGE].m_repFishes[FISH].m_count);
 	}

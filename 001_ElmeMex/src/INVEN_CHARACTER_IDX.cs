@@ -4,7 +4,7 @@
 /// </summary>
 public enum INVEN_CHARACTER_IDX
 {
-	ARIEL_ACTION = 1,
+	BRENDAN_ACTION = 1,
 	JOE_ACTION = 4,
-	BRENDAN_ACTION = 7,
+	ARIEL_ACTION = 7,
 }

@@ -9,14 +9,15 @@ using ElmeMex.DataStorage.BigFish2;
 
 /// <summary>
 /// Order matters: Awake picks a random angler by casting an int in 0..BRANDEN_HALLOWEEN, so new
-/// values must go after it or the range must change.
+/// values must go after it or the range must change. The first three are the world map panels'
+/// angler slots 0-2 (Joe, Brendan, Ariel).
 /// </summary>
 public enum enANGLER
 {
 	NONE				= -1,
 	JOE					= 0,
-	ARIEL,
 	BRANDEN,
+	ARIEL,
 	JOE_HALLOWEEN,
 	ARIEL_HALLOWEEN,
 	BRANDEN_HALLOWEEN,

@@ -768,9 +768,10 @@ public class UserInventoryInfo : BFPacketHandler
 	
 	public BF2TableElementEquip GetTableEquipCharacter(enANGLER angler)
 	{
+		// Indexed by enANGLER: Joe, Brendan, Ariel.
 		uint[] itemID =	{ 		UserInventoryItemID.CHAR_JOE, 
-								UserInventoryItemID.CHAR_ARIEL, 
-								UserInventoryItemID.CHAR_BRENDAN,	};
+								UserInventoryItemID.CHAR_BRENDAN, 
+								UserInventoryItemID.CHAR_ARIEL,	};
 	
 		//Table get
 		return BF2Table.shared.GetElement_EQUIP(itemID[(int)angler]);

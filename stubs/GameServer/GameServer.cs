@@ -1168,12 +1168,13 @@ namespace Servers
 			string receiver = r.Unicode();
 			Changes changes = new Changes();
 			uint result = Buy(s.m_account, goodsCode, iapData1, extra, receiver, changes, couponID);
+			// The changes go first: the client's result callbacks read them on the answer.
+			SendChanges(s, changes);
 			s.Send(Answer(code, t, result).U4(goodsCode));
 			if (result == 0 && !string.IsNullOrEmpty(iapData1))
 			{
 				s.Send(Notice(Code.NOTIFY_BUY_GOODS_COMPLETED).U4(goodsCode));
 			}
-			SendChanges(s, changes);
 		}
 
 		void BuyMultipleGoods(Session s, Code code, ushort t, WireReader r)

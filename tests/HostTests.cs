@@ -1192,11 +1192,11 @@ public class HostTests
 	}
 
 	// After the start, the title's multi menu joins the lobby; on the world map Ariel's picture offers
-	// Ariel (no), the arcade mode and the quick match, whose search is cancelled once and started again: the game server's Tom joins
-	// and the multi stage starts. Two casts: the first fish is landed, the second carries the ground
-	// bait, used at once. The round ends (the test shortens it) and the results show the player first,
-	// whose exit goes back to the lobby's quick match: the win and the multi points are the player's
-	// on the client and on the server.
+	// Ariel (no), the arcade mode and the quick match, whose search is cancelled once and started
+	// again: the game server's Tom joins and the multi stage starts. Two casts: the first fish is
+	// landed, the second carries the ground bait, used at once. The round ends (the test shortens it)
+	// and the results show the player first, whose exit goes back to the lobby's quick match: the win
+	// and the multi points are the player's on the client and on the server.
 	[Fact]
 	public void MultiplayQuickMatchUsesAnItemAndWinsTheRound()
 	{

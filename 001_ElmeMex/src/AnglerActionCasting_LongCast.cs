@@ -88,8 +88,8 @@ public class AnglerActionCasting_LongCast : AnglerActionBase
     {
 		AnglerActionCastingPrepare_LongCast actionCasting_LongCastPrepare = proAngler.actions[12] as AnglerActionCastingPrepare_LongCast;
 		// The horizontal position of the casting point picks the slow or the fast cast animation,
-		// with 0.5 as the split.
-		if( actionCasting_LongCastPrepare.vCastingPoint.x < 0.5f ){
+		// with half of the 960-pixel screen width as the split.
+		if( actionCasting_LongCastPrepare.vCastingPoint.x < BF2Global.ScreenW*0.5f ){
 			proAngler.SetAnimation(enANGLER_ANI.LONGCAST_CASTING_SLOW);
 		}else{
 			proAngler.SetAnimation(enANGLER_ANI.LONGCAST_CASTING_FAST);

@@ -320,12 +320,12 @@ public class AnglerActionFishing : AnglerActionBase
 			return;
 		}
 		
-		// When confused in simulation mode, FORWARD becomes BACK and any other value becomes
+		// When confused in simulation mode, FORWARD becomes BACK and BACK becomes
 		// FORWARD.
 		if( StageManager.shared.playMode == enSTAGE_PLAY_MODE.SIMULATION && proAngler.IsConfuse() == true ){
 			if( fishingForward_ == enANGLER_FISHING_FORWARD.FORWARD ){
 				fishingForward_ = enANGLER_FISHING_FORWARD.BACK;
-			}else{
+			}else if( fishingForward_ == enANGLER_FISHING_FORWARD.BACK ){
 				fishingForward_ = enANGLER_FISHING_FORWARD.FORWARD;
 			}
 		}

@@ -492,7 +492,12 @@ public class AquariumEditorUI : SEUIBase
 
 	public void SetItemTableOnly(int categoryID, List<BF2TableElement> list, bool bAddEventItem)
 	{
-		list = BF2Table.shared.GetTableItemsByCategory(categoryID, bAddEventItem);
+		List<BF2TableElement> tableList = BF2Table.shared.GetTableItemsByCategory(categoryID, bAddEventItem);
+		list.Clear();
+		if(tableList != null)
+		{
+			list.AddRange(tableList);
+		}
 	}
 	
 	public void SetQueryItemScrollList()
@@ -1705,7 +1710,7 @@ public class AquariumEditorUI : SEUIBase
 			DeleteActiveItem();
 		}
 		activeObjTableIndex = -1;
-		if(activeSlotInfo != null)
+		if(activeSlotInfo != null && !bIsActiveCartItem)
 		{
 			activeSlotInfo.Clear();
 		}
@@ -2113,10 +2118,11 @@ public class AquariumEditorUI : SEUIBase
 					}
 				}
 				
-				cartScrollItemList.RemoveItem(0, true);
-				listSlotInfo_Cart.Remove(firstItemInfo);
+				int cartIndex = listSlotInfo_Cart.IndexOf(firstItemInfo);
+				cartScrollItemList.RemoveItem(cartIndex, true);
+				listSlotInfo_Cart.RemoveAt(cartIndex);
+				totalCartCoin -= firstItemInfo.BuyPrice;
 			}
-			totalCartCoin -= firstItemInfo.BuyPrice;
 			SetTotalCoin(totalCartCoin);
 			UserAquariumInfo.Shared().SaveToLocal();
 		}
@@ -2299,7 +2305,7 @@ public class AquariumEditorUI : SEUIBase
 	void OnObjectFlip()
 	{
 		activeAniPlay.SetScale(activeAniPlay.GetScale().x * -1, activeAniPlay.GetScale().y);
-		activeSlotInfo.flip = (sbyte)activeAniPlay.GetScale().x;
+		activeSlotInfo.flip = (sbyte)(activeAniPlay.GetScale().x < 0? -1: 1);
 		Vector2 actionButtonPos = BF2Stage.shared.GetCurrentMap().stageTransform.aniMatrix.MultiplyVector2(activeAniPlay.GetPosition());
 		SERect boundRect = activeAniPlay.GetAnimation().boundaryRect;
 		float rate = AquariumPlay.shared.GetAquariumObjRate(activeSlotInfo.rateIndex);

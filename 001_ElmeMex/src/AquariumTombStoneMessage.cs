@@ -246,6 +246,8 @@ public class AquariumTombStoneMessage : BFPacketHandler
                     }
                     else
                     {
+                        bRequest_Clean = false;
+                        bRequest_Resurrect = false;
                         GUIGlobalDialog dialog = GUIGlobalDialog.Create_Confirm(null);
                         dialog.Show(401060290);
                     }

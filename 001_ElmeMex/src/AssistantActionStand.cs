@@ -233,7 +233,7 @@ public class AssistantActionStand : AssistantActionBase
 		if( proAssistant.animationPlay.IsWillAnimationEnd() )
 		{
 			//내가 기다리던 타이밍
-			if( PlayGoodBadAni() )
+			if( bAngryAssistant == false && PlayGoodBadAni() )
 			{
 				//Play_Good_Bad
 			}

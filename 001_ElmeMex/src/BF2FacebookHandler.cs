@@ -58,8 +58,6 @@ public class BF2FacebookHandler : MonoBehaviour
 		FacebookManager.friendRequestFailedEvent += AndroidFacebook_FriendRequestFailedEvent;
 		FacebookManager.publishStorySuccessEvent += AndroidFacebook_PublishStorySuccessEvent;
 		FacebookManager.publishStoryFailedEvent += AndroidFacebook_PublishStoryFailedEvent;
-		FacebookManager.publishStorySuccessEvent += AndroidFacebook_PublishStorySuccessEvent;
-		FacebookManager.publishStoryFailedEvent += AndroidFacebook_PublishStoryFailedEvent;
 		FacebookManager.checkFacebookPageLikeSuccessEvent += AndroidFacebook_CheckFacebookPageLikeSuccessEvent;
 		FacebookManager.checkFacebookPageLikeFailedEvent += AndroidFacebook_CheckFacebookPageLikeFailedEvent;
 		
@@ -731,6 +729,27 @@ public class BF2FacebookHandler : MonoBehaviour
 
 	void OnDestroy()
 	{
+		FacebookManager.loginSucceededEvent -= AndroidFacebook_LoginSucceededEvent;
+		FacebookManager.loginFailedEvent -= AndroidFacebook_LoginFailedEvent;
+		FacebookManager.loggedOutEvent -= AndroidFacebook_LoggedOutEvent;
+		FacebookManager.accessTokenExtendedEvent -= AndroidFacebook_AccessTokenExtendedEvent;
+		FacebookManager.sessionInvalidatedEvent -= AndroidFacebook_SessionInvalidatedEvent;
+		FacebookManager.dialogCompletedEvent -= AndroidFacebook_DialogCompletedEvent;
+		FacebookManager.dialogCompletedWithUrlEvent -= AndroidFacebook_DialogCompletedWithUrlEvent;
+		FacebookManager.dialogDidNotCompleteEvent -= AndroidFacebook_DialogDidNotCompleteEvent;
+		FacebookManager.dialogFailedEvent -= AndroidFacebook_DialogFailedEvent;
+		FacebookManager.customRequestReceivedEvent -= AndroidFacebook_CustomRequestReceivedEvent;
+		FacebookManager.customRequestFailedEvent -= AndroidFacebook_CustomRequestFailedEvent;
+		FacebookManager.publishPictureEvent -= AndroidFacebook_PublishPictureEvent;
+		FacebookManager.requestFriendListCompleteEvent -= AndroidFacebook_RequestFriendListCompleteEvent;
+		FacebookManager.requestFriendListFailedEvent -= AndroidFacebook_RequestFriendListFailedEvent;
+		FacebookManager.friendRequestSuccessEvent -= AndroidFacebook_FriendRequestSuccessEvent;
+		FacebookManager.friendRequestFailedEvent -= AndroidFacebook_FriendRequestFailedEvent;
+		FacebookManager.publishStorySuccessEvent -= AndroidFacebook_PublishStorySuccessEvent;
+		FacebookManager.publishStoryFailedEvent -= AndroidFacebook_PublishStoryFailedEvent;
+		FacebookManager.checkFacebookPageLikeSuccessEvent -= AndroidFacebook_CheckFacebookPageLikeSuccessEvent;
+		FacebookManager.checkFacebookPageLikeFailedEvent -= AndroidFacebook_CheckFacebookPageLikeFailedEvent;
+
 		// While the application is quitting, shared is left set; otherwise it is cleared so
 		// callers do not reach a destroyed instance.
 		if (BF2Global.bOnApplicationQuit)

@@ -161,11 +161,13 @@ public class BF2FacebookValidateCheck : MonoBehaviour {
 			GUIGlobalDialog dlg;
 			dlg = GUIGlobalDialog.Create();
 			dlg.AddButton(enGUI_GLOBAL_DIALOG_BTN.NEUTRAL, CheckAccount		, 401010010 );	// 계정 확인
-			dlg.AddButton(enGUI_GLOBAL_DIALOG_BTN.NO		, null			, 401010120	);	// 아니오
+			dlg.AddButton(enGUI_GLOBAL_DIALOG_BTN.NO		, OfflinePlay			, 401010120	);	// 아니오
 			dlg.Show(401070190);	//"계정에 문제가 있어 계정에 로그인 할 수 없습니다."
 		}
 		else if( subErrorCode == enFACEBOOK_ERROR_SUB_CODE.Password_Changed)
 		{
+			OfflinePlay();
+			return;
 		}
 		else
 		{

@@ -24,6 +24,8 @@ public class BF2Font
     static public void Create(int idx, string str, int x, int y)
     {
         GameObject go = SetSpriteText(idx, str, (float)FONTINFO.SIZE);
+        if (go == null)
+            return;
         // Screen pixels are shifted so the screen centre is the origin. For example, x 0 on an
         // 800-wide screen becomes -400. z is fixed at zLayer.
         go.transform.position = new Vector3((float)x - ((float)Screen.width) * 0.5f, 
@@ -34,6 +36,8 @@ public class BF2Font
     static public void Create(int idx, string str, int x, int y, bool center, float scale, Color color)
     {
         GameObject go = SetSpriteText(idx, str, scale);
+        if (go == null)
+            return;
         SpriteText ST = go.GetComponent<SpriteText>();
         go.transform.position = new Vector3((float)x - ((float)Screen.width) * 0.5f,
                                              (float)y - ((float)Screen.height) * 0.5f,
@@ -48,6 +52,8 @@ public class BF2Font
     static public void CreateSingleton(int idx, string str, int x, int y, bool center, float scale, Color color)
     {
         GameObject go = SetSpriteText(idx, str, scale);
+        if (go == null)
+            return;
         SpriteText ST = go.GetComponent<SpriteText>();
         go.transform.position = new Vector3((float)x - ((float)Screen.width) * 0.5f,
                                              (float)y - ((float)Screen.height) * 0.5f,

@@ -59,7 +59,7 @@ public partial 	class BF2Table : MonoBehaviour
 			ele		= shared.GetElement(eleId);
 			
 			// 아이템 정보가 없을 때는 리스트에 포함시키지 않음.
-			if(ele.HasItemInfo == false)
+			if(ele == null || ele.HasItemInfo == false)
 				continue;
 			
 			// EVENT에 의한 리스트 활성화 처리, false일 때는 EVENT 포함하지 않음.

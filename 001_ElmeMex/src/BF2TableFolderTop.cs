@@ -35,7 +35,7 @@ public partial 	class BF2Table : MonoBehaviour {
 	TABLE_ELEMENT_TYPE GetFolderType(uint id)
 	{
 		// Keeps dividing by ten until one digit remains; for example, 509001 gives 5.
-		while(id>10) {
+		while(id>=10) {
 			id /= 10;
 		}
 		

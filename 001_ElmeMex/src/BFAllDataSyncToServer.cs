@@ -16,22 +16,27 @@ public class BFAllDataSyncToServer : BFPacketHandler
 	
 	
 	private System.Action<bool> actionResult;
+	private bool bAllResult = true;
 	
 	private void Sync() {
 		UserAquariumInfo.Shared().SyncToServer(SyncToServerResult_UserAquariumInfo);
 	}
 	
 	private void SyncToServerResult_UserStagePlayingData(bool bResult){
+		bAllResult &= bResult;
 		UserAchievement.shared.SyncToServer(SyncToServerResult_UserAchievement);
 	}
 
 	private void SyncToServerResult_UserAchievement(bool bResult){
+		bAllResult &= bResult;
 		UserInventoryInfo.shared.SyncToServer(SyncToServerResult_UserInventoryInfo);
 	}
 	private void SyncToServerResult_UserInventoryInfo(bool bResult){
+		bAllResult &= bResult;
 		UserStageInfo.shared.SyncMinigameToServer(SyncToServerResult_StageInfoMinigame);
 	}
 	private void SyncToServerResult_StageInfoMinigame(bool bResult){
+		bAllResult &= bResult;
 		UserProfileInfo.shared.SyncToServer(SyncToServerResult_UserProfileInfo);
 	}
 	
@@ -39,11 +44,12 @@ public class BFAllDataSyncToServer : BFPacketHandler
 		System.Action<bool> call = actionResult;
 		DestroyImmediate(this.gameObject);
 		
-		call(bResult);
+		call(bResult && bAllResult);
 	}
 	
 	
 	private void SyncToServerResult_UserAquariumInfo(bool bResult) {
+		bAllResult &= bResult;
 		UserStagePlayingData.shared.SyncToServer(SyncToServerResult_UserStagePlayingData);
 	}
 	

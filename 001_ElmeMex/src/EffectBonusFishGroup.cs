@@ -85,6 +85,18 @@ public class EffectBonusFishGroup : MonoBehaviour
 		
 		int showCount = 0;
 		
+		int usableCells = 0;
+		for(int iLoop = 0 ; iLoop < cell.cellInfo.Length ; iLoop ++)
+		{
+			if(cell.cellInfo[iLoop].bCastingEnable == true
+				&& CELL_SIZE.GetFeetLengthFromLB(cell.cellInfo[iLoop].CellCenterPosition()) > FishDifficultInfo.shared.implicitRampageArea
+				&& isShowFishGroupArea(cell.cellInfo[iLoop].CellCenterPosition()) == false)
+				usableCells++;
+		}
+		
+		if(count > usableCells)
+			count = usableCells;
+		
 		while(count > 0)
 		{
 			int randIndex = Random.Range(0, cell.cellInfo.Length);

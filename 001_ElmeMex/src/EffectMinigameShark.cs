@@ -300,12 +300,14 @@ public class EffectMinigameShark : MonoBehaviour
 			}
 			
 			bool bAttack = false;
+			bool bScored = false;
 			
 			// Enemies reaching y 600 hit the angler: they are held at 600 and scored. Objects pass
 			// through and keep rising.
 			if(curY > 600 && bObject == false)		// 상어들이 올라가다가 주인공에게 부딪힌 경우(오브젝트는 소멸한다)
 			{
 				curY = 600;
+				bScored = true;
 
 				if(ap.CurrAniIdx == 12 || ap.CurrAniIdx == 13)
 				{
@@ -390,13 +392,13 @@ public class EffectMinigameShark : MonoBehaviour
 				{
 					ap.SetAnimation(14);
 					
-                    GUIStageMinigameSharkAttack.shared.AddPoint(enSHARK_TYPE.SMALL);
+                    if(!bScored) GUIStageMinigameSharkAttack.shared.AddPoint(enSHARK_TYPE.SMALL);
 				}
 				else if(ap.CurrAniIdx == 8 || ap.CurrAniIdx == 9)
 				{
 					ap.SetAnimation(10);
 					
-                    GUIStageMinigameSharkAttack.shared.AddPoint(enSHARK_TYPE.MEDIUM);
+                    if(!bScored) GUIStageMinigameSharkAttack.shared.AddPoint(enSHARK_TYPE.MEDIUM);
 				}
 				else if(ap.CurrAniIdx == 16 || ap.CurrAniIdx == 15)
 				{
@@ -406,7 +408,7 @@ public class EffectMinigameShark : MonoBehaviour
 				{
 					ap.SetAnimation(6);
 					
-                    GUIStageMinigameSharkAttack.shared.AddPoint(enSHARK_TYPE.BIG);
+                    if(!bScored) GUIStageMinigameSharkAttack.shared.AddPoint(enSHARK_TYPE.BIG);
 				}
 				ap.SetMaxLoopCnt(1);
 				ap.bEndAnimation = false;

@@ -42,6 +42,7 @@ public class EffectWaterSplash : MonoBehaviour
 			Ani.SetFrameZero();
 			Ani.bEndAnimation		= false;
 			Ani.SetMaxLoopCnt(1);
+			Ani.SetPosition(vPosition);
 			Ani.UpdateAnimationRecursively();
 			Ani.gameObject.SetActive(true);
 			

@@ -84,6 +84,9 @@ namespace ElmeMex.Game.BigFish2
 					// two-byte count.
 					v.Value.Serialize( stream );
 				}
+				
+				// The pending request block follows the friend records in the same packet.
+				m_requestedFriends.Serialize( stream );
 				encoder.CheckFunction();
 			}
 			catch( Exception )

@@ -280,7 +280,7 @@ namespace ElmeMex.Game.BigFish2
 					// ITEM_SLOT_ID k.
 					ITEM_SLOT_ID id = (ITEM_SLOT_ID)i;
 					uint itemCode = decoder.Decode4();
-					m_itemSlots.Add( id, itemCode );
+					m_itemSlots[ id ] = itemCode;
 				}
 			}
 			catch( Exception )

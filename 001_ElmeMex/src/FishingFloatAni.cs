@@ -609,9 +609,9 @@ public class FishingFloatAni : AnimationPlay
             nibblePeriod -= 2f;
         }
         
-        // The equipment NibbleTime is taken off the accumulated wait on every tick, right after
-        // this tick's deltaTime was added.
-        fWaitingNibble -= StageInvenItem.shared.GetTableEquipFeatureMerge().NibbleTime;
+        // The equipment NibbleTime is taken off the nibble period, before the 1 second
+        // floor below.
+        nibblePeriod -= StageInvenItem.shared.GetTableEquipFeatureMerge().NibbleTime;
 
 		if (GUIWaterDepth.shared != null && GUIWaterDepth.shared.currentWaterDepth == StageManager.shared.activeWaterDepth)
 			nibblePeriod -= 2;

@@ -88,7 +88,7 @@ public class FriendListContainer
 		{
 			sprOnlineState = SpritePlay.CreateSpritePlay(parentObjectPanel, BF2FilePath.BUILTIN_UI_SPLIT + "MESSENGER/MESSENGER.ISP", 23);
 		}
-		sprOnlineState.SetWorldPosition(845f, 19f);
+		sprOnlineState.SetPosition(845f, 19f);
 
 		//-- Button
 		sprCheckButton = SpritePlay.CreateSpritePlay(parentObjectPanel, BF2FilePath.BUILTIN_UI_SPLIT + "MESSENGER/MESSENGER.ISP", 3);

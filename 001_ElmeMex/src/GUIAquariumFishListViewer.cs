@@ -92,6 +92,7 @@ public class GUIAquariumFishContainer : ScrollData
 	
 	public override void SetZTest()
 	{
+		if (this.sprCheckButton == null) return;
 		this.sprCheckButton.SetZTest();
 		this.sprCheckButton_Mark.SetZTest();
 		this.sprFishState.SetZTest();
@@ -125,6 +126,7 @@ public class GUIAquariumFishContainer : ScrollData
 	/// </summary>
 	public bool CheckBoundaryRectListItemAll(Vector2 vLTScreenRate)
 	{
+		if (this.sprCheckButton == null) return false;
 		if (this.sprCheckButton.checkBoundaryRectWithPoint(vLTScreenRate)) return true;
 		if (this.sprFishState.checkBoundaryRectWithPoint(vLTScreenRate)) return true;
 		if (this.txtFishName.checkBoundaryRectWithPoint(vLTScreenRate)) return true;

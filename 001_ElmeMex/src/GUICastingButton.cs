@@ -35,7 +35,7 @@ public class GUICastingButton : MonoBehaviour {
 		aniReadyToCastBtn.bEndAnimation = true;
 		aniReadyToCastBtn.gameObject.SetActive (false);
 
-		aniCastBtn.playEndDelegate = new PlayEndDelegate (PlayEndDelegate);
+		aniReadyToCastBtn.playEndDelegate = new PlayEndDelegate (PlayEndDelegate);
 		bReserveCastIn = false;
 
 		// Stays disabled until CAST_TOUCH, so FixedUpdate runs only while the button can be

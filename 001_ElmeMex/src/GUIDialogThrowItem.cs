@@ -31,8 +31,9 @@ public class GUIDialogThrowItem : MonoBehaviour
         }
         // Icon and text heights size the dialog; dlgTxt exists only for measuring and is destroyed
         // at the end.
-        SERect iconSize;
-        sprThrowItem.GetBoundaryRect(out iconSize);
+        SERect iconSize = default(SERect);
+        if(sprThrowItem != null)
+            sprThrowItem.GetBoundaryRect(out iconSize);
 
         // The text choice depends on UserProfileInfo IsPaid.
         uint textIndex = 0;
@@ -52,11 +53,13 @@ public class GUIDialogThrowItem : MonoBehaviour
         
         dialog.Show(textIndex, 578,  iconSize.height + textSize.height);
         dialog.text.SetPosition(0, -98);
-        dialog.panel.playObjectManager.InsertToLast(sprThrowItem);
+        if(sprThrowItem != null)
+            dialog.panel.playObjectManager.InsertToLast(sprThrowItem);
 
         // Offset from the text by half of each height plus 12; e.g. text -98, icon 100, text 60
         // gives -6.
-        sprThrowItem.SetPosition(0, dialog.text.GetPosition().y + iconSize.height/2 + textSize.height/2 + 12);
+        if(sprThrowItem != null)
+            sprThrowItem.SetPosition(0, dialog.text.GetPosition().y + iconSize.height/2 + textSize.height/2 + 12);
 
         dialog.panel.SetScale(0f);
         dialog.panel.UpdateAnimationRecursively();

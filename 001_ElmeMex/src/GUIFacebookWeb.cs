@@ -316,7 +316,14 @@ public class GUIFacebookWeb : PlayObjectPanel
 			PlayObjectRoot.matVP = VP;
 			// The image is shown at RenderWidth x RenderHeight with its top at fTopMargin. Its
 			// centre y is 115 + 600 / 2 = 415.
-			sprCurrentRender.SetScalePixel( RenderWidth , RenderHeight );
+			if(SystemInfo.graphicsDeviceVersion.Contains("Direct3D") && !UnityEngine.Application.isEditor)
+			{
+				sprCurrentRender.SetScalePixel( RenderWidth , -RenderHeight );
+			}
+			else
+			{
+				sprCurrentRender.SetScalePixel( RenderWidth , RenderHeight );
+			}
 			sprCurrentRender.SetPosition( Screen.width / 2.0f  , fTopMargin + RenderHeight / 2.0f );
 
 			// Scene 0 shows only the captured image, without the page skin or buttons.

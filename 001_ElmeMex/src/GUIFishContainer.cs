@@ -74,6 +74,8 @@ public class GUIFishContainer : ScrollData
 	}
 	public override void SetZTest()
 	{
+		if (sprCheckButton == null)
+			return;
 		sprCheckButton.SetZTest();
 		sprCheckButton_Mark.SetZTest();
 		txtFishName.textMesh.SetZTest();
@@ -96,6 +98,8 @@ public class GUIFishContainer : ScrollData
 	/// </summary>
 	public bool CheckBoundaryRectListItemAll(Vector2 vLTScreenRate)
 	{
+		if (sprCheckButton == null)
+			return false;
 		if (sprCheckButton.checkBoundaryRectWithPoint(vLTScreenRate))
 			return true;
 		if (txtFishName.checkBoundaryRectWithPoint(vLTScreenRate))

@@ -29,7 +29,7 @@ public class GUIFishingBelsaFenActionState_ShowFishes : ActionStepStateBase
     {
         // panelFishStar and aniFishNewRecord are indexed with the same i, so they must be at least
         // as long as aniFishes.
-        this.waitingShowCount = GUIPopupFishingBelsaFen.shared.aniFishes.Length;
+        this.waitingShowCount = GUIPopupFishingBelsaFen.shared.aniFishes.Length * 2;
         for (int i = 0; i < GUIPopupFishingBelsaFen.shared.aniFishes.Length; i++)
         {
             GUIPopupFishingBelsaFen.shared.panelFishStar[i].SetActiveRecursively(true);

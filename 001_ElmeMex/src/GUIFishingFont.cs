@@ -71,13 +71,14 @@ public class GUIFishingFont : MonoBehaviour
 		// MAX means no font is current.
 		currentFontData.fontAni = enGUI_FISHING_FONT_ANI.MAX;
 
-		// Show the head of the queue, then remove it; the rest stays queued until this font ends.
-		if( listFontData.Count > 0)
+		// Show queued entries in order until one is on screen; the rest stays queued until that font ends.
+		while( listFontData.Count > 0 && aniFont.gameObject.activeSelf == false)
 		{
 			ShowFont( listFontData[0]);
 			listFontData.RemoveAt( 0);
 		}
-		else
+
+		if( aniFont.gameObject.activeSelf == false)
 		{
 			if( fishingFontEnd != null)
 				fishingFontEnd();

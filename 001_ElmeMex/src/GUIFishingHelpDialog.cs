@@ -27,10 +27,10 @@ public class GUIFishingHelpDialog : MonoBehaviour
 			return;
 		}
 
-		// Outside active fishing, or when the fish is shaking, in a head shake, or at zero stamina
+		// Outside active fishing and the missing state, or when the fish is shaking, in a head shake, or at zero stamina
 		// after more than one knockout, the only help that can open is the casting-gauge one.
 		if(
-			StageManager.shared.bTutorialMode || SmartFish.shared.IsShaking() || SmartFish.shared.state == enSMART_FISH_ACTION_STATE.HEAD_SHAKE || ProAngler.shared.state != enANGLER_ACTION_STATE.FISHING ||
+			StageManager.shared.bTutorialMode || SmartFish.shared.IsShaking() || SmartFish.shared.state == enSMART_FISH_ACTION_STATE.HEAD_SHAKE || (ProAngler.shared.state != enANGLER_ACTION_STATE.FISHING && ProAngler.shared.state != enANGLER_ACTION_STATE.MISSING) ||
 			(SmartFish.shared.stamina == 0.0f && SmartFish.shared.knockOutCount > 1)
 		  ) {
 			bRepeatedlyTouchReel = false;
@@ -47,7 +47,7 @@ public class GUIFishingHelpDialog : MonoBehaviour
 
 		// Opens once good reaches half the clear experience, e.g. a clear experience of 200 opens
 		// it at good 100.
-		if ( UserProfileInfo.shared.bNeedHelpDialog_Good && UserStagePlayingData.shared.GetPlayingData().good >= StageManager.shared.GetClearExp()*0.5f ) {
+		if ( UserProfileInfo.shared.bNeedHelpDialog_Good && ProAngler.shared.state == enANGLER_ACTION_STATE.FISHING && UserStagePlayingData.shared.GetPlayingData().good >= StageManager.shared.GetClearExp()*0.5f ) {
 			blink = new PlayObjectBlink( GUIFishingGaugeGood.shared.sprGauge.parentPlayObject, 0.1f, new Color( 0.5f, 0.5f, 0.5f, 1.0f ) );
 			BF2Stage.shared.GetCurrentMap().stageTransform.Pause();
 			GUIGlobalDialog.Create_Confirm( Close ).Show( 402060130 );

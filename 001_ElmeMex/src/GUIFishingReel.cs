@@ -122,7 +122,7 @@ public class GUIFishingReel : MonoBehaviour
             deltaAngle = newAngle - oldAngle;
             fReelingRate = 0.0f;
             if (Mathf.Abs(deltaAngle) > 150f || vPrevReelDir == Vector2.zero)
-                fReelingRate = 0.0f;
+                deltaAngle = 0.0f;
             else
                 fReelingRate = deltaAngle / 360.0f;
 
@@ -136,7 +136,7 @@ public class GUIFishingReel : MonoBehaviour
 
         // Left-handed play mirrors the direction, so after this a negative delta always means
         // reeling in.
-        if (StageManager.shared.bRightHand == false) deltaAngle = -deltaAngle;
+        if (fAutoReelingAngle == 0 && StageManager.shared.bRightHand == false) deltaAngle = -deltaAngle;
 
         // Only an inward turn moves the gear and sets the rate in turns. For example, -90° gives
         // -0.25.

@@ -268,7 +268,8 @@ public class GUIFishingTension : MonoBehaviour
 					aniIndicator.bEndAnimation = false;
 					aniIndicator.SetMaxLoopCnt(1);
 				}
-				else if( aniIndicator.CurrAniIdx != (int)enTENSION_INDICATOR_STATE.WHITE_TO_RED ) {
+				else if( StageManager.shared.playMode == enSTAGE_PLAY_MODE.ONE_TOUCH &&
+					aniIndicator.CurrAniIdx != (int)enTENSION_INDICATOR_STATE.WHITE_TO_RED ) {
 			        
 					aniIndicator.SetAnimation((int)enTENSION_INDICATOR_STATE.WHITE_TO_RED);
 					aniIndicator.bEndAnimation = false;

@@ -160,7 +160,7 @@ public class GUIFriendListDialog : BFPacketHandler
         if (shared != null)
         {
             shared.deleCloseDialog_End = deleClose;
-            shared.playObjectRootPanel.Active();
+            if (shared.playObjectRootPanel != null) shared.playObjectRootPanel.Active();
 
             return shared;
         }
@@ -222,7 +222,7 @@ public class GUIFriendListDialog : BFPacketHandler
         }
         // Scroll range: 10 rows of 39 fill the 390-pixel band (538 - 148). With 25 friends the
         // list may move up to -(25 - 10) * 39 = -585.
-        fScrollMinY = -(listFriendListContainers.Count - fScrollListContainerViewCount) * fYGap;
+        fScrollMinY = Mathf.Min(0f, -(listFriendListContainers.Count - fScrollListContainerViewCount) * fYGap);
         // Integer Random.Range excludes its upper bound, so the start order is one of the enum
         // values 1 to 4.
         ResetFriendListSort((FRIENDLIST_SORT_ORDER)UnityEngine.Random.Range(1, 5));
@@ -358,7 +358,7 @@ public class GUIFriendListDialog : BFPacketHandler
             listFriendListContainers[i].parentObjectPanel.UpdateAnimationRecursively();
             UpdateSetActiveList(listFriendListContainers[i]);
         }
-        fScrollMinY = -(listFriendListContainers.Count - fScrollListContainerViewCount) * fYGap;
+        fScrollMinY = Mathf.Min(0f, -(listFriendListContainers.Count - fScrollListContainerViewCount) * fYGap);
         InitFriendScrollListUserLevelAnimation();
     }
 

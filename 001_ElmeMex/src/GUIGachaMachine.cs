@@ -205,8 +205,11 @@ public class GUIGachaMachine : BFPacketHandler
 		
 		StageVibrate.shared.Vibrate(enSTAGE_VIBRATE_MODE.NONE);
 		
-		UserUseCoinDataInfo.shared.SetUseCoinResult(needBuyGACHACoin);
-		UserUseCoinDataInfo.shared.SaveToLocal();
+		if(bUseCoin)
+		{
+			UserUseCoinDataInfo.shared.SetUseCoinResult(needBuyGACHACoin);
+			UserUseCoinDataInfo.shared.SaveToLocal();
+		}
 	}
 	
 	private void EventOccurDelegate_PlayMachine(PlayObjectBase obj, AnimationEventBase eventBase)

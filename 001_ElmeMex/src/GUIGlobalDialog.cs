@@ -102,6 +102,7 @@ public class GUIGlobalDialog : MonoBehaviour
 	}	
 	
 	int				inputLayerID;
+	bool			bInputLayerRegistered = false;
 
 	protected bool	bShowing, 	bHiding;
 	protected internal bool	bDontHoldPosition;
@@ -321,6 +322,12 @@ public class GUIGlobalDialog : MonoBehaviour
 		// down to 1.0.
 		PlayObjectTransitionScale.CreateTransition(panel, new Vector2(1.07f, 1.07f), 0.15f, 1000, PlayObjectTransitionEndDelegate_ScaleUP);		
 		
+		// A second Show keeps the handlers of the first, which OnDestroy removes.
+		if (bInputLayerRegistered)
+		{
+			return this;
+		}
+		
 		int	minLayer = 0;
 
 		if (panel.parentPlayObject != PlayObjectRootGUI.shared)
@@ -430,6 +437,8 @@ public class GUIGlobalDialog : MonoBehaviour
 			
 			InputControl.shared.ADD_DelegateMethod_BackPressed(BackPressed, inputLayerID);
 		}
+		
+		bInputLayerRegistered = true;
 		
 		return this;
 	}

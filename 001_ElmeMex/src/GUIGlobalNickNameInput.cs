@@ -79,7 +79,7 @@ public class GUIGlobalNickNameInput : MonoBehaviour
                 textName = SETextMesh_Play.CreateTextMeshPlay(panel, 401050020u);
                 textName.SetCenterAlignment();
                 textName.SetPosition(0, -6);
-                textName.textMesh.SetText(name);
+                textName.textMesh.SetText(textInputName);
 
                 textNameCaret = SETextMesh_Play.CreateTextMeshPlay(panel, 401050020u);
                 textNameCaret.textMesh.SetText("|");

@@ -171,6 +171,7 @@ public class GUIGlobalSpeech
             vMainSize.y = vMainMinimumSize.y;
 
         Vector2 vCalcu = Vector2.zero;
+        float fRate = fTailPosRate;
 
         if (tailPos == enGUI_GLOBAL_SPEECH_POINT.BOTTOM_RIGHT || tailPos == enGUI_GLOBAL_SPEECH_POINT.LEFT_DOWN
             || tailPos == enGUI_GLOBAL_SPEECH_POINT.TOP_RIGHT
@@ -178,7 +179,7 @@ public class GUIGlobalSpeech
         {
             // For mirrored tail positions the rate is inverted so that 0 and 1 mean the same
             // visual ends after the flip.
-            fTailPosRate = 1.0f - fTailPosRate;
+            fRate = 1.0f - fTailPosRate;
         }
 
         if (tailPos == enGUI_GLOBAL_SPEECH_POINT.BOTTOM_LEFT || tailPos == enGUI_GLOBAL_SPEECH_POINT.BOTTOM_RIGHT
@@ -187,7 +188,7 @@ public class GUIGlobalSpeech
             // Offset of the tail from the body centre, kept between the corners. Example: edge 10,
             // sticker 20, width 200. Rate 0 gives 30 - 100 = -70, rate 0.5 gives 30 + 80 - 100 =
             // 10, rate 1 gives 90.
-            vCalcu.x = (vEdgeSize.x + Mathf.Abs(vStickerSize.x)) + (vMainSize.x - Mathf.Abs(vStickerSize.x) - (vEdgeSize.x * 2)) * fTailPosRate - vMainSize.x / 2;
+            vCalcu.x = (vEdgeSize.x + Mathf.Abs(vStickerSize.x)) + (vMainSize.x - Mathf.Abs(vStickerSize.x) - (vEdgeSize.x * 2)) * fRate - vMainSize.x / 2;
             vCalcu.y = vMainSize.y / 2;
 
             if (tailPos == enGUI_GLOBAL_SPEECH_POINT.TOP_LEFT || tailPos == enGUI_GLOBAL_SPEECH_POINT.TOP_RIGHT)
@@ -207,7 +208,7 @@ public class GUIGlobalSpeech
                 || tailPos == enGUI_GLOBAL_SPEECH_POINT.LEFT_UP || tailPos == enGUI_GLOBAL_SPEECH_POINT.LEFT_DOWN)
         {
             vCalcu.x = vMainSize.x / 2;
-            vCalcu.y = (vEdgeSize.y + Mathf.Abs(vStickerSize.y)) + (vMainSize.y - Mathf.Abs(vStickerSize.y) - (vEdgeSize.y * 2)) * fTailPosRate - vMainSize.y / 2;
+            vCalcu.y = (vEdgeSize.y + Mathf.Abs(vStickerSize.y)) + (vMainSize.y - Mathf.Abs(vStickerSize.y) - (vEdgeSize.y * 2)) * fRate - vMainSize.y / 2;
 
             if (tailPos == enGUI_GLOBAL_SPEECH_POINT.LEFT_UP || tailPos == enGUI_GLOBAL_SPEECH_POINT.LEFT_DOWN)
                 vCalcu.x = -vCalcu.x;
@@ -310,6 +311,7 @@ public class GUIGlobalSpeech
         PlayObjectTransitionManager.shared.Remove(panel);
 
         panel.gameObject.SetActive(true);
+        panel.SetScale(1f);
         PlayObjectTransitionColor.CreateTransitionFadeIn(panel, fTime);
         panel.UpdateAnimationRecursively();
     }

@@ -289,7 +289,8 @@ public class GUIGlobalStageRanking_RankChanged : MonoBehaviour, StageRanking_Req
 		dialog.panel.SetScale(1f);
 		dialog.panel.UpdateAnimationRecursively();
 		
-		panelMyRankingScale = PlayObjectPanel.CreatePanel( panel );
+		if( panelMyRankingScale == null )
+			panelMyRankingScale = PlayObjectPanel.CreatePanel( panel );
 		if( detailUserMyRanking != null )
 		{
 			detailUserMyRanking.Set( myRankingInfo );
@@ -318,7 +319,7 @@ public class GUIGlobalStageRanking_RankChanged : MonoBehaviour, StageRanking_Req
 		// exist, to the bottom when second to last, and to the middle otherwise.
 		if( listRank.Count >= 3 && listRank.Count == myPos )
 			panelScroll.SetPosition( 0, -(listRank.Count - 2) * fYGap );
-		else if( myPos == 0 || listRank.Count <= 3 )
+		else if( myPos <= 0 || listRank.Count <= 3 )
 			panelScroll.SetPosition( 0, 0 );
 		else if( myPos == listRank.Count - 1 )
 			panelScroll.SetPosition( 0, -(myPos - 2) * fYGap );

@@ -214,8 +214,10 @@ public class GUIGlobalWaitingServerResponse : BFPacketHandler
         }
         else
         {
-            // The overlay already exists and may be fading out, so cancel the spinner's fade
+            // The overlay already exists and may be fading out, so cancel the running fades
             // before fading it back in.
+            PlayObjectTransitionManager.shared.Remove(sprEntireBlock);
+            PlayObjectTransitionManager.shared.Remove(text);
             PlayObjectTransitionManager.shared.Remove(aniLoading);
         }
 		// Under the GUI root the spinner and text sit at the origin; otherwise they keep the fixed

@@ -60,8 +60,10 @@ public class GUIInventory_Char_Image
 		// A change in special status rebuilds the icon through InitInventoryCharImage, which
 		// ignores invenCharIdx and starts on the action motion.
 		if( isCurrentSpecial != isWillChangeSpecial ) {
-			aniIcon.Detach();
-			aniIcon.Destroy();
+			if( aniIcon != null ) {
+				aniIcon.Detach();
+				aniIcon.Destroy();
+			}
 			InitInventoryCharImage( angler );
 		}
 		else if( aniIcon != null )

@@ -564,6 +564,14 @@ public class GUIInventory_Character
         invenCharTabBrendan.Clear();
         invenCharTabJoe.Clear();
 
+        if (sprActivateHalloweenCharacter != null)
+        {
+            sprActivateHalloweenCharacter.Destroy();
+            sprActivateHalloweenCharacter = null;
+            enActivateHalloweenAngler = enANGLER.NONE;
+            bActivateHalloweenCharacter = false;
+        }
+
 		shared = null;
 	}
 

@@ -771,17 +771,17 @@ public class GUIInventory_Tabs
                         bSound = true;
                         bTabDrop = true;
 
-                        if (!GUIInventory_Tabs.shared.GatheringItem(i))
-                        {                       
-                            int slotIndex = GUIInventory_Tabs.shared.GetEmptyInventoryItemIndex();
-                            if (slotIndex > -1)
+                        int slotIndex = GUIInventory_Tabs.shared.GetEmptyInventoryItemIndex();
+                        if (slotIndex > -1)
+                        {
+                            if (!GUIInventory_Tabs.shared.GatheringItem(slotIndex))
                             {
                                 GUIInventory_Tabs.shared.SwapItem(slotIndex);
                             }
-                            else
-                            {
-                                bSound = false;
-                            }
+                        }
+                        else
+                        {
+                            bSound = false;
                         }
                         
                         break;
@@ -1221,7 +1221,13 @@ public class GUIInventory_Tabs
     }
     public int GetEmptyInventoryItemIndex()
     {
-        return 0;
+        // The first free slot of the active tab, or -1 when it is full.
+        for (int i = 0; i < currentActiveTab.invenSlots.Length; ++i)
+        {
+            if (currentActiveTab.invenSlots[i].IsEmpty())
+                return i;
+        }
+        return -1;
     }
     public virtual bool GatheringItem(int destSlotIndex)
     {

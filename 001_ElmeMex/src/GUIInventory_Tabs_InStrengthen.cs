@@ -197,6 +197,10 @@ public class GUIInventory_Tabs_InStrengthen : GUIInventory_Tabs
 		// Level 0 shows no plus number.
 		if (equipLevel <= 0)
 		{
+			if (txtInvenStrengthenEquipSlot != null)
+			{
+				txtInvenStrengthenEquipSlot.InActive();
+			}
 			return;
 		}
 		if (txtInvenStrengthenEquipSlot == null)
@@ -298,12 +302,12 @@ public class GUIInventory_Tabs_InStrengthen : GUIInventory_Tabs
 					return false;
 				}
 				strengthenFishingPoleTotalNumber = itemSlot.invenItem.enchantCount;
-				// Items at +15 or higher cannot be upgraded. The count is reset so the feather
-				// rules and the odds display do not use the rejected item's level.
+				// Items at +15 or higher cannot be upgraded. The count goes back to the slotted item's
+				// level, so the feather rules and the odds display do not use the rejected item's level.
 				if (strengthenFishingPoleTotalNumber >= 15)
 				{
 					GUIGlobalDialog.Create_Confirm(null).Show(405060130u);
-					strengthenFishingPoleTotalNumber = 0;
+					strengthenFishingPoleTotalNumber = IsEmptyStrengthenEquipSlot() ? 0 : invenStrengthenEquipSlot.invenItem.enchantCount;
 					return false;
 				}
 				OnStrengthenSlotInvenItem(ref invenStrengthenEquipSlot, itemSlot.invenItem, new Vector2(-278f, -108f));
@@ -618,6 +622,7 @@ public class GUIInventory_Tabs_InStrengthen : GUIInventory_Tabs
 		}
 		if (CheckOnSlotItem(touch))
 		{
+			bStrengthenUITouchProcess = false;
 			return true;
 		}
 		bStrengthenUITouchProcess = false;

@@ -196,6 +196,8 @@ public class GUIMessengerMainFrame : MonoBehaviour
 	{
 		// New messages go on top of the list.
 		listMessengerContainers.Insert(0,new GUIMessengerMainFrameScrollContainer(listRootObjectPanel, userData));
+		if(selectedMessageContentIndex >= 0)
+			selectedMessageContentIndex++;
 		RefreshMessengerList();
 	}
 	
@@ -432,6 +434,8 @@ public class GUIMessengerMainFrame : MonoBehaviour
 				UserNoticeDataInfo.shared.RemoveWithSN(listMessengerContainers[i].messageTypeBase.sn);
 				listMessengerContainers[i].parentObjectPanel.Destroy();
 				listMessengerContainers.RemoveAt(i);
+				if(i < selectedMessageContentIndex)
+					selectedMessageContentIndex--;
 			}
 		}
 

@@ -37,9 +37,10 @@ public class GUIMinigameTreasureResultAction_End : ActionStepStateBase {
 
 	private void End() {
 		enMINIGAME_GRADE grade = UserStageInfo.shared.GetStageInfo( StageManager.shared.tableStage.UIID ).GetMinigameGrade( GUIStageMinigameTreasure.shared.GetPoint() );
-		// NONE goes back to the world map. Otherwise the grade is shown and an empty state
+		// NONE goes back to the world map; otherwise the grade is shown. Either way an empty state
 		// replaces this one, so FixedUpdate stops calling End every tick past 3 s.
 		if( grade == enMINIGAME_GRADE.NONE ) {
+			GUIStageMinigameTreasureResult.shared.SetActionState( new ActionStepStateBase() );
 			BF2SceneAssetBundlePrepare.shared.CheckAssetBundleIfNotThenTryDownload( SCENE_LEVEL_NAME.WORLD_MAP );
 		} else {
 			GUIStageMinigameGrade.shared.Show( grade );

@@ -274,6 +274,9 @@ public class GUIMultiplayMultiResultAction_ShowButton : ActionStepStateBase
                 // 시간 지나면 다시하기 버튼 천천히 흐리츄르르르렁 종료될때까지는 변하면 안됨 위에서 처리
                 PlayObjectTransitionManager.shared.Remove(GUIStageMultiResult.shared.btnRestart);
                 PlayObjectTransitionColor.CreateTransition(GUIStageMultiResult.shared.btnRestart, new Color(1f, 1f, 1f, 0f), 0.5f, 0, null);
+                // The exit button comes back, also when only others asked for a regame.
+                PlayObjectTransitionManager.shared.Remove(GUIStageMultiResult.shared.btnExit);
+                PlayObjectTransitionColor.CreateTransition(GUIStageMultiResult.shared.btnExit, new Color(1f, 1f, 1f, 1f), 0.5f, 0, null);
 
                 // 내가 리게임 하기를 희망했다면
                 if (bWaitingOtherPlayer == true)

@@ -71,7 +71,7 @@ public class GUIPhotoTakeShotPreview : MonoBehaviour {
         int destndPosX = (int)(currentSprInfo.textureX_U * tmpTexture.width);
         int destndEndX = destndPosX + (int)(currentSprInfo.textureWidth_U * tmpTexture.width);
         int destndPosY = (int)(currentSprInfo.textureY_V * tmpTexture.height);
-        int destndEndY = (int)(currentSprInfo.textureHeight_V * tmpTexture.height);
+        int destndEndY = destndPosY + (int)(currentSprInfo.textureHeight_V * tmpTexture.height);
         int srcPosY = tmpTexture.height - destndEndY;
         int srcEndY = tmpTexture.height - destndPosY;
 

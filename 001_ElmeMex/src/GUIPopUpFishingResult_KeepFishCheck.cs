@@ -167,8 +167,9 @@ public class GUIPopUpFishingResult_KeepFishCheck
 		else
 		{
 			GUIGlobalDialog.Create_Confirm().Show(401060290u);
+			return;
 		}
-		// The keep callback runs after both a successful and a failed extension.
+		// The keep callback runs only after a successful extension.
 		if (deleCatchedFishKeepOK != null)
 		{
 			deleCatchedFishKeepOK();

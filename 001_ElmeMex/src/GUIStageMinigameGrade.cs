@@ -136,6 +136,10 @@ public class GUIStageMinigameGrade : MonoBehaviour
                 {
                     GUIGlobalDialog.Create_YesNo(OpenInventory, ShowDialog_TryAgain).Show(409070010u);
                 }
+                else
+                {
+                    ShowDialog_TryAgain();
+                }
             }
             else
             {

@@ -156,8 +156,9 @@ public class GUIStageMultiResult : MonoBehaviour {
 		textCongraMsg.SetPosition( 480, 225 );
 		textCongraMsg.gameObject.SetActive(false);
 
-		// Results whose UserSN is missing from dicUsers are skipped, leaving a null entry. Rows
-		// keep their result index. idxMe stays 0 if the local user is not found.
+		// Results whose UserSN is missing from dicUsers are skipped; their null entries are
+		// dropped after the loop. Rows keep their result index. idxMe stays 0 if the local user
+		// is not found.
 		int cntUser = MultiplayData.shared.listMultiGameResult.Count;
 		userDetails = new GUIStageMultiResult_UserDetail[cntUser];
 		int idxMe = 0;
@@ -174,6 +175,7 @@ public class GUIStageMultiResult : MonoBehaviour {
 			userDetails[i] = new GUIStageMultiResult_UserDetail( panel, multiUser, MultiplayData.shared.listMultiGameResult[i], i );
 			userDetails[i].panel.SetPosition( 200, 360+50*i );
 		}
+		userDetails = System.Array.FindAll( userDetails, d => d != null );
 		
 		
 		

@@ -60,7 +60,7 @@ public class GUIStageMultiWaiting : BFPacketHandler
 		
 		// 캐릭터 목록 스프레딩
 		int i = 0;
-		// One row per entry in dicUsers. Rows are placed in dictionary order, 50 apart from y 350,
+		// One row per entry in dicUsers. Rows are placed in rank order, 50 apart from y 350,
 		// so the third user sits at 450.
 		foreach(MultiplayUser muser in MultiplayData.shared.dicUsers.Values)
 		{
@@ -73,6 +73,10 @@ public class GUIStageMultiWaiting : BFPacketHandler
 		// 대기 유저 목록 재정렬
 		// 정렬 순서 : 랭킹 -> UserSN
 		listWaitingUsers.Sort( SortByRanking );
+		for(i = 0; i < listWaitingUsers.Count; ++i)
+		{
+			listWaitingUsers[i].panel.SetPosition(0, 350 + (i*50));
+		}
 		
 		// 스테이지 오브젝트 처리
 		StageManager.shared.SetColor(new Color(0.5f, 0.5f, 0.5f, 1f));

@@ -209,13 +209,13 @@ public class GUIStageSinglePoint : MonoBehaviour
 		//----신기록이 아니라면보딴다.
 		if(!bNewRecord)
 		{
-			// Compares the shown catch score, not the target, so after an animated add the record
-			// can fire one add late.
+			// Compares the total plus the shown catch score, not the catch target, so after an
+			// animated add the record can fire one add late.
 			rankingData = UserStageRankingInfo.shared.GetStageRankingDataFromCache(StageManager.shared.tableStage.UIID);
 			if(rankingData != null &&
 						rankingData.myInfo != null)
 			{
-				if(rankingData.myInfo.m_score < singlePoint.GetValue())
+				if((long)rankingData.myInfo.m_score < (long)toTotalPoint.GetValue() + singlePoint.GetValue())
 				{
 					bNewRecord = true;
 					GUIFishingFont.shared.ShowFont(enGUI_FISHING_FONT_ANI.NEW_RECORD, true);

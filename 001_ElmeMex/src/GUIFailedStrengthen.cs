@@ -80,6 +80,8 @@ public class GUIFailedStrengthen : MonoBehaviour
     private void TransitionEndDelegate_Close(enPLAYOBJECT_TRANSITION transitionType, PlayObjectBase playObjectBase)
     {
         // The object is destroyed only after the closing transition has shrunk the panel to zero.
+        if (deleClickExit != null)
+            deleClickExit();
         Destroy(gameObject);
     }
 

@@ -149,6 +149,10 @@ public class GUISuccessStrengthen : MonoBehaviour
 	}
 	void		EndProcessCall			()
 	{
+		if( deleClickExit != null )
+		{
+			deleClickExit();
+		}
 		Destroy(gameObject);
 	}
 	void		AttachToLayout			()

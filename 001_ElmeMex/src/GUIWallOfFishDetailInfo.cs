@@ -138,7 +138,7 @@ public class GUIWallOfFishDetailInfo : MonoBehaviour {
 			
 			aniGoFishing = AnimationPlay.CreateAnimationPlay( textGoFishing, BF2FilePath.BUILTIN + "UI/WORLDMAP_BUTTON_OBJ.ANI", 32 );
 			// Puts the button just right of the text: half the text width plus 40.
-			aniGoFishing.SetWorldPosition( textGoFishing.GetSize().x/2 + 40f, -15f );
+			aniGoFishing.SetPosition( textGoFishing.GetSize().x/2 + 40f, -15f );
 		}
 		else
 		{

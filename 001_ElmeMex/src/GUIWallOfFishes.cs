@@ -211,7 +211,7 @@ public class GUIWallOfFishes : MonoBehaviour {
 				{
 					sff = AnimationPlay.CreateAnimationPlay( BF2FilePath.BUILTIN_UI_SPLIT + "WALL_OF_FISH/WALL_LIGHT.ANI", 0 );
 				}
-				sff.SetPosition( guiWallFishes[i].aniFish.GetWorldPosition() );
+				sff.SetPosition( guiWallFishes[i].aniFish.GetWorldPosition() - panelScroll.GetPosition() );
 				
 				// Each light gets its own negative layer: -1, -2 and so on.
 				panelFishes.playObjectManager.Insert( -i-1, sff );

@@ -113,8 +113,9 @@ public class GUIWorldMapLockInfos_Minigame : MonoBehaviour {
                 Hide();
                 WorldMapSelect.shared.UnSelect();
 
-                // The target is the prerequisite ID plus its last digit, e.g. 105 + 5 = 110.
-                WorldMapManager.preSelectStageID = element.UIID + (element.UIID % 10);
+                // The target is the prerequisite's button, its ID with the last digit zeroed,
+                // e.g. 105 gives 100.
+                WorldMapManager.preSelectStageID = element.UIID - (element.UIID % 10);
             }
         }
 

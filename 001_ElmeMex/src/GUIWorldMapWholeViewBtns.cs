@@ -229,13 +229,14 @@ public class GUIWorldMapWholeViewBtns : MonoBehaviour
 		if ( play_AirBalloon != null && play_AirBalloon.localColor.a == 1f ) {
 			int layer = play_AirBalloon.checkCollisionWithPoint(
 				touch.GetLTScreenPositionRate() );
-			// Layer 10 of the balloon acts as back. Layer 11 opens the notice paper but does not
-			// consume the touch, so the checks below still run.
+			// Layer 10 of the balloon acts as back. Layer 11 opens the notice paper and consumes
+			// the touch.
 			if ( layer == 10 ) {
 				BackEvent();
 				return true;
 			} else if ( layer == 11 ) {
 				GUISystemMessagePaper.Show( LoadSystemMessagePaperResult );
+				return true;
 			}
 		}
 		if ( play_Shop != null && play_Shop.localColor.a == 1f

@@ -7,10 +7,11 @@ public class InitData : MonoBehaviour {
 	
 	void Awake()
 	{
-		shared = this;
+		if (shared == null)
+			shared = this;
 
-		// The flag is static, so a later instance only takes over shared. Fonts, screen rate and
-		// DontDestroyOnLoad run once.
+		// The flag is static, so a later instance only takes over shared when none is set. Fonts,
+		// screen rate and DontDestroyOnLoad run once.
 		if (bOnceInit == false)
 		{
 			SETextMesh.InitFonts();
@@ -25,6 +26,7 @@ public class InitData : MonoBehaviour {
 		if (BF2Global.bOnApplicationQuit == true)
 			return;
 
-		shared = null;
+		if (shared == this)
+			shared = null;
 	}
 }

@@ -112,7 +112,8 @@ public class InputControl : MonoBehaviour
 	{
 		inputDisableCountExceptDialog++;
 		if (inputDisableCountExceptDialog == 1) {
-			ADD_DelegateMethod( DelegateMethod_TouchBegin_DisableInput_ExceptDialog,null,null,-69999);
+			if (listReserve_DeleteDelegate.RemoveAll(d => d.iLayerIndex == -69999) == 0)
+				ADD_DelegateMethod( DelegateMethod_TouchBegin_DisableInput_ExceptDialog,null,null,-69999);
 		}
 	}
 	public void InputEnableExceptDialog()
@@ -332,7 +333,7 @@ public class InputControl : MonoBehaviour
 		{
 			if(iLayerIndex < each.iLayerIndex)
 			{
-				break;
+				continue;
 			}
 			else
 			{
@@ -444,7 +445,7 @@ public class InputControl : MonoBehaviour
 		{
 			if(iLayerIndex < each.iLayerIndex)
 			{
-				break;
+				continue;
 			}	
 			else
 			{
@@ -585,7 +586,7 @@ public class InputControl : MonoBehaviour
 		    if( !GUIGlobalWaitingServerResponse.Shared().TouchBegin(Vector2.zero, null)
 		    	)
 			{
-    			foreach(DelegateMethod__BackPressed each in listDelegateMethod_BackPressed)
+    			foreach(DelegateMethod__BackPressed each in listDelegateMethod_BackPressed.ToArray())
     			{
 			       	try
 			       	{
@@ -664,8 +665,8 @@ public class InputControl : MonoBehaviour
 						if( each.camera != null )
 						{
 							// This conversion and the next three lines cancel out, leaving the
-							// mouse position in pixels.
-							Vector2 tmp = new BF2Touch{position=Input.mousePosition}.GetLTScreenPositionRate();	//좌표가 역전돼있는 상황이라 어쩔 수 없어...
+							// touch position in pixels.
+							Vector2 tmp = new BF2Touch{position=touch.position}.GetLTScreenPositionRate();	//좌표가 역전돼있는 상황이라 어쩔 수 없어...
 							tmp.y = BF2Screen.height - tmp.y;
 							
 							tmp.x = Screen.width * (tmp.x / BF2Screen.width);

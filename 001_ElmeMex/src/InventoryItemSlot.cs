@@ -224,7 +224,7 @@ public class InventoryItemSlot
                 txtEnchant.InActive();
             }
         }
-        if (GetID() > 0)
+        if (GetID() > 0 && sprIcon != null)
             sprIcon.SetScale(GUIInventory_Tabs.IconScale, GUIInventory_Tabs.IconScale);		//아이콘 스케일 조절	
 
 	   

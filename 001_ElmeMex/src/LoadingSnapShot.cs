@@ -29,7 +29,9 @@ public class LoadingSnapShot : MonoBehaviour {
 
     void Setup(RenderTexture rt)
     {
-        tex = GameObject.Instantiate(rt) as Texture;
+        RenderTexture copy = new RenderTexture(rt.width, rt.height, rt.depth, rt.format);
+        Graphics.Blit(rt, copy);
+        tex = copy;
 
         MeshRenderer mr = gameObject.AddComponent<MeshRenderer>();
         mr.material = new Material(BF2ShaderLink.shared.shader_ElmeMex_Sprite2DNone);

@@ -1509,7 +1509,7 @@ public class MainShopCategoryUI : BFPacketHandler
 					return;
 				}
 				
-				bWaitingResponse = true;
+				bWaitingResponse = false;
 				if(retCode == 0)
 				{
 					bool exist = (bool)param1;

@@ -240,6 +240,9 @@ public class MakeFishBitePacket : BFPacketHandler
     //-------------------------------------------------------------------------
     private bool touchBegin(Vector2 vLTPos, BF2Touch touch)
     {
+        if(sprMakeBaitResultOK == null || playObjectRootPanel == null)
+            return false;
+
         SERect boundaryRect;		// 보더체크
         sprMakeBaitResultOK.GetBoundaryRect(out boundaryRect);
 

@@ -56,14 +56,14 @@ public class PacketHandler_BuyGoods_Multiples : BFPacketHandler
     private void Result(enPACKET_HANDLER_BUY_MULTIPLES_RESULT nResult, object param1, object param2)
     {
         // For 3 goods, the callback runs three times and the object is destroyed after the third
-        // call. Only FAIL ends the sequence early.
+        // call. Only FAIL or CONNECT_FAIL ends the sequence early.
         resultCount++;
 
         if(actionResult != null) {
             actionResult(nResult, param1, param2);
         }
 
-        if (resultCount == goodsCodes.Length || nResult == enPACKET_HANDLER_BUY_MULTIPLES_RESULT.FAIL) {
+        if (resultCount == goodsCodes.Length || nResult == enPACKET_HANDLER_BUY_MULTIPLES_RESULT.FAIL || nResult == enPACKET_HANDLER_BUY_MULTIPLES_RESULT.CONNECT_FAIL) {
             actionResult = null;
             DestroyImmediate(gameObject);
         }

@@ -36,6 +36,15 @@ public class PhotoStudioMakeSnapshot : MonoBehaviour
 	{
 		if( bPermit == false )
 		{
+			SettingInfo.shared.fBGMVolume = shared.fBakBGMVolume;
+			SettingInfo.shared.fEffectVolume = shared.fBakEffectVolume;
+			StageCamera.shared.camera.cullingMask = shared.bakCullingMask;
+			Time.timeScale = 1f;
+			if( BGMScript.shared != null )
+			{
+				BGMScript.shared.ChangedSettingInfo();
+			}
+			Destroy( shared.gameObject );
 			return;
 		}
 		

@@ -139,7 +139,7 @@ public class PlayObjectManager
 		// Child GameObjects sit at the owner's origin; placement comes from the matrices.
 		playObject.GetGameObject().transform.localPosition = Vector3.zero;
 
-		int idxOrigLayer = -1;
+		int idxOrigLayer = int.MinValue;
 		foreach(IPlayObjectManager po in listPlayObjectManager)
 		{
 			if(idxOrigLayer <= nLayer && nLayer <= po.GetLayerInManager())

@@ -79,13 +79,15 @@ public class PlayObjectRoot : PlayObjectBase, IPlayObjectManager
 				dicPlayEndDelegate.Remove( keyList[ i ]);
 				nCount--;
 
-				// nCount already counts this entry's removal. A smaller dictionary means the
-				// callback removed other entries, so the loop restarts on a fresh copy.
-				if( nCount > dicPlayEndDelegate.Count )
+				// nCount already counts this entry's removal. A different count means the
+				// callback removed or queued other entries, so the loop restarts on a fresh copy.
+				if( nCount != dicPlayEndDelegate.Count )
 				{
-					//配列が減った場合は最初やり直し
+					//配列が変わった場合は最初やり直し
 					i	= -1;
 					nCount	= dicPlayEndDelegate.Count;
+					delegateValueList	= new PlayEndDelegate[ nCount ];
+					keyList				= new PlayObjectBase[ nCount ];
 					dicPlayEndDelegate.Keys.CopyTo( keyList, 0 );
 					dicPlayEndDelegate.Values.CopyTo( delegateValueList, 0 );
 				}

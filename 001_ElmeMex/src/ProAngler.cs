@@ -367,7 +367,7 @@ public class ProAngler : MonoBehaviour
             }
 
 	        if (StageManager.shared.playMode != enSTAGE_PLAY_MODE.ONE_TOUCH)
-	            actions[(int)state].AddAccelerometer(Input.acceleration, 0);
+	            actions[(int)state].AddAccelerometer(vCurrentAcc, 0);
         }
         catch
         {

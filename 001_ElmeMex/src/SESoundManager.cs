@@ -243,7 +243,7 @@ public class SESoundManager : MonoBehaviour
 			if(audioSource[i].audioSource.clip == soundInfo.audioClip){
 				audioSource[i].volume = fVolume;
 				audioSource[i].audioSource.volume =
-					audioSource[i].volume * SettingInfo.shared.fEffectVolume;
+					audioSource[i].volume * this.fVolume * SettingInfo.shared.fEffectVolume;
 			}
 		}
 	}
@@ -346,7 +346,7 @@ public class SESoundManager : MonoBehaviour
 	{
 		for(int i=0; i<audioSource.Length; i++)
 		{
-			if(audioSource[i].audioSource.isPlaying == true)
+			if(audioSource[i].audioSource.isPlaying == true && !listFadeOutStopIndex.Contains(i))
 			{
 				// Only sounds playing at this moment are marked, so sounds started later are not
 				// faded.

@@ -77,6 +77,9 @@ public class SESoundTable : MonoBehaviour {
 		}
 		
 		SESoundInfo siInfo = soundInfos[(int)type][index]; 
+		if (siInfo == null) {
+			return null;
+		}
 		if (siInfo.audioClip == null)
 		{
 			// Only the last path segment is used, so "a/b/hit" loads "Data-BuiltIn/Sound/hit".

@@ -221,8 +221,10 @@ public class SmartFish : MonoBehaviour
 		// Gauge starts full even if stamina was reduced above.
 		FishingStaminaSpr.shared.SetGauge(1, true);
 
-		// Assigned directly so SetState below calls StateOff on the NONE action rather than on the
-		// state set earlier.
+		// A groggy state set above is switched off first. Then state is assigned directly so
+		// SetState below calls StateOff on the NONE action.
+		if(state == enSMART_FISH_ACTION_STATE.GROGGY)
+			SetState(enSMART_FISH_ACTION_STATE.NONE);
 		state = enSMART_FISH_ACTION_STATE.NONE;
 		(actions[(int)enSMART_FISH_ACTION_STATE.SWIM] as SmartFishActionSwim).bWarmingUp = true;
 		SetState(enSMART_FISH_ACTION_STATE.AWAKEUP);

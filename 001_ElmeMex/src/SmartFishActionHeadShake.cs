@@ -237,7 +237,7 @@ public class SmartFishActionHeadShake : SmartFishActionBase
 		AnglerActionFishing anglerActionFishing = ProAngler.shared.actions[8] as AnglerActionFishing;
 		// A reaction is judged at most once per leap, outside the tutorial, within the
 		// difficulty's reaction time.
-		if (nAnglerReaction == enSMART_FISH_ANGLER_REACTION.NONE && !StageManager.shared.bTutorialMode && fPrevActionPlayingTime < FishDifficultInfo.shared.GetShakeReactionTime(StageManager.shared.playMode, smartFish.GetDifficult()))
+		if (nAnglerReaction == enSMART_FISH_ANGLER_REACTION.NONE && !StageManager.shared.bTutorialMode && smartFish.fActionPlayingTime < FishDifficultInfo.shared.GetShakeReactionTime(StageManager.shared.playMode, smartFish.GetDifficult()))
 		{
 			// The swipe must go opposite the fish's direction and match its shake.
 			if ((int)anglerActionFishing.fishingDirection == -1 * (int)smartFish.direction && (int)anglerActionFishing.fishingForward == (int)smartFish.fishShake)
@@ -487,7 +487,7 @@ public class SmartFishActionHeadShake : SmartFishActionBase
 				smartFish.AddStamina((0f - smartFish.GetfMaxStamina()) * (FishDifficultInfo.shared.perfectReduce_Stamina / 100f));
 			}
 		}
-		else if (!bOneTouchTimingResult && ProAngler.shared.state != enANGLER_ACTION_STATE.MISSING && !StageManager.shared.bTutorialMode)
+		else if (!bOneTouchTimingResult && !bOneTouchTimingResult_Called && ProAngler.shared.state != enANGLER_ACTION_STATE.MISSING && !StageManager.shared.bTutorialMode)
 		{
 			ProAngler.shared.ControlFailed();
 		}

@@ -11,6 +11,7 @@ public class StageFingerZoomInOutInfo
 	{
 		fingerID = fingerID_;
 		vTouch = vTouch_;
+		vMovingTouch = vTouch_;
 	}
 }
 

@@ -388,7 +388,7 @@ public class StageManager : PlayObjectPanel
 		foreach (AnimationPlay itemAni in listContainFightingAni)
 		{
 			Animation_ aniInfo = itemAni.GetAnimation(itemAni.CurrAniIdx);
-			if(itemAni == null)
+			if(aniInfo == null)
 				continue;
 			
 			string[] str = aniInfo.name.Split(new string[]{"FIGHTING_P_"},
@@ -428,7 +428,7 @@ public class StageManager : PlayObjectPanel
 		foreach (AnimationPlay itemAni in listContainFightingAni)
 		{
 			Animation_ aniInfo = itemAni.GetAnimation(itemAni.CurrAniIdx);
-			if(itemAni == null)
+			if(aniInfo == null)
 				continue;
 			
 			string[] str = aniInfo.name.Split(new string[]{"FIGHTING_P_"}, 

@@ -117,7 +117,7 @@ public class StageMultiItem : BFPacketHandler
 	public void Apply(uint sn, uint fromSN, enMULTI_ITEM item)
 	{
 		float fItemTime = 0.0f;
-		if(MultiplayData.shared.dicUsers[sn].bDefenceON && MultiplayData.shared.dicUsers[sn].defenceFromSN == fromSN) {
+		if(MultiplayData.shared.dicUsers.ContainsKey(sn) && MultiplayData.shared.dicUsers[sn].bDefenceON && MultiplayData.shared.dicUsers[sn].defenceFromSN == fromSN) {
 			MultiplayData.shared.dicUsers[sn].bDefenceON = false;
 			MultiplayData.shared.dicUsers[sn].defenceFromSN = 0;
 			return;

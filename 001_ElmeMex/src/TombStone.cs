@@ -90,7 +90,7 @@ public class TombStone
 
     public void AdjustTextPosition()
     {
-        if ( tombStoneAniPlay != null )
+        if ( tombStoneAniPlay != null && textFishCount != null )
         {
             SERect boundaryRect;
 

@@ -835,7 +835,7 @@ public class UserAquariumInfo : BFPacketHandler
 	protected void SaveToLocal_Real()
 	{
 		//
-		if (shared != MyShared())
+		if (this != MyShared())
 		{
 			return;
 		}
@@ -1194,7 +1194,8 @@ public class UserAquariumInfo : BFPacketHandler
 		}
 		else	// 다른 사람 수족관 구경 후, 다시 내 수족관 돌아왔을 때 수족관 데이터를 다시 동기화 해야함!!!
 		{
-			if (BFProxyServer.shared.Server.Me.CaughtFishGifts.Count > 0)
+			if (BFProxyServer.shared.Server.Me.CaughtFishGifts != null &&
+				BFProxyServer.shared.Server.Me.CaughtFishGifts.Count > 0)
 			{
 				SyncCaughtFishGiftsFromServer();
 			}

@@ -237,6 +237,7 @@ public class FishRecord
 		UserFishCatchInfo fishCatchInfo = GetFishCatchInfo(fishInfo.fishID);
 		if (fishInfo.isBetterFish(fishCatchInfo.maxFishInfo))
 		{
+			fishInfo.fishID = fishCatchInfo.maxFishInfo.fishID;
 			fishCatchInfo.maxFishInfo = fishInfo;
 		}
 		fishCatchInfo.catchCount++;

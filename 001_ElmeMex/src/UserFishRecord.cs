@@ -111,7 +111,8 @@ public class UserFishRecord : BFPacketHandler {
 				userFishCatchInfo.catchCount += (int)fish.Count;
 
 				stUserFishInfo fishInfo = new stUserFishInfo();
-				fishInfo.fishID = fish.FishCode;
+				// The record's own ID, folded as GetFishCatchInfo keys it, so a reload finds it.
+				fishInfo.fishID = userFishCatchInfo.maxFishInfo.fishID;
 				// The server sends hundredths, e.g. 1250 becomes 12.5.
 				fishInfo.fWeight = (float)fish.WeightMax / 100f;
 				fishInfo.fLength = (float)fish.LengthMax / 100f;

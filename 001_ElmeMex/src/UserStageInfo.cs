@@ -466,7 +466,7 @@ public class UserStageInfo : BFPacketHandler
 				
 				info.catchCount = (int)repFish.Count;
 				
-				info.maxFishInfo.fishID = repFish.FishCode;
+				// The fish ID stays the folded one GetFishCatchInfo set, so a reload finds the record.
 				// The server sends hundredths: a WeightMax of 1234 becomes 12.34. The grade is
 				// one-based there, so 1 becomes 0.
 				info.maxFishInfo.fWeight = (float)repFish.WeightMax / 100.0f;

@@ -62,7 +62,7 @@ public class UserGiftBoxInfo : BFPacketHandler
 	{
 		if(bConnect)
 		{
-			if(BFProxyServer.shared.Server.Me.Gifts.Count > 0)
+			if(BFProxyServer.shared.Server.Me.Gifts.Count > 0 && this.gift_requestReceive != null)
 			{
 				// Set event data
 				GUIGlobalWaitingServerResponse.Shared().PushResponse(NOTIFY_EVENT_CODE.RECEIVE_GIFT) ;

@@ -104,12 +104,12 @@ public class UserInvenItem
 		
 		// 객체타입이 아닌 일반 타입은 참조가 아닌 복사를 하는 rule.
 		// 그래서 다시 temp에 값을 복원 해 위치정보를 정확하게 맞게 처리해야 한다.
-		temp.realTab = dest.realTab ;
-		temp.realSlot = dest.realSlot ;
+		int tempTab = dest.realTab ;
+		int tempSlot = dest.realSlot ;
 		dest.realTab = src.realTab ;
 		dest.realSlot = src.realSlot ;
-		src.realTab = temp.realTab ;
-		src.realSlot = temp.realSlot ;
+		src.realTab = tempTab ;
+		src.realSlot = tempSlot ;
 	}
 	
 	/// <summary>

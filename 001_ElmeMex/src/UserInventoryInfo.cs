@@ -768,10 +768,13 @@ public class UserInventoryInfo : BFPacketHandler
 	
 	public BF2TableElementEquip GetTableEquipCharacter(enANGLER angler)
 	{
-		// Indexed by enANGLER: Joe, Brendan, Ariel.
+		// Indexed by enANGLER: Joe, Brendan, Ariel, then the Halloween Joe, Ariel, Brendan.
 		uint[] itemID =	{ 		UserInventoryItemID.CHAR_JOE, 
 								UserInventoryItemID.CHAR_BRENDAN, 
-								UserInventoryItemID.CHAR_ARIEL,	};
+								UserInventoryItemID.CHAR_ARIEL,
+								UserInventoryItemID.CHAR_JOE_HALLOWEEN, 
+								UserInventoryItemID.CHAR_ARIEL_HALLOWEEN, 
+								UserInventoryItemID.CHAR_BRENDAN_HALLOWEEN,	};
 	
 		//Table get
 		return BF2Table.shared.GetElement_EQUIP(itemID[(int)angler]);

@@ -542,7 +542,8 @@ public class UserStageInfo : BFPacketHandler
 						LoadMinigameFromServer();
 				}
 				else {
-					actionSyncMinigameToServerResult(false);
+					if (actionSyncMinigameToServerResult != null)
+						actionSyncMinigameToServerResult(false);
 				}
 			}
 

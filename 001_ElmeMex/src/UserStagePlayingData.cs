@@ -224,6 +224,8 @@ public class UserStagePlayingData : BFPacketHandler
 			}
 		}
 		foreach( StagePlayingDATAHistory history in listPlayingDATAHistory) {
+			if( history.playSingleResult == null)
+				continue;
 			foreach( CaughtFishInMap fish in history.playSingleResult.fishes) {
 				if( false == fish.IsForSelling) {
 					count ++;

@@ -80,15 +80,17 @@ public class UserStagePlayingDataByMap
         {
             if (!best.ContainsKey(caughtFishitem.userFishInfo.fishID))
             {
+                caughtFishitem.count = 1;
                 best.Add(caughtFishitem.userFishInfo.fishID, caughtFishitem);
             }
             else
             {
-                // Each repeat of a species adds one to the count of whichever catch is kept after
-                // the comparison. For example, three catches of one fishID add 2. These are the
-                // list's own objects, so each call raises their counts again.
+                // Each repeat of a species adds one to the count, which moves with whichever catch
+                // is kept after the comparison. For example, three catches of one fishID add 2. The
+                // first catch of a species starts at 1, so each call gives the same counts.
                 if (caughtFishitem.userFishInfo.isBetterFish(best[caughtFishitem.userFishInfo.fishID].userFishInfo))
                 {
+                    caughtFishitem.count = best[caughtFishitem.userFishInfo.fishID].count;
                     best[caughtFishitem.userFishInfo.fishID] = caughtFishitem;
                 }
 

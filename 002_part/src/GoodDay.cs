@@ -147,11 +147,11 @@ public class GoodDay <T>
             }
         }
 
-        // These lists are cleared once, before the loop rather than inside it.
-        listPattern1.Clear();
-        listPattern2.Clear();
+        // These lists are cleared at the start of each row, as for the smaller tables.
         for (i = 0; i < 64; i++)
         {
+            listPattern1.Clear();
+            listPattern2.Clear();
             for (j = 0; j < 64; j++)
             {
                 listPattern1.Add(j);
@@ -294,8 +294,8 @@ public class GoodDay <T>
                                         m_bData2[   m_sbBitPattern2_2Byte[m_CurPattern, 14]] << 14 |
                                         m_bData2[   m_sbBitPattern2_2Byte[m_CurPattern, 15]] << 15);
 
-                value1 = (T)Convert.ChangeType(wValue_2byte1, typeof(T));
-                value2 = (T)Convert.ChangeType(wValue_2byte2, typeof(T));
+                value1 = (T)Convert.ChangeType(typeof(T) == typeof(short) ? (int)wValue_2byte1 : (ushort)wValue_2byte1, typeof(T));
+                value2 = (T)Convert.ChangeType(typeof(T) == typeof(short) ? (int)wValue_2byte2 : (ushort)wValue_2byte2, typeof(T));
                 break;
 
             case 4:
@@ -369,8 +369,22 @@ public class GoodDay <T>
                                         m_bData2[   m_sbBitPattern2_4Byte[m_CurPattern, 30]] << 30 |
                                         m_bData2[   m_sbBitPattern2_4Byte[m_CurPattern, 31]] << 31);
 
-                value1 = (T)Convert.ChangeType(dwValue_4byte1, typeof(T));
-                value2 = (T)Convert.ChangeType(dwValue_4byte2, typeof(T));
+                value1 = (T)(typeof(T) == typeof(uint) ? (object)(uint)dwValue_4byte1 : typeof(T) == typeof(float) ? BitConverter.ToSingle(BitConverter.GetBytes(dwValue_4byte1), 0) : Convert.ChangeType(dwValue_4byte1, typeof(T)));
+                value2 = (T)(typeof(T) == typeof(uint) ? (object)(uint)dwValue_4byte2 : typeof(T) == typeof(float) ? BitConverter.ToSingle(BitConverter.GetBytes(dwValue_4byte2), 0) : Convert.ChangeType(dwValue_4byte2, typeof(T)));
+                break;
+
+            case 8:
+                long qValue_8byte1 = 0;
+                long qValue_8byte2 = 0;
+
+                for (int b = 0; b < 64; b++)
+                {
+                    qValue_8byte1 |= (long)m_bData1[m_sbBitPattern1_8Byte[m_CurPattern, b]] << b;
+                    qValue_8byte2 |= (long)m_bData2[m_sbBitPattern2_8Byte[m_CurPattern, b]] << b;
+                }
+
+                value1 = (T)(object)BitConverter.Int64BitsToDouble(qValue_8byte1);
+                value2 = (T)(object)BitConverter.Int64BitsToDouble(qValue_8byte2);
                 break;
         }
 
@@ -471,7 +485,7 @@ public class GoodDay <T>
                 }
                 else
                 {
-                    dwValue_4byte = (int)Convert.ChangeType(value, typeof(T));
+                    dwValue_4byte = typeof(T) == typeof(float) ? BitConverter.ToInt32(BitConverter.GetBytes((float)(object)value), 0) : (int)Convert.ChangeType(value, typeof(T));
                 }
 
                 m_bData2[m_sbBitPattern2_4Byte[m_CurPattern, 0]] = m_bData1[m_sbBitPattern1_4Byte[m_CurPattern, 0]] = GetBitData(dwValue_4byte, 0);
@@ -506,6 +520,11 @@ public class GoodDay <T>
                 m_bData2[m_sbBitPattern2_4Byte[m_CurPattern, 29]] = m_bData1[m_sbBitPattern1_4Byte[m_CurPattern, 29]] = GetBitData(dwValue_4byte, 29);
                 m_bData2[m_sbBitPattern2_4Byte[m_CurPattern, 30]] = m_bData1[m_sbBitPattern1_4Byte[m_CurPattern, 30]] = GetBitData(dwValue_4byte, 30);
                 m_bData2[m_sbBitPattern2_4Byte[m_CurPattern, 31]] = m_bData1[m_sbBitPattern1_4Byte[m_CurPattern, 31]] = GetBitData(dwValue_4byte, 31);
+                break;
+            case 8:
+                long qValue_8byte = BitConverter.DoubleToInt64Bits((double)(object)value);
+                for (int b = 0; b < 64; b++)
+                    m_bData2[m_sbBitPattern2_8Byte[m_CurPattern, b]] = m_bData1[m_sbBitPattern1_8Byte[m_CurPattern, b]] = (int)((qValue_8byte >> b) & 1);
                 break;
         }
     }

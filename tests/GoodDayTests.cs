@@ -20,4 +20,18 @@ public class GoodDayTests
 		System.Array.Clear(data1);
 		Assert.Equal(-1, coins.GetValue());
 	}
+
+	[Fact]
+	public void ReturnsUnsignedValuesWithTheTopBitSet()
+	{
+		GoodDay<uint>.InitPattern();
+		var points = new GoodDay<uint>(0);
+		points.SetValue(3000000000u);
+		Assert.Equal(3000000000u, points.GetValue());
+
+		GoodDay<ushort>.InitPattern();
+		var count = new GoodDay<ushort>(0);
+		count.SetValue((ushort)40000);
+		Assert.Equal((ushort)40000, count.GetValue());
+	}
 }

@@ -166,7 +166,7 @@ public class AnglerActionSuccess : AnglerActionBase
 			
 			if( GUIStageSinglePoint.shared != null )
 			{
-				float resultPoint = (float)BF2TableElementFish.GetFishPoint(  SmartFish.shared.userFishInfo.fishID, SmartFish.shared.grade, SmartFish.shared.fWeight );
+				float resultPoint = BF2TableElementFish.GetFishPoint(  SmartFish.shared.userFishInfo.fishID, SmartFish.shared.grade, SmartFish.shared.fWeight );
 				if( resultPoint >= 5000 )	// 심해는 10000 점수가 나올수 있으니..
 					resultPoint = 5000;
 				GUIStageSinglePoint.shared.CreateBigBonusEffect( (float)resultPoint, new Vector2(440, 440) );

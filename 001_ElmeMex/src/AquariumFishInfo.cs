@@ -503,9 +503,9 @@ public class AquariumFishInfo : SEUIBase
         // Values[0] picks the state icon: 0 gives aqua_ui02_03, 1 gives aqua_ui02_02, and anything
         // else gives aqua_ui02_01. FixedUpdate maps MORPH, NORMAL and other states to the same
         // three, so keep both in step.
-        if ((int)SEUIDialogOption.Values[0] == 0)
+        if (SEUIDialogOption.Values[0] == 0)
             btnFishInfoState.SetTextureByState(UIButton.CONTROL_STATE.NORMAL, Resources.Load("Data-BuiltIn/EZGUI_IMAGE/Aquarium/aqua_ui02_03") as Texture);
-        else if ((int)SEUIDialogOption.Values[0] == 1)
+        else if (SEUIDialogOption.Values[0] == 1)
             btnFishInfoState.SetTextureByState(UIButton.CONTROL_STATE.NORMAL, Resources.Load("Data-BuiltIn/EZGUI_IMAGE/Aquarium/aqua_ui02_02") as Texture);
         else
             btnFishInfoState.SetTextureByState(UIButton.CONTROL_STATE.NORMAL, Resources.Load("Data-BuiltIn/EZGUI_IMAGE/Aquarium/aqua_ui02_01") as Texture);
@@ -662,7 +662,7 @@ public class AquariumFishInfo : SEUIBase
     {
         // This is float division, so a CreateCoinTime of zero with a positive happyTime gives
         // infinity, which the next line caps to 1.
-        float gauge = (float)happyTime / (float)CreateCoinTime;
+        float gauge = happyTime / (float)CreateCoinTime;
         gauge = Mathf.Min(gauge, 1.0f);
         
         // Maps the 0..1 fill onto 0.1..0.94 of the slider. For example, happyTime 30 with

@@ -117,7 +117,7 @@ public class AquariumFishObjectManager : MonoBehaviour
 			return;
 		}
 
-		AnimationPlay ani = AnimationPlay.CreateAnimationPlay(SprMotManager.GetAniDataPtr(0, aniDataIdx), (int)element.GetMotionIndex());
+		AnimationPlay ani = AnimationPlay.CreateAnimationPlay(SprMotManager.GetAniDataPtr(0, aniDataIdx), element.GetMotionIndex());
 		ani.SetColor(fishColor);
 		ani.custumData = fishInfo.sn;
 		// Fish alternate between the back and the front layer, around the tank's objects.

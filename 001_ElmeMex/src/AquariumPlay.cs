@@ -175,7 +175,7 @@ public class AquariumPlay : MonoBehaviour
 	public int GetMaxFishCount()
 	{
 		// sizeLevel must be 0..4, because it indexes cameraLevelMaxFish.
-		return cameraLevelMaxFish[ (int)GetAquariumInfo().sizeLevel ];
+		return cameraLevelMaxFish[ GetAquariumInfo().sizeLevel ];
 	}
 
 	public List<AnimationPlay> GetListFishFoodObject()
@@ -302,10 +302,10 @@ public class AquariumPlay : MonoBehaviour
 		// DicObjectRateLevel. Rates are stored as percent, so 80 becomes 0.8.
 		if( ! aquaData.DicObjectRateLevel.ContainsKey(level) )
 		{
-			return ((float)aquaData.DicObjectRateLevel[3] * 0.01f);
+			return (aquaData.DicObjectRateLevel[3] * 0.01f);
 		}
 
-		return ((float)aquaData.DicObjectRateLevel[level] * 0.01f);
+		return (aquaData.DicObjectRateLevel[level] * 0.01f);
 	}
 
 	public int CompareFF(FishFoodInfo first,FishFoodInfo sec)
@@ -859,7 +859,7 @@ public class AquariumPlay : MonoBehaviour
 		string strResourceName = shared.GetFolderResourceName( element );
 		AnimationData aniData = SprMotManager.GetAniDataPtr( 0, SprMotManager.GetAniDataIdx( 0, strResourceName ) );
 
-		AnimationPlay aniPlay = AnimationPlay.CreateAnimationPlay(aniData, (int)element.GetMotionIndex() );
+		AnimationPlay aniPlay = AnimationPlay.CreateAnimationPlay(aniData, element.GetMotionIndex() );
 		PlayObjectManager playMgr =  AquariumLayer.shared.GetPlayObjectManagerByLayer( item.nLayer );
 		if( item.nLayer == BF2STAGE_LAYER.B2 )
 		{
@@ -1007,7 +1007,7 @@ public class AquariumPlay : MonoBehaviour
 					strResourceName = "data/05_AQUARIUM/AQUARIUM_ETC.ANI";
 					aniData = SprMotManager.GetAniDataPtr(0, SprMotManager.GetAniDataIdx(0, strResourceName));
 					creatCount = grade + 1;
-					aniTomb = AnimationPlay.CreateAnimationPlay(aniData, (int)creatCount, "TombStone" + grade);
+					aniTomb = AnimationPlay.CreateAnimationPlay(aniData, creatCount, "TombStone" + grade);
 					
 					float fDefaultX = 320.0f;
 					float fDefaultY = GetCurrentAquariumEditorRect().bottom - 10.0f;
@@ -1970,7 +1970,7 @@ public class AquariumPlay : MonoBehaviour
 				
 				string strResourceName = shared.GetFolderResourceName( enLighting );
 				AnimationData aniData = SprMotManager.GetAniDataPtr( 0, SprMotManager.GetAniDataIdx( 0, strResourceName ) );
-				AnimationPlay aniPlay = AnimationPlay.CreateAnimationPlay(aniData, (int)enLighting.GetMotionIndex());
+				AnimationPlay aniPlay = AnimationPlay.CreateAnimationPlay(aniData, enLighting.GetMotionIndex());
 				AquariumLayer.shared.GetPlayObjectManagerByLayer(BF2STAGE_LAYER.B0_5).InsertToLast( aniPlay);
 				aniPlay.SetPosition(new Vector2(480, 320));
 			}

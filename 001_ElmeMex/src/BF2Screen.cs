@@ -102,8 +102,8 @@ public class BF2Screen : MonoBehaviour
 
     public static void SetScreenRate()
 	{
-        float fScreenX = (float)Screen.width;
-        float fScreenY = (float)Screen.height;
+        float fScreenX = Screen.width;
+        float fScreenY = Screen.height;
         
 		vScreenRate.x = fScreenX /  960;
         vScreenRate.y = fScreenY / 640;

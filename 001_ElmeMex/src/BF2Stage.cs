@@ -20,7 +20,7 @@ public class BF2Stage : MonoBehaviour
 
     public BF2Stage_Cell GetCellInfo()
     {
-        BF2Stage_GameData data =GetMap(currentMapIndex).GetGameData() as BF2Stage_GameData;
+        BF2Stage_GameData data =GetMap(currentMapIndex).GetGameData();
         return data.GetCell();
     }
 

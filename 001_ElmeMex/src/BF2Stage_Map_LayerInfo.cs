@@ -188,7 +188,7 @@ public class BF2Stage_Map_LayerInfo
 				// startFrame 0.25 steps 10 frames ahead.
 				if(startFrame!=0)
 				{
-					int frames=(int)((float)aniPlay.TotalFrame*startFrame);
+					int frames=(int)(aniPlay.TotalFrame*startFrame);
 					for(int i=0;i<frames;i++)
 						aniPlay.FixedPlay();
 				}
@@ -203,13 +203,13 @@ public class BF2Stage_Map_LayerInfo
 	
 	public void CreateSpr( BF2TableElement element )	//sprite
 	{
-		Vector2 pivotPos=new Vector2((float)Screen.width,(float)Screen.height);
+		Vector2 pivotPos=new Vector2(Screen.width,Screen.height);
 		uint	resID=element.UIID;
 	}
     
 	public void CreateAni( BF2TableElement element )	//animation
 	{
-		Vector2 pivotPos=new Vector2((float)Screen.width,(float)Screen.height);
+		Vector2 pivotPos=new Vector2(Screen.width,Screen.height);
 		uint	resID=element.UIID;
 		
 		CreateAni_Default(element);

@@ -598,7 +598,7 @@ public class BF2TableElementFish_Size
 		float	count		= 1f + bonus / 100f;
 		// The int overload of Random.Range excludes its upper bound, hence the +1. For example,
 		// min 1.2 and max 1.5 draw 120..150, giving 1.20..1.50 before the multiplier.
-		float	fResult		= (float)Random.Range((int)(min*100f), (int)(max*100f)+1) / 100f * count;
+		float	fResult		= Random.Range((int)(min*100f), (int)(max*100f)+1) / 100f * count;
 		
 		// Truncates to two decimals, so 1.6199 becomes 1.61.
 		uint	iResult		= (uint)(fResult*100);

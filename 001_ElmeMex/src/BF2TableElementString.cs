@@ -86,20 +86,20 @@ public class BF2TableElementString : BF2TableElement
         // The text colour is packed as ARGB and the outline as ABGR. For 0xFF102030, the text
         // colour is r=0x10, g=0x20, b=0x30, a=0xFF, while the outline is r=0x30, b=0x10.
         uint colorvalue = br.ReadUInt32();
-        color = new Color((float)((colorvalue >> 16) & 0xff) / 255f,
-                          (float)((colorvalue >> 8) & 0xff) / 255f,
-                          (float)((colorvalue >> 0) & 0xff) / 255f,
-                          (float)((colorvalue >> 24) & 0xff) / 255f);
+        color = new Color(((colorvalue >> 16) & 0xff) / 255f,
+                          ((colorvalue >> 8) & 0xff) / 255f,
+                          ((colorvalue >> 0) & 0xff) / 255f,
+                          ((colorvalue >> 24) & 0xff) / 255f);
         colorvalue = br.ReadUInt32();
-        colorOutline = new Color((float)((colorvalue >> 0) & 0xff) / 255f,
-                                 (float)((colorvalue >> 8) & 0xff) / 255f,
-                                 (float)((colorvalue >> 16) & 0xff) / 255f,
-                                 (float)((colorvalue >> 24) & 0xff) / 255f);
+        colorOutline = new Color(((colorvalue >> 0) & 0xff) / 255f,
+                                 ((colorvalue >> 8) & 0xff) / 255f,
+                                 ((colorvalue >> 16) & 0xff) / 255f,
+                                 ((colorvalue >> 24) & 0xff) / 255f);
         style = (STRING_STYLE)br.ReadUInt32();
 		style = STRING_STYLE.NONE;
         styleOutline = (STRING_OUTLINE_STYLE)br.ReadUInt32();
         bRichText = br.ReadBoolean();
-        fOutlineThickness = (float)br.ReadUInt32();
+        fOutlineThickness = br.ReadUInt32();
         // Skips a 4-byte field that is not used.
         br.SeekUInt32();
 
@@ -120,7 +120,7 @@ public class BF2TableElementString : BF2TableElement
 					for (int j = 0; j < strcnt; ++j) {
 						strings[j] = br.ReadBinaryString();
 					}
-					fontIndex = (sbyte)br.ReadSByte();
+					fontIndex = br.ReadSByte();
 				} else {
 					int strcnt = br.ReadInt32();
 					br.SeekSingle();

@@ -185,7 +185,7 @@ public class BF2TableFolder
 
         for (int i = 0; i < nEleCount; ++i)
         {
-			elements[i] = (T) new T() as BF2TableElement;
+			elements[i] = new T() as BF2TableElement;
 			elements[i].Load(br);
         }
 

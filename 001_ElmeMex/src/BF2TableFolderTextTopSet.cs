@@ -87,7 +87,7 @@ public partial 	class BF2Table : MonoBehaviour {
 					uint start = 57345;
 					int cdwCount = 0;
 					
-					for( int chars2Count=(int)charOriginal.Length; chars2Count<(int)chars2.Length; chars2Count++ ) {
+					for( int chars2Count=charOriginal.Length; chars2Count<chars2.Length; chars2Count++ ) {
 						chars2[chars2Count] = (char)(start + cdwCount);
 						++cdwCount;
 						

@@ -32,7 +32,7 @@ public class EffectEnchant
         aniCount = ap.GetAnimationData().GetAniInfoCount();
         for(int i=0; i<aniCount; ++i)
         {
-            fMax = Mathf.Max(fMax, (float)ap.GetAnimationData().GetAniInfo(i).GetTotalFrame() / (float)BF2Global.GAME_FRAME);
+            fMax = Mathf.Max(fMax, ap.GetAnimationData().GetAniInfo(i).GetTotalFrame() / (float)BF2Global.GAME_FRAME);
         }
 
         // Enough players that none is reused while still playing. For example, a longest clip of

@@ -71,7 +71,7 @@ public class EffectFishGroup : MonoBehaviour {
 			return;
 		}
 
-		BF2Stage_Cell cell = (BF2Stage.shared.GetMap(0).GetGameData() as BF2Stage_GameData).GetCell();
+		BF2Stage_Cell cell = BF2Stage.shared.GetMap(0).GetGameData().GetCell();
 
 		// Clears the flags from the previous showing before new cells are marked.
 		foreach(BF2Stage_Cell_Info info in cell.listFishGroup_Activate)
@@ -179,7 +179,7 @@ public class EffectFishGroup : MonoBehaviour {
 
     public BF2Stage_Cell_Info GetFishGroupCellInfoAtPos(Vector2 vPos)
     {
-        BF2Stage_Cell cells = (BF2Stage.shared.GetCurrentMap().GetGameData() as BF2Stage_GameData).GetCell();
+        BF2Stage_Cell cells = BF2Stage.shared.GetCurrentMap().GetGameData().GetCell();
         foreach(AnimationPlay ap in listFishGroup)
         {
             if(!ap.gameObject.activeSelf)

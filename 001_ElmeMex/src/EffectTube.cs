@@ -79,7 +79,7 @@ public class EffectTube : MonoBehaviour
 	/// </summary>
 	int GetRandomFishGroupIndex()
 	{
-		BF2Stage_Cell cell = ((BF2Stage_GameData)(BF2Stage.shared.GetMap(0).GetGameData())).GetCell();
+		BF2Stage_Cell cell = BF2Stage.shared.GetMap(0).GetGameData().GetCell();
 		bool bFind = false;
 		int nFishGroupIndex = 0;
         do
@@ -131,7 +131,7 @@ public class EffectTube : MonoBehaviour
 	/// </summary>
 	public void SetupTube()
 	{
-		BF2Stage_Cell cell = ((BF2Stage_GameData)(BF2Stage.shared.GetMap(0).GetGameData())).GetCell();
+		BF2Stage_Cell cell = BF2Stage.shared.GetMap(0).GetGameData().GetCell();
 		for(int i=0; i<listSize.Count; i++)
 		{
 			if(listSize[i] == enEFFECT_TUBE_SIZE.NONE)
@@ -208,7 +208,7 @@ public class EffectTube : MonoBehaviour
 	
 	public enEFFECT_TUBE_SIZE GetTubeSizeAtPosition( Vector2 vPos )
 	{
-		BF2Stage_Cell cell = ((BF2Stage_GameData)(BF2Stage.shared.GetCurrentMap().GetGameData())).GetCell();
+		BF2Stage_Cell cell = BF2Stage.shared.GetCurrentMap().GetGameData().GetCell();
 		BF2Stage_Cell_Info cellInfo = cell.GetCellInfoFromScreenPos(BF2Screen.FlipY(vPos));
 		if(null == cellInfo) { return enEFFECT_TUBE_SIZE.NONE; }
 		if(false == cellInfo.isFishGroupArea) { return enEFFECT_TUBE_SIZE.NONE; }

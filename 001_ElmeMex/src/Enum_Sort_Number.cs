@@ -922,9 +922,9 @@ public enum enSTAGE_STATE {
 /// Levels are plain ints: 5, 10 and the cap of 15.
 /// </summary>
 public enum enSTRENGTHEN_FISHINGPOLE {
-    YELLOW_LEVEL = (int)5,
-    HANDICAP_LEVEL = (int)10,
-    MAX = (int)15
+    YELLOW_LEVEL = 5,
+    HANDICAP_LEVEL = 10,
+    MAX = 15
 };
 
 public enum enSTRENGTHEN_STARTSTATE {
@@ -936,7 +936,7 @@ public enum enSTRENGTHEN_STARTSTATE {
 };
 
 public enum enSTRENGTHEN_VALUE {
-    LUCKY_FEATHER_PERSENT = (int)30
+    LUCKY_FEATHER_PERSENT = 30
 };
 
 public enum enTABLE_ELEMENT_DATA_TYPE {

@@ -12,7 +12,7 @@ public class FloatZoomCamera : MonoBehaviour
         camera.orthographic = true;
         // Half the screen height makes one world unit equal one pixel. A 640-high screen gives
         // size 320.
-        camera.orthographicSize = ((float)Screen.height) * 0.5f;
+        camera.orthographicSize = Screen.height * 0.5f;
 
         //0 0 -100
         transform.position = new Vector3(0, 0, -100.0f);
@@ -22,7 +22,7 @@ public class FloatZoomCamera : MonoBehaviour
         Matrix4x4 projMatrix = Matrix4x4.identity;
         // Scaling by screen/960x640 makes a 960x640 layout fill any screen. At 1920x1080 the scale
         // is (2, 1.6875), and x = 480 lands on the right edge at 960.
-        Vector3 scale = new Vector3((float)Screen.width / 960.0f, (float)Screen.height / 640.0f, 1.0f);
+        Vector3 scale = new Vector3(Screen.width / 960.0f, Screen.height / 640.0f, 1.0f);
         projMatrix.SetTRS(Vector3.zero, Quaternion.identity, scale);
         camera.projectionMatrix = camera.projectionMatrix * projMatrix;
     }

@@ -83,7 +83,7 @@ public class GUIAchievement
 		num2 += size2.y;
 		textCoinPoint.SetPosition(x, num2);
 		num2 += size3.y;
-		if ((UnityEngine.Object)textItems != (UnityEngine.Object)null)
+		if (textItems != null)
 		{
 			textItems.SetPosition(x, num2);
 		}

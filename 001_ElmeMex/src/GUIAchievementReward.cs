@@ -47,7 +47,7 @@ public class GUIAchievementReward : MonoBehaviour
 	/// </summary>
 	private bool BackPressed()
 	{
-		if ((double) fShowTime >= 1.5)
+		if (fShowTime >= 1.5)
 		{
 			Hide();
 		}
@@ -60,7 +60,7 @@ public class GUIAchievementReward : MonoBehaviour
 	/// </summary>
 	public bool TouchBegin(Vector2 vLTPos, BF2Touch touch)
 	{
-		if ((double) fShowTime >= 1.5)
+		if (fShowTime >= 1.5)
 		{
 			Hide();
 		}
@@ -120,7 +120,7 @@ public class GUIAchievementReward : MonoBehaviour
 		{
 			fShowTime += Time.deltaTime;
 			// The popup closes by itself after 3 seconds of display.
-			if ((double) fShowTime >= 3.0)
+			if (fShowTime >= 3.0)
 			{
 				Hide();
 			}

@@ -60,7 +60,7 @@ public class GUICharacterSelectChars : BFPacketHandler
 		dialog.panel.UpdateAnimationRecursively();
 		dialog.DisableInputControl();
 				
-		sprTextField = (SpritePlay)SpritePlay.CreateSpritePlay(panel, BF2FilePath.BUILTIN_UI_SPLIT + "CHARACTER_SELECT/UI_NAME_ENTER.ISP");
+		sprTextField = SpritePlay.CreateSpritePlay(panel, BF2FilePath.BUILTIN_UI_SPLIT + "CHARACTER_SELECT/UI_NAME_ENTER.ISP");
 		sprTextField.SetPosition(0.0f, -100F);
 		sprTextField.gameObject.SetActive(false);
 		

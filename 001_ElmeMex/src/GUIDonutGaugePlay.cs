@@ -110,7 +110,7 @@ public class GUIDonutGaugePlay : PlayObjectBase, IPlayObjectManager
 		for( int i=0;i<vertexCount/2;i++ )
 		{
 			// With fStartAngle −90 the first pair sits at −180°.
-			float angle = (fStartAngle-90.0f+(float)(i)*CIRCLE_PER_ANGLE) * Mathf.Deg2Rad;
+			float angle = (fStartAngle-90.0f+i*CIRCLE_PER_ANGLE) * Mathf.Deg2Rad;
 			vertices[idx].x = Mathf.Cos(angle)*outterRadius*fScaleValue;
 			vertices[idx].y = Mathf.Sin(angle)*outterRadius*fScaleValue;
 			vertices[idx].z = 0.0f;

@@ -117,7 +117,7 @@ public class GUIFishingAngryGauge : MonoBehaviour
 		if ((StageManager.shared.bTutorialMode) && SmartFish.shared.IsFury())
 			return 1f;
 		else
-			return (float)iStep / 20f;
+			return iStep / 20f;
 	}
 	
 	public int GetStep()

@@ -40,7 +40,7 @@ public class GUIFishingBelsaFenActionState_RecordStar : ActionStepStateBase
         for (int i = 0; i < GUIPopupFishingBelsaFen.shared.aniRecordStars.Length; i++)
         {
             GUIPopupFishingBelsaFen.shared.aniRecordStars[i].SetActiveRecursively(true);
-            GUIPopupFishingBelsaFen.shared.aniRecordStars[i].SetbAnimtionEndFalseWithDelay(((float) i) * 0.1f);
+            GUIPopupFishingBelsaFen.shared.aniRecordStars[i].SetbAnimtionEndFalseWithDelay(i * 0.1f);
             GUIPopupFishingBelsaFen.shared.aniRecordStars[i].playEndDelegate = new PlayEndDelegate(this.PlayEndDelegate);
         }
     }

@@ -84,7 +84,7 @@ public class GUIFishingStaminaFont : MonoBehaviour
 		{
 			if (fontData.fValue > 0)
 			{
-				if ((enGUI_FISHING_FONT_ANI)fontData.fontAni == enGUI_FISHING_FONT_ANI.STAMINA_UP)
+				if (fontData.fontAni == enGUI_FISHING_FONT_ANI.STAMINA_UP)
 				{
 					textPlay.textMesh.SetTable(402040180);
 				}
@@ -92,7 +92,7 @@ public class GUIFishingStaminaFont : MonoBehaviour
 			}else
 			if (fontData.fValue < 0)
 			{
-				if ((enGUI_FISHING_FONT_ANI)fontData.fontAni == enGUI_FISHING_FONT_ANI.STAMINA_DOWN)
+				if (fontData.fontAni == enGUI_FISHING_FONT_ANI.STAMINA_DOWN)
 				{
 					textPlay.textMesh.SetTable(402040190);
 				}

@@ -73,7 +73,7 @@ public class GUIGlobalDialogWindow : GUIGlobalDialog
 
         SERect rtTXT;
         text.GetBoundaryRect(out rtTXT);
-        Vector2 vSize = (Vector2)rtTXT.Size;
+        Vector2 vSize = rtTXT.Size;
         // minimum width
         vSize.x = Mathf.Max(vSize.x + 60, fMinWidth);
         vSize.y = Mathf.Max(vSize.y, fMinHeight);

@@ -14,19 +14,19 @@ public class GUIInventory_Char_Stat
 
 	public GUIInventory_Char_Stat()
 	{
-		textTension = SETextMesh_Play.CreateTextMeshPlay( GUIInventory.shared.GetPanel() as PlayObjectBase , 405040180 );
+		textTension = SETextMesh_Play.CreateTextMeshPlay( GUIInventory.shared.GetPanel() , 405040180 );
 		// Row spacing is two font heights plus 7. Example: font size 20 gives 47, so tension sits
 		// at y -129.25, then -82.25 and -35.25, a 1.5 step to 35.25, and 82.25.
 		float yOffSet = textTension.textMesh.GetTable().fontSize*2 + 7.0f;
 
 		textTension.SetPosition( -150.0f , -(yOffSet*5.5f)/2.0f );
-		textCasting = SETextMesh_Play.CreateTextMeshPlay( GUIInventory.shared.GetPanel() as PlayObjectBase , 405040190 );
+		textCasting = SETextMesh_Play.CreateTextMeshPlay( GUIInventory.shared.GetPanel() , 405040190 );
 		textCasting.SetPosition( -150.0f , textTension.GetPosition().y+yOffSet );
-		textFishStamina = SETextMesh_Play.CreateTextMeshPlay( GUIInventory.shared.GetPanel() as PlayObjectBase , 405040200 );
+		textFishStamina = SETextMesh_Play.CreateTextMeshPlay( GUIInventory.shared.GetPanel() , 405040200 );
 		textFishStamina.SetPosition( -150.0f , textCasting.GetPosition().y+yOffSet );
-		textUpgrade = SETextMesh_Play.CreateTextMeshPlay( GUIInventory.shared.GetPanel() as PlayObjectBase , 405040210 );
+		textUpgrade = SETextMesh_Play.CreateTextMeshPlay( GUIInventory.shared.GetPanel() , 405040210 );
 		textUpgrade.SetPosition( -150.0f , textFishStamina.GetPosition().y+yOffSet*1.5f );
-		textGoldenfish = SETextMesh_Play.CreateTextMeshPlay( GUIInventory.shared.GetPanel() as PlayObjectBase , 405040220 );
+		textGoldenfish = SETextMesh_Play.CreateTextMeshPlay( GUIInventory.shared.GetPanel() , 405040220 );
 		textGoldenfish.SetPosition( -150.0f , textUpgrade.GetPosition().y+yOffSet );
 	}
 	
@@ -52,7 +52,7 @@ public class GUIInventory_Char_Stat
 		{
 			// Enchant count 1 maps to row 0 and the row is capped at 14, so the data table needs
 			// 15 rows.
-			int idx = (int)invenItem.enchantCount - 1;
+			int idx = invenItem.enchantCount - 1;
 			if( idx <= 0 )
 				idx = 0;
 			if( idx >= 14 )
@@ -88,7 +88,7 @@ public class GUIInventory_Char_Stat
 		UserInvenItem reelInvenItem = UserInventoryInfo.shared.GetEquipInvenItem(enTABLE_EQUIP_SUB.EQUIP_REEL);
 		if( reelInvenItem != null && reelInvenItem.enchantCount > 0 )
 		{
-			int reelIdx = (int)reelInvenItem.enchantCount - 1;
+			int reelIdx = reelInvenItem.enchantCount - 1;
 			if( reelIdx <= 0 )
 				reelIdx = 0;
 			if( reelIdx >= 14 )

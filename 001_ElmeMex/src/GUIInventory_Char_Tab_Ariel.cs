@@ -10,7 +10,7 @@ public class GUIInventory_Char_Tab_Ariel : GUIInventory_Char_Tab_Base
 		buyChar = buyChar_;
 		if( !buyChar )
 			arielIdx = ARIEL_IDX.NOT;
-		sprIcon = SpritePlay.CreateSpritePlay( GUIInventory.shared.GetPanel() as PlayObjectBase , BF2FilePath.BUILTIN_INVENTORY+GUIInventory.InvenSprFile , (int)arielIdx );
+		sprIcon = SpritePlay.CreateSpritePlay( GUIInventory.shared.GetPanel() , BF2FilePath.BUILTIN_INVENTORY+GUIInventory.InvenSprFile , (int)arielIdx );
 		sprIcon.SetPosition(new Vector2(-401.0f,-97.0f));
 		
 		// Key -69982 must match the one removed in Clear and must differ from the other tabs'

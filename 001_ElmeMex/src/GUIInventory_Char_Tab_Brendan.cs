@@ -13,7 +13,7 @@ public class GUIInventory_Char_Tab_Brendan : GUIInventory_Char_Tab_Base
 		// whatever index was passed.
 		if( !buyChar )
 			brendanIdx = BRENDAN_IDX.NOT;
-		sprIcon = SpritePlay.CreateSpritePlay( GUIInventory.shared.GetPanel() as PlayObjectBase , BF2FilePath.BUILTIN_INVENTORY+GUIInventory.InvenSprFile , (int)brendanIdx );
+		sprIcon = SpritePlay.CreateSpritePlay( GUIInventory.shared.GetPanel() , BF2FilePath.BUILTIN_INVENTORY+GUIInventory.InvenSprFile , (int)brendanIdx );
 		sprIcon.SetPosition(new Vector2(-401.0f,-23.0f));
 
 		// The handler is registered under key -69981, and Clear removes it by that key, so both

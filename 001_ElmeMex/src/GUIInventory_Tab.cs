@@ -31,7 +31,7 @@ public class GUIInventory_Tab
             {
                 // Four columns at a 72 pitch. Slot 5 falls in column 1, row 1, so its icon sits at
                 // (130, -66).
-                invenSlots[i].sprIcon.SetPosition(new Vector2(58f + ((float)(i % 4) * 72f), -138f + ((float)(i / 4) * 72f)));
+                invenSlots[i].sprIcon.SetPosition(new Vector2(58f + ((i % 4) * 72f), -138f + ((i / 4) * 72f)));
                 invenSlots[i].sprIcon.SetScale(GUIInventory_Tabs.IconScale, GUIInventory_Tabs.IconScale);
 
                 // 갯수 표시
@@ -39,7 +39,7 @@ public class GUIInventory_Tab
                 invenSlots[i].txtCount.SetRightCenterAlignment();
                 // The count label sits at +28, -18 from the icon, and the upgrade label at +28,
                 // +22.
-                invenSlots[i].txtCount.SetPosition(new Vector2(86f + ((float)(i % 4) * 72f), -156f + ((float)(i / 4) * 72f)));
+                invenSlots[i].txtCount.SetPosition(new Vector2(86f + ((i % 4) * 72f), -156f + ((i / 4) * 72f)));
                 // Items that cannot be spent start with their count hidden; Show brings it back.
                 invenSlots[i].txtCount.textMesh.SetText(invenSlots[i].GetCount().ToString());
                 if (tableElement.ItemInfo.IsSpendAble == false)
@@ -52,7 +52,7 @@ public class GUIInventory_Tab
                 {
                     invenSlots[i].txtEnchant = SETextMesh_Play.CreateTextMeshPlay(parentBase, 405020090u);
                     invenSlots[i].txtEnchant.SetRightCenterAlignment();
-                    invenSlots[i].txtEnchant.SetPosition(new Vector2(86f + ((float)(i % 4) * 72f), -116f + ((float)(i / 4) * 72f)));
+                    invenSlots[i].txtEnchant.SetPosition(new Vector2(86f + ((i % 4) * 72f), -116f + ((i / 4) * 72f)));
                     invenSlots[i].txtEnchant.textMesh.SetAppendFormatInTable(0, invenItems[tabNumber, i].enchantCount);
                 }
             }
@@ -62,7 +62,7 @@ public class GUIInventory_Tab
                 invenSlots[i].sprIcon = null;
                 invenSlots[i].txtCount = SETextMesh_Play.CreateTextMeshPlay(parentBase, 405050020u);
                 invenSlots[i].txtCount.SetRightCenterAlignment();
-                invenSlots[i].txtCount.SetPosition(new Vector2(86f + ((float)(i % 4) * 72f), -156f + ((float)(i / 4) * 72f)));
+                invenSlots[i].txtCount.SetPosition(new Vector2(86f + ((i % 4) * 72f), -156f + ((i / 4) * 72f)));
                 invenSlots[i].txtCount.InActive();
                 invenSlots[i].txtEnchant = null;
             }

@@ -19,7 +19,7 @@ public class GUIInventory_Titanium
 	/// </summary>
 	public void SetRefreshTitanium(UnityEngine.Vector2 sprPos)
 	{
-		if ((UnityEngine.Object)sprIcon != (UnityEngine.Object)null)
+		if (sprIcon != null)
 		{
 			sprIcon.SetPosition(sprPos.x - 2f, sprPos.y + 24f);
 			// The count starts 38 units right of the icon (36 + 2) at the icon's y. Left-center
@@ -31,7 +31,7 @@ public class GUIInventory_Titanium
 
 	public void Clear()
 	{
-		if ((UnityEngine.Object)sprIcon != (UnityEngine.Object)null)
+		if (sprIcon != null)
 		{
 			sprIcon.Destroy();
 			sprIcon = null;

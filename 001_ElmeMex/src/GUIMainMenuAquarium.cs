@@ -3,7 +3,7 @@ public class GUIMainMenuAquarium : UnityEngine.MonoBehaviour
 	private void Awake()
 	{
 		// The animation is parented to the current map's stage transform, not to this component.
-		AnimationPlay obj = AnimationPlay.CreateAnimationPlay((PlayObjectBase)BF2Stage.shared.GetCurrentMap().stageTransform, BF2FilePath.BUILTIN + "LOADING/UI_LOADING.ANI", 1);
+		AnimationPlay obj = AnimationPlay.CreateAnimationPlay(BF2Stage.shared.GetCurrentMap().stageTransform, BF2FilePath.BUILTIN + "LOADING/UI_LOADING.ANI", 1);
 		obj.SetPosition(480f, 1120f);
 		obj.bEndAnimation = true;
 	}

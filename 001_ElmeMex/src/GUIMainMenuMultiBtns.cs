@@ -56,7 +56,7 @@ public class GUIMainMenuMultiBtns : BFPacketHandler
 	/// </summary>
 	public void PlayEndDelegate(PlayObjectBase obj)
 	{
-		if ((UnityEngine.Object)aniTobyBack == (UnityEngine.Object)obj)
+		if (aniTobyBack == obj)
 		{
 			if (aniTobyBack.CurrAniIdx == 3)
 			{
@@ -184,7 +184,7 @@ public class GUIMainMenuMultiBtns : BFPacketHandler
 		{
 			// A second ranking screen is never created while one exists. The next lines rely on
 			// GUIRankingMain setting shared when its component is added.
-			if ((UnityEngine.Object)GUIRankingMain.shared == (UnityEngine.Object)null)
+			if (GUIRankingMain.shared == null)
 			{
 				new UnityEngine.GameObject("GUIRankingMain", typeof(GUIRankingMain));
 				GUIRankingMain.shared.guiDetailPage.Show(enRANKING_KIND.MUTLI);

@@ -114,7 +114,7 @@ public class GUIMainMenuMultiInfos : UnityEngine.MonoBehaviour
 		}
 		else
 		{
-			textWinningRate.textMesh.SetAppendFormatInTable(0, (int)((float)UserProfileInfo.shared.multiWinCount / (float)(UserProfileInfo.shared.multiWinCount + UserProfileInfo.shared.multiLoseCount) * 100f));
+			textWinningRate.textMesh.SetAppendFormatInTable(0, (int)(UserProfileInfo.shared.multiWinCount / (float)(UserProfileInfo.shared.multiWinCount + UserProfileInfo.shared.multiLoseCount) * 100f));
 		}
 	}
 

@@ -373,7 +373,7 @@ public class GUIPopupFishingBelsaFen : MonoBehaviour, StageRanking_RequestInterf
 		double levelBonusRate = (double)((float)StageInvenItem.shared.GetTableEquipFeatureMerge().ExpUP / 100f);
 		this.textLevelBonus_No.textMesh.SetAppendFormatInTable(0, new object[]
 		{
-			(int)((double)UserStagePlayingData.shared.GetPlayingData().singlePoint.GetValue() * levelBonusRate)
+			(int)(UserStagePlayingData.shared.GetPlayingData().singlePoint.GetValue() * levelBonusRate)
 		});
 		this.textLevelBonus_No.SetPosition(400f, 0f);
 		if (this.isNewRecord())
@@ -406,7 +406,7 @@ public class GUIPopupFishingBelsaFen : MonoBehaviour, StageRanking_RequestInterf
 		float starSpacing = 55f;
 		// This centres the row on x 0. For 5 stars the half width is 4*55/2 = 110, so stars sit at
 		// -110, -55, 0, 55 and 110.
-		float starHalfWidth = (float)(starCount - 1) * starSpacing / 2f;
+		float starHalfWidth = (starCount - 1) * starSpacing / 2f;
 		for (int i = 0; i < starCount; i++)
 		{
 			if (bPerfectStar)
@@ -419,7 +419,7 @@ public class GUIPopupFishingBelsaFen : MonoBehaviour, StageRanking_RequestInterf
 			}
 			this.aniRecordStars[i].bEndAnimation = true;
 			this.aniRecordStars[i].SetMaxLoopCnt(1);
-			this.aniRecordStars[i].SetPosition(new Vector2(-starHalfWidth + starSpacing * (float)i, 410f));
+			this.aniRecordStars[i].SetPosition(new Vector2(-starHalfWidth + starSpacing * i, 410f));
 		}
 		this.textStarSingleBonus = SETextMesh_Play.CreateTextMeshPlay(this.panel, 402040630u);
 		// GetFinalStarScore never returns less than 1, so the star array is never empty and its
@@ -439,7 +439,7 @@ public class GUIPopupFishingBelsaFen : MonoBehaviour, StageRanking_RequestInterf
 		// Spacing uses the full best-fish count. A fish with no table element is skipped without
 		// advancing fishIndex, so later fish move left and the unused slots at the end stay null.
 		// For 3 fish the x positions are -155, 0 and 155.
-		float fishHalfWidth = (float)(bestFishes.Count - 1) * fishSpacing / 2f;
+		float fishHalfWidth = (bestFishes.Count - 1) * fishSpacing / 2f;
 		this.aniFishes = new AnimationPlay[bestFishes.Count];
 		this.aniFishNewRecord = new AnimationPlay[bestFishes.Count];
 		this.panelFishStar = new PlayObjectPanel[bestFishes.Count];
@@ -450,7 +450,7 @@ public class GUIPopupFishingBelsaFen : MonoBehaviour, StageRanking_RequestInterf
 			if (!(element_FISH == null))
 			{
 				this.aniFishes[fishIndex] = AnimationPlay.CreateAnimationPlay(this.panel, BF2FilePath.FISH + element_FISH.GetResName(), 0);
-				this.aniFishes[fishIndex].SetPosition(-fishHalfWidth + fishSpacing * (float)fishIndex, 525f);
+				this.aniFishes[fishIndex].SetPosition(-fishHalfWidth + fishSpacing * fishIndex, 525f);
 				this.aniFishes[fishIndex].SetScalePixelByWidth(120f);
 				float fishStarSpacing = 18f;
 				// Grade 0 shows one star. For grade 2, three stars are offset by -18, so they sit
@@ -464,7 +464,7 @@ public class GUIPopupFishingBelsaFen : MonoBehaviour, StageRanking_RequestInterf
 				{
 					AnimationPlay aniFishStar = AnimationPlay.CreateAnimationPlay(this.panelFishStar[fishIndex], BF2FilePath.BUILTIN + "EFFECT/UI_STAR.ANI", 1);
 					Vector2 position = this.aniFishes[fishIndex].GetPosition();
-					position.x += fishStarOffset + (float)j * fishStarSpacing;
+					position.x += fishStarOffset + j * fishStarSpacing;
 					position.y += 45f;
 					aniFishStar.SetPosition(position);
 					aniFishStar.SetScalePixelByWidth(16f);
@@ -472,7 +472,7 @@ public class GUIPopupFishingBelsaFen : MonoBehaviour, StageRanking_RequestInterf
 				if (caughtFish.bNewRecord)
 				{
 					this.aniFishNewRecord[fishIndex] = AnimationPlay.CreateAnimationPlay(this.panel, BF2FilePath.EFFECT + "UI_FONT_IMAGES.ANI", 0);
-					this.aniFishNewRecord[fishIndex].SetPosition(-fishHalfWidth + fishSpacing * (float)fishIndex, 600f);
+					this.aniFishNewRecord[fishIndex].SetPosition(-fishHalfWidth + fishSpacing * fishIndex, 600f);
 					this.aniFishNewRecord[fishIndex].SetScale(0.4f, 0.4f);
 					this.aniFishNewRecord[fishIndex].SetMaxLoopCnt(1);
 					this.aniFishNewRecord[fishIndex].bEndAnimation = false;
@@ -514,7 +514,7 @@ public class GUIPopupFishingBelsaFen : MonoBehaviour, StageRanking_RequestInterf
 		// example, 1000 points with ExpUP 20 gives 1200, and 4 stars then add 400, for a final
 		// 1600.
 		double levelBonusRate = 1.0 + (double)((float)StageInvenItem.shared.GetTableEquipFeatureMerge().ExpUP / 100f);
-		this.singlePoint_LevelBonus = (int)((double)UserStagePlayingData.shared.GetPlayingData().singlePoint.GetValue() * levelBonusRate);
+		this.singlePoint_LevelBonus = (int)(UserStagePlayingData.shared.GetPlayingData().singlePoint.GetValue() * levelBonusRate);
 		this.singlePoint_Final = this.singlePoint_LevelBonus + this.GetFinalStarScore() * 100;
 		// This overwrites the stored single point with the final total, so later reads, including
 		// the record check below, see the bonus-applied value. Running this method twice for one
@@ -527,7 +527,7 @@ public class GUIPopupFishingBelsaFen : MonoBehaviour, StageRanking_RequestInterf
 			{
 				// Both sides are widened to long so the signed points and the unsigned MapPoint
 				// compare without wrapping. Only a strictly higher total counts as a record.
-				this.bNewSinglePoint_Record = ((long)UserStagePlayingData.shared.GetPlayingData().singlePoint.GetValue() > (long)((ulong)stage.MapPoint));
+				this.bNewSinglePoint_Record = (UserStagePlayingData.shared.GetPlayingData().singlePoint.GetValue() > (long)((ulong)stage.MapPoint));
 			}
 		}
 		UserStagePlayingData.shared.MakeHistory(StageManager.shared.tableStage.UIID, StageManager.bTournamentMode, true, false);
@@ -631,7 +631,7 @@ public class GUIPopupFishingBelsaFen : MonoBehaviour, StageRanking_RequestInterf
 	/// </summary>
 	public int GetFinalStarScore()
 	{
-		float badPoint = (float)UserStagePlayingData.shared.GetPlayingData().bad - (float)ProAngler.shared.GetPerfectControlPoint() - (float)ProAngler.shared.GetMaxComboPoint();
+		float badPoint = UserStagePlayingData.shared.GetPlayingData().bad - ProAngler.shared.GetPerfectControlPoint() - (float)ProAngler.shared.GetMaxComboPoint();
 		if (badPoint <= 0f)
 		{
 			badPoint = 0f;

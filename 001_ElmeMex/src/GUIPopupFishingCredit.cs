@@ -68,7 +68,7 @@ public class GUIPopupFishingCredit : MonoBehaviour
 		{
 			num = 300f;
 		}
-		else if ((double) num < 0.0 - (double) textCredit.textMesh.GetSize().y + 640.0)
+		else if ((double) num < 0.0 - textCredit.textMesh.GetSize().y + 640.0)
 		{
 			num = 0f - textCredit.textMesh.GetSize().y + 640f;
 		}

@@ -39,11 +39,11 @@ public class GUIPopupFishingPlayInfo_Minigame : MonoBehaviour
 		
 		// Minigame types not listed below leave textID at 0.
 		uint textID = 0;
-		if( StageManager.shared.minigameType == enMINIGAME_TYPE.LONGCAST )		textID = (uint)409030010;
-		else if( StageManager.shared.minigameType == enMINIGAME_TYPE.CASTING )	textID = (uint)409030005;
-		else if( StageManager.shared.minigameType == enMINIGAME_TYPE.TREASURE )	textID = (uint)409030030;
-		else if( StageManager.shared.minigameType == enMINIGAME_TYPE.SHARK )	textID = (uint)409030040;
-		else if( StageManager.shared.minigameType == enMINIGAME_TYPE.VSMODE )	textID = (uint)409030050;
+		if( StageManager.shared.minigameType == enMINIGAME_TYPE.LONGCAST )		textID = 409030010;
+		else if( StageManager.shared.minigameType == enMINIGAME_TYPE.CASTING )	textID = 409030005;
+		else if( StageManager.shared.minigameType == enMINIGAME_TYPE.TREASURE )	textID = 409030030;
+		else if( StageManager.shared.minigameType == enMINIGAME_TYPE.SHARK )	textID = 409030040;
+		else if( StageManager.shared.minigameType == enMINIGAME_TYPE.VSMODE )	textID = 409030050;
 		
 		SETextMesh_Play textMesh = SETextMesh_Play.CreateTextMeshPlay(aniMinigameExplain.GetAniTrackPlayObjectBaseForName("WORD"), textID);
 		textMesh.SetLeftUpAlignment();

@@ -833,7 +833,7 @@ public class GUIPopupFishingResult : BFPacketHandler
 			else
 			{
 				// show font for progress
-				if ((int)_userFishCatch.GetMastery() == 0)
+				if (_userFishCatch.GetMastery() == 0)
 				{
 					int iFishCountForNext = UserFishCatchInfo.GetFishCountForMastery(enFISH_MASTERY.NOVICE);
 					// Percent of the current mastery step gained by one fish. For example, a step

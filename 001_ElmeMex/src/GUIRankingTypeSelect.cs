@@ -92,7 +92,7 @@ public class GUIRankingTypeSelect : MonoBehaviour
         if( textResetRanking == null ) return;
 
 		// Scores arrive in hundredths, so 12345 becomes 123.45 before localisation.
-		float resetScoreInKg = stUserFishInfo.GetLocalizeWeight((float)GUIRankingMain.shared.resetRank.m_score/100.0f);
+		float resetScoreInKg = stUserFishInfo.GetLocalizeWeight(GUIRankingMain.shared.resetRank.m_score/100.0f);
         BF2TableElementFish fish = BF2Table.shared.GetElement_FISH( GUIRankingMain.shared.resetRank.m_scoreParam );
         // An unknown fish code leaves the text unchanged and skips the fade-in.
         if( fish == null ) return;

@@ -221,9 +221,9 @@ public class GUIRankingWorldRecord : BFPacketHandler
                     float fCurrMaxCatchWeight = listRank[j].tableFish.GetWeightArray()[4].max;
                     float fRecordCatchWeight =  UserFishRecord.shared.FishRecord.GetFishCatchInfo(uiFishCode).maxFishInfo.fWeight;
                     if( fRecordCatchWeight > fCurrMaxCatchWeight ) fCurrMaxCatchWeight = fRecordCatchWeight;
-                    if( (float)rankingInfos[i].m_score/100.0f > fCurrMaxCatchWeight ) fCurrMaxCatchWeight = (float)rankingInfos[i].m_score/100.0f;
+                    if( rankingInfos[i].m_score/100.0f > fCurrMaxCatchWeight ) fCurrMaxCatchWeight = rankingInfos[i].m_score/100.0f;
 
-                    listRank[j].Set( rankingInfos[i].m_nickname, fRecordCatchWeight, (float)rankingInfos[i].m_score/100.0f, fCurrMaxCatchWeight );
+                    listRank[j].Set( rankingInfos[i].m_nickname, fRecordCatchWeight, rankingInfos[i].m_score/100.0f, fCurrMaxCatchWeight );
                     break;
                 }
             }
@@ -390,7 +390,7 @@ public class GUIRankingWorldRecord : BFPacketHandler
         } else if(bDragEnd){
             // This is the distance past the last column boundary. For example, x = -300 gives 300
             // % 146 = 8. Snapping ends when it drops below 1.
-            int iTemp = (int)Mathf.Abs((int)panelScroll.GetPosition().x) % (int)fXGap;
+            int iTemp = Mathf.Abs((int)panelScroll.GetPosition().x) % (int)fXGap;
             float fTemp = 0;
             if( fScrollDir == 1 ){
                 fTemp = Mathf.Lerp(0, iTemp, Time.deltaTime*2);;

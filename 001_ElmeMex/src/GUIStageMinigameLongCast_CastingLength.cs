@@ -39,10 +39,10 @@ public class GUIStageMinigameLongCast_CastingLength : MonoBehaviour
         AnglerActionCasting_LongCast anglerActionCastingLongCast = ProAngler.shared.actions[(int)enANGLER_ACTION_STATE.CASTING_LONGCAST] as AnglerActionCasting_LongCast;
         float fLength = anglerActionCastingLongCast.fExpect_Distance * ratio;
         uint intLength = (uint)(fLength * 100f);
-        fLength = (float)intLength / 100f;
+        fLength = intLength / 100f;
 
         intLength = (uint)(fLength * 100f);
-        fLength = (float)intLength / 100f;
+        fLength = intLength / 100f;
 
         float fLengthLocal = BF2Math.LocalizeLengthForFeet(fLength);
 

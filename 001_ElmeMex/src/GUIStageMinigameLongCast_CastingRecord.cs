@@ -47,10 +47,10 @@ public class GUIStageMinigameLongCast_CastingRecord : MonoBehaviour
     public void SetRecord(float fFeet)
     {
         uint intLength = (uint)(fFeet * 100f);
-        fFeet = (float)intLength / 100f;
+        fFeet = intLength / 100f;
 
         intLength = (uint)(fFeet * 100f);
-        fFeet = (float)intLength / 100f;
+        fFeet = intLength / 100f;
 
         fLength[currentTryIndex] = fFeet;
         textLength[currentTryIndex].textMesh.SetAppendFormatInTable(0, BF2Math.LocalizeLengthForFeet(fFeet));

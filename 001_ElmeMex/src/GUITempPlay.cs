@@ -82,7 +82,7 @@ public class GUITempPlay : PlayObjectBase, IPlayObjectManager
 				// Cells are 300 units apart, and column 1 and row 1 sit on the origin; x=0 gives
 				// -300, and rows go downward as y grows.
 				vertices[y*xCount+x] = new Vector3(fSizeX * (x-1), fSizeY * (-y+1), 0f);
-				uv[y*xCount+x] = new Vector2((float)x*0.5f, 1f - (float)y*0.5f);
+				uv[y*xCount+x] = new Vector2(x*0.5f, 1f - y*0.5f);
 			}
 		}
 		

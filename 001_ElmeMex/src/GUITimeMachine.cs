@@ -97,7 +97,7 @@ public class GUITimeMachine : MonoBehaviour
     {
         SpritePlay sprImage = SpritePlay.CreateEntireImage(parentBase);
 
-        aniTimeMachineDisplayMain = AnimationPlay.CreateAnimationPlay((PlayObjectBase)parentBase, BF2FilePath.BUILTIN_SHOP + "TIMEMACHINE/SHOP_TIMEMACHINE.ANI", 1);
+        aniTimeMachineDisplayMain = AnimationPlay.CreateAnimationPlay(parentBase, BF2FilePath.BUILTIN_SHOP + "TIMEMACHINE/SHOP_TIMEMACHINE.ANI", 1);
         aniTimeMachineDisplayMain.SetPosition(BF2Screen.center);
         aniTimeMachineDisplayMain.eventOccurDelegate = EventOccurDelegate_PlayMachine;
         aniTimeMachineDisplayMain.playEndDelegate = deleTimeMachineDisplayEnd;
@@ -106,7 +106,7 @@ public class GUITimeMachine : MonoBehaviour
         // layer.
         timeMachineLayer = aniTimeMachineDisplayMain.GetLayerInManager();
 
-        aniDisplayBG = AnimationPlay.CreateAnimationPlay((PlayObjectBase)parentBase, BF2FilePath.BUILTIN_SHOP + "TIMEMACHINE/SHOP_TIMEMACHINE.ANI", 14);
+        aniDisplayBG = AnimationPlay.CreateAnimationPlay(parentBase, BF2FilePath.BUILTIN_SHOP + "TIMEMACHINE/SHOP_TIMEMACHINE.ANI", 14);
         aniDisplayBG.SetPosition(BF2Screen.center);
     }
 
@@ -125,20 +125,20 @@ public class GUITimeMachine : MonoBehaviour
 
     void Init_UIs_Front(PlayObjectBase parentBase)
     {
-        aniDisplayFront = AnimationPlay.CreateAnimationPlay((PlayObjectBase)parentBase, BF2FilePath.BUILTIN_SHOP + "TIMEMACHINE/SHOP_TIMEMACHINE.ANI", 13);
+        aniDisplayFront = AnimationPlay.CreateAnimationPlay(parentBase, BF2FilePath.BUILTIN_SHOP + "TIMEMACHINE/SHOP_TIMEMACHINE.ANI", 13);
         aniDisplayFront.SetPosition(BF2Screen.center);
         aniDisplayFront.playEndDelegate = deleTimeMachineDisplayFront;
         aniDisplayFront.eventOccurDelegate = EventOccurDelegate_PlayMachine;
 
-        aniTimeBtn = AnimationPlay.CreateAnimationPlay((PlayObjectBase)parentBase, BF2FilePath.BUILTIN_SHOP + "TIMEMACHINE/SHOP_TIMEMACHINE.ANI", 6);
+        aniTimeBtn = AnimationPlay.CreateAnimationPlay(parentBase, BF2FilePath.BUILTIN_SHOP + "TIMEMACHINE/SHOP_TIMEMACHINE.ANI", 6);
         aniTimeBtn.SetPosition(BF2Screen.center);
         aniTimeBtn.playEndDelegate = deleAniTimeButton;
 
-        aniBiteBtn = AnimationPlay.CreateAnimationPlay((PlayObjectBase)parentBase, BF2FilePath.BUILTIN_SHOP + "TIMEMACHINE/SHOP_TIMEMACHINE.ANI", 11);
+        aniBiteBtn = AnimationPlay.CreateAnimationPlay(parentBase, BF2FilePath.BUILTIN_SHOP + "TIMEMACHINE/SHOP_TIMEMACHINE.ANI", 11);
         aniBiteBtn.SetPosition(BF2Screen.center);
         aniBiteBtn.playEndDelegate = deleAniBiteButton;
 
-        aniPowerBtn = AnimationPlay.CreateAnimationPlay((PlayObjectBase)parentBase, BF2FilePath.BUILTIN_SHOP + "TIMEMACHINE/SHOP_TIMEMACHINE.ANI", 15);
+        aniPowerBtn = AnimationPlay.CreateAnimationPlay(parentBase, BF2FilePath.BUILTIN_SHOP + "TIMEMACHINE/SHOP_TIMEMACHINE.ANI", 15);
         aniPowerBtn.SetPosition(BF2Screen.center);
 
         // Title strings 405040130 and 405040120 are the same IDs that touchBegin passes as the era
@@ -687,11 +687,11 @@ public class GUITimeMachine : MonoBehaviour
         {
             if (UserProfileInfo.shared.theme == (uint)SHOP_MAIN_THEME.CONTEMPORARY)
             {
-                PacketHandler_Action.DoAction(ConfirmFromServer, (byte)ElmeMex.Game.BigFish2.ACTION_ID.CHANGE_THEME, (uint)SHOP_MAIN_THEME.PAST, (uint)0, (uint)0, (uint)0);
+                PacketHandler_Action.DoAction(ConfirmFromServer, (byte)ElmeMex.Game.BigFish2.ACTION_ID.CHANGE_THEME, (uint)SHOP_MAIN_THEME.PAST, 0, 0, 0);
             }
             else
             {
-                PacketHandler_Action.DoAction(ConfirmFromServer, (byte)ElmeMex.Game.BigFish2.ACTION_ID.CHANGE_THEME, (uint)SHOP_MAIN_THEME.CONTEMPORARY, (uint)0, (uint)0, (uint)0);
+                PacketHandler_Action.DoAction(ConfirmFromServer, (byte)ElmeMex.Game.BigFish2.ACTION_ID.CHANGE_THEME, (uint)SHOP_MAIN_THEME.CONTEMPORARY, 0, 0, 0);
 
             }
         }

@@ -36,7 +36,7 @@ public class GUITutorialActionState_CastingTarget : ActionStepStateBase {
 		}
 
 		/// 포지션.
-		BF2Stage_Cell CellMgr = (BF2Stage.shared.GetMap(0).GetGameData() as BF2Stage_GameData).GetCell();
+		BF2Stage_Cell CellMgr = BF2Stage.shared.GetMap(0).GetGameData().GetCell();
 		// The fish is placed at the centre of cell (20, 10) of map 0.
 		aniFishGroup[0].SetPosition(CellMgr.GetCellInfo(20, 10).CellCenterPosition());
 	}

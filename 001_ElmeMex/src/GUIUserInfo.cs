@@ -22,7 +22,7 @@ public class GUIUserInfo : MonoBehaviour {
 		shared = this;
 		// The panel hangs off GUIUserInfoCustum.shared, so that component must set its static
 		// before adding this one.
-		panel = PlayObjectPanel.CreatePanel((PlayObjectBase)GUIUserInfoCustum.shared);
+		panel = PlayObjectPanel.CreatePanel(GUIUserInfoCustum.shared);
 		panel.name = "GUIUserInfo";
 		panel.SetPosition(480f, 320f);
 		panel.UpdateAnimationRecursively();

@@ -208,7 +208,7 @@ public class GUIUserInfo_Scroll : MonoBehaviour {
 
 		// Fraction of the current level done, capped at 1. Example: 150 of 200 gives 0.75, and 250
 		// of 200 gives 1.
-		float	fLevelRate = (float)UserProfileInfo.shared.currentLevelExp / (float)nLevelUpNeedExp;
+		float	fLevelRate = UserProfileInfo.shared.currentLevelExp / (float)nLevelUpNeedExp;
 		
 		if(fLevelRate >= 1.0f){
 			fLevelRate = 1.0f;

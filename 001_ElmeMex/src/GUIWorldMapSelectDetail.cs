@@ -853,7 +853,7 @@ public class GUIWorldMapSelectDetail: MonoBehaviour, StageRanking_RequestInterfa
 		stage.UnLoad();
 		stage.Load( "Maps/STAGE_" + tableStage.UIID + "_0.BFS" );
 
-		BF2Stage_Cell cell = (stage.GetMap( 0 ).GetGameData() as BF2Stage_GameData).GetCell();
+		BF2Stage_Cell cell = stage.GetMap( 0 ).GetGameData().GetCell();
 		float fPadding = 18;
 		fishCount = 0;
         foreach (BF2CellFish fishInfo in cell.cellTotalFish.listFish)

@@ -20,11 +20,11 @@ public enum enMULTI_ACCESS_TYPE {
 /// those. Past FRIEND they diverge: 5 is MAIN_CUSTOM there but STORY here.
 /// </summary>
 public enum enMULTI_MATCH_TYPE {
-    FREEFORALL = (int)enMULTI_ACCESS_TYPE.FREEFORALL,
-    VERSUS = (int)enMULTI_ACCESS_TYPE.VERSUS,
-    TOURNAMENT = (int)enMULTI_ACCESS_TYPE.TOURNAMENT,
-    LEAGUE = (int)enMULTI_ACCESS_TYPE.LEAGUE,
-    FRIEND = (int)enMULTI_ACCESS_TYPE.FRIEND,
+    FREEFORALL = enMULTI_ACCESS_TYPE.FREEFORALL,
+    VERSUS = enMULTI_ACCESS_TYPE.VERSUS,
+    TOURNAMENT = enMULTI_ACCESS_TYPE.TOURNAMENT,
+    LEAGUE = enMULTI_ACCESS_TYPE.LEAGUE,
+    FRIEND = enMULTI_ACCESS_TYPE.FRIEND,
 
     STORY,
     MINIGAME,
@@ -234,13 +234,13 @@ public class MultiplayData : BFPacketHandler {
                         GUIGlobalDialog.Create_Confirm(NOTIFY_USER_LEFT_LOBBY).Show(403060140u);
                     } else  if( null != GUIMultiplayMultiResultAction_ShowButton.shared ) {
                         PlayObjectTransitionManager.shared.Remove(GUIStageMultiResult.shared.btnRestart);
-                        PlayObjectTransitionColor.CreateTransition((PlayObjectBase)GUIStageMultiResult.shared.btnRestart, new Color(1f, 1f, 1f, 0f), 0.5f, 0);
+                        PlayObjectTransitionColor.CreateTransition(GUIStageMultiResult.shared.btnRestart, new Color(1f, 1f, 1f, 0f), 0.5f, 0);
 
                         PlayObjectTransitionManager.shared.Remove(GUIStageMultiResult.shared.textChallengeMsg);
-                        PlayObjectTransitionColor.CreateTransition((PlayObjectBase)GUIStageMultiResult.shared.textChallengeMsg, new Color(1f, 1f, 1f, 0f), 0.5f, 0);
+                        PlayObjectTransitionColor.CreateTransition(GUIStageMultiResult.shared.textChallengeMsg, new Color(1f, 1f, 1f, 0f), 0.5f, 0);
 
                         PlayObjectTransitionManager.shared.Remove(GUIStageMultiResult.shared.btnExit);
-                        PlayObjectTransitionColor.CreateTransition((PlayObjectBase)GUIStageMultiResult.shared.btnExit, new Color(1f, 1f, 1f, 1f), 0.5f, 0);
+                        PlayObjectTransitionColor.CreateTransition(GUIStageMultiResult.shared.btnExit, new Color(1f, 1f, 1f, 1f), 0.5f, 0);
                     }
                 }
             }
@@ -484,13 +484,13 @@ public class MultiplayData : BFPacketHandler {
                     }else if (GetMyUser().bRegame) {
                         // 게임을 여러판("다시하기") 했으면 상대가 떠나도 끝판을 본다.
 						PlayObjectTransitionManager.shared.Remove(GUIStageMultiResult.shared.btnRestart);
-	                    PlayObjectTransitionColor.CreateTransition((PlayObjectBase)GUIStageMultiResult.shared.btnRestart, new Color(1f,1f,1f,0f),0.5f,0);
+	                    PlayObjectTransitionColor.CreateTransition(GUIStageMultiResult.shared.btnRestart, new Color(1f,1f,1f,0f),0.5f,0);
 	                    
 						PlayObjectTransitionManager.shared.Remove(GUIStageMultiResult.shared.textChallengeMsg);
-	                    PlayObjectTransitionColor.CreateTransition((PlayObjectBase)GUIStageMultiResult.shared.textChallengeMsg, new Color(1f,1f,1f,0f),0.5f,0);
+	                    PlayObjectTransitionColor.CreateTransition(GUIStageMultiResult.shared.textChallengeMsg, new Color(1f,1f,1f,0f),0.5f,0);
 	                    
 						PlayObjectTransitionManager.shared.Remove(GUIStageMultiResult.shared.btnExit);
-	                    PlayObjectTransitionColor.CreateTransition((PlayObjectBase)GUIStageMultiResult.shared.btnExit, new Color(1f,1f,1f,1f),0.5f,0);
+	                    PlayObjectTransitionColor.CreateTransition(GUIStageMultiResult.shared.btnExit, new Color(1f,1f,1f,1f),0.5f,0);
 
 						BFProxyServer.shared.Server.LeaveLobby();
 						

@@ -74,7 +74,7 @@ public class PlayObjectPanel : PlayObjectBase, IPlayObjectManager
 	{
 		GameObject goNew = new GameObject(name);
 		
-		PlayObjectPanel pop = (PlayObjectPanel ) goNew.AddComponent<T>();
+		PlayObjectPanel pop = goNew.AddComponent<T>();
 		parent.playObjectManager.InsertToLast(pop);
 		
 		return pop;

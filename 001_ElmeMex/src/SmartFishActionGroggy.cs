@@ -96,7 +96,7 @@ public class SmartFishActionGroggy : SmartFishActionBase
 			// A first knock-out uses the difficulty's knock-out time and turns on the countdown
 			// and the stamina refund.
 			bKnockOut = true;
-			fGroggyTime = FishDifficultInfo.shared.GetKnockOutTime((int)SmartFish.shared.GetDifficult());
+			fGroggyTime = FishDifficultInfo.shared.GetKnockOutTime(SmartFish.shared.GetDifficult());
 		}
 		if (smartFish.multiItem == enMULTI_ITEM.NONE)
 		{

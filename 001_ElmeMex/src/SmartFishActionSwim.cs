@@ -155,7 +155,7 @@ public class SmartFishActionSwim : SmartFishActionBase
 						bControlGood = false;
 				}
 				// SWIM 반응시간?
-				if (bCanMoveSwimReactionTime == true && (int)nAnglerReaction == (int)enSMART_FISH_ANGLER_REACTION.NONE && bHeadShakeMoving == false && true == bHasReelingRate)
+				if (bCanMoveSwimReactionTime == true && nAnglerReaction == (int)enSMART_FISH_ANGLER_REACTION.NONE && bHeadShakeMoving == false && true == bHasReelingRate)
 				{
 					// Success needs the opposite direction within the reaction time. Failure needs
 					// the time to run out, or a wrong non-centre direction after the angler was
@@ -172,13 +172,13 @@ public class SmartFishActionSwim : SmartFishActionBase
 						}
 						// 실패
 						else if (smartFish.fActionPlayingTime >= FishDifficultInfo.shared.GetSwimReactionTime(smartFish.GetDifficultRampage())
-							|| ((int)anglerActionFishing.fishingDirection != (int)enSMART_FISH_DIRECTION.NONE && (bAnglerDirectionCenter == true || fPrevActionPlayingTime >= FishDifficultInfo.shared.GetSwimReactionTime(smartFish.GetDifficultRampage()))))
+							|| (anglerActionFishing.fishingDirection != (int)enSMART_FISH_DIRECTION.NONE && (bAnglerDirectionCenter == true || fPrevActionPlayingTime >= FishDifficultInfo.shared.GetSwimReactionTime(smartFish.GetDifficultRampage()))))
 						{
 							nAnglerReaction = enSMART_FISH_ANGLER_REACTION.FAILED;
 							ProAngler.shared.ControlFailed();
 							WellMadeFishingGut.shared.AddTension(FishDifficultInfo.shared.GetSwimReactionFailed(smartFish.GetDifficultRampage()));
 						}
-						else if ((int)anglerActionFishing.fishingDirection == (int)enSMART_FISH_DIRECTION.NONE)
+						else if (anglerActionFishing.fishingDirection == (int)enSMART_FISH_DIRECTION.NONE)
 							bAnglerDirectionCenter = true;
 					}
 				}

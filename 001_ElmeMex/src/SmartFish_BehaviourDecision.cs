@@ -53,7 +53,7 @@ public class SmartFish_BehaviourDecision
 			{
 				ProAngler.shared.controlCount += FishDifficultInfo.shared.groggyCheckByBad;
 				float num = StageInvenItem.shared.GetTableEquipFeatureMerge().Groggy;
-				if (num >= (float)UnityEngine.Random.Range(0, 100))
+				if (num >= UnityEngine.Random.Range(0, 100))
 				{
 					return enSMART_FISH_BEHAVIOUR.GROGGY;
 				}

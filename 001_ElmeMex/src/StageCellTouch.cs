@@ -151,7 +151,7 @@ public class StageCellTouch : MonoBehaviour
 			aimTubeSize = EffectTube.shared.GetTubeSizeAtPosition(vCastingPoint);			
 			if( aimTubeSize != enEFFECT_TUBE_SIZE.NONE )
 			{
-				BF2Stage_Cell mapCell = (BF2Stage.shared.GetCurrentMap().GetGameData() as BF2Stage_GameData).GetCell();
+				BF2Stage_Cell mapCell = BF2Stage.shared.GetCurrentMap().GetGameData().GetCell();
 				BF2Stage_Cell_Info cellInfo = mapCell.GetCellInfoFromScreenPos( BF2Screen.FlipY(vCastingPoint) ).GetFishGroupAreaCenterCell(false);
 				vFishGroupCenter = BF2Screen.FlipY(cellInfo.CellCenterPosition());
 			}

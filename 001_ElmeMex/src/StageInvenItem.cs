@@ -303,7 +303,7 @@ public class StageInvenItem : MonoBehaviour
 			}
 			else
 			{
-				StageInvenItem.shared.ApplyItem((BF2TableElementEquip)null);
+				StageInvenItem.shared.ApplyItem(null);
 				return false;
 			}
 		}

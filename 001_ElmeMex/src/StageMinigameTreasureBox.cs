@@ -57,7 +57,7 @@ public class StageMinigameTreasureBox : MonoBehaviour
 	/// </summary>
 	public enTREASURE_BOX_TYPE CheckCollision(Vector2 vPos)
 	{
-		BF2Stage_Cell gameDataCell = (BF2Stage.shared.GetCurrentMap().GetGameData() as BF2Stage_GameData).GetCell();
+		BF2Stage_Cell gameDataCell = BF2Stage.shared.GetCurrentMap().GetGameData().GetCell();
 		BF2Stage_Cell_Info cellInfo = gameDataCell.GetCellInfoFromScreenPos(BF2Screen.FlipY(vPos));
 		if (cellInfo == null)
 			return enTREASURE_BOX_TYPE.NONE;

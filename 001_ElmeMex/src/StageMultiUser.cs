@@ -147,7 +147,7 @@ public class GUIStageMultiUser
 		if( bItsMe )
 		{
 			textFishExp = SETextMesh_Play.CreateTextMeshPlay( panel, (uint)StringManager.eSTRING.KOREAN__UI__WINDOW__POINT__EXP___ );
-			textFishExp.textMesh.SetAppendFormatInTable( 0, (int)0 );
+			textFishExp.textMesh.SetAppendFormatInTable( 0, 0 );
 			textFishExp.SetCenterAlignment();
 			textFishExp.SetPosition( 96, 57 );
 			textFishExp.SetColor( new Color( 1.0f, 1.0f, 1.0f, 0.0f ) );
@@ -252,7 +252,7 @@ public class GUIStageMultiUser
 	(enPLAYOBJECT_TRANSITION transitionType, PlayObjectBase playObjectBase)
 	{
 		playObjectBase.gameObject.SetActive( false );
-		(playObjectBase as SETextMesh_Play).textMesh.SetAppendFormatInTable( 0, (int)0 );
+		(playObjectBase as SETextMesh_Play).textMesh.SetAppendFormatInTable( 0, 0 );
 	}
 
 	public void SetFishWeight( float fFishWeight_ )
@@ -290,7 +290,7 @@ public class GUIStageMultiUser
 		}
 
 		if( fFishBonus != 0.0f )
-			textFishExp.textMesh.SetAppendFormatInTable( 0, (float)fFishBonus );
+			textFishExp.textMesh.SetAppendFormatInTable( 0, fFishBonus );
 	}
 
 	public void SetGauge( float fToGaugePos_, bool bImmediate )

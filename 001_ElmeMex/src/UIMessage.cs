@@ -45,13 +45,13 @@ public class GUISystemMessagePaper :MonoBehaviour
 		
 		if(target != null)
 		{
-			user = target.GetComponent<GUISystemMessagePaper>() as GUISystemMessagePaper;
+			user = target.GetComponent<GUISystemMessagePaper>();
 			user.deleCloseDialog_End = deleDialogEnd;
 			return user;
 		}
 		
 		target = new GameObject("PaperGO");
-		user = target.AddComponent < GUISystemMessagePaper >() as GUISystemMessagePaper;
+		user = target.AddComponent < GUISystemMessagePaper >();
 		user.deleCloseDialog_End = deleDialogEnd;
 		return user;		
 	}

@@ -12,7 +12,7 @@ public class UserFriendListData
 		this.rank = 0;
 		// The stored level is one below the source level, floored at 0. For example, 5 becomes 4
 		// and 1 becomes 0.
-		this.level = (int)(friendInfo.FriendUserInfo.m_level - 1);
+		this.level = friendInfo.FriendUserInfo.m_level - 1;
 		if (this.level <= 0)
 		{
 			this.level = 0;

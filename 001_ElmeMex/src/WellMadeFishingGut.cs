@@ -742,7 +742,7 @@ public class WellMadeFishingGut : PlayObjectBase, IPlayObjectManager
 
         Vector2 vNewLure = CELL_CASTING_POWER.GetCastingPowerToCastingPoint(vNewCastingPower);
 
-        BF2Stage_Cell cell = (BF2Stage.shared.GetCurrentMap().GetGameData() as BF2Stage_GameData).GetCell();
+        BF2Stage_Cell cell = BF2Stage.shared.GetCurrentMap().GetGameData().GetCell();
         BF2Stage_Cell_Info vCellInfoFocus = cell.GetCellInfoFromScreenPos(BF2Screen.FlipY(vNewLure));
         BF2Stage_Cell_Info vCellInfoOld = cell.GetCellInfoFromScreenPos(BF2Screen.FlipY(vLure));
         float xDirectoin = 1f;

@@ -710,7 +710,7 @@ public class WorldMapSelect : BFPacketHandler
                         if (tableSelectStage.GetMinigameType() == enMINIGAME_TYPE.LONGCAST)
                             UserStageInfo.shared.GetStageInfo(tableSelectStage.UIID).minigame_world_bestScore = (float)infos[0].m_score / 100;
                         else
-                            UserStageInfo.shared.GetStageInfo(tableSelectStage.UIID).minigame_world_bestScore = (float)infos[0].m_score;
+                            UserStageInfo.shared.GetStageInfo(tableSelectStage.UIID).minigame_world_bestScore = infos[0].m_score;
 
                         UserStageInfo.shared.GetStageInfo(tableSelectStage.UIID).minigame_world_bestUser = infos[0].m_nickname;
                     }

@@ -96,11 +96,11 @@ public class WorldMapTopRankerPicture :
 			if ( bFriend ) {
 				// This is a reference comparison. The frame animation changes only when the first
 				// entry is the very same object as the player's own entry.
-				if ( stageRankingData.friendMyInfo != null && (object)targetInfo[0] == (object)stageRankingData.friendMyInfo ) {
+				if ( stageRankingData.friendMyInfo != null && targetInfo[0] == stageRankingData.friendMyInfo ) {
 					aniFrame.SetAnimation(0);
 				}
 			} else {
-				if ( stageRankingData.myInfo != null && (object)targetInfo[0] == (object)stageRankingData.myInfo ) {
+				if ( stageRankingData.myInfo != null && targetInfo[0] == stageRankingData.myInfo ) {
 					aniFrame.SetAnimation(0);
 				}
 			}

@@ -226,7 +226,7 @@ public class CircleTimerPlay : PlayObjectBase, IPlayObjectManager
 
             for (int i = 0; i < vertexIndex; i += 2)
             {
-                float fIndexRate = (float)i / (float)vertexCount;
+                float fIndexRate = i / (float)vertexCount;
                 // The last 1% before the rate fades out linearly. Example: at rate 0.5 and i =
                 // 178, 178/360 ≈ 0.494, so alpha is (0.5 - 0.494) / 0.01 ≈ 0.56.
                 if (fIndexRate < fRemainingRate - 0.01f)

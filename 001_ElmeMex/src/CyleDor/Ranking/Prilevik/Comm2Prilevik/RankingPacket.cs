@@ -29,7 +29,7 @@ namespace CyleDor.Ranking.Prilevik.Comm2Prilevik
 			switch ((PACKET_CODE)m_code)
 			{
 			case PACKET_CODE.HELLO:
-				ossStream.Encode4((uint)CONSTANT_VERSION);
+				ossStream.Encode4(CONSTANT_VERSION);
 				break;
 			case PACKET_CODE.GET_TOP_RANKING:
 				ossStream.Encode1((byte)m_rankModes.Length);

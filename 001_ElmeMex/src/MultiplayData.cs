@@ -175,7 +175,6 @@ public class MultiplayData : BFPacketHandler {
                 // Once the game is closed, a leaver is neither flagged offline nor removed, so the
                 // result screen keeps it. Its regame flag is still cleared below.
                 if (!bNOTIFY_GAME_CLOSED) {
-                    // #5519 [S급] 멀티하는 도중 상대가 퇴장했을 때 점수계산을 스킵하는 버그
                     m.bOffline = true;
                     
                     // Before the start a leaver is dropped. After the start its entry stays in
@@ -212,7 +211,6 @@ public class MultiplayData : BFPacketHandler {
 
     void FixedUpdate() {
 
-        // #5213 [A급] 닉네임 검색 버그
         // 멀티 상황에서 도감이나 도전자 이동중,AquariumEdit 이동중 상대가 나갔을때 뜨는 다이얼로그를 무시한다.
         if( true == this.bNOTIFY_USER_LEFT_LOBBY
             && null != BF2Global.shared.GetCurrentGUICustum() 
@@ -477,8 +475,6 @@ public class MultiplayData : BFPacketHandler {
                 if (BFProxyServer.shared.CachedMultiRoom.IsFrozen && BFProxyServer.shared.CachedMultiRoom.Oppos.Count == 0) {
                     // 게임이 끝남. 이때 상대방이 게임을 나갔으면, 다시 시작 하기 전에 상대방이 나갔다고 표시해줌.
                     if ( WorldMapManager.shared != null ) {
-                        // #5615 재시도창 없애기.
-
                         BFProxyServer.shared.Server.ExitRoom();
                         GUIGlobalDialog.Create_Confirm().Show(403060130u);
                     }else if (GetMyUser().bRegame) {

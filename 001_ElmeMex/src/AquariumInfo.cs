@@ -32,8 +32,7 @@ public class ItemSlotInfo
 			posX = (int)(posX*100) / 100.0f;
 			// The 2000 offset keeps the magnitude above zero for posX above -20, so the sign can
 			// carry flip. For example, posX 12.34 with flip -1 gives -3234.
-			int temp = ((int)(posX*100)+2000) * flip;
-			return temp;
+			return ((int)(posX*100)+2000) * flip;
 		}
 		set
 		{

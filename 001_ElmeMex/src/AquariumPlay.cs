@@ -2093,8 +2093,7 @@ public class AquariumPlay : MonoBehaviour
 		{
 			if(PhotoStudioMakeSnapshot.shared == null)
 			{
-				string temp = BF2Table.shared.GetElement_STRING(404060070).AppendFormat(0, totalGainCoin);
-				aquariumStartEventController.AddAquariumStartEvent( new AquariumStartEvent_String(temp, new deleAquariumStartEvent( deleFishCreateCoinResult ) ));
+				aquariumStartEventController.AddAquariumStartEvent( new AquariumStartEvent_String(BF2Table.shared.GetElement_STRING(404060070).AppendFormat(0, totalGainCoin), new deleAquariumStartEvent( deleFishCreateCoinResult ) ));
 				CheckFishHungryMessage();
 			}
 			foreach (FishCreateCoinData creatData in datas)

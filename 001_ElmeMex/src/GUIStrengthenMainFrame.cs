@@ -108,8 +108,7 @@ public class GUIStrengthenMainFrame : BFPacketHandler
         if(UserProfileInfo.shared.bIsTutorialComplete_STRENGTHEN == false
             && UserProfileInfo.shared.SwitchShowTutorialStrengthen() == true)
         {
-            GameObject temp_ = new GameObject("StrengthenTutorial");
-            returnUI.strengthenTutorial = temp_.AddComponent<StrengthenTutorial>();
+            returnUI.strengthenTutorial = new GameObject("StrengthenTutorial").AddComponent<StrengthenTutorial>();
             
             returnUI.bTutorialMode = true;
         }

@@ -432,7 +432,7 @@ public class AquariumUI : SEUIBase
 
         //localPosition 잡기떄문에 화면 크기가 바뀌어도 유연하게 연동 되지 않음
         //우선 960 * 640으로 픽스됨
-		Vector2 windowRate = new Vector2( 960.0f / Screen.width, 640.0f / Screen.height );
+		Vector2 windowRate = new Vector2( BF2Global.ScreenW / Screen.width, BF2Global.ScreenH / Screen.height );
 		if(InputControl.shared.lastTouch != null)
 		{
 			// This maps screen pixels onto the fixed 960×640 layout with its origin at the centre.

@@ -195,8 +195,8 @@ public class BF2Screen : MonoBehaviour
     {
         // Device pixels to design units, the same as dividing by the rate. On a 1920-wide screen,
         // x = 960 becomes 480.
-        vec.Set(vec.x * 960f / Screen.width
-                , vec.y * 640f / Screen.height);
+        vec.Set(vec.x * BF2Global.ScreenW / Screen.width
+                , vec.y * BF2Global.ScreenH / Screen.height);
     }
 
     public static void UIAniPosToAniPos(ref Vector2 vec)

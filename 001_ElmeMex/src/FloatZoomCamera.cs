@@ -22,7 +22,7 @@ public class FloatZoomCamera : MonoBehaviour
         Matrix4x4 projMatrix = Matrix4x4.identity;
         // Scaling by screen/960x640 makes a 960x640 layout fill any screen. At 1920x1080 the scale
         // is (2, 1.6875), and x = 480 lands on the right edge at 960.
-        Vector3 scale = new Vector3(Screen.width / 960.0f, Screen.height / 640.0f, 1.0f);
+        Vector3 scale = new Vector3(Screen.width / BF2Global.ScreenW, Screen.height / BF2Global.ScreenH, 1.0f);
         projMatrix.SetTRS(Vector3.zero, Quaternion.identity, scale);
         camera.projectionMatrix = camera.projectionMatrix * projMatrix;
     }

@@ -195,8 +195,8 @@ public class SEUIManager : UIManager
 	{
 		Vector2 vScreenPos = touch.GetLTScreenPositionRate();
 		if (		vScreenPos.x < 0 || vScreenPos.y < 0
-				||	vScreenPos.x >= 960f
-				||	vScreenPos.y >= 640f) return false;
+				||	vScreenPos.x >= BF2Global.ScreenW
+				||	vScreenPos.y >= BF2Global.ScreenH) return false;
 		
 		CheckReleaseAquariumFishInfo(touch.GetLTScreenPositionRate());
 		
@@ -219,8 +219,8 @@ public class SEUIManager : UIManager
 		
 		Vector2 vScreenPos = touch.GetLTScreenPositionRate();
 		if (		vScreenPos.x < 0 || vScreenPos.y < 0
-				||	vScreenPos.x >= 960f
-				||	vScreenPos.y >= 640f) return;
+				||	vScreenPos.x >= BF2Global.ScreenW
+				||	vScreenPos.y >= BF2Global.ScreenH) return;
 
 		listGUITouchEvent.Add(new stGUITouchEvent(true, touch.Clone()));
 	}
@@ -234,8 +234,8 @@ public class SEUIManager : UIManager
 
 		Vector2 vScreenPos = touch.GetLTScreenPositionRate();
 		if (		vScreenPos.x < 0 || vScreenPos.y < 0
-				||	vScreenPos.x >= 960f
-				||	vScreenPos.y >= 640f) return;
+				||	vScreenPos.x >= BF2Global.ScreenW
+				||	vScreenPos.y >= BF2Global.ScreenH) return;
 
 		listGUITouchEvent.Add(new stGUITouchEvent(false, touch.Clone()));
 	}
@@ -252,9 +252,9 @@ public class SEUIManager : UIManager
 		Vector2 vTouchPos		= touchInfo.GetLTScreenPositionRate();		
 		// Flips y to bottom-left origin, then scales to the real screen. For example, (480, 160)
 		// on 1920x1080 becomes y 480, then (960, 810).
-		vTouchPos.y				= 640f - vTouchPos.y;
-		vTouchPos.x				= Screen.width  * (vTouchPos.x / 960f );
-		vTouchPos.y				= Screen.height * (vTouchPos.y / 640f);
+		vTouchPos.y				= BF2Global.ScreenH - vTouchPos.y;
+		vTouchPos.x				= Screen.width  * (vTouchPos.x / BF2Global.ScreenW );
+		vTouchPos.y				= Screen.height * (vTouchPos.y / BF2Global.ScreenH);
 		
 		Vector3 vDevicePos		= new Vector3(vTouchPos.x , vTouchPos.y , 0 );
 		

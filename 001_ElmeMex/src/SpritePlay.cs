@@ -131,7 +131,7 @@ public class SpritePlay : PlayObjectBase, IPlayObjectManager
 
 	public static SpritePlay CreateEntireImage(PlayObjectBase parent)
 	{
-		SpritePlay spr = CreateFixedPicture(parent, "EntireImage", 960.0f, 640.0f, 0.0f, 0.0f, false);
+		SpritePlay spr = CreateFixedPicture(parent, "EntireImage", BF2Global.ScreenW, BF2Global.ScreenH, 0.0f, 0.0f, false);
 		spr.SetPosition(BF2Screen.center);
 		return spr;
 	}

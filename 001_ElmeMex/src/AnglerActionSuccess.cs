@@ -106,7 +106,7 @@ public class AnglerActionSuccess : AnglerActionBase
 		else
 		{
 			PlayObjectRoot.dicPlayEndDelegate.Remove(proAngler.GetAnimationPlay());
-			if( StageManager.shared.tableStage.UITheme == 302 )
+			if( StageManager.shared.tableStage.UITheme == StaticUserData.THEME.ANCIENT )
 			{
 				// The offset is silhouetteKind - 5 from the deep-sea clip. For example, kind 5
 				// maps to DEEP_SEA_FISH_TAIL_CILP and kind 7 maps to +2. Elsewhere kind 1 maps to

@@ -302,7 +302,7 @@ public class BF2TableElementStage : BF2TableResElement, TableStageElementData {
 	}
 
 	public BF2TableElementStage GetTableTournamentTicket() {
-		if (UITheme == 302) {
+		if (UITheme == StaticUserData.THEME.ANCIENT) {
 			return null;
 		}
 		// A ticket stage sits 1000 above its stage. Theme 302 has none.

@@ -21,7 +21,7 @@ public class FishingSilhouetteAni : AnimationPlay
 		base.gameObject.SetActive(false);
 		// Theme 302 loads a different clip file, and every index below subtracts 4 more kinds for
 		// it. This means silhouetteKind is expected to be 5 or more there.
-		if (StageManager.shared.tableStage.UITheme == 302u)
+		if (StageManager.shared.tableStage.UITheme == StaticUserData.THEME.ANCIENT)
 		{
 			this.aniNormalSilhouette = AnimationPlay.CreateAnimationPlay(this, BF2FilePath.EFFECT + "FISH_FIGHTING_PRE.ANI", 1);
 		}
@@ -37,7 +37,7 @@ public class FishingSilhouetteAni : AnimationPlay
 	public void Show()
 	{
 		int animationID = 0;
-		if (StageManager.shared.tableStage.UITheme == 302u)
+		if (StageManager.shared.tableStage.UITheme == StaticUserData.THEME.ANCIENT)
 		{
 			// Each silhouette kind owns two consecutive clips, and the normal clip is on the odd
 			// index. For example, kind 3 gives 1 + 2*2 = 5, and under theme 302 kind 6 gives 1 +
@@ -168,7 +168,7 @@ public class FishingSilhouetteAni : AnimationPlay
 	public void SetKnockOut()
 	{
 		int num = 0;
-		if (StageManager.shared.tableStage.UITheme == 302u)
+		if (StageManager.shared.tableStage.UITheme == StaticUserData.THEME.ANCIENT)
 		{
 			// There is one knock-out clip per kind, starting at 21, or at 31 under theme 302. The
 			// early return keeps a clip that is already playing from restarting on every call.
@@ -188,7 +188,7 @@ public class FishingSilhouetteAni : AnimationPlay
 	public void SetFastSwim()
 	{
 		int num = 0;
-		if (StageManager.shared.tableStage.UITheme == 302u)
+		if (StageManager.shared.tableStage.UITheme == StaticUserData.THEME.ANCIENT)
 		{
 			num = 19 + (FishingFloatAni.shared.tableBiteFish.silhouetteKind - 1 - 4) * 2;
 		}
@@ -200,7 +200,7 @@ public class FishingSilhouetteAni : AnimationPlay
 		// 14.
 		if (StageTobySteal.shared != null && StageTobySteal.shared.state == enTOBY_STEAL_STATE.STEALING)
 		{
-			if (StageManager.shared.tableStage.UITheme == 302u)
+			if (StageManager.shared.tableStage.UITheme == StaticUserData.THEME.ANCIENT)
 			{
 				num = 49 + (FishingFloatAni.shared.tableBiteFish.silhouetteKind - 1 - 4) * 2;
 			}
@@ -219,7 +219,7 @@ public class FishingSilhouetteAni : AnimationPlay
 	public void SetRampage()
 	{
 		int num = 0;
-		if (StageManager.shared.tableStage.UITheme == 302u)
+		if (StageManager.shared.tableStage.UITheme == StaticUserData.THEME.ANCIENT)
 		{
 			num = 20 + (FishingFloatAni.shared.tableBiteFish.silhouetteKind - 1 - 4) * 2;
 		}
@@ -229,7 +229,7 @@ public class FishingSilhouetteAni : AnimationPlay
 		}
 		if (StageTobySteal.shared != null && StageTobySteal.shared.state == enTOBY_STEAL_STATE.STEALING)
 		{
-			if (StageManager.shared.tableStage.UITheme == 302u)
+			if (StageManager.shared.tableStage.UITheme == StaticUserData.THEME.ANCIENT)
 			{
 				num = 50 + (FishingFloatAni.shared.tableBiteFish.silhouetteKind - 1 - 4) * 2;
 			}
@@ -248,7 +248,7 @@ public class FishingSilhouetteAni : AnimationPlay
 	public void SetNormal()
 	{
 		int num = 0;
-		if (StageManager.shared.tableStage.UITheme == 302u)
+		if (StageManager.shared.tableStage.UITheme == StaticUserData.THEME.ANCIENT)
 		{
 			num = 1 + (FishingFloatAni.shared.tableBiteFish.silhouetteKind - 1 - 4) * 2;
 		}
@@ -258,7 +258,7 @@ public class FishingSilhouetteAni : AnimationPlay
 		}
 		if (StageTobySteal.shared != null && StageTobySteal.shared.state == enTOBY_STEAL_STATE.STEALING)
 		{
-			if (StageManager.shared.tableStage.UITheme == 302u)
+			if (StageManager.shared.tableStage.UITheme == StaticUserData.THEME.ANCIENT)
 			{
 				// While stealing, the normal clips are one per kind, not paired.
 				num = 13 + (FishingFloatAni.shared.tableBiteFish.silhouetteKind - 1 - 4);
@@ -278,7 +278,7 @@ public class FishingSilhouetteAni : AnimationPlay
 	public void SetShaking(enSMART_FISH_SHAKE shake)
 	{
 		int num = 0;
-		if (StageManager.shared.tableStage.UITheme == 302u)
+		if (StageManager.shared.tableStage.UITheme == StaticUserData.THEME.ANCIENT)
 		{
 			// DOWN takes the first clip of each kind's shake pair, and any other direction takes
 			// the second.
@@ -301,7 +301,7 @@ public class FishingSilhouetteAni : AnimationPlay
 		}
 		if (StageTobySteal.shared != null && StageTobySteal.shared.state == enTOBY_STEAL_STATE.STEALING)
 		{
-			if (StageManager.shared.tableStage.UITheme == 302u)
+			if (StageManager.shared.tableStage.UITheme == StaticUserData.THEME.ANCIENT)
 			{
 				if (shake == enSMART_FISH_SHAKE.DOWN)
 				{

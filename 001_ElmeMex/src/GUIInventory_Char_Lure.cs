@@ -35,7 +35,7 @@ public class GUIInventory_Char_Lure : GUIInventory_Char_Base
 		
 		// Outside theme 302, the three lures listed in IsAncientLure are refused with a dialog
 		// before any slot change.
-		if( UserProfileInfo.shared.theme != 302 ) {
+		if( UserProfileInfo.shared.theme != StaticUserData.THEME.ANCIENT ) {
 			if(IsAncientLure(invenItem.GetID())) {
 				GUIGlobalDialog.Create_Confirm( null ).Show( 401060260 );
 				return;

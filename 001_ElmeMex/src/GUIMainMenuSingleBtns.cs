@@ -223,7 +223,7 @@ public class GUIMainMenuSingleBtns : MonoBehaviour
             else
             {
                 BF2TableElementStage stage = BF2Table.shared.GetElement_STAGE(UserProfileInfo.shared.lastPlayedStageID);
-                if (stage == null || stage.UITheme != 302)
+                if (stage == null || stage.UITheme != StaticUserData.THEME.ANCIENT)
                 {
                     WorldMapManager.preSelectStageID = 302010010;
                 }

@@ -127,7 +127,7 @@ public class GUIMainMenuSingleInfos : BFPacketHandler
             else
             {
                 targetStage = BF2Table.shared.GetElement_STAGE(UserProfileInfo.shared.lastPlayedStageID);
-                if (targetStage != null && targetStage.UITheme != 302)
+                if (targetStage != null && targetStage.UITheme != StaticUserData.THEME.ANCIENT)
                 {
                     targetStage = null;
                 }

@@ -218,7 +218,7 @@ public class GUIPopupFishingBelsaFen : MonoBehaviour, StageRanking_RequestInterf
 		BF2Stage.shared.GetCurrentMap().stageTransform.playObjectManager.DestroyAllObject(false);
 		BF2SceneLevel.shared.UnLoadUnUsedAssets();
 		string aniFileName = "UI_STAGE_CLEAR.ANI";
-		if (StageManager.shared.tableStage.UITheme == 302u)
+		if (StageManager.shared.tableStage.UITheme == StaticUserData.THEME.ANCIENT)
 		{
 			aniFileName = "UI_STAGE_CLEAR_PRE.ANI";
 		}

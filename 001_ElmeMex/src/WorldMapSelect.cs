@@ -24,7 +24,7 @@ public class WorldMapSelect : BFPacketHandler
 
         shared = this;
         string aniFile = string.Empty;
-        if (WorldMapManager.shared.theme == 302)
+        if (WorldMapManager.shared.theme == StaticUserData.THEME.ANCIENT)
         {
             aniFile = BF2FilePath.WORLDMAP + "PREHISTORIC/WORLDMAP_" + WorldMapManager.shared.theme + "_STAGE_SELECT.ANI";
         }
@@ -46,7 +46,7 @@ public class WorldMapSelect : BFPacketHandler
         {
             aniWorldMapBasic = BF2Stage.shared.GetCurrentMap().stageTransform.playObjectManager.FindAniPlayByContatins("WORLDMAP_BASIC.ANI.BYTES");
         }
-        else if (WorldMapManager.shared.theme == 302)
+        else if (WorldMapManager.shared.theme == StaticUserData.THEME.ANCIENT)
         {
             aniWorldMapBasic = BF2Stage.shared.GetCurrentMap().stageTransform.playObjectManager.FindAniPlayByContatins("PRE_WORLDMAP_ISLAND.ANI");
         }
@@ -248,7 +248,7 @@ public class WorldMapSelect : BFPacketHandler
             }
         }
 
-        if (WorldMapManager.shared.theme == 302)
+        if (WorldMapManager.shared.theme == StaticUserData.THEME.ANCIENT)
         {
             // Together with the clearCount > 0 checks below, the cave for stage 50 appears only
             // after stage 40 is cleared and either bStage5 is set or stage 50 is already cleared.

@@ -167,34 +167,34 @@ public class FishingSilhouetteAni : AnimationPlay
 
 	public void SetKnockOut()
 	{
-		int num = 0;
+		int animationID = 0;
 		if (StageManager.shared.tableStage.UITheme == StaticUserData.THEME.ANCIENT)
 		{
 			// There is one knock-out clip per kind, starting at 21, or at 31 under theme 302. The
 			// early return keeps a clip that is already playing from restarting on every call.
-			num = 31 + (FishingFloatAni.shared.tableBiteFish.silhouetteKind - 1 - 4);
+			animationID = 31 + (FishingFloatAni.shared.tableBiteFish.silhouetteKind - 1 - 4);
 		}
 		else
 		{
-			num = 21 + (FishingFloatAni.shared.tableBiteFish.silhouetteKind - 1);
+			animationID = 21 + (FishingFloatAni.shared.tableBiteFish.silhouetteKind - 1);
 		}
-		if (this.CurrAniIdx == num)
+		if (this.CurrAniIdx == animationID)
 		{
 			return;
 		}
-		this.SetAnimation(num);
+		this.SetAnimation(animationID);
 	}
 
 	public void SetFastSwim()
 	{
-		int num = 0;
+		int animationID = 0;
 		if (StageManager.shared.tableStage.UITheme == StaticUserData.THEME.ANCIENT)
 		{
-			num = 19 + (FishingFloatAni.shared.tableBiteFish.silhouetteKind - 1 - 4) * 2;
+			animationID = 19 + (FishingFloatAni.shared.tableBiteFish.silhouetteKind - 1 - 4) * 2;
 		}
 		else
 		{
-			num = 13 + (FishingFloatAni.shared.tableBiteFish.silhouetteKind - 1) * 2;
+			animationID = 13 + (FishingFloatAni.shared.tableBiteFish.silhouetteKind - 1) * 2;
 		}
 		// While stealing, separate clip ranges replace the fast swim pair, which starts at 13 and
 		// 14.
@@ -202,102 +202,102 @@ public class FishingSilhouetteAni : AnimationPlay
 		{
 			if (StageManager.shared.tableStage.UITheme == StaticUserData.THEME.ANCIENT)
 			{
-				num = 49 + (FishingFloatAni.shared.tableBiteFish.silhouetteKind - 1 - 4) * 2;
+				animationID = 49 + (FishingFloatAni.shared.tableBiteFish.silhouetteKind - 1 - 4) * 2;
 			}
 			else
 			{
-				num = 33 + (FishingFloatAni.shared.tableBiteFish.silhouetteKind - 1) * 2;
+				animationID = 33 + (FishingFloatAni.shared.tableBiteFish.silhouetteKind - 1) * 2;
 			}
 		}
-		if (this.CurrAniIdx == num)
+		if (this.CurrAniIdx == animationID)
 		{
 			return;
 		}
-		this.SetAnimation(num);
+		this.SetAnimation(animationID);
 	}
 
 	public void SetRampage()
 	{
-		int num = 0;
+		int animationID = 0;
 		if (StageManager.shared.tableStage.UITheme == StaticUserData.THEME.ANCIENT)
 		{
-			num = 20 + (FishingFloatAni.shared.tableBiteFish.silhouetteKind - 1 - 4) * 2;
+			animationID = 20 + (FishingFloatAni.shared.tableBiteFish.silhouetteKind - 1 - 4) * 2;
 		}
 		else
 		{
-			num = 14 + (FishingFloatAni.shared.tableBiteFish.silhouetteKind - 1) * 2;
+			animationID = 14 + (FishingFloatAni.shared.tableBiteFish.silhouetteKind - 1) * 2;
 		}
 		if (StageTobySteal.shared != null && StageTobySteal.shared.state == enTOBY_STEAL_STATE.STEALING)
 		{
 			if (StageManager.shared.tableStage.UITheme == StaticUserData.THEME.ANCIENT)
 			{
-				num = 50 + (FishingFloatAni.shared.tableBiteFish.silhouetteKind - 1 - 4) * 2;
+				animationID = 50 + (FishingFloatAni.shared.tableBiteFish.silhouetteKind - 1 - 4) * 2;
 			}
 			else
 			{
-				num = 34 + (FishingFloatAni.shared.tableBiteFish.silhouetteKind - 1) * 2;
+				animationID = 34 + (FishingFloatAni.shared.tableBiteFish.silhouetteKind - 1) * 2;
 			}
 		}
-		if (this.CurrAniIdx == num)
+		if (this.CurrAniIdx == animationID)
 		{
 			return;
 		}
-		this.SetAnimation(num);
+		this.SetAnimation(animationID);
 	}
 
 	public void SetNormal()
 	{
-		int num = 0;
+		int animationID = 0;
 		if (StageManager.shared.tableStage.UITheme == StaticUserData.THEME.ANCIENT)
 		{
-			num = 1 + (FishingFloatAni.shared.tableBiteFish.silhouetteKind - 1 - 4) * 2;
+			animationID = 1 + (FishingFloatAni.shared.tableBiteFish.silhouetteKind - 1 - 4) * 2;
 		}
 		else
 		{
-			num = 1 + (FishingFloatAni.shared.tableBiteFish.silhouetteKind - 1) * 2;
+			animationID = 1 + (FishingFloatAni.shared.tableBiteFish.silhouetteKind - 1) * 2;
 		}
 		if (StageTobySteal.shared != null && StageTobySteal.shared.state == enTOBY_STEAL_STATE.STEALING)
 		{
 			if (StageManager.shared.tableStage.UITheme == StaticUserData.THEME.ANCIENT)
 			{
 				// While stealing, the normal clips are one per kind, not paired.
-				num = 13 + (FishingFloatAni.shared.tableBiteFish.silhouetteKind - 1 - 4);
+				animationID = 13 + (FishingFloatAni.shared.tableBiteFish.silhouetteKind - 1 - 4);
 			}
 			else
 			{
-				num = 9 + (FishingFloatAni.shared.tableBiteFish.silhouetteKind - 1);
+				animationID = 9 + (FishingFloatAni.shared.tableBiteFish.silhouetteKind - 1);
 			}
 		}
-		if (this.CurrAniIdx == num)
+		if (this.CurrAniIdx == animationID)
 		{
 			return;
 		}
-		this.SetAnimation(num);
+		this.SetAnimation(animationID);
 	}
 
 	public void SetShaking(enSMART_FISH_SHAKE shake)
 	{
-		int num = 0;
+		int animationID = 0;
 		if (StageManager.shared.tableStage.UITheme == StaticUserData.THEME.ANCIENT)
 		{
 			// DOWN takes the first clip of each kind's shake pair, and any other direction takes
 			// the second.
 			if (shake == enSMART_FISH_SHAKE.DOWN)
 			{
-				num = 37 + (FishingFloatAni.shared.tableBiteFish.silhouetteKind - 1 - 4) * 2;
+				animationID = 37 + (FishingFloatAni.shared.tableBiteFish.silhouetteKind - 1 - 4) * 2;
 			}
 			else
 			{
-				num = 38 + (FishingFloatAni.shared.tableBiteFish.silhouetteKind - 1 - 4) * 2;
+				animationID = 38 + (FishingFloatAni.shared.tableBiteFish.silhouetteKind - 1 - 4) * 2;
 			}
 		}
 		else if (shake == enSMART_FISH_SHAKE.DOWN)
 		{
-			num = 25 + (FishingFloatAni.shared.tableBiteFish.silhouetteKind - 1) * 2;
+			animationID = 25 + (FishingFloatAni.shared.tableBiteFish.silhouetteKind - 1) * 2;
 		}
 		else
 		{
-			num = 26 + (FishingFloatAni.shared.tableBiteFish.silhouetteKind - 1) * 2;
+			animationID = 26 + (FishingFloatAni.shared.tableBiteFish.silhouetteKind - 1) * 2;
 		}
 		if (StageTobySteal.shared != null && StageTobySteal.shared.state == enTOBY_STEAL_STATE.STEALING)
 		{
@@ -305,27 +305,27 @@ public class FishingSilhouetteAni : AnimationPlay
 			{
 				if (shake == enSMART_FISH_SHAKE.DOWN)
 				{
-					num = 61 + (FishingFloatAni.shared.tableBiteFish.silhouetteKind - 1 - 4) * 2;
+					animationID = 61 + (FishingFloatAni.shared.tableBiteFish.silhouetteKind - 1 - 4) * 2;
 				}
 				else
 				{
-					num = 62 + (FishingFloatAni.shared.tableBiteFish.silhouetteKind - 1 - 4) * 2;
+					animationID = 62 + (FishingFloatAni.shared.tableBiteFish.silhouetteKind - 1 - 4) * 2;
 				}
 			}
 			else if (shake == enSMART_FISH_SHAKE.DOWN)
 			{
-				num = 41 + (FishingFloatAni.shared.tableBiteFish.silhouetteKind - 1) * 2;
+				animationID = 41 + (FishingFloatAni.shared.tableBiteFish.silhouetteKind - 1) * 2;
 			}
 			else
 			{
-				num = 42 + (FishingFloatAni.shared.tableBiteFish.silhouetteKind - 1) * 2;
+				animationID = 42 + (FishingFloatAni.shared.tableBiteFish.silhouetteKind - 1) * 2;
 			}
 		}
-		if (this.CurrAniIdx == num)
+		if (this.CurrAniIdx == animationID)
 		{
 			return;
 		}
-		this.SetAnimation(num);
+		this.SetAnimation(animationID);
 	}
 
 	public override void FixedPlay()

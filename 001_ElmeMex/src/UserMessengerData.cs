@@ -84,12 +84,12 @@ public class UserMessengerData
 		// throws on a key already present, so load into a fresh instance.
 		if (version >= 15)
 		{
-			int num = reader.ReadInt32();
-			for (int i = 0; i < num; i++)
+			int count = reader.ReadInt32();
+			for (int i = 0; i < count; i++)
 			{
-				uint num2 = reader.ReadUInt32();
-				uint num3 = reader.ReadUInt32();
-				this.dicGoodInfos.Add(num2, num3);
+				uint goodsID = reader.ReadUInt32();
+				uint amount = reader.ReadUInt32();
+				this.dicGoodInfos.Add(goodsID, amount);
 			}
 		}
 	}

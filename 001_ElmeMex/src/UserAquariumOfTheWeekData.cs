@@ -47,7 +47,7 @@ public class UserAquariumOfTheWeekData
 		{
 			// The trailing int of version 8 and earlier is read only to keep the stream aligned,
 			// then dropped.
-			int num = reader.ReadInt32();
+			reader.ReadInt32();
 		}
 	}
 

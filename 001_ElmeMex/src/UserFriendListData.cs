@@ -62,7 +62,7 @@ public class UserFriendListData
 			// Only version 8 carries an extra int after charmScore, and it is discarded.
 			if (version == 8)
 			{
-				int num = reader.ReadInt32();
+				reader.ReadInt32();
 			}
 		}
 	}

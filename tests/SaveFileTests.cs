@@ -3,8 +3,9 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// The shop's coin-spend record (UserUseCoinDataInfo) saved per account through AccountInfo and
-// Cryptography, in a temp data folder, as the game writes and reads it at each start.
+// The shop's coin-spend record (UserUseCoinDataInfo) and the fish records (FishRecord) saved per
+// account through AccountInfo and Cryptography, in a temp data folder, as the game writes and reads
+// them at each start.
 public class SaveFileTests : IDisposable
 {
 	readonly string strDir = Path.Combine(Path.GetTempPath(), "save-tests-" + Guid.NewGuid().ToString("N"));
@@ -104,5 +105,28 @@ public class SaveFileTests : IDisposable
 		File.WriteAllBytes(strPath, arrFile);
 		Assert.True(coin.LoadFromLocal());
 		Assert.Equal(1200, coin._UseCoin_);
+	}
+
+	[Fact]
+	public void CatchUnderAFoldedFishIdKeepsItsCountAtTheNextStart()
+	{
+		// 201020010 shares 201010010's record; the best catch under it is saved and read back as
+		// UserFishRecord does at each start.
+		StartAccount().SetAccount(enACCOUNT_TYPE.GUEST, "erin");
+		FishRecord record = new FishRecord();
+		stUserFishInfo fish = new stUserFishInfo();
+		fish.fishID = 201020010u;
+		fish.fWeight = 12.5f;
+		record.AddCatchInfo(fish);
+		string strPath = BF2FilePath.GetUserFishRecordPath(AccountInfo.shared.GetAccountFileID());
+		Assert.True(Cryptography.EncryptAndWrite(record.Save, strPath));
+
+		EngineHost.Reset();
+		StartAccount();
+		record = new FishRecord();
+		Assert.True(Cryptography.DecryptFile(out SEBinaryReader reader, strPath));
+		Assert.True(record.Load(reader));
+		reader.Close();
+		Assert.Equal(1, record.GetFishCatchInfo(201010010u).catchCount);
 	}
 }

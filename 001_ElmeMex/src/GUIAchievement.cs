@@ -35,13 +35,13 @@ public class GUIAchievement
 			sprIcon = SpritePlay.CreateSpritePlay(panel, BF2FilePath.BUILTIN_UI_SPLIT + "OPTION_ACHIEVEMENT/UI_ACHIEVEMENT_ICON.ISP", (int)(tableAchievement.GetAchievementClass() + 1));
 		}
 		sprIcon.SetPosition(0f, 0f);
-		// num adds up the heights of all text lines, so the block can be centred on the icon.
-		float num = 0f;
+		// textHeight adds up the heights of all text lines, so the block can be centred on the icon.
+		float textHeight = 0f;
 		textTitle = SETextMesh_Play.CreateTextMeshPlay(panel, GUIAchievementList.shared.tableStyle_Title[(int)achievementState]);
 		textTitle.SetLeftUpAlignment();
 		textTitle.textMesh.SetText(tableAchievement.EleStrName.GetString());
-		UnityEngine.Vector2 size = textTitle.textMesh.GetSize();
-		num += size.y;
+		UnityEngine.Vector2 titleSize = textTitle.textMesh.GetSize();
+		textHeight += titleSize.y;
 		textExplain = SETextMesh_Play.CreateTextMeshPlay(panel, GUIAchievementList.shared.tableStyle_Explain[(int)achievementState]);
 		textExplain.SetLeftUpAlignment();
 		if (achievementState == enACHIEVEMENT_STATE.COMPLETE)
@@ -52,15 +52,15 @@ public class GUIAchievement
 		{
 			textExplain.textMesh.SetText(tableAchievement.EleStrExplain.GetString());
 		}
-		UnityEngine.Vector2 size2 = textExplain.textMesh.GetSize();
-		num += size2.y;
+		UnityEngine.Vector2 explainSize = textExplain.textMesh.GetSize();
+		textHeight += explainSize.y;
 		textCoinPoint = SETextMesh_Play.CreateTextMeshPlay(panel, GUIAchievementList.shared.tableStyle_CoinPoint[(int)achievementState]);
 		textCoinPoint.SetLeftUpAlignment();
 		textCoinPoint.textMesh.SetAppendFormatInTable(0, tableAchievement.coin.ToString("n0"), tableAchievement.point.ToString("n0"));
-		UnityEngine.Vector2 size3 = textCoinPoint.textMesh.GetSize();
-		num += size3.y;
+		UnityEngine.Vector2 coinPointSize = textCoinPoint.textMesh.GetSize();
+		textHeight += coinPointSize.y;
 		string rewardItemString = tableAchievement.GetRewardItemString(GUIAchievementList.shared.tableStyle_RewardItem_Count[(int)achievementState], GUIAchievementList.shared.tableStyle_RewardItem[(int)achievementState]);
-		UnityEngine.Vector2 size4 = UnityEngine.Vector2.zero;
+		UnityEngine.Vector2 itemsSize = UnityEngine.Vector2.zero;
 		// The items line exists only when the reward string is not empty; otherwise it adds no
 		// height.
 		if (rewardItemString.Length > 0)
@@ -68,24 +68,24 @@ public class GUIAchievement
 			textItems = SETextMesh_Play.CreateTextMeshPlay(panel, GUIAchievementList.shared.tableStyle_RewardItem[(int)achievementState]);
 			textItems.SetLeftUpAlignment();
 			textItems.textMesh.SetText(rewardItemString);
-			size4 = textItems.textMesh.GetSize();
-			num += size4.y;
+			itemsSize = textItems.textMesh.GetSize();
+			textHeight += itemsSize.y;
 		}
 		// The text column starts 10 units right of the icon's right edge; the icon is centred at
 		// 0. For example, an 80-wide icon gives x = 50.
 		float x = sprIcon.GetSize().x / 2f + 10f;
-		// Starting at -num/2 centres the block on y = 0. For example, heights of 30, 40 and 20
+		// Starting at -textHeight/2 centres the block on y = 0. For example, heights of 30, 40 and 20
 		// place the lines at -45, -15 and 25.
-		float num2 = 0f - num / 2f;
-		textTitle.SetPosition(x, num2);
-		num2 += size.y;
-		textExplain.SetPosition(x, num2);
-		num2 += size2.y;
-		textCoinPoint.SetPosition(x, num2);
-		num2 += size3.y;
+		float lineY = 0f - textHeight / 2f;
+		textTitle.SetPosition(x, lineY);
+		lineY += titleSize.y;
+		textExplain.SetPosition(x, lineY);
+		lineY += explainSize.y;
+		textCoinPoint.SetPosition(x, lineY);
+		lineY += coinPointSize.y;
 		if (textItems != null)
 		{
-			textItems.SetPosition(x, num2);
+			textItems.SetPosition(x, lineY);
 		}
 	}
 }

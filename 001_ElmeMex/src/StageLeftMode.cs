@@ -108,16 +108,16 @@ public class StageLeftMode : PlayObjectPanel
 			if (bFlashEffectForEscape)
 			{
 				fFlashEffectTimeForEscape_Flow += Time.deltaTime;
-				float num = fFlashEffectBlinkTimeForEscape;
+				float fBlinkTime = fFlashEffectBlinkTimeForEscape;
 				// The alpha rises from 0 to flashColor.a over the first half of the blink and
 				// falls back over the second half. For example, with a 1 s blink and a = 1, alpha
 				// is 0.5 at both 0.25 s and 0.75 s.
-				if (fFlashEffectTimeForEscape_Flow < num / 2f)
+				if (fFlashEffectTimeForEscape_Flow < fBlinkTime / 2f)
 				{
-					float a = flashColor.a * (fFlashEffectTimeForEscape_Flow / (num / 2f));
-					sprFlash.SetColor(new Color(color.r, color.g, color.b, a));
+					float fAlpha = flashColor.a * (fFlashEffectTimeForEscape_Flow / (fBlinkTime / 2f));
+					sprFlash.SetColor(new Color(color.r, color.g, color.b, fAlpha));
 				}
-				else if (fFlashEffectTimeForEscape_Flow >= num)
+				else if (fFlashEffectTimeForEscape_Flow >= fBlinkTime)
 				{
 					flashCountForEscape--;
 					if (flashCountForEscape <= 0)
@@ -133,8 +133,8 @@ public class StageLeftMode : PlayObjectPanel
 				}
 				else
 				{
-					float a2 = flashColor.a * (0f - (fFlashEffectTimeForEscape_Flow - num) / (num / 2f));
-					sprFlash.SetColor(new Color(color.r, color.g, color.b, a2));
+					float fAlpha = flashColor.a * (0f - (fFlashEffectTimeForEscape_Flow - fBlinkTime) / (fBlinkTime / 2f));
+					sprFlash.SetColor(new Color(color.r, color.g, color.b, fAlpha));
 				}
 			}
 			else
@@ -142,14 +142,14 @@ public class StageLeftMode : PlayObjectPanel
 				fFlashEffectTime -= Time.deltaTime;
 				if (fFlashEffectTime > 0f)
 				{
-					float num2 = sprFlash.GetColor().a;
+					float fAlpha = sprFlash.GetColor().a;
 					// Fades in at 4 per second, so it reaches full white in 0.25 s.
-					num2 += Time.deltaTime * 4f;
-					if (num2 > 1f)
+					fAlpha += Time.deltaTime * 4f;
+					if (fAlpha > 1f)
 					{
-						num2 = 1f;
+						fAlpha = 1f;
 					}
-					sprFlash.SetColor(new Color(1f, 1f, 1f, num2));
+					sprFlash.SetColor(new Color(1f, 1f, 1f, fAlpha));
 				}
 				else if (fFlashEffectTime < 4f)
 				{
@@ -157,16 +157,16 @@ public class StageLeftMode : PlayObjectPanel
 					{
 						GUIFloatCamera.shared.EffectFadeIn();
 					}
-					float num3 = sprFlash.GetColor().a;
+					float fAlpha = sprFlash.GetColor().a;
 					// After the hold, it fades out at 1/3 per second, so a full flash takes 3
 					// seconds to clear.
-					num3 -= Time.deltaTime / 3f;
-					if (num3 < 0f)
+					fAlpha -= Time.deltaTime / 3f;
+					if (fAlpha < 0f)
 					{
-						num3 = 0f;
+						fAlpha = 0f;
 						sprFlash.gameObject.SetActive(value: false);
 					}
-					sprFlash.SetColor(new Color(1f, 1f, 1f, num3));
+					sprFlash.SetColor(new Color(1f, 1f, 1f, fAlpha));
 				}
 			}
 		}

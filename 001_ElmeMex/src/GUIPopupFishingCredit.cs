@@ -63,16 +63,16 @@ public class GUIPopupFishingCredit : MonoBehaviour
 	private bool Scrolling(float fPos)
 	{
 		Vector2 position = textCredit.GetPosition();
-		float num = position.y + fPos;
-		if ((double) num > 300.0)
+		float fNewY = position.y + fPos;
+		if ((double) fNewY > 300.0)
 		{
-			num = 300f;
+			fNewY = 300f;
 		}
-		else if ((double) num < 0.0 - textCredit.textMesh.GetSize().y + 640.0)
+		else if ((double) fNewY < 0.0 - textCredit.textMesh.GetSize().y + 640.0)
 		{
-			num = 0f - textCredit.textMesh.GetSize().y + 640f;
+			fNewY = 0f - textCredit.textMesh.GetSize().y + 640f;
 		}
-		textCredit.SetPosition(position.x, num);
+		textCredit.SetPosition(position.x, fNewY);
 		textCredit.UpdateAnimationRecursively();
 		return true;
 	}

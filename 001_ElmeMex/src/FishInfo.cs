@@ -531,15 +531,15 @@ public class FishProByGrade
 	/// </summary>
 	public enFISH_GRADE GetRandomGrade()
 	{
-		float num = UnityEngine.Random.Range(0f, 100f);
+		float draw = UnityEngine.Random.Range(0f, 100f);
 		for (int i = 0; i < 5; i++)
 		{
 			enFISH_GRADE grade = (enFISH_GRADE)i;
-			if (0f <= num && num < this[grade])
+			if (0f <= draw && draw < this[grade])
 			{
 				return grade;
 			}
-			num -= this[grade];
+			draw -= this[grade];
 		}
 		return enFISH_GRADE.SMALL;
 	}
@@ -590,29 +590,29 @@ public class FishProbabiltyInfo : MonoBehaviour
 	/// </summary>
 	public int GetRandomStepChange(enSTAGE_PLAY_MODE playMode, enFISH_GRADE fishGrade)
 	{
-		FishProByGrade fishProByGrade;
-		FishProByGrade fishProByGrade2;
+		FishProByGrade to1StepPro;
+		FishProByGrade to3StepPro;
 		if (playMode == enSTAGE_PLAY_MODE.SIMULATION)
 		{
-			fishProByGrade = simulation2StepTo1Step;
-			fishProByGrade2 = simulation2StepTo3Step;
+			to1StepPro = simulation2StepTo1Step;
+			to3StepPro = simulation2StepTo3Step;
 		}
 		else
 		{
-			fishProByGrade = arcade2StepTo1Step;
-			fishProByGrade2 = arcade2StepTo3Step;
+			to1StepPro = arcade2StepTo1Step;
+			to3StepPro = arcade2StepTo3Step;
 		}
-		float num = UnityEngine.Random.Range(0f, 100f);
-		if (0f <= num && num < fishProByGrade[fishGrade])
+		float draw = UnityEngine.Random.Range(0f, 100f);
+		if (0f <= draw && draw < to1StepPro[fishGrade])
 		{
 			return -1;
 		}
-		num -= fishProByGrade[fishGrade];
-		if (0f <= num && num < fishProByGrade2[fishGrade])
+		draw -= to1StepPro[fishGrade];
+		if (0f <= draw && draw < to3StepPro[fishGrade])
 		{
 			return 1;
 		}
-		num -= fishProByGrade2[fishGrade];
+		draw -= to3StepPro[fishGrade];
 		return 0;
 	}
 
@@ -621,9 +621,9 @@ public class FishProbabiltyInfo : MonoBehaviour
 	/// </summary>
 	public bool GetbRandom2StepHooking(enSTAGE_PLAY_MODE playMode, enFISH_GRADE fishGrade)
 	{
-		float num = 0f;
-		num = ((playMode != enSTAGE_PLAY_MODE.SIMULATION) ? arcadeHooking[fishGrade] : simulationHooking[fishGrade]);
-		return UnityEngine.Random.Range(0f, 100f) < num;
+		float hookingPercent = 0f;
+		hookingPercent = ((playMode != enSTAGE_PLAY_MODE.SIMULATION) ? arcadeHooking[fishGrade] : simulationHooking[fishGrade]);
+		return UnityEngine.Random.Range(0f, 100f) < hookingPercent;
 	}
 
 	/// <summary>
@@ -648,26 +648,26 @@ public class FishProbabiltyInfo : MonoBehaviour
 		// corrected.
 		for (int i = 0; i < simulationNibble.Length; i++)
 		{
-			float num = 0f;
+			float rowTotal = 0f;
 			for (int j = 0; j < 5; j++)
 			{
 				enFISH_GRADE grade = (enFISH_GRADE)j;
-				num += simulationNibble[i][grade];
+				rowTotal += simulationNibble[i][grade];
 			}
-			if (num != 100f)
+			if (rowTotal != 100f)
 			{
 				UnityEngine.Debug.LogError("Nibble Probability Not Equal 100%.");
 			}
 		}
 		for (int k = 0; k < arcadeNibble.Length; k++)
 		{
-			float num2 = 0f;
+			float rowTotal = 0f;
 			for (int l = 0; l < 5; l++)
 			{
-				enFISH_GRADE grade2 = (enFISH_GRADE)l;
-				num2 += arcadeNibble[k][grade2];
+				enFISH_GRADE grade = (enFISH_GRADE)l;
+				rowTotal += arcadeNibble[k][grade];
 			}
-			if (num2 != 100f)
+			if (rowTotal != 100f)
 			{
 				UnityEngine.Debug.LogError("Nibble Probability Not Equal 100%.");
 			}
@@ -720,72 +720,72 @@ public class MultiItemDropInfo : MonoBehaviour
 	/// </summary>
 	public enMULTI_ITEM GetRandom()
 	{
-		float num = UnityEngine.Random.Range(0f, 100f);
-		if (num <= ATTACK_WAVE)
+		float draw = UnityEngine.Random.Range(0f, 100f);
+		if (draw <= ATTACK_WAVE)
 		{
 			return enMULTI_ITEM.ATTACK_WAVE;
 		}
-		num -= ATTACK_WAVE;
-		if (num <= ATTACK_DOWNGRADE)
+		draw -= ATTACK_WAVE;
+		if (draw <= ATTACK_DOWNGRADE)
 		{
 			return enMULTI_ITEM.ATTACK_DOWNGRADE;
 		}
-		num -= ATTACK_DOWNGRADE;
-		if (num <= ATTACK_FLASH)
+		draw -= ATTACK_DOWNGRADE;
+		if (draw <= ATTACK_FLASH)
 		{
 			return enMULTI_ITEM.ATTACK_FLASH;
 		}
-		num -= ATTACK_FLASH;
-		if (num <= ATTACK_CONFUSE)
+		draw -= ATTACK_FLASH;
+		if (draw <= ATTACK_CONFUSE)
 		{
 			return enMULTI_ITEM.ATTACK_CONFUSE;
 		}
-		num -= ATTACK_CONFUSE;
-		if (num <= ATTACK_LIGHTING)
+		draw -= ATTACK_CONFUSE;
+		if (draw <= ATTACK_LIGHTING)
 		{
 			return enMULTI_ITEM.ATTACK_LIGHTING;
 		}
-		num -= ATTACK_LIGHTING;
-		if (num <= ATTACK_EXHASUTION)
+		draw -= ATTACK_LIGHTING;
+		if (draw <= ATTACK_EXHASUTION)
 		{
 			return enMULTI_ITEM.ATTACK_EXHASUTION;
 		}
-		num -= ATTACK_EXHASUTION;
-		if (num <= HELP_GROUNDBAIT)
+		draw -= ATTACK_EXHASUTION;
+		if (draw <= HELP_GROUNDBAIT)
 		{
 			return enMULTI_ITEM.HELP_GROUNDBAIT;
 		}
-		num -= HELP_GROUNDBAIT;
-		if (num <= HELP_BIGFISH)
+		draw -= HELP_GROUNDBAIT;
+		if (draw <= HELP_BIGFISH)
 		{
 			return enMULTI_ITEM.HELP_BIGFISH;
 		}
-		num -= HELP_BIGFISH;
-		if (num <= HELP_FISHES)
+		draw -= HELP_BIGFISH;
+		if (draw <= HELP_FISHES)
 		{
 			return enMULTI_ITEM.HELP_FISHES;
 		}
-		num -= HELP_FISHES;
-		if (num <= ATTACK_TOBY)
+		draw -= HELP_FISHES;
+		if (draw <= ATTACK_TOBY)
 		{
 			return enMULTI_ITEM.ATTACK_TOBY;
 		}
-		num -= ATTACK_TOBY;
-		if (num <= HELP_GUARD)
+		draw -= ATTACK_TOBY;
+		if (draw <= HELP_GUARD)
 		{
 			return enMULTI_ITEM.HELP_GUARD;
 		}
-		num -= HELP_GUARD;
+		draw -= HELP_GUARD;
 		return enMULTI_ITEM.HELP_BIGFISH;
 	}
 
 	private void Awake()
 	{
 		shared = this;
-		float num = ATTACK_WAVE + ATTACK_DOWNGRADE + ATTACK_FLASH + ATTACK_CONFUSE + ATTACK_LIGHTING + ATTACK_EXHASUTION + HELP_GROUNDBAIT + HELP_BIGFISH + HELP_FISHES + ATTACK_TOBY + HELP_GUARD;
+		float totalWeight = ATTACK_WAVE + ATTACK_DOWNGRADE + ATTACK_FLASH + ATTACK_CONFUSE + ATTACK_LIGHTING + ATTACK_EXHASUTION + HELP_GROUNDBAIT + HELP_BIGFISH + HELP_FISHES + ATTACK_TOBY + HELP_GUARD;
 		// This only logs. An over-100 table still runs, and items checked later get less than
 		// their listed share.
-		if (num > 100f)
+		if (totalWeight > 100f)
 		{
 			UnityEngine.Debug.LogError("MultiItem drop probaility over then 100. must be sum of value less then 100");
 		}

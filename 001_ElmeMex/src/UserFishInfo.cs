@@ -73,8 +73,8 @@ public struct stUserFishInfo
 	/// </summary>
 	public void Save(BinaryWriter binaryWrite)
 	{
-		int value = 1;
-		binaryWrite.Write(value);
+		int version = 1;
+		binaryWrite.Write(version);
 		binaryWrite.Write(fishID);
 		binaryWrite.Write((int)grade);
 		binaryWrite.Write(fLength);
@@ -84,7 +84,7 @@ public struct stUserFishInfo
 	public void Load(SEBinaryReader binaryReader)
 	{
 		// Read so the stream stays aligned with the leading int that Save writes.
-		int num = binaryReader.ReadInt32();
+		int version = binaryReader.ReadInt32();
 		fishID = binaryReader.ReadUInt32();
 		grade = (enFISH_GRADE)binaryReader.ReadInt32();
 		fLength = binaryReader.ReadSingle();
@@ -161,9 +161,9 @@ public class UserFishCatchInfo
 		}
 		// This is progress between the previous level's exit count and this one's. With thresholds
 		// 9 and 29 the exit counts are 10 and 30, so 15 catches give (15-10)/(30-10) = 0.25.
-		int num = GetFishCountForMastery(mastery) - GetFishCountForMastery(mastery - 1);
-		int num2 = catchCount - GetFishCountForMastery(mastery - 1);
-		return (float)num2 / (float)num;
+		int masteryRange = GetFishCountForMastery(mastery) - GetFishCountForMastery(mastery - 1);
+		int countIntoMastery = catchCount - GetFishCountForMastery(mastery - 1);
+		return (float)countIntoMastery / (float)masteryRange;
 	}
 
 	public void Save(BinaryWriter binaryWrite)
@@ -224,12 +224,12 @@ public class FishRecord
 
 	public int GetCatchTotalCount()
 	{
-		int num = 0;
+		int totalCount = 0;
 		foreach (KeyValuePair<uint, UserFishCatchInfo> item in dicFishCatchInfo)
 		{
-			num += item.Value.catchCount;
+			totalCount += item.Value.catchCount;
 		}
-		return num;
+		return totalCount;
 	}
 
 	public void AddCatchInfo(stUserFishInfo fishInfo)
@@ -247,15 +247,15 @@ public class FishRecord
 	{
 		// Version 3 layout is modified time, account check, then count and entries. Load must read
 		// them in this order.
-		int value = 3;
-		binaryWriter.Write(value);
+		int version = 3;
+		binaryWriter.Write(version);
 		BF2FilePath.SaveModifiedTime(binaryWriter);
 		AccountInfo.shared.SaveEncryptID_PreventDataVerify(encryptSeed, binaryWriter);
-		int value2 = dicFishCatchInfo.Count;
-		binaryWriter.Write(value2);
-		foreach (UserFishCatchInfo value3 in dicFishCatchInfo.Values)
+		int count = dicFishCatchInfo.Count;
+		binaryWriter.Write(count);
+		foreach (UserFishCatchInfo fishCatchInfo in dicFishCatchInfo.Values)
 		{
-			value3.Save(binaryWriter);
+			fishCatchInfo.Save(binaryWriter);
 		}
 		return true;
 	}
@@ -263,19 +263,19 @@ public class FishRecord
 	public bool Load(SEBinaryReader binaryReader)
 	{
 		dicFishCatchInfo.Clear();
-		int num = binaryReader.ReadInt32();
+		int version = binaryReader.ReadInt32();
 		// Files below version 3 have no modified time, and files below version 2 have no account
 		// check. A failed check returns false with dicFishCatchInfo already cleared.
-		if (num >= 3 && !BF2FilePath.LoadModifiedTime(binaryReader))
+		if (version >= 3 && !BF2FilePath.LoadModifiedTime(binaryReader))
 		{
 			return false;
 		}
-		if (num >= 2 && !AccountInfo.shared.LoadEncryptID_PreventDataVerify(encryptSeed, binaryReader))
+		if (version >= 2 && !AccountInfo.shared.LoadEncryptID_PreventDataVerify(encryptSeed, binaryReader))
 		{
 			return false;
 		}
-		int num2 = binaryReader.ReadInt32();
-		for (int i = 0; i < num2; i++)
+		int count = binaryReader.ReadInt32();
+		for (int i = 0; i < count; i++)
 		{
 			UserFishCatchInfo userFishCatchInfo = new UserFishCatchInfo();
 			userFishCatchInfo.Load(binaryReader);

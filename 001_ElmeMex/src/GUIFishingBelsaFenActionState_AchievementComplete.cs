@@ -28,7 +28,7 @@ public class GUIFishingBelsaFenActionState_AchievementComplete : ActionStepState
     public override void StateOn()
     {
         int finalStarScore = GUIPopupFishingBelsaFen.shared.GetFinalStarScore();
-        // The score is clamped to 1..6 because it indexes element_DATA2.datas below, so that table
+        // The score is clamped to 1..6 because it indexes pointData.datas below, so that table
         // needs at least seven entries.
         if (finalStarScore >= 6)
         {
@@ -42,32 +42,32 @@ public class GUIFishingBelsaFenActionState_AchievementComplete : ActionStepState
         UserInventoryInfo.shared.RemoveEquipItemZeroCountAll();
         UserStagePlayingData.shared.SaveToLocal();
         enSTAGE_GRADE stageGrade = UserStagePlayInfo.GetStageGrade(finalStarScore);
-        BF2TableElementData element_DATA = BF2Table.shared.GetElement_DATA(602000010u);
-        BF2TableElementData element_DATA2 = BF2Table.shared.GetElement_DATA(602000015u);
+        BF2TableElementData coinData = BF2Table.shared.GetElement_DATA(602000010u);
+        BF2TableElementData pointData = BF2Table.shared.GetElement_DATA(602000015u);
         // The tens and hundreds digits of the stage UIID, e.g. UIID 1234 gives 234 / 10 = 23, so
-        // num3 = datas[0] * 22.
-        int num2 = (int) ((StageManager.shared.tableStage.UIID % 0x3e8) / 0xau);
-        int num3 = (element_DATA.datas[0] as TableElementDataInt).iValue * (num2 - 1);
+        // stageCoinBonus = datas[0] * 22.
+        int stageNumber = (int) ((StageManager.shared.tableStage.UIID % 0x3e8) / 0xau);
+        int stageCoinBonus = (coinData.datas[0] as TableElementDataInt).iValue * (stageNumber - 1);
         // Scores 1 and 2 get no coins; 3 to 6 use datas[1] to datas[4].
         int bonusCoin = 0;
         if (finalStarScore == 3)
         {
-            bonusCoin = num3 + (element_DATA.datas[1] as TableElementDataInt).iValue;
+            bonusCoin = stageCoinBonus + (coinData.datas[1] as TableElementDataInt).iValue;
         }
         else if (finalStarScore == 4)
         {
-            bonusCoin = num3 + (element_DATA.datas[2] as TableElementDataInt).iValue;
+            bonusCoin = stageCoinBonus + (coinData.datas[2] as TableElementDataInt).iValue;
         }
         else if (finalStarScore == 5)
         {
-            bonusCoin = num3 + (element_DATA.datas[3] as TableElementDataInt).iValue;
+            bonusCoin = stageCoinBonus + (coinData.datas[3] as TableElementDataInt).iValue;
         }
         else if (finalStarScore >= 6)
         {
-            bonusCoin = num3 + (element_DATA.datas[4] as TableElementDataInt).iValue;
+            bonusCoin = stageCoinBonus + (coinData.datas[4] as TableElementDataInt).iValue;
         }
-        int num4 = (element_DATA2.datas[0] as TableElementDataInt).iValue * (num2 - 1);
-        int point = num4 + (element_DATA2.datas[finalStarScore] as TableElementDataInt).iValue;
+        int stagePointBonus = (pointData.datas[0] as TableElementDataInt).iValue * (stageNumber - 1);
+        int point = stagePointBonus + (pointData.datas[finalStarScore] as TableElementDataInt).iValue;
         // The bonus is shown as an achievement that carries only point and coin, with no explain
         // text and no items.
         BF2TableElementAchievement achievement = new BF2TableElementAchievement();
@@ -80,10 +80,10 @@ public class GUIFishingBelsaFenActionState_AchievementComplete : ActionStepState
         achievement.point = (ulong) point;
         achievement.coin = bonusCoin;
         GUIAchievementReward.shared.SetupReward(achievement);
-        uint[] uintArray = UserAchievement.shared.PopRecently_AchievementCompleteList();
-        foreach (uint num5 in uintArray)
+        uint[] completedIDs = UserAchievement.shared.PopRecently_AchievementCompleteList();
+        foreach (uint achievementID in completedIDs)
         {
-            GUIAchievementReward.shared.SetupReward(num5);
+            GUIAchievementReward.shared.SetupReward(achievementID);
         }
     }
 

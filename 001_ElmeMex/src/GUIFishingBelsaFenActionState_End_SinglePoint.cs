@@ -52,10 +52,10 @@ public class GUIFishingBelsaFenActionState_End_SinglePoint : ActionStepStateBase
                 this.levelBonus_Progress--;
                 // Moves the total from Original (progress 15) to LevelBonus (progress 0). For
                 // example, with 1000 and 1300 at progress 10, this shows 1100 and a bonus of 200.
-                int num = (int) (GUIPopupFishingBelsaFen.shared.singlePoint_LevelBonus + ((GUIPopupFishingBelsaFen.shared.singlePoint_Original - GUIPopupFishingBelsaFen.shared.singlePoint_LevelBonus) * (this.levelBonus_Progress / this.levelBonus)));
-                int num2 = (int) ((GUIPopupFishingBelsaFen.shared.singlePoint_LevelBonus - GUIPopupFishingBelsaFen.shared.singlePoint_Original) * (this.levelBonus_Progress / this.levelBonus));
-                GUIPopupFishingBelsaFen.shared.textLevelBonus_No.textMesh.SetAppendFormatInTable(0, new object[] { num2 });
-                GUIPopupFishingBelsaFen.shared.textSingle_No.textMesh.SetAppendFormatInTable(0, new object[] { num });
+                int shownTotal = (int) (GUIPopupFishingBelsaFen.shared.singlePoint_LevelBonus + ((GUIPopupFishingBelsaFen.shared.singlePoint_Original - GUIPopupFishingBelsaFen.shared.singlePoint_LevelBonus) * (this.levelBonus_Progress / this.levelBonus)));
+                int shownBonus = (int) ((GUIPopupFishingBelsaFen.shared.singlePoint_LevelBonus - GUIPopupFishingBelsaFen.shared.singlePoint_Original) * (this.levelBonus_Progress / this.levelBonus));
+                GUIPopupFishingBelsaFen.shared.textLevelBonus_No.textMesh.SetAppendFormatInTable(0, new object[] { shownBonus });
+                GUIPopupFishingBelsaFen.shared.textSingle_No.textMesh.SetAppendFormatInTable(0, new object[] { shownTotal });
                 if (this.levelBonus_Progress <= 0f)
                 {
                     SESoundManager.shared.StopClip(enSoundType.OBJECT, 9);

@@ -77,12 +77,12 @@ public class FishingStaminaSpr : SpritePlay
 
 	public void Show()
 	{
-		float maxStamina = BF2Table.shared.GetElement_FISH(201010010u).maxStamina;
-		float maxStamina2 = BF2Table.shared.GetElement_FISH(201010420u).maxStamina;
+		float lowRefStamina = BF2Table.shared.GetElement_FISH(201010010u).maxStamina;
+		float highRefStamina = BF2Table.shared.GetElement_FISH(201010420u).maxStamina;
 		// This places the fish's max stamina between the two reference fish, clamped to 0..1, then
 		// shifted to -0.5..0.5. The bar's width scale therefore runs from 0.5 to 1.5, and a fish
 		// halfway between gets 1.0. Equal reference values would divide by zero.
-		this.fPlusSize = (SmartFish.table.maxStamina - maxStamina) / (maxStamina2 - maxStamina);
+		this.fPlusSize = (SmartFish.table.maxStamina - lowRefStamina) / (highRefStamina - lowRefStamina);
 		if (this.fPlusSize < 0f)
 		{
 			this.fPlusSize = 0f;
@@ -169,11 +169,11 @@ public class FishingStaminaSpr : SpritePlay
 
 	private void UpdateGauge_RecoverEffect()
 	{
-		float num = this.rcMiddle.width * this.fRecoverEffect_Gauge;
-		float num2 = this.rcMiddle.width * (1f - this.fRecoverEffect_Gauge);
-		this.sprGauge_RecoverEffect.ClipRectPixel(0f, this.rcMiddle.left + num, 0f, this.sprGauge_RecoverEffect.GetCurrSprHeight());
+		float fillWidth = this.rcMiddle.width * this.fRecoverEffect_Gauge;
+		float emptyWidth = this.rcMiddle.width * (1f - this.fRecoverEffect_Gauge);
+		this.sprGauge_RecoverEffect.ClipRectPixel(0f, this.rcMiddle.left + fillWidth, 0f, this.sprGauge_RecoverEffect.GetCurrSprHeight());
 		Vector2 position = this.sprGauge_RecoverEffect.GetPosition();
-		position.x -= num2;
+		position.x -= emptyWidth;
 		this.sprGaugeCap_RecoverEffect.SetPosition(position);
 		this.sprGaugeCap_RecoverEffect.ClipRectPixel(this.rcMiddle.right, this.sprGauge_RecoverEffect.GetCurrSprWidth(), 0f, this.sprGauge_RecoverEffect.GetCurrSprHeight());
 	}
@@ -182,11 +182,11 @@ public class FishingStaminaSpr : SpritePlay
 	{
 		// For example, with a middle width of 100 and a gauge of 0.3, the fill is clipped 30 px
 		// past the left edge. The cap is moved 70 px left so it sits at the fill's end.
-		float num = this.rcMiddle.width * this.fGauge;
-		float num2 = this.rcMiddle.width * (1f - this.fGauge);
-		this.sprGauge.ClipRectPixel(0f, this.rcMiddle.left + num, 0f, this.sprGauge.GetCurrSprHeight());
+		float fillWidth = this.rcMiddle.width * this.fGauge;
+		float emptyWidth = this.rcMiddle.width * (1f - this.fGauge);
+		this.sprGauge.ClipRectPixel(0f, this.rcMiddle.left + fillWidth, 0f, this.sprGauge.GetCurrSprHeight());
 		Vector2 position = this.sprGauge.GetPosition();
-		position.x -= num2;
+		position.x -= emptyWidth;
 		this.sprGaugeCap.SetPosition(position);
 		this.sprGaugeCap.ClipRectPixel(this.rcMiddle.right, this.sprGaugeCap.GetCurrSprWidth(), 0f, this.sprGauge.GetCurrSprHeight());
 	}

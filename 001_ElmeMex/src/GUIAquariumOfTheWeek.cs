@@ -106,12 +106,12 @@ public class GUIAquariumOfTheWeek : BFPacketHandler
 				GUIGlobalDialog.Create_Confirm(CancelGetAquariumRanking).Show(401060290u);
 				break;
 			}
-			CyleDor.Ranking.Prilevik.Comm2Prilevik.UserRankingInfo[] array = (CyleDor.Ranking.Prilevik.Comm2Prilevik.UserRankingInfo[])param1;
+			CyleDor.Ranking.Prilevik.Comm2Prilevik.UserRankingInfo[] rankingInfos = (CyleDor.Ranking.Prilevik.Comm2Prilevik.UserRankingInfo[])param1;
 			// This shared list is also the source for rebuilding the weekly tab later, without a
 			// new request.
 			UserMessengerCommunity.shared.listAquariumOfTheWeekData.Clear();
-			CyleDor.Ranking.Prilevik.Comm2Prilevik.UserRankingInfo[] array2 = array;
-			foreach (CyleDor.Ranking.Prilevik.Comm2Prilevik.UserRankingInfo userRankingInfo in array2)
+			CyleDor.Ranking.Prilevik.Comm2Prilevik.UserRankingInfo[] rankingRows = rankingInfos;
+			foreach (CyleDor.Ranking.Prilevik.Comm2Prilevik.UserRankingInfo userRankingInfo in rankingRows)
 			{
 				UserAquariumOfTheWeekData userAquariumOfTheWeekData = new UserAquariumOfTheWeekData();
 				userAquariumOfTheWeekData.userSN = userRankingInfo.m_userSN;
@@ -331,11 +331,11 @@ public class GUIAquariumOfTheWeek : BFPacketHandler
 			// left on screen.
 			listAquariumUserInfoScroll.listRootObjectPanel.GetPlayObjectManager().DestroyAllObject(false);
 			listAquariumUserInfoScroll.ClearContainerList();
-			for (int num = 0; num < UserMessengerCommunity.shared.listAquariumOfTheWeekData.Count; num++)
+			for (int rowIndex = 0; rowIndex < UserMessengerCommunity.shared.listAquariumOfTheWeekData.Count; rowIndex++)
 			{
-				bool bMe = UserProfileInfo.shared.GetUserName().Equals(UserMessengerCommunity.shared.listAquariumOfTheWeekData[num].name);
-				GUIAquariumOfTheWeekScrollContainer container = new GUIAquariumOfTheWeekScrollContainer(listAquariumUserInfoScroll.listRootObjectPanel, UserMessengerCommunity.shared.listAquariumOfTheWeekData[num], bMe, false);
-				listAquariumUserInfoScroll.AddItem(container, num);
+				bool bMe = UserProfileInfo.shared.GetUserName().Equals(UserMessengerCommunity.shared.listAquariumOfTheWeekData[rowIndex].name);
+				GUIAquariumOfTheWeekScrollContainer container = new GUIAquariumOfTheWeekScrollContainer(listAquariumUserInfoScroll.listRootObjectPanel, UserMessengerCommunity.shared.listAquariumOfTheWeekData[rowIndex], bMe, false);
+				listAquariumUserInfoScroll.AddItem(container, rowIndex);
 			}
 			listAquariumUserInfoScroll.CalculateScrollMinimumY();
 			listAquariumUserInfoScroll.RefreshScrollList();
@@ -355,7 +355,7 @@ public class GUIAquariumOfTheWeek : BFPacketHandler
 			List<FriendInfo> rankedFriends = BFProxyServer.shared.Server.Me.FriendGroup.GetRankedFriends(1u);
 			listAquariumUserInfoScroll.listRootObjectPanel.GetPlayObjectManager().DestroyAllObject(false);
 			listAquariumUserInfoScroll.ClearContainerList();
-			int num2 = 1;
+			int nextRank = 1;
 			foreach (FriendInfo item in rankedFriends)
 			{
 				UserAquariumOfTheWeekData userAquariumOfTheWeekData = new UserAquariumOfTheWeekData();
@@ -369,8 +369,8 @@ public class GUIAquariumOfTheWeek : BFPacketHandler
 				{
 					userAquariumOfTheWeekData.level = 0;
 				}
-				bool bMe2 = UserProfileInfo.shared.GetUserName().Equals(userAquariumOfTheWeekData.name);
-				if (bMe2)
+				bool bMe = UserProfileInfo.shared.GetUserName().Equals(userAquariumOfTheWeekData.name);
+				if (bMe)
 				{
 					userAquariumOfTheWeekData.level = UserProfileInfo.shared.Level;
 					userAquariumOfTheWeekData.nationalFlag = UserProfileInfo.shared.nationalflag;
@@ -383,12 +383,12 @@ public class GUIAquariumOfTheWeek : BFPacketHandler
 				// Same split for friends: Point1 is the sum and Point2 the charm part. For
 				// example, 900 and 250 give aquarium 650 and charm 250.
 				userAquariumOfTheWeekData.aquariumScore = (int)item.FriendUserInfo.m_mapPoints[1u].Point1 - userAquariumOfTheWeekData.charmScore;
-				// num2 starts at 1 and is post-incremented, so after this line num2 is rank + 1.
-				// The item index num2 - 2 is therefore the 0-based rank: the first friend gets
+				// nextRank starts at 1 and is post-incremented, so after this line nextRank is rank + 1.
+				// The item index nextRank - 2 is therefore the 0-based rank: the first friend gets
 				// rank 1 and index 0.
-				userAquariumOfTheWeekData.rank = num2++;
-				GUIAquariumOfTheWeekScrollContainer container2 = new GUIAquariumOfTheWeekScrollContainer(listAquariumUserInfoScroll.listRootObjectPanel, userAquariumOfTheWeekData, bMe2, true);
-				listAquariumUserInfoScroll.AddItem(container2, num2 - 2);
+				userAquariumOfTheWeekData.rank = nextRank++;
+				GUIAquariumOfTheWeekScrollContainer container = new GUIAquariumOfTheWeekScrollContainer(listAquariumUserInfoScroll.listRootObjectPanel, userAquariumOfTheWeekData, bMe, true);
+				listAquariumUserInfoScroll.AddItem(container, nextRank - 2);
 			}
 			listAquariumUserInfoScroll.CalculateScrollMinimumY();
 			listAquariumUserInfoScroll.RefreshScrollList();
@@ -415,15 +415,15 @@ public class GUIAquariumOfTheWeek : BFPacketHandler
 				AquariumPlay.bOtherAquariumEnterMessageShow = false;
 				// The visit target is the nickname shown in the row. The player's own name skips
 				// the server fetch and opens their own aquarium.
-				string text = listAquariumUserInfoScroll.listContainer[selectedAquariumOfTheWeekUserIndex].sprTxtUserName.txt.textMesh.GetText();
-				if (UserProfileInfo.shared.GetUserName().Equals(text))
+				string nickname = listAquariumUserInfoScroll.listContainer[selectedAquariumOfTheWeekUserIndex].sprTxtUserName.txt.textMesh.GetText();
+				if (UserProfileInfo.shared.GetUserName().Equals(nickname))
 				{
 					BF2SceneAssetBundlePrepare.shared.CheckAssetBundleIfNotThenTryDownload(GotoAquariumOfTheWeek, SCENE_LEVEL_NAME.AQUARIUM);
 					BF2Sound.PlayButtonPush();
 				}
 				else
 				{
-					PacketHandler_GetUserAquarium.GetUserAquarium(text, 0, GetUserAquariumResult);
+					PacketHandler_GetUserAquarium.GetUserAquarium(nickname, 0, GetUserAquariumResult);
 				}
 			}
 			else

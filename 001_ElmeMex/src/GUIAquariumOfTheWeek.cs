@@ -590,16 +590,16 @@ public class GUIAquariumOfTheWeek : BFPacketHandler
 				fProfilePictureToggleTime = 2f;
 				if (bProfilePicture)
 				{
-					foreach (GUIAquariumOfTheWeekScrollContainer item in listAquariumUserInfoScroll.listContainer)
+					foreach (GUIAquariumOfTheWeekScrollContainer container in listAquariumUserInfoScroll.listContainer)
 					{
-						item.SetViewFacebookPicture();
+						container.SetViewFacebookPicture();
 					}
 				}
 				else
 				{
-					foreach (GUIAquariumOfTheWeekScrollContainer item2 in listAquariumUserInfoScroll.listContainer)
+					foreach (GUIAquariumOfTheWeekScrollContainer container in listAquariumUserInfoScroll.listContainer)
 					{
-						item2.SetViewLevelImage();
+						container.SetViewLevelImage();
 					}
 				}
 				bProfilePicture = !bProfilePicture;

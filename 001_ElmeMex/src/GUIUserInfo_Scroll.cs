@@ -225,15 +225,15 @@ public class GUIUserInfo_Scroll : MonoBehaviour {
 		
 		BF2TableElementEquip equipValue = UserProfileInfo.shared.GetBonusEquipValueByLevel();
 		
-		float	t = equipValue.ExpUP;
+		float	fBonus = equipValue.ExpUP;
 		
 		// A bonus row appears only when its value is above 0. Zero or negative values leave no row
 		// and no gap.
-		if(t > 0)
+		if(fBonus > 0)
 		{
 			//경험치 업
 			text = SETextMesh_Play.CreateTextMeshPlay(panel_LevelAchievement, (int)TID.UI_USER_DETAIL_0034);
-			text.textMesh.SetAppendFormatInTable(0, t);
+			text.textMesh.SetAppendFormatInTable(0, fBonus);
 			
 			text.SetLeftUpAlignment();
 			text.SetPosition(0,fProgressY);
@@ -241,13 +241,13 @@ public class GUIUserInfo_Scroll : MonoBehaviour {
 			fProgressY += text.GetSize().y + 5 ;
 		}
 		
-		t = equipValue.ItemUpgrade;
+		fBonus = equipValue.ItemUpgrade;
 		
-		if(t > 0)
+		if(fBonus > 0)
 		{
 			//낚시대 업그레이드 향상
 			text = SETextMesh_Play.CreateTextMeshPlay(panel_LevelAchievement, (int)TID.UI_USER_DETAIL_0036);
-			text.textMesh.SetAppendFormatInTable(0, t);
+			text.textMesh.SetAppendFormatInTable(0, fBonus);
 			
 			text.SetLeftUpAlignment();
 			text.SetPosition(0,fProgressY);
@@ -255,14 +255,14 @@ public class GUIUserInfo_Scroll : MonoBehaviour {
 			fProgressY += text.GetSize().y + 5 ;
 		}
 		
-		t = equipValue.UpgradeMastery;
+		fBonus = equipValue.UpgradeMastery;
 		
-		if(t > 0)
+		if(fBonus > 0)
 		{
 			//낚시도구 적정 사용
 			
 			text = SETextMesh_Play.CreateTextMeshPlay(panel_LevelAchievement, (int)TID.UI_USER_DETAIL_0035);
-			text.textMesh.SetAppendFormatInTable(0, t);
+			text.textMesh.SetAppendFormatInTable(0, fBonus);
 			
 			text.SetLeftUpAlignment();
 			text.SetPosition(0,fProgressY);
@@ -270,14 +270,14 @@ public class GUIUserInfo_Scroll : MonoBehaviour {
 			fProgressY += text.GetSize().y + 5 ;
 		}
 
-		t = equipValue.GoldenFish;
+		fBonus = equipValue.GoldenFish;
 		
-		if(t > 0)
+		if(fBonus > 0)
 		{
 			//황금물고기 출현 레벨
 			
 			text = SETextMesh_Play.CreateTextMeshPlay(panel_LevelAchievement, (int)TID.UI_USER_DETAIL_0037);
-			text.textMesh.SetAppendFormatInTable(0, t);
+			text.textMesh.SetAppendFormatInTable(0, fBonus);
 			
 			text.SetLeftUpAlignment();
 			text.SetPosition(0, fProgressY);

@@ -347,11 +347,11 @@ public class GUIMessengerMainFrameScrollContainer
 	{
 		playobjectActivatePanel.SetPosition( Vector2.zero );
 		sprElmeMexName.SetPosition( 157, 53 );
-		float a = txtActivateMessageTitle.GetSize().y;
-		float b = txtActivateMessage.GetSize().y;
+		float fTitleHeight = txtActivateMessageTitle.GetSize().y;
+		float fMessageHeight = txtActivateMessage.GetSize().y;
 		txtActivateMessageTitle.SetPosition( 280, 32 );
-		txtActivateMessage.SetPosition( 280, 32+a );
-		txtActivateMessageDate.SetPosition( 280, 32+a+b );
+		txtActivateMessage.SetPosition( 280, 32+fTitleHeight );
+		txtActivateMessageDate.SetPosition( 280, 32+fTitleHeight+fMessageHeight );
 		playobjectActivatePanel.UpdateAnimationRecursively();
 	}
 	

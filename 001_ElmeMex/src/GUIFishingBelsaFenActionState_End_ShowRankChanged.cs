@@ -81,8 +81,8 @@ public class GUIFishingBelsaFenActionState_End_ShowRankChanged : ActionStepState
 
     public void PlayEndDelegate_NewRecordEffect(PlayObjectBase obj)
     {
-        bool flag = true;
-        if (this.bRankUp && flag)
+        bool bShowRankDialog = true;
+        if (this.bRankUp && bShowRankDialog)
         {
             GUIGlobalStageRanking_RankChanged changed = GUIGlobalStageRanking_RankChanged.Show(StageManager.shared.tableStage.UIID, this.bFriendRank);
             // The wait starts only when the rank dialog has finished hiding.

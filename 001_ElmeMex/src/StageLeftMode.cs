@@ -36,12 +36,12 @@ public class StageLeftMode : PlayObjectPanel
 		{
 			// Flip x by -1 and then shift by 960, so the whole stage is drawn mirrored for
 			// left-handed players.
-			Matrix2D identity = Matrix2D.Identity;
-			identity.SetScale(-1f, 1f);
-			localMatrix *= identity;
-			Matrix2D identity2 = Matrix2D.Identity;
-			identity2.SetTranslate(960f, 0f);
-			localMatrix *= identity2;
+			Matrix2D mirrorMatrix = Matrix2D.Identity;
+			mirrorMatrix.SetScale(-1f, 1f);
+			localMatrix *= mirrorMatrix;
+			Matrix2D shiftMatrix = Matrix2D.Identity;
+			shiftMatrix.SetTranslate(960f, 0f);
+			localMatrix *= shiftMatrix;
 		}
 	}
 

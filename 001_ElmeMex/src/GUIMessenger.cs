@@ -100,10 +100,10 @@ public class GUIMessengerMainFrameScrollContainer
 		
 		
 		// messageTimeTick is read as a DateTime.ToBinary value, not as raw Ticks.
-		System.DateTime tempDateTime = System.DateTime.FromBinary(messageTypeBase.messageTimeTick);
-		System.Text.StringBuilder tempstr = new System.Text.StringBuilder();
+		System.DateTime messageDateTime = System.DateTime.FromBinary(messageTypeBase.messageTimeTick);
+		System.Text.StringBuilder dateString = new System.Text.StringBuilder();
 		// No field is zero-padded, so five minutes past nine shows as 9:5:0.
-		tempstr.AppendFormat("{0}-{1}-{2} {3}:{4}:{5}", tempDateTime.Year, tempDateTime.Month, tempDateTime.Day, tempDateTime.Hour, tempDateTime.Minute, tempDateTime.Second);
+		dateString.AppendFormat("{0}-{1}-{2} {3}:{4}:{5}", messageDateTime.Year, messageDateTime.Month, messageDateTime.Day, messageDateTime.Hour, messageDateTime.Minute, messageDateTime.Second);
 				
 		int offsetTitleHeight = 0;
 		int	offsetMessageHeight = 0;
@@ -113,7 +113,7 @@ public class GUIMessengerMainFrameScrollContainer
 		txtActivateMessageTitle.textMesh.SetText( messageTypeBase.txtMessage.textMesh.GetText() );
 		
 		txtActivateMessageDate = SETextMesh_Play.CreateTextMeshPlay( playobjectActivatePanel, 411060010 );
-		txtActivateMessageDate.textMesh.SetText( tempstr.ToString() );
+		txtActivateMessageDate.textMesh.SetText( dateString.ToString() );
 		
 		switch( messageType )
 		{
@@ -122,8 +122,8 @@ public class GUIMessengerMainFrameScrollContainer
 				
 				txtActivateMessage = null;
 				
-				System.Collections.Generic.Dictionary<uint, uint>	dic_temp = messageTypeBase.dicGoodInfos;
-				if( dic_temp != null )
+				System.Collections.Generic.Dictionary<uint, uint>	dic_goods = messageTypeBase.dicGoodInfos;
+				if( dic_goods != null )
 				{
 					txtActivateMessage = SETextMesh_Play.CreateTextMeshPlay( playobjectActivatePanel, 411020050 );
 					
@@ -131,11 +131,11 @@ public class GUIMessengerMainFrameScrollContainer
 					BF2TableElementString cash_string = BF2Table.shared.GetElement_STRING(401040530);	// 캐시
 					BF2TableElementString cash_point_string = BF2Table.shared.GetElement_STRING(409040270);	// P
 					string sz_current_str = null;
-					int iTemp = 0;
-					string sz_ = null;
+					int iEntry = 0;
+					string sz_goods_list = null;
 					// Dictionary enumeration order is not specified, so entries can be listed in
-					// any order. ", " goes after every entry except the last, counted by iTemp.
-					foreach( System.Collections.Generic.KeyValuePair<uint, uint> pair in dic_temp )
+					// any order. ", " goes after every entry except the last, counted by iEntry.
+					foreach( System.Collections.Generic.KeyValuePair<uint, uint> pair in dic_goods )
 					{
 						BF2TableElementItemInfo item_info = BF2Table.shared.GetItemInfo( pair.Key );
 						if( item_info != null )
@@ -158,18 +158,18 @@ public class GUIMessengerMainFrameScrollContainer
 							}
 						}
 						
-						if( iTemp < ( dic_temp.Count - 1 ) )
+						if( iEntry < ( dic_goods.Count - 1 ) )
 							sz_current_str += ", ";
 						
-						// sz_ starts as null. Concatenating with null yields the text alone, so
+						// sz_goods_list starts as null. Concatenating with null yields the text alone, so
 						// the first entry needs no special case.
-						sz_ += sz_current_str;
-						iTemp++;
+						sz_goods_list += sz_current_str;
+						iEntry++;
 					}
 					// Slot 0 of string 411020050 takes the sender name, and slot 1 takes the
 					// joined list. For example: "500" + string 403040090 + ", " + item name + "
 					// 2".
-					txtActivateMessage.textMesh.SetAppendFormatInTable( 0, messageTypeBase.GetUserName(), sz_ );
+					txtActivateMessage.textMesh.SetAppendFormatInTable( 0, messageTypeBase.GetUserName(), sz_goods_list );
 				}
 				
 				// This is reached only when dicGoodInfos is null. The raw presentGoods value is

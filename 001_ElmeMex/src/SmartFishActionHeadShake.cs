@@ -45,31 +45,31 @@ public class SmartFishActionHeadShake : SmartFishActionBase
 	private void FocusRect()
 	{
 		SERect r = smartFish.ControlFocusRect();
-		Vector2 vector = BF2Stage.shared.GetCurrentMap().stageTransform.matAniMatrix_Inverse.MultiplyVector2(SmartFish.shared.aniJumpFish.getCollisionBoxWithID(100).GetCenter());
-		float num = r.width / 2f * 0.7f;
-		float num2 = r.height / 2f * 0.7f;
-		SERect sERect = new SERect(vector.x - num, vector.y - num2, vector.x + num, vector.y + num2);
-		if (sERect.top < 0f)
+		Vector2 jumpCenter = BF2Stage.shared.GetCurrentMap().stageTransform.matAniMatrix_Inverse.MultiplyVector2(SmartFish.shared.aniJumpFish.getCollisionBoxWithID(100).GetCenter());
+		float halfWidth = r.width / 2f * 0.7f;
+		float halfHeight = r.height / 2f * 0.7f;
+		SERect focusRect = new SERect(jumpCenter.x - halfWidth, jumpCenter.y - halfHeight, jumpCenter.x + halfWidth, jumpCenter.y + halfHeight);
+		if (focusRect.top < 0f)
 		{
-			sERect.bottom -= sERect.top;
-			sERect.top = 0f;
+			focusRect.bottom -= focusRect.top;
+			focusRect.top = 0f;
 		}
-		if (640f < sERect.bottom)
+		if (640f < focusRect.bottom)
 		{
-			sERect.top -= sERect.bottom - 640f;
-			sERect.bottom = 640f;
+			focusRect.top -= focusRect.bottom - 640f;
+			focusRect.bottom = 640f;
 		}
-		if (sERect.left < 0f)
+		if (focusRect.left < 0f)
 		{
-			sERect.right -= sERect.left;
-			sERect.left = 0f;
+			focusRect.right -= focusRect.left;
+			focusRect.left = 0f;
 		}
-		if (960f < sERect.right)
+		if (960f < focusRect.right)
 		{
-			sERect.left -= sERect.right - 960f;
-			sERect.right = 960f;
+			focusRect.left -= focusRect.right - 960f;
+			focusRect.right = 960f;
 		}
-		BF2Stage.shared.GetCurrentMap().stageTransform.FocusRect(sERect, -1000, 0.3f);
+		BF2Stage.shared.GetCurrentMap().stageTransform.FocusRect(focusRect, -1000, 0.3f);
 	}
 
 	public override void FixedUpdate()
@@ -107,16 +107,16 @@ public class SmartFishActionHeadShake : SmartFishActionBase
 		if (smartFish.aniJumpFish.CurrentFrame == 5 && !bOneTouchTimingShow)
 		{
 			bOneTouchTimingShow = true;
-			int num = ProAngler.shared.shakeControlCount;
-			if (num < 0)
+			int shakeLevel = ProAngler.shared.shakeControlCount;
+			if (shakeLevel < 0)
 			{
-				num = 0;
+				shakeLevel = 0;
 			}
-			if (4 <= num)
+			if (4 <= shakeLevel)
 			{
-				num = 4;
+				shakeLevel = 4;
 			}
-			GUIFishingShakeOneTouch.shared.Show(smartFish.GetDifficult() + num, OneTouchTimingResult);
+			GUIFishingShakeOneTouch.shared.Show(smartFish.GetDifficult() + shakeLevel, OneTouchTimingResult);
 			GUIFishingReel.shared.Hide();
 			if (GUIStageLightTutorial.shared != null)
 			{
@@ -133,30 +133,30 @@ public class SmartFishActionHeadShake : SmartFishActionBase
 		bOneTouchTimingResult_Called = true;
 		if (bSuccess)
 		{
-			float v = 0f;
+			float tensionDelta = 0f;
 			// Move tension by the success reaction on the side of 0.5 it is already on. The result
 			// is capped so it cannot cross 0.5. Tension 0.3 with reaction 0.1 gives 0.2. A
 			// reaction of -0.3 would give 0.6, so it is capped to 0.5.
 			if (WellMadeFishingGut.shared.fTension < 0.5f)
 			{
-				float num = WellMadeFishingGut.shared.fTension - FishDifficultInfo.shared.GetOneTouchShakeReactionSuccess((int)smartFish.GetDifficult());
-				if (0.5f <= num)
+				float newTension = WellMadeFishingGut.shared.fTension - FishDifficultInfo.shared.GetOneTouchShakeReactionSuccess((int)smartFish.GetDifficult());
+				if (0.5f <= newTension)
 				{
-					num = 0.5f;
+					newTension = 0.5f;
 				}
-				v = num - WellMadeFishingGut.shared.fTension;
+				tensionDelta = newTension - WellMadeFishingGut.shared.fTension;
 			}
 			else
 			{
-				float num2 = WellMadeFishingGut.shared.fTension + FishDifficultInfo.shared.GetOneTouchShakeReactionSuccess((int)smartFish.GetDifficult());
-				if (num2 <= 0.5f)
+				float newTension = WellMadeFishingGut.shared.fTension + FishDifficultInfo.shared.GetOneTouchShakeReactionSuccess((int)smartFish.GetDifficult());
+				if (newTension <= 0.5f)
 				{
-					num2 = 0.5f;
+					newTension = 0.5f;
 				}
-				v = num2 - WellMadeFishingGut.shared.fTension;
+				tensionDelta = newTension - WellMadeFishingGut.shared.fTension;
 			}
 			GUIFishingTension.shared.bEnd = false;
-			WellMadeFishingGut.shared.AddTension(v);
+			WellMadeFishingGut.shared.AddTension(tensionDelta);
 			if (GUIStageSinglePoint.shared != null)
 			{
 				GUIStageSinglePoint.shared.CreateBigBonusEffect(PlaySinglePointInfo.shared.jumpingControl_Bonus, new Vector2(480f, 400f));
@@ -268,27 +268,27 @@ public class SmartFishActionHeadShake : SmartFishActionBase
 							GUIStageSinglePoint.shared.CreateBigBonusEffect(PlaySinglePointInfo.shared.jumpingControl_Bonus, new Vector2(480f, 400f));
 						}
 					}
-					float v = 0f;
+					float tensionDelta = 0f;
 					if (WellMadeFishingGut.shared.fTension < 0.5f)
 					{
-						float num = WellMadeFishingGut.shared.fTension - FishDifficultInfo.shared.GetShakeReactionSuccess((int)smartFish.GetDifficult());
-						if (0.5f <= num)
+						float newTension = WellMadeFishingGut.shared.fTension - FishDifficultInfo.shared.GetShakeReactionSuccess((int)smartFish.GetDifficult());
+						if (0.5f <= newTension)
 						{
-							num = 0.5f;
+							newTension = 0.5f;
 						}
-						v = num - WellMadeFishingGut.shared.fTension;
+						tensionDelta = newTension - WellMadeFishingGut.shared.fTension;
 					}
 					else
 					{
-						float num2 = WellMadeFishingGut.shared.fTension + FishDifficultInfo.shared.GetShakeReactionSuccess((int)smartFish.GetDifficult());
-						if (num2 <= 0.5f)
+						float newTension = WellMadeFishingGut.shared.fTension + FishDifficultInfo.shared.GetShakeReactionSuccess((int)smartFish.GetDifficult());
+						if (newTension <= 0.5f)
 						{
-							num2 = 0.5f;
+							newTension = 0.5f;
 						}
-						v = num2 - WellMadeFishingGut.shared.fTension;
+						tensionDelta = newTension - WellMadeFishingGut.shared.fTension;
 					}
 					GUIFishingTension.shared.bEnd = false;
-					WellMadeFishingGut.shared.AddTension(v);
+					WellMadeFishingGut.shared.AddTension(tensionDelta);
 					nAnglerReaction = enSMART_FISH_ANGLER_REACTION.SUCCESS;
 				}
 				else
@@ -338,12 +338,12 @@ public class SmartFishActionHeadShake : SmartFishActionBase
 			// Trial swims over the leap's length in seconds decide the direction. The lure
 			// position is then restored, so only the direction is kept. If both sides are blocked,
 			// the first pick stands.
-			float num = (float)smartFish.aniJumpFish.TotalFrame / (float)BF2Global.GAME_FRAME;
+			float jumpSeconds = (float)smartFish.aniJumpFish.TotalFrame / (float)BF2Global.GAME_FRAME;
 			Vector2 vLure = WellMadeFishingGut.shared.vLure;
-			if (!smartFish.Swim(num, FishDifficultInfo.shared.swimSpeed[smartFish.GetDifficult()].Min * fSpeedRate))
+			if (!smartFish.Swim(jumpSeconds, FishDifficultInfo.shared.swimSpeed[smartFish.GetDifficult()].Min * fSpeedRate))
 			{
 				smartFish.direction = (enSMART_FISH_DIRECTION)(-1 * (int)SmartFish.shared.direction);
-				if (!smartFish.Swim(num, FishDifficultInfo.shared.swimSpeed[smartFish.GetDifficult()].Min * fSpeedRate))
+				if (!smartFish.Swim(jumpSeconds, FishDifficultInfo.shared.swimSpeed[smartFish.GetDifficult()].Min * fSpeedRate))
 				{
 					smartFish.direction = (enSMART_FISH_DIRECTION)(-1 * (int)SmartFish.shared.direction);
 				}
@@ -543,10 +543,10 @@ public class SmartFishActionHeadShake : SmartFishActionBase
 				else if (bOneTouchTimingResult)
 				{
 					int upperBound = 100;
-					int num = UnityEngine.Random.Range(0, upperBound);
+					int draw = UnityEngine.Random.Range(0, upperBound);
 					// The chance of groggy is the equipment's Groggy value out of 100, so 20 gives
 					// 20%.
-					if (num < (int)StageInvenItem.shared.GetTableEquipFeatureMerge().Groggy)
+					if (draw < (int)StageInvenItem.shared.GetTableEquipFeatureMerge().Groggy)
 					{
 						smartFish.SetState(enSMART_FISH_ACTION_STATE.GROGGY);
 					}
@@ -560,14 +560,14 @@ public class SmartFishActionHeadShake : SmartFishActionBase
 					smartFish.SetState(enSMART_FISH_ACTION_STATE.SWIM);
 					// Range(0, 30) returns 0 to 29, so both checks below pass every time. A failed
 					// timing always sets both rampage and fury.
-					int upperBound2 = 30;
-					int num2 = UnityEngine.Random.Range(0, upperBound2);
-					if (num2 < 30)
+					int upperBound = 30;
+					int draw = UnityEngine.Random.Range(0, upperBound);
+					if (draw < 30)
 					{
 						(smartFish.actions[2] as SmartFishActionSwim).SetRampage();
 					}
-					num2 -= 30;
-					if (num2 < 30)
+					draw -= 30;
+					if (draw < 30)
 					{
 						(smartFish.actions[2] as SmartFishActionSwim).SetFury();
 					}
@@ -575,11 +575,11 @@ public class SmartFishActionHeadShake : SmartFishActionBase
 			}
 			else
 			{
-				int upperBound3 = 100;
-				int num3 = UnityEngine.Random.Range(0, upperBound3);
+				int upperBound = 100;
+				int draw = UnityEngine.Random.Range(0, upperBound);
 				// Groggy needs a perfect. A big fish leaps again with a chance of 25% minus 5% per
 				// consecutive leap: 15% after two, none from five.
-				if (bPerfect && num3 < (int)StageInvenItem.shared.GetTableEquipFeatureMerge().Groggy)
+				if (bPerfect && draw < (int)StageInvenItem.shared.GetTableEquipFeatureMerge().Groggy)
 				{
 					smartFish.SetState(enSMART_FISH_ACTION_STATE.GROGGY);
 				}

@@ -121,8 +121,8 @@ public class GUIPopUpFishingResult_KeepFishCheck
 				aquariumData.SetAquaInfoEnabled(2, true);
 				if (UserAchievement.shared.GetAchievementState(701030090u) != enACHIEVEMENT_STATE.COMPLETE && UserAchievement.shared.SetComplete(701030090u))
 				{
-					uint[] array = UserAchievement.shared.PopRecently_AchievementCompleteList();
-					foreach (uint achievementID in array)
+					uint[] completedIDs = UserAchievement.shared.PopRecently_AchievementCompleteList();
+					foreach (uint achievementID in completedIDs)
 					{
 						GUIAchievementReward.shared.SetupReward(achievementID);
 						// Each reward panel is moved to the origin right after SetupReward creates
@@ -156,8 +156,8 @@ public class GUIPopUpFishingResult_KeepFishCheck
 			// upgrade.
 			if (UserAchievement.shared.GetAchievementState(701040090u) != enACHIEVEMENT_STATE.COMPLETE && aquariumData.aquariumAll[currentAquariumIndex].sizeLevel == 0 && UserAchievement.shared.SetComplete(701040090u))
 			{
-				uint[] array = UserAchievement.shared.PopRecently_AchievementCompleteList();
-				foreach (uint achievementID in array)
+				uint[] completedIDs = UserAchievement.shared.PopRecently_AchievementCompleteList();
+				foreach (uint achievementID in completedIDs)
 				{
 					GUIAchievementReward.shared.SetupReward(achievementID);
 					GUIAchievementReward.shared.GetPanel().SetPosition(Vector2.zero);
@@ -207,17 +207,17 @@ public class GUIPopUpFishingResult_KeepFishCheck
 	/// </summary>
 	private void CatchedFishSellCheck()
 	{
-		int num = 0;
-		int num2 = 0;
+		int fishCount = 0;
+		int fishCapacity = 0;
 		foreach (AquariumInfo item in UserAquariumInfo.MyShared().GetAquariumData().aquariumAll)
 		{
 			if (item != null)
 			{
-				num2 += AquariumFishObjectManager.GetAquaFishMax(item.sizeLevel);
-				num += item.dicCatchedFishInfo.Count;
+				fishCapacity += AquariumFishObjectManager.GetAquaFishMax(item.sizeLevel);
+				fishCount += item.dicCatchedFishInfo.Count;
 			}
 		}
-		if (num < num2)
+		if (fishCount < fishCapacity)
 		{
 			if (deleCatchedFishKeepOK != null)
 			{

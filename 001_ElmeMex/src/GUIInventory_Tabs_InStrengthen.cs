@@ -320,16 +320,16 @@ public class GUIInventory_Tabs_InStrengthen : GUIInventory_Tabs
 				// The feather check must run before the bonus is worked out. A feather that no
 				// longer fits the new item's level is cleared first and adds no bonus.
 				StrengthenFeatherCheck();
-				int num = 0;
+				int featherBonus = 0;
 				// A +30 bonus applies only for this feather ID. StrengthenFeatherPermission
 				// rejects this ID at level 10 or more, so the bonus only shows for items below
 				// +10.
 				if (invenLuckyFeatherSlot != null && invenLuckyFeatherSlot.GetID() == 505020020u)
 				{
-					num = 30;
+					featherBonus = 30;
 				}
 				tableEleStrengthenData = GetStrengthenAbilityTable(eLEMENT_EQUIP);
-				GUIStrengthenMainFrame.shared.ShowStrengthenEquipPole(eLEMENT_EQUIP.GetEquipSub(), strengthenFishingPoleTotalNumber, tableEleStrengthenData, num);
+				GUIStrengthenMainFrame.shared.ShowStrengthenEquipPole(eLEMENT_EQUIP.GetEquipSub(), strengthenFishingPoleTotalNumber, tableEleStrengthenData, featherBonus);
 				SESoundManager.shared.PlayClip(enSoundType.GUI, 35);
 				return true;
 			}
@@ -660,15 +660,15 @@ public class GUIInventory_Tabs_InStrengthen : GUIInventory_Tabs
 		{
 			takeItemSlot.Clear();
 		}
-		SERect sERect = new SERect();
-		bool flag = false;
-		bool flag2 = false;
+		SERect cellRect = new SERect();
+		bool itemMoved = false;
+		bool releasedOnCell = false;
 		for (int i = 0; i < currentActiveTab.invenSlots.Length; i++)
 		{
 			// The inventory grid has 4 columns of 72-unit cells starting at (521, 173). Slot 5 is
 			// column 1, row 1, so its cell starts at (593, 245).
-			sERect.Set(521f + (float)(i % 4) * 72f, 173f + (float)(i / 4) * 72f, 72f, 72f);
-			if (sERect.PtInRect(touch.GetLTScreenPositionRate()))
+			cellRect.Set(521f + (float)(i % 4) * 72f, 173f + (float)(i / 4) * 72f, 72f, 72f);
+			if (cellRect.PtInRect(touch.GetLTScreenPositionRate()))
 			{
 				if (IsEqualSelectedItem(i))
 				{
@@ -680,20 +680,20 @@ public class GUIInventory_Tabs_InStrengthen : GUIInventory_Tabs
 					{
 						SwapItem(i);
 					}
-					flag = true;
+					itemMoved = true;
 				}
-				flag2 = true;
+				releasedOnCell = true;
 				break;
 			}
 		}
-		if (!flag2)
+		if (!releasedOnCell)
 		{
 			// A release outside every grid cell may be a drop of an inventory item onto the
 			// upgrade area.
 			UpStrengthenItem_OnPage(GUIInventory_Tabs.Take_Item, touch);
 		}
 		GUIInventory_Tabs.ClearActiveItem();
-		if (flag && InputControl.shared.bTouchProcessing)
+		if (itemMoved && InputControl.shared.bTouchProcessing)
 		{
 			SESoundInfo soundInfo = SESoundTable.shared.GetSoundInfo(enSoundType.GUI, 35);
 			if (!SESoundManager.shared.isPlaying(soundInfo))
@@ -729,14 +729,14 @@ public class GUIInventory_Tabs_InStrengthen : GUIInventory_Tabs
 				OnStrengthenSlotInvenItem(ref invenStrengthenEquipSlot, userInvenItem, new Vector2(-278f, -108f));
 				SetEquipPlusNumber(strengthenFishingPoleTotalNumber);
 				StrengthenFeatherCheck();
-				int num = 0;
+				int featherBonus = 0;
 				if (invenLuckyFeatherSlot != null && invenLuckyFeatherSlot.GetID() == 505020020u)
 				{
-					num = 30;
+					featherBonus = 30;
 				}
 				BF2TableElementEquip eLEMENT_EQUIP = BF2Table.shared.GetElement_EQUIP(userInvenItem.id);
 				BF2TableElementData strengthenAbilityTable = GetStrengthenAbilityTable(eLEMENT_EQUIP);
-				GUIStrengthenMainFrame.shared.ShowStrengthenEquipPole(eLEMENT_EQUIP.GetEquipSub(), strengthenFishingPoleTotalNumber, strengthenAbilityTable, num);
+				GUIStrengthenMainFrame.shared.ShowStrengthenEquipPole(eLEMENT_EQUIP.GetEquipSub(), strengthenFishingPoleTotalNumber, strengthenAbilityTable, featherBonus);
 			}
 		}
 		if (UserProfileInfo.shared.GetTitanium() > 0)

@@ -139,29 +139,29 @@ public class FishingSilhouetteAni : AnimationPlay
 		Vector2 castingPower = CELL_CASTING_POWER.GetCastingPower(WellMadeFishingGut.shared.vLure);
 		// Casting power y maps to a scale factor: y=0 gives 1.0, y=0.5 gives 0.5, and y=1 gives 0.
 		// The result is then multiplied by the fish's silhouette ratio.
-		float num = 1f - castingPower.y * 2f;
-		num = 0.5f + num * 0.5f;
-		float num2 = num * this.fRatio;
+		float castingScale = 1f - castingPower.y * 2f;
+		castingScale = 0.5f + castingScale * 0.5f;
+		float silhouetteScale = castingScale * this.fRatio;
 		// With no stamina left after more than one knock-out, the silhouette turns with the reel
 		// angle and is mirrored. Otherwise it keeps a fixed 10-degree tilt, and a negative x scale
 		// faces it left.
 		if (SmartFish.shared.stamina == 0f && SmartFish.shared.knockOutCount > 1)
 		{
-			base.SetTRS(WellMadeFishingGut.shared.vLure, 180f - WellMadeFishingGut.shared.fReelAngle, new Vector2(-num2, num2));
+			base.SetTRS(WellMadeFishingGut.shared.vLure, 180f - WellMadeFishingGut.shared.fReelAngle, new Vector2(-silhouetteScale, silhouetteScale));
 		}
 		else if (SmartFish.shared.direction == enSMART_FISH_DIRECTION.LEFT)
 		{
-			base.SetTRS(WellMadeFishingGut.shared.vLure, 10f, new Vector2(-num2, num2));
+			base.SetTRS(WellMadeFishingGut.shared.vLure, 10f, new Vector2(-silhouetteScale, silhouetteScale));
 		}
 		else
 		{
-			base.SetTRS(WellMadeFishingGut.shared.vLure, 10f, new Vector2(num2, num2));
+			base.SetTRS(WellMadeFishingGut.shared.vLure, 10f, new Vector2(silhouetteScale, silhouetteScale));
 		}
 		// The multi item follows the lure at the same scale as the silhouette.
 		if (SmartFish.shared.multiItem != enMULTI_ITEM.NONE)
 		{
 			SmartFish.shared.aniMultiItem.SetPosition(WellMadeFishingGut.shared.vLure);
-			SmartFish.shared.aniMultiItem.SetScale(num2);
+			SmartFish.shared.aniMultiItem.SetScale(silhouetteScale);
 		}
 	}
 

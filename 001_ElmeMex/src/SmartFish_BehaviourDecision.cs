@@ -52,8 +52,8 @@ public class SmartFish_BehaviourDecision
 			if (this.smartFish.state != enSMART_FISH_ACTION_STATE.HEAD_SHAKE && ProAngler.shared.controlCount <= -FishDifficultInfo.shared.groggyCheckByBad && exceptBehaviour != enSMART_FISH_BEHAVIOUR.GROGGY)
 			{
 				ProAngler.shared.controlCount += FishDifficultInfo.shared.groggyCheckByBad;
-				float num = StageInvenItem.shared.GetTableEquipFeatureMerge().Groggy;
-				if (num >= UnityEngine.Random.Range(0, 100))
+				float fGroggyChance = StageInvenItem.shared.GetTableEquipFeatureMerge().Groggy;
+				if (fGroggyChance >= UnityEngine.Random.Range(0, 100))
 				{
 					return enSMART_FISH_BEHAVIOUR.GROGGY;
 				}

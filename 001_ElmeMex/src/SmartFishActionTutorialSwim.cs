@@ -23,10 +23,10 @@ public class SmartFishActionTutorialSwim : SmartFishActionBase
     {
         // The target speed is the minimum of the swim-speed range for the fish's current rampage
         // level.
-        float num = FishDifficultInfo.shared.swimSpeed[smartFish.GetDifficultRampage()].Min;
+        float fTargetSpeed = FishDifficultInfo.shared.swimSpeed[smartFish.GetDifficultRampage()].Min;
         // Lerp at 0.5 closes half the gap each fixed tick. For example, going from 4 toward 2
         // gives 3, then 2.5, then 2.25.
-        smartFish.fSwimSpeed = UnityEngine.Mathf.Lerp(smartFish.fSwimSpeed, num, 0.5f);
+        smartFish.fSwimSpeed = UnityEngine.Mathf.Lerp(smartFish.fSwimSpeed, fTargetSpeed, 0.5f);
         // The fish only moves after SetbSwim(true), but the focus rect is still updated on every
         // tick.
         if (bSwim)

@@ -69,7 +69,7 @@ public class SmartFishActionGroggy : SmartFishActionBase
 		{
 			fGroggyTime = 3f;
 		}
-		float num = CELL_SIZE.GetFeetLengthFromLB(WellMadeFishingGut.shared.vLure);
+		float fLureFeet = CELL_SIZE.GetFeetLengthFromLB(WellMadeFishingGut.shared.vLure);
 		// A drained fish, the tutorial, or any multi item holds the timer high and ends a Toby
 		// steal.
 		if ((smartFish.stamina == 0f && 1 < smartFish.knockOutCount) || StageManager.shared.bTutorialMode || smartFish.multiItem != 0)

@@ -113,24 +113,24 @@ public class GUIMainMenuUserInfo : BFPacketHandler
 			// This does not return, so the checks below still run for the same touch.
 			GUIFriendListDialog.Show(null);
 		}
-		bool flag = false;
+		bool bTouchedProfile = false;
 		if (this.textInfo.checkBoundaryRectWithPoint(touch.GetLTScreenPositionRate()))
 		{
-			flag = true;
+			bTouchedProfile = true;
 		}
 		// For guests, the sprite replaces the level icon as the hit area.
 		if (this.sprFacebook != null && this.sprFacebook.gameObject.activeSelf)
 		{
 			if (this.sprFacebook.checkBoundaryRectWithPoint(touch.GetLTScreenPositionRate()))
 			{
-				flag = true;
+				bTouchedProfile = true;
 			}
 		}
 		else if (this.aniLevel.checkBoundaryRectWithPoint(touch.GetLTScreenPositionRate()))
 		{
-			flag = true;
+			bTouchedProfile = true;
 		}
-		if (flag)
+		if (bTouchedProfile)
 		{
 			BF2Sound.PlayButtonPush();
 			GUIGlobalLoginCheck.LoginCheck(new Action<bool>(this.LoginCheckResult), false);

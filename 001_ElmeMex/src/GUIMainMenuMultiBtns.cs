@@ -261,21 +261,21 @@ public class GUIMainMenuMultiBtns : BFPacketHandler
 		}
 		// Japanese labels need 20 more spacing per button. Inventory moves from 160 to 180 and the
 		// shop from 250 to 290.
-		float num = 0f;
+		float fExtraSpacing = 0f;
 		if (BF2TableElementString.CurrentLanguage == STRING_LANGUAGE.JAPANESE)
 		{
-			num = 20f;
+			fExtraSpacing = 20f;
 		}
 		aniRanking.SetWorldPosition(new UnityEngine.Vector2(70f, 70f));
 		// Each button is set fully transparent and fades to opaque over 1 second.
 		aniRanking.SetColor(new UnityEngine.Color(1f, 1f, 1f, 0f));
 		aniRanking.gameObject.SetActive(true);
 		PlayObjectTransitionColor.CreateTransition(aniRanking, new UnityEngine.Color(1f, 1f, 1f, 1f), 1f, -1000);
-		aniInven.SetWorldPosition(new UnityEngine.Vector2(160f + num, 70f));
+		aniInven.SetWorldPosition(new UnityEngine.Vector2(160f + fExtraSpacing, 70f));
 		aniInven.SetColor(new UnityEngine.Color(1f, 1f, 1f, 0f));
 		aniInven.gameObject.SetActive(true);
 		PlayObjectTransitionColor.CreateTransition(aniInven, new UnityEngine.Color(1f, 1f, 1f, 1f), 1f, -1000);
-		aniMainShopCategory.SetWorldPosition(new UnityEngine.Vector2(250f + num * 2f, 70f));
+		aniMainShopCategory.SetWorldPosition(new UnityEngine.Vector2(250f + fExtraSpacing * 2f, 70f));
 		aniMainShopCategory.SetColor(new UnityEngine.Color(1f, 1f, 1f, 0f));
 		aniMainShopCategory.gameObject.SetActive(true);
 		PlayObjectTransitionColor.CreateTransition(aniMainShopCategory, UnityEngine.Color.white, 1f, -1000);

@@ -237,12 +237,12 @@ public class GUIAchievementReward : MonoBehaviour
 		}
 		// Worked example: merged text 450 wide gives 600. The ornaments then sit at ±300 and the
 		// background X scale is 600/600 = 1.
-		float num = rc.width + 150f;
-		sprRight.SetPosition(num / 2f, 0f);
-		sprLeft.SetPosition((0f - num) / 2f, 0f);
+		float fBannerWidth = rc.width + 150f;
+		sprRight.SetPosition(fBannerWidth / 2f, 0f);
+		sprLeft.SetPosition((0f - fBannerWidth) / 2f, 0f);
 		sprLeft.SetMotion((int)bF2TableElementAchievement.GetAchievementClass());
 		sprRight.SetMotion((int)bF2TableElementAchievement.GetAchievementClass());
-		aniBG.SetScale(num / 600f, 1f);
+		aniBG.SetScale(fBannerWidth / 600f, 1f);
 		// Input is registered under key 205 for each entry shown. It is removed only when the
 		// queue drains or on destroy.
 		InputControl.shared.ADD_DelegateMethod(TouchBegin, null, null, 205);

@@ -66,24 +66,24 @@ public class UserInventoryItemID
 	/// </summary>
 	public static int GetSpecialCharacterMotionInInventoryCharacterTab(enANGLER angler, bool bActive)
 	{
-		int num = 0;
+		int motionIndex = 0;
 		switch (angler)
 		{
 		case enANGLER.ARIEL_HALLOWEEN:
-			num = 22;
+			motionIndex = 22;
 			break;
 		case enANGLER.JOE_HALLOWEEN:
-			num = 20;
+			motionIndex = 20;
 			break;
 		case enANGLER.BRANDEN_HALLOWEEN:
-			num = 24;
+			motionIndex = 24;
 			break;
 		}
 		if (!bActive)
 		{
-			num++;
+			motionIndex++;
 		}
-		return num;
+		return motionIndex;
 	}
 
 	public static uint CHAR_ARIEL = 501010020u;

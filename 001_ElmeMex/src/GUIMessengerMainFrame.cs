@@ -767,32 +767,32 @@ public class GUIMessengerMainFrame : MonoBehaviour
 					// Snapping works on the distance past the last multiple of fYGap (68). For
 					// example, at y = -150 that distance is 150 % 68 = 14, so the list eases
 					// toward -136 or toward -204 depending on the last scroll direction, and
-					// snapping stops once num drops below 1.
-					int num = Mathf.Abs((int)listRootObjectPanel.GetPosition().y) % (int)fYGap;
+					// snapping stops once gapOffset drops below 1.
+					int gapOffset = Mathf.Abs((int)listRootObjectPanel.GetPosition().y) % (int)fYGap;
 					float fScrollSpeed = 0;
 					
 					if(fScrollDir == 1)
 					{
 						//prev
-						fScrollSpeed = Mathf.Lerp(0, (float)num, Time.deltaTime * 2);
-						if(fScrollSpeed > num)
-							fScrollSpeed = num;
+						fScrollSpeed = Mathf.Lerp(0, (float)gapOffset, Time.deltaTime * 2);
+						if(fScrollSpeed > gapOffset)
+							fScrollSpeed = gapOffset;
 						
 						Scrolling(+fScrollSpeed);
 					}
 					else
 					{
 						//next
-						fScrollSpeed = Mathf.Lerp(0, fYGap - num, Time.deltaTime * 2);
+						fScrollSpeed = Mathf.Lerp(0, fYGap - gapOffset, Time.deltaTime * 2);
 						
-						// The step is capped at num even when moving toward the next multiple.
-						if(fScrollSpeed > num)
-							fScrollSpeed = num;
+						// The step is capped at gapOffset even when moving toward the next multiple.
+						if(fScrollSpeed > gapOffset)
+							fScrollSpeed = gapOffset;
 						
 						Scrolling(-fScrollSpeed);
 					}
 					
-					if(num < 1)
+					if(gapOffset < 1)
 					{
 						bDragEnd = false;
 					}

@@ -205,28 +205,28 @@ public class GUIMainMenuUserInfo : BFPacketHandler
 			});
 		}
 		this.aniLevel.SetAnimation(GUIMainMenuUserInfo.GetLevelIconIndexWithAccountState());
-		SERect sERect;
-		this.aniLevel.GetBoundaryRect(out sERect);
+		SERect iconRect;
+		this.aniLevel.GetBoundaryRect(out iconRect);
 		// This offsets the icon by its rect's left-top before adding 30. For example, position
 		// (20,40) with left-top (5,15) gives (45,55).
-		Vector2 position = this.aniLevel.GetWorldPosition() - sERect.leftTop;
+		Vector2 position = this.aniLevel.GetWorldPosition() - iconRect.leftTop;
 		this.aniLevel.SetPosition(position.x + 30f, position.y + 30f);
 		this.aniLevel.UpdateAnimationRecursively();
 		// The rect is read again after the move so the text aligns with the new place.
-		this.aniLevel.GetBoundaryRect(out sERect);
+		this.aniLevel.GetBoundaryRect(out iconRect);
 		// The text sits 10 right of the icon and is vertically centred on it.
-		this.textInfo.SetWorldPosition(sERect.right + 10f, sERect.center.y);
+		this.textInfo.SetWorldPosition(iconRect.right + 10f, iconRect.center.y);
 		this.textInfo.UpdateAnimationRecursively();
 		if (AccountInfo.shared.AccountType == enACCOUNT_TYPE.GUEST)
 		{
 			this.aniLevel.gameObject.SetActive(false);
 			this.sprFacebook = SpritePlay.CreateSpritePlay(this.panel, BF2FilePath.BUILTIN_UI_SPLIT + "MAIN/UI_SINGLE_MULTI.ISP", 2);
-			this.sprFacebook.GetBoundaryRect(out sERect);
-			position = this.sprFacebook.GetWorldPosition() - sERect.leftTop;
+			this.sprFacebook.GetBoundaryRect(out iconRect);
+			position = this.sprFacebook.GetWorldPosition() - iconRect.leftTop;
 			this.sprFacebook.SetPosition(position.x + 30f, position.y + 30f);
 			this.sprFacebook.UpdateAnimationRecursively();
-			this.sprFacebook.GetBoundaryRect(out sERect);
-			this.textInfo.SetWorldPosition(sERect.right + 10f, sERect.center.y);
+			this.sprFacebook.GetBoundaryRect(out iconRect);
+			this.textInfo.SetWorldPosition(iconRect.right + 10f, iconRect.center.y);
 			this.textInfo.UpdateAnimationRecursively();
 		}
 		else

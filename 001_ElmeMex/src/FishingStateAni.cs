@@ -82,20 +82,20 @@ public class FishingStateAni : AnimationPlay
 
 	private void UpdateTRS()
 	{
-		SERect sERect;
-		FishingSilhouetteAni.shared.aniNormalSilhouette.GetBoundaryRectThisOnly(out sERect);
+		SERect silhouetteRect;
+		FishingSilhouetteAni.shared.aniNormalSilhouette.GetBoundaryRectThisOnly(out silhouetteRect);
 		Matrix2D matAniMatrix_Inverse = BF2Stage.shared.GetCurrentMap().stageTransform.matAniMatrix_Inverse;
-		sERect.MultplyMatrix(matAniMatrix_Inverse);
+		silhouetteRect.MultplyMatrix(matAniMatrix_Inverse);
 		// The badge is mirrored for a left-facing fish. It sits near the silhouette's top corner,
 		// with different offsets on each side.
 		if (SmartFish.shared.direction == enSMART_FISH_DIRECTION.LEFT)
 		{
-			base.SetPosition(new Vector2(sERect.right - 2f, sERect.top - 15f));
+			base.SetPosition(new Vector2(silhouetteRect.right - 2f, silhouetteRect.top - 15f));
 			base.SetScale(-1f, 1f);
 		}
 		else
 		{
-			base.SetPosition(new Vector2(sERect.left + 5f, sERect.top - 20f));
+			base.SetPosition(new Vector2(silhouetteRect.left + 5f, silhouetteRect.top - 20f));
 			base.SetScale(1f, 1f);
 		}
 	}

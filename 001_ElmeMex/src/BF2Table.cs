@@ -583,15 +583,15 @@ public class BF2TableElementFish_Size
 	{
 		BF2TableElementData data = BF2Table.shared.GetElement_DATA(603000020);
 		
-		int		count0	= (((TableElementDataInt)data.datas[0] ).iValue);
-		float	value1	=	((TableElementDataFloat)data.datas[1] ).fValue;
-		int		value2	= (((TableElementDataInt)data.datas[2] ).iValue);
+		int		freeCatches	= (((TableElementDataInt)data.datas[0] ).iValue);
+		float	bonusPerCatch	=	((TableElementDataFloat)data.datas[1] ).fValue;
+		int		bonusCap	= (((TableElementDataInt)data.datas[2] ).iValue);
 		
-		// The bonus grows by value1 per catch beyond count0 and is capped at value2. For example,
-		// count0 10, value1 2, value2 8 and 15 catches give 5 × 2 = 10, capped to 8, so the
+		// The bonus grows by bonusPerCatch per catch beyond freeCatches and is capped at bonusCap. For example,
+		// freeCatches 10, bonusPerCatch 2, bonusCap 8 and 15 catches give 5 × 2 = 10, capped to 8, so the
 		// multiplier is 1.08.
-		int		refCount	= (catchCount - count0);			if(refCount<0)			refCount	= 0;
-		float	bonus		= value1 * refCount;				if(bonus>value2)		bonus		= value2;
+		int		refCount	= (catchCount - freeCatches);			if(refCount<0)			refCount	= 0;
+		float	bonus		= bonusPerCatch * refCount;				if(bonus>bonusCap)		bonus		= bonusCap;
 		
 		if( grade != enFISH_GRADE.MONSTER )		bonus = 0;
 		

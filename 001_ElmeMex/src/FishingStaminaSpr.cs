@@ -193,12 +193,12 @@ public class FishingStaminaSpr : SpritePlay
 
 	private void UpdateTRS()
 	{
-		SERect sERect;
-		FishingSilhouetteAni.shared.aniNormalSilhouette.GetBoundaryRectThisOnly(out sERect);
+		SERect silhouetteRect;
+		FishingSilhouetteAni.shared.aniNormalSilhouette.GetBoundaryRectThisOnly(out silhouetteRect);
 		Matrix2D matAniMatrix_Inverse = BF2Stage.shared.GetCurrentMap().stageTransform.matAniMatrix_Inverse;
 		// The silhouette bounds are taken back into stage-local space before the gauge is placed
 		// 10 px below them.
-		sERect.MultplyMatrix(matAniMatrix_Inverse);
+		silhouetteRect.MultplyMatrix(matAniMatrix_Inverse);
 		// Each shake cycle takes four ticks, with offsets of 4, 0, -4, and 0. It decrements
 		// shakeCount only when the offset returns to 0 from the left.
 		if (this.shakeCount > 0)
@@ -231,11 +231,11 @@ public class FishingStaminaSpr : SpritePlay
 					this.shakeDirection = 1;
 				}
 			}
-			base.SetPosition(new Vector2(sERect.center.x + this.fShakeSize, sERect.bottom + 10f));
+			base.SetPosition(new Vector2(silhouetteRect.center.x + this.fShakeSize, silhouetteRect.bottom + 10f));
 		}
 		else
 		{
-			base.SetPosition(new Vector2(sERect.center.x, sERect.bottom + 10f));
+			base.SetPosition(new Vector2(silhouetteRect.center.x, silhouetteRect.bottom + 10f));
 		}
 	}
 

@@ -23,7 +23,7 @@ public class GUIFishingStickControl : MonoBehaviour
 		InputControl.shared.ADD_DelegateMethod(TouchBegin, TouchMove, TouchEnd, 234);
 	}
 	
-	private void SetControl( Vector2 vector )
+	private void SetControl( Vector2 vStickOffset )
 	{	
 		if( ProAngler.shared.state != enANGLER_ACTION_STATE.FISHING ) return;
 		
@@ -33,7 +33,7 @@ public class GUIFishingStickControl : MonoBehaviour
 		
 		// Inside a radius of 50 is a dead zone. It stops the zigzag, centres the direction and
 		// returns before the degree text is updated.
-		if( vector.magnitude < 50 )
+		if( vStickOffset.magnitude < 50 )
 		{
 			//지그재그 해제
 			actionFishing.SetFishingForward( enANGLER_FISHING_FORWARD.NONE );
@@ -41,7 +41,7 @@ public class GUIFishingStickControl : MonoBehaviour
 			return;			
 		}
 	
-		float fDegree = BF2Math.GetAngle(vector);
+		float fDegree = BF2Math.GetAngle(vStickOffset);
 		// The right half is 0–90 and 270–360, inclusive, so exactly 90 or 270 counts as RIGHT.
 		if( (0 <= fDegree && fDegree <= 90) || (270 <= fDegree && fDegree <= 360) )
 			actionFishing.SetFishingDirection( enANGLER_FISHING_DIRECTION.RIGHT );
@@ -52,7 +52,7 @@ public class GUIFishingStickControl : MonoBehaviour
 		
 		// Forward or back is set only when the stick is pushed past 100 while the fish is
 		// head-shaking, or swimming with shake time still left. Otherwise it is forced to NONE.
-		if( vector.magnitude > 100 && 
+		if( vStickOffset.magnitude > 100 && 
 			(SmartFish.shared.state == enSMART_FISH_ACTION_STATE.HEAD_SHAKE ||
 			SmartFish.shared.state == enSMART_FISH_ACTION_STATE.SWIM && actionSwim.fShakingMovingRemainTime > 0) )
 		{

@@ -36,14 +36,7 @@ public class PhotoStudioMakeSnapshot : MonoBehaviour
 	{
 		if( bPermit == false )
 		{
-			SettingInfo.shared.fBGMVolume = shared.fBakBGMVolume;
-			SettingInfo.shared.fEffectVolume = shared.fBakEffectVolume;
-			StageCamera.shared.camera.cullingMask = shared.bakCullingMask;
-			Time.timeScale = 1f;
-			if( BGMScript.shared != null )
-			{
-				BGMScript.shared.ChangedSettingInfo();
-			}
+			shared.RestoreSettings();
 			Destroy( shared.gameObject );
 			return;
 		}
@@ -161,21 +154,27 @@ public class PhotoStudioMakeSnapshot : MonoBehaviour
 				{
 					// Take-shot scene reached: undo the volume, culling and time scale changes,
 					// then destroy; OnDestroy re-enables input.
-					SettingInfo.shared.fBGMVolume = fBakBGMVolume;
-					SettingInfo.shared.fEffectVolume = fBakEffectVolume;
-					
-					StageCamera.shared.camera.cullingMask = bakCullingMask;
-					Time.timeScale = 1f;
-					
-					// 사운드가 변경된 사항이 있다면 업데이트
-					if( BGMScript.shared != null )
-					{
-						BGMScript.shared.ChangedSettingInfo();
-					}
+					RestoreSettings();
 					
 					DestroyImmediate( gameObject );
 				}
 			}
+		}
+	}
+	
+	// Undoes the volume, culling and time scale changes made for the snapshot.
+	void RestoreSettings()
+	{
+		SettingInfo.shared.fBGMVolume = fBakBGMVolume;
+		SettingInfo.shared.fEffectVolume = fBakEffectVolume;
+		
+		StageCamera.shared.camera.cullingMask = bakCullingMask;
+		Time.timeScale = 1f;
+		
+		// 사운드가 변경된 사항이 있다면 업데이트
+		if( BGMScript.shared != null )
+		{
+			BGMScript.shared.ChangedSettingInfo();
 		}
 	}
 	

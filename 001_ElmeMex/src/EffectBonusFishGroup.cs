@@ -88,9 +88,7 @@ public class EffectBonusFishGroup : MonoBehaviour
 		int usableCells = 0;
 		for(int iLoop = 0 ; iLoop < cell.cellInfo.Length ; iLoop ++)
 		{
-			if(cell.cellInfo[iLoop].bCastingEnable == true
-				&& CELL_SIZE.GetFeetLengthFromLB(cell.cellInfo[iLoop].CellCenterPosition()) > FishDifficultInfo.shared.implicitRampageArea
-				&& isShowFishGroupArea(cell.cellInfo[iLoop].CellCenterPosition()) == false)
+			if(IsFreeFishGroupCell(cell.cellInfo[iLoop]))
 				usableCells++;
 		}
 		
@@ -101,16 +99,7 @@ public class EffectBonusFishGroup : MonoBehaviour
 		{
 			int randIndex = Random.Range(0, cell.cellInfo.Length);
 			
-			if(cell.cellInfo[randIndex].bCastingEnable ==false )
-				continue;
-			
-			float fFeetLength = CELL_SIZE.GetFeetLengthFromLB(cell.cellInfo[randIndex].CellCenterPosition());
-			
-			// Cells within the rampage distance are never used.
-			if(fFeetLength <= FishDifficultInfo.shared.implicitRampageArea)
-				continue;
-				
-			if(isShowFishGroupArea(cell.cellInfo[randIndex].CellCenterPosition()) == false)
+			if(IsFreeFishGroupCell(cell.cellInfo[randIndex]))
 			{	
 				// Each further group starts with a larger delay (0, 1, 2...), so they appear one
 				// after another.
@@ -119,6 +108,15 @@ public class EffectBonusFishGroup : MonoBehaviour
 				count--;
 			}
 		}
+	}
+	
+	// A castable cell beyond the rampage distance (cells within it are never used) and with no
+	// group shown on it.
+	bool IsFreeFishGroupCell(BF2Stage_Cell_Info info)
+	{
+		return info.bCastingEnable == true
+			&& CELL_SIZE.GetFeetLengthFromLB(info.CellCenterPosition()) > FishDifficultInfo.shared.implicitRampageArea
+			&& isShowFishGroupArea(info.CellCenterPosition()) == false;
 	}
 	
 

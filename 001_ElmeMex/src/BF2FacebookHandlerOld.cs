@@ -55,8 +55,6 @@ public class BF2FacebookHandlerOld : MonoBehaviour {
 		FacebookManager.friendRequestSuccessEvent		+= AndroidFacebook_FriendRequestSuccessEvent;
 		FacebookManager.friendRequestFailedEvent		+= AndroidFacebook_FriendRequestFailedEvent;
 		
-		FacebookManager.publishStorySuccessEvent		-= AndroidFacebook_PublishStorySuccessEvent;
-		FacebookManager.publishStoryFailedEvent			-= AndroidFacebook_PublishStoryFailedEvent;
 		FacebookManager.publishStorySuccessEvent		+= AndroidFacebook_PublishStorySuccessEvent;
 		FacebookManager.publishStoryFailedEvent			+= AndroidFacebook_PublishStoryFailedEvent;
 		

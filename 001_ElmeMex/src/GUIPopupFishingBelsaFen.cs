@@ -631,7 +631,7 @@ public class GUIPopupFishingBelsaFen : MonoBehaviour, StageRanking_RequestInterf
 	/// </summary>
 	public int GetFinalStarScore()
 	{
-		float badPoint = UserStagePlayingData.shared.GetPlayingData().bad - ProAngler.shared.GetPerfectControlPoint() - (float)ProAngler.shared.GetMaxComboPoint();
+		float badPoint = UserStagePlayingData.shared.GetPlayingData().bad - ProAngler.shared.GetPerfectControlPoint() - ProAngler.shared.GetMaxComboPoint();
 		if (badPoint <= 0f)
 		{
 			badPoint = 0f;

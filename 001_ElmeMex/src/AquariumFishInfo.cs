@@ -604,7 +604,7 @@ public class AquariumFishInfo : SEUIBase
             starNum = 5;
         }
 
-        enSTAR_TYPE starType = tableFish.IsGoldenFish() == true ? enSTAR_TYPE.RED : enSTAR_TYPE.YELLOW;
+        enSTAR_TYPE starType = tableFish != null && tableFish.IsGoldenFish() == true ? enSTAR_TYPE.RED : enSTAR_TYPE.YELLOW;
         for ( int i = 0; i < starNum; ++i )
         {
             aniLevelStars.Add( AnimationPlay.CreateAnimationPlay( PlayObjectRootGUI.shared, BF2FilePath.BUILTIN + "EFFECT/UI_STAR.ANI", (int)starType ) );

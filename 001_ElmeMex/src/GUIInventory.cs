@@ -717,10 +717,10 @@ public	class	GUIInventory_Char_Charm : GUIInventory_Char_Base
 		// is only saved to the inventory.
 		if(BF2SceneLevel.shared.CurrentScene.Contains(SCENE_LEVEL_NAME.STAGE) && StageManager.shared.bMinigame == false)
 		{			
-			// The active item is read before RemoveEquipItemZeroCount, since that call may drop a
-			// zero-count equip and leave nothing to apply.
-			BF2TableElementEquip itemBase = UserInventoryInfo.shared.GetActiveEquipItemID(enTABLE_EQUIP_SUB.CHARM_WOOD);
+			// The active item is read after RemoveEquipItemZeroCount, so a used-up equip it drops
+			// is not applied.
 			UserInventoryInfo.shared.RemoveEquipItemZeroCount(enTABLE_EQUIP_SUB.CHARM_WOOD);
+			BF2TableElementEquip itemBase = UserInventoryInfo.shared.GetActiveEquipItemID(enTABLE_EQUIP_SUB.CHARM_WOOD);
 			
 			if(bSpendAble)
 			{
@@ -845,8 +845,8 @@ public	class	GUIInventory_Char_FishingLine : GUIInventory_Char_Base
 
 		if(BF2SceneLevel.shared.CurrentScene.Contains(SCENE_LEVEL_NAME.STAGE) && StageManager.shared.bMinigame == false)
 		{			
-			BF2TableElementEquip itemBase = UserInventoryInfo.shared.GetActiveEquipItemID(enTABLE_EQUIP_SUB.EQUIP_FISHING_LINE);
 			UserInventoryInfo.shared.RemoveEquipItemZeroCount(enTABLE_EQUIP_SUB.EQUIP_FISHING_LINE);
+			BF2TableElementEquip itemBase = UserInventoryInfo.shared.GetActiveEquipItemID(enTABLE_EQUIP_SUB.EQUIP_FISHING_LINE);
 			
 			if(bSpendAble)
 			{
@@ -968,8 +968,8 @@ public class GUIInventory_Char_FishingLoad : GUIInventory_Char_Base
 
 		if(BF2SceneLevel.shared.CurrentScene.Contains(SCENE_LEVEL_NAME.STAGE) && StageManager.shared.bMinigame == false)
 		{			
-			BF2TableElementEquip itemBase = UserInventoryInfo.shared.GetActiveEquipItemID(enTABLE_EQUIP_SUB.EQUIP_FISHING_POLE);
 			UserInventoryInfo.shared.RemoveEquipItemZeroCount(enTABLE_EQUIP_SUB.EQUIP_FISHING_POLE);
+			BF2TableElementEquip itemBase = UserInventoryInfo.shared.GetActiveEquipItemID(enTABLE_EQUIP_SUB.EQUIP_FISHING_POLE);
 
 			if(bSpendAble)
 			{
@@ -1093,8 +1093,8 @@ public	class	GUIInventory_Char_Float: GUIInventory_Char_Base
 
 		if(BF2SceneLevel.shared.CurrentScene.Contains(SCENE_LEVEL_NAME.STAGE) && StageManager.shared.bMinigame == false)
 		{			
-			BF2TableElementEquip itemBase = UserInventoryInfo.shared.GetActiveEquipItemID(enTABLE_EQUIP_SUB.EQUIP_FLOAT);
 			UserInventoryInfo.shared.RemoveEquipItemZeroCount(enTABLE_EQUIP_SUB.EQUIP_FLOAT);
+			BF2TableElementEquip itemBase = UserInventoryInfo.shared.GetActiveEquipItemID(enTABLE_EQUIP_SUB.EQUIP_FLOAT);
 			
 			if(bSpendAble)
 			{

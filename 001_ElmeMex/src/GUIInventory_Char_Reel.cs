@@ -82,10 +82,8 @@ public class GUIInventory_Char_Reel : GUIInventory_Char_Base
 		if( BF2SceneLevel.shared.CurrentScene.Contains(SCENE_LEVEL_NAME.STAGE) && !StageManager.shared.bMinigame )
 		{
 			// 지난 종료 상황에서 사용된 횟수가 0이라면 인벤에서 사용 장비 없어진걸 뜻하므로 Stage에서 이전에 사용하던 장비를 뺀다.
-			BF2TableElementEquip _OldEquip = UserInventoryInfo.shared.GetActiveEquipItemID(enTABLE_EQUIP_SUB.EQUIP_REEL);
-			// _OldEquip was read before this removal, so the reel applied below is the one that
-			// was active beforehand.
 			UserInventoryInfo.shared.RemoveEquipItemZeroCount(enTABLE_EQUIP_SUB.EQUIP_REEL);		// 사용수가 0인건 제거
+			BF2TableElementEquip _OldEquip = UserInventoryInfo.shared.GetActiveEquipItemID(enTABLE_EQUIP_SUB.EQUIP_REEL);
 			
 			if (bSpendAble) {
 				// When spending, the reel is applied only if UseEquipItemCount reports a use was

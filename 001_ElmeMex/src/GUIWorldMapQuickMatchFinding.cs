@@ -173,6 +173,9 @@ public class GUIWorldMapQuickMatchFinding : BFPacketHandler
 			return;
 
 		base.OnDestroy();
+		// A hiding overlay that a new one replaced leaves the new one's shared and touch handler.
+		if(shared != this)
+			return;
 		shared	= null;
 
 		// Also removed here for destruction that bypasses Hide.

@@ -7,6 +7,7 @@ public class TestCode_For_CircleTimerPlay : MonoBehaviour
 	
 	void Start()
 	{
+		timerPlay = CircleTimerPlay.CreateCircleTimerPlay(PlayObjectRoot.shared, 100, 0, 0f, Color.white, false, null);
 		timerPlay.SetPosition(BF2Screen.center);
 	}
 	

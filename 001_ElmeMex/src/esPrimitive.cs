@@ -31,9 +31,10 @@ public class CircleTimerPlay : PlayObjectBase, IPlayObjectManager
 
     public void SetupCircleTimer(int outerSize_, int innerSize_, float fStartAngle, Color color, bool bZTest, int[] custumSize)
     {
-        // Every vertex starts fully transparent. In ring mode SetRemainingRate raises alpha pair
-        // by pair, so nothing shows before the first call.
-        color.a = 0.0f;
+        // In ring mode every vertex starts fully transparent: SetRemainingRate raises alpha pair
+        // by pair, so nothing shows before the first call. Filled mode keeps the colour's alpha.
+        if (innerSize_ != 0)
+            color.a = 0.0f;
 
         outerSize = outerSize_;
         innerSize = innerSize_;
